@@ -1,0 +1,41 @@
+namespace EhrReaders.XMLParser
+{
+
+	using System.CodeDom.Compiler;
+	using System.ComponentModel;
+	using System.Diagnostics;
+	using System.Xml.Serialization;
+	using System;
+
+	[Serializable()]
+	[DesignerCategory("code")]
+	[DebuggerStepThrough()]
+	[XmlType(Namespace="openEHR/v1/Archetype")]
+	[GeneratedCode("xsd", "2.0.50727.42")]
+	public partial class ARCHETYPE_SLOT : C_OBJECT {
+
+		private ASSERTION[] includesField;
+
+		private ASSERTION[] excludesField;
+
+		[XmlElement("includes")]
+		public ASSERTION[] includes {
+			get {
+				return this.includesField;
+			}
+			set {
+				this.includesField = value;
+			}
+		}
+
+		[XmlElement("excludes")]
+		public ASSERTION[] excludes {
+			get {
+				return this.excludesField;
+			}
+			set {
+				this.excludesField = value;
+			}
+		}
+	}
+}

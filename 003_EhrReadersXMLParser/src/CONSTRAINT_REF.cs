@@ -1,0 +1,28 @@
+namespace EhrReaders.XMLParser
+{
+
+	using System.CodeDom.Compiler;
+	using System.ComponentModel;
+	using System.Diagnostics;
+	using System.Xml.Serialization;
+	using System;
+
+	[Serializable()]
+	[DesignerCategory("code")]
+	[DebuggerStepThrough()]
+	[XmlType(Namespace="openEHR/v1/Archetype")]
+	[GeneratedCode("xsd", "2.0.50727.42")]
+	public partial class CONSTRAINT_REF : C_OBJECT {
+
+		private string referenceField;
+
+		public string reference {
+			get {
+				return this.referenceField;
+			}
+			set {
+				this.referenceField = value;
+			}
+		}
+	}
+}

@@ -1,0 +1,43 @@
+namespace EhrReaders.XMLParser
+{
+
+	using System.CodeDom.Compiler;
+	using System.ComponentModel;
+	using System.Diagnostics;
+	using System.Xml.Serialization;
+	using System;
+
+	[Serializable()]
+	[DesignerCategory("code")]
+	[DebuggerStepThrough()]
+	[XmlType(Namespace="openEHR/v1/Archetype")]
+	[GeneratedCode("xsd", "2.0.50727.42")]
+	public partial class C_ORDINAL : C_DOMAIN_TYPE {
+		#region Private Members
+		private ORDINAL[] listField;
+		private string assumed_valueField;
+		#endregion
+
+		#region Public Properties
+		[XmlElement("list")]
+		public ORDINAL[] list {
+			get {
+				return this.listField;
+			}
+			set {
+				this.listField = value;
+			}
+		}
+
+		[XmlElement(DataType="integer")]
+		public string assumed_value {
+			get {
+				return this.assumed_valueField;
+			}
+			set {
+				this.assumed_valueField = value;
+			}
+		}
+		#endregion
+	}
+}

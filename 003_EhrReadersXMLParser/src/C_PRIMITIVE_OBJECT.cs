@@ -1,0 +1,28 @@
+namespace EhrReaders.XMLParser
+{
+
+	using System.CodeDom.Compiler;
+	using System.ComponentModel;
+	using System.Diagnostics;
+	using System.Xml.Serialization;
+	using System;
+
+	[Serializable()]
+	[DesignerCategory("code")]
+	[DebuggerStepThrough()]
+	[XmlType(Namespace="openEHR/v1/Archetype")]
+	[GeneratedCode("xsd", "2.0.50727.42")]
+	public partial class C_PRIMITIVE_OBJECT : C_OBJECT {
+
+		private C_PRIMITIVE itemField;
+
+		public C_PRIMITIVE item {
+			get {
+				return this.itemField;
+			}
+			set {
+				this.itemField = value;
+			}
+		}
+	}
+}

@@ -1,0 +1,40 @@
+namespace EhrReaders.XMLParser
+{
+
+	using System.CodeDom.Compiler;
+	using System.ComponentModel;
+	using System.Diagnostics;
+	using System.Xml.Serialization;
+	using System;
+
+	[Serializable()]
+	[DesignerCategory("code")]
+	[DebuggerStepThrough()]
+	[XmlType(Namespace="openEHR/v1/Archetype")]
+	[GeneratedCode("xsd", "2.0.50727.42")]
+	public partial class C_QUANTITY : C_DOMAIN_TYPE {
+
+		private CODE_PHRASE propertyField;
+
+		private C_QUANTITY_ITEM[] listField;
+
+		public CODE_PHRASE property {
+			get {
+				return this.propertyField;
+			}
+			set {
+				this.propertyField = value;
+			}
+		}
+
+		[XmlElement("list")]
+		public C_QUANTITY_ITEM[] list {
+			get {
+				return this.listField;
+			}
+			set {
+				this.listField = value;
+			}
+		}
+	}
+}

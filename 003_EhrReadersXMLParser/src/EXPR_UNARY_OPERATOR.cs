@@ -1,0 +1,28 @@
+namespace EhrReaders.XMLParser
+{
+
+	using System.CodeDom.Compiler;
+	using System.ComponentModel;
+	using System.Diagnostics;
+	using System.Xml.Serialization;
+	using System;
+
+	[Serializable()]
+	[DesignerCategory("code")]
+	[DebuggerStepThrough()]
+	[XmlType(Namespace="openEHR/v1/Archetype")]
+	[GeneratedCode("xsd", "2.0.50727.42")]
+	public partial class EXPR_UNARY_OPERATOR : EXPR_OPERATOR {
+		
+		private EXPR_ITEM operandField;
+		
+		public EXPR_ITEM operand {
+			get {
+				return this.operandField;
+			}
+			set {
+				this.operandField = value;
+			}
+		}
+	}
+}

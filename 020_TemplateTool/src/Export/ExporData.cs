@@ -1,0 +1,18 @@
+using System;
+using TalroTor.EhrGateApi.ConfigModel;
+using ArchetypeEditorBase;
+using System.Xml.XPath;
+using TalroTor.Common;
+using TalroTor.EhrGateApi.Client;
+using System.Windows;
+using TalroTor.EhrGateApi.Client.Compose;
+
+namespace TemplateTool.Export
+{
+    /// <summary>
+    /// Delegate for indicating multiselect event info
+    /// </summary>
+    /// <param name="sender">Multiselector class object</param>
+    /// <param name="e">Event contains the item</param>
+    public delegate void MultiEventHandler(object sender, MultiEventArgs e);
+}
