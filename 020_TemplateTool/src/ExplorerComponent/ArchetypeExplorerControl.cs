@@ -2,33 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using TalroTor.EhrBank.VirtualEhrApi;
-using TalroTor.EhrGateApi.Client.Publish;
-using TalroTor.EhrGateApi.Client.Publish.Archetype;
 using TalroTor.EhrGateApi;
 using TemplateTool.FormDesigner;
 using TemplateTool.Query;
-using TalroTor.EhrBank.QueryObjectModel;
-using TalroTor.EhrBank.QueryObjectModel.Definition;
 using TalroTor.ComposEhr.WinControls;
 using TalroTor.EhrBank;
 using TalroTor.OpenEhrV1.Support.Identification;
-using DocSearch = EhrBankQueryObjectModel.DocSearch;
-using EhrQueryContractV2;
-using ArchetypeUtils;
-using OceanVersion = TalroTor.EhrBank.VirtualEhrApi.TalroTorController.Version;
-using TalroTor.OpenEhrV1.Rm;
-using TalroTor.OpenEhrV1.Rm.Common.Support;
-using TalroTor.Common.DumpingErrorEvents;
 using System.Diagnostics.CodeAnalysis;
 using TalroTor.Common.Extensions;
-using TemplateTool.Common.Utils;
 using TalroTor.EhrBank.WsClient;
-using EiffelKernel;
-using TemplateTool.Util;
-using TemplateTool.ExportLib;
 using TemplateTool.Export;
-using TalroTor.EhrBank.Object;
-using Knowledge;
 
 namespace TemplateTool.ExplorerComponent
 {

@@ -1,11 +1,7 @@
 using System;
-using TalroTor.EhrGateApi.ConfigModel;
-using ArchetypeEditorBase;
 using System.Xml.XPath;
 using TalroTor.Common;
-using TalroTor.EhrGateApi.Client;
 using System.Windows;
-using TalroTor.EhrGateApi.Client.Compose;
 
 namespace TemplateTool.Export
 {

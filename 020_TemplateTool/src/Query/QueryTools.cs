@@ -5,12 +5,6 @@ using System.Xml.Serialization;
 using System.Text;
 using TalroTor.EhrGate.Query;
 using TalroTor.EhrGateApi;
-using FeederQueryObjectModel;
-using ItemList=TalroTor.EhrGate.Query.ItemList;
-using Target=FeederQueryObjectModel.Target;
-using Term=FeederQueryObjectModel.Term;
-using Value=FeederQueryObjectModel.Value;
-using Variable=FeederQueryObjectModel.Variable;
 
 namespace TemplateTool.Query
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using TalroTor.Composer;
 
 namespace TalroTor.EhrBank.VirtualEhrApi {
 	/// <summary>
