@@ -1,7 +1,6 @@
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration.ObjectBuilder;
 using DesignByContract;
-using Microsoft.Practices.ObjectBuilder2;
 
 namespace TalroTor.EhrBank
 {

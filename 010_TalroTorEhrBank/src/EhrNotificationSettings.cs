@@ -1,7 +1,6 @@
 using System;
 using System.Configuration;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
-using Microsoft.Practices.ObjectBuilder2;
 
 namespace TalroTor.EhrBank
 {
