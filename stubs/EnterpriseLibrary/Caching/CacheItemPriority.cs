@@ -1,12 +1,10 @@
-// Stand-in for Enterprise Library's Caching (CacheItemPriority), which no package registry serves.
+// Stand-in for Enterprise Library's Caching (CacheItemPriority), which no package registry serves:
+// the priorities the project's callers pass.
 namespace Microsoft.Practices.EnterpriseLibrary.Caching
 {
     public enum CacheItemPriority
     {
-        None = 0,
         Low = 1,
-        Normal = 2,
-        High = 3,
-        NotRemovable = 4
+        Normal = 2
     }
 }

@@ -13,7 +13,6 @@ namespace TalroTor.Logging
 
         private readonly string operationName;
         private readonly Stopwatch stopwatch;
-        private bool disposed;
 
         public OceanTracer(string operationName)
         {
@@ -23,17 +22,8 @@ namespace TalroTor.Logging
             this.stopwatch = Stopwatch.StartNew();
         }
 
-        /// <summary>
-        /// A second call does nothing, so the scope is closed once.
-        /// </summary>
         public void Dispose()
         {
-            if (this.disposed)
-            {
-                return;
-            }
-
-            this.disposed = true;
             this.stopwatch.Stop();
             Trace.WriteLine("End " + this.operationName + " (" + this.stopwatch.ElapsedMilliseconds + " ms)", TraceCategory);
             Trace.CorrelationManager.StopLogicalOperation();
