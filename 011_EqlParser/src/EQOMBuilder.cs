@@ -542,6 +542,13 @@ namespace EqlParser
 
         //////////////  SELECT //////////////////////////
 
+        protected override Reduction CreateRule_Selectexpr(List<Token> Tokens)
+        {
+            // <selectExpr> ::= <identifiedPathSeq>
+
+            return Tokens[0].Data as Reduction;
+        }
+
         protected override Reduction CreateRule_Identifiedpathseq(List<Token> Tokens)
         {
             // <identifiedPathSeq> ::= <identifiedPath>
@@ -669,6 +676,40 @@ namespace EqlParser
             return classExpr;
         }
 
+        protected override Reduction CreateRule_Fromehr_Ehr(List<Token> Tokens)
+        {
+            // <fromEhr> ::= ehr <standardPredicate>
+
+            ComplexContext classExpr = new ComplexContext( "From", PRIMITIVE_CLASS_EXPR );
+            classExpr.Reductions.Add( new SimpleContext( CLASS_NAME, Tokens[0].Data.ToString( ) ) );
+            classExpr.Reductions.Add( Tokens[1].Data as BaseContext );
+
+            return classExpr;
+        }
+
+        protected override Reduction CreateRule_Fromehr_Ehr_Identifier(List<Token> Tokens)
+        {
+            // <fromEhr> ::= ehr identifier <standardPredicate>
+
+            ComplexContext classExpr = new ComplexContext( "From", PRIMITIVE_CLASS_EXPR );
+            classExpr.Reductions.Add( new SimpleContext( CLASS_NAME, Tokens[0].Data.ToString( ) ) );
+            classExpr.Reductions.Add( new SimpleContext( IDENTIFIER, Tokens[1].Data.ToString( ) ) );
+            classExpr.Reductions.Add( Tokens[2].Data as BaseContext );
+
+            return classExpr;
+        }
+
+        protected override Reduction CreateRule_Fromehr_Ehr_Identifier2(List<Token> Tokens)
+        {
+            // <fromEhr> ::= ehr identifier
+
+            ComplexContext classExpr = new ComplexContext( "From", PRIMITIVE_CLASS_EXPR );
+            classExpr.Reductions.Add( new SimpleContext( CLASS_NAME, Tokens[0].Data.ToString( ) ) );
+            classExpr.Reductions.Add( new SimpleContext( IDENTIFIER, Tokens[1].Data.ToString( ) ) );
+
+            return classExpr;
+        }
+
         ///////////////// WHERE
 
         private string GetOperatorEnum( string op )
@@ -770,6 +811,42 @@ namespace EqlParser
             return identifiedPath;
         }
 
+        protected override Reduction CreateRule_Identifiedpath_Identifier2(List<Token> Tokens)
+        {
+            // <identifiedPath> ::= identifier <predicate>
+
+            ComplexContext identifiedPath = new ComplexContext( IDENTIFIED_PATH, IDENTIFIED_PATH );
+            identifiedPath.Reductions.Add( new SimpleContext( IDENTIFIER, Tokens[0].Data.ToString( ) ) );
+            identifiedPath.Reductions.Add( Tokens[1].Data as BaseContext );
+
+            return identifiedPath;
+        }
+
+        protected override Reduction CreateRule_Identifiedpath_Identifier_Div2(List<Token> Tokens)
+        {
+            // <identifiedPath> ::= identifier <predicate> '/' <pathParts>
+
+            ComplexContext identifiedPath = new ComplexContext( IDENTIFIED_PATH, IDENTIFIED_PATH );
+            identifiedPath.Reductions.Add( new SimpleContext( IDENTIFIER, Tokens[0].Data.ToString( ) ) );
+            identifiedPath.Reductions.Add( Tokens[1].Data as BaseContext );
+
+            ComplexContext pathPart = Tokens[3].Data as ComplexContext;
+
+            // A single part is wrapped in a PathParts element, as in the rule without a predicate.
+            if( pathPart.Name == IDENTIFIED_PATH_PART )
+            {
+                ComplexContext pathParts = new ComplexContext( PREDICATE_PATH_PARTS );
+                identifiedPath.Reductions.Add( pathParts );
+                pathParts.Reductions.Add( pathPart );
+            }
+            else
+            {
+                identifiedPath.Reductions.Add( pathPart );
+            }
+
+            return identifiedPath;
+        }
+
         //////////////////// BEGIN OPERAND ////////////////////////////
 
 
@@ -813,6 +890,18 @@ namespace EqlParser
             return op;
         }
 
+        protected override Reduction CreateRule_Operand_Float(List<Token> Tokens)
+        {
+            // <operand> ::= float
+
+            ComplexContext op = new ComplexContext( "RightOperand", "ValueIdentifiedOperand" );
+
+            op.Reductions.Add( new SimpleContext( OPERAND_DATA_TYPE, "float" ) );
+            op.Reductions.Add( new SimpleContext( OPERAND_VALUE, Tokens[0].Data.ToString() ) );
+
+            return op;
+        }
+
         protected override Reduction CreateRule_Operand_Date(List<Token> Tokens)
         {
             // <operand> ::= date
@@ -850,6 +939,13 @@ namespace EqlParser
 
         //////////////////// BEGIN PATH ////////////////////////////
 
+
+        protected override Reduction CreateRule_Objectpath(List<Token> Tokens)
+        {
+            // <objectPath> ::= <pathPart>
+
+            return Tokens[0].Data as Reduction;
+        }
 
         protected override Reduction CreateRule_Objectpath_Div(List<Token> Tokens)
         {
@@ -1136,6 +1232,13 @@ namespace EqlParser
             return classExpr;
         }
 
+        protected override Reduction CreateRule_Classexpr_Lparan_Rparan(List<Token> Tokens)
+        {
+            // <classExpr> ::= '(' <classExpr> ')'
+
+            return Tokens[1].Data as ComplexContext;
+        }
+
         protected override Reduction CreateRule_Classexpr2(List<Token> Tokens)
         {
             // <classExpr> ::= <archetypedClassExpr> <predicate>
@@ -1403,6 +1506,36 @@ namespace EqlParser
             throw new Exception( "The method or operation is not implemented." );
         }
 
+        protected override Reduction CreateRule_Predicateexpr(List<Token> Tokens)
+        {
+            // <predicateExpr> ::= <predicateEquality>
+            throw new Exception( "The method or operation is not implemented." );
+        }
+
+        protected override Reduction CreateRule_Predicateor(List<Token> Tokens)
+        {
+            // <predicateOr> ::= <predicateAnd>
+            throw new Exception( "The method or operation is not implemented." );
+        }
+
+        protected override Reduction CreateRule_Predicateor_Or(List<Token> Tokens)
+        {
+            // <predicateOr> ::= <predicateAnd> or <predicateOr>
+            throw new Exception( "The method or operation is not implemented." );
+        }
+
+        protected override Reduction CreateRule_Predicateand(List<Token> Tokens)
+        {
+            // <predicateAnd> ::= <predicateEquality>
+            throw new Exception( "The method or operation is not implemented." );
+        }
+
+        protected override Reduction CreateRule_Predicateand_And(List<Token> Tokens)
+        {
+            // <predicateAnd> ::= <predicateEquality> and <predicateAnd>
+            throw new Exception( "The method or operation is not implemented." );
+        }
+
         protected override Reduction CreateRule_Predicateequality_Comparableoperator(List<Token> Tokens)
         {
             // <predicateEquality> ::= <comparableOp> <predicateOperand>
@@ -1564,6 +1697,12 @@ namespace EqlParser
         protected override Reduction CreateRule_Matchesoperand_Urivalue(List<Token> Tokens)
         {
             // <matchesOperand> ::= <urivalue>
+            throw new Exception( "The method or operation is not implemented." );
+        }
+
+        protected override Reduction CreateRule_Identifiedexpr(List<Token> Tokens)
+        {
+            // <identifiedExpr> ::= <identifiedEquality>
             throw new Exception( "The method or operation is not implemented." );
         }
 

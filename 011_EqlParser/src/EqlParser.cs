@@ -273,6 +273,11 @@ namespace EqlParser
 			return result;
 		}
 
+		protected override Reduction CreateRule_Selectexpr(List<Token> Tokens)
+		{
+			return Tokens[0].Data as ComplexContext;
+		}
+
 		protected override Reduction CreateRule_Identifiedpathseq(List<Token> Tokens)
 		{
             ComplexContext result = new ComplexContext(IDENTIFIED_PATHS, IDENTIFIED_PATH_ARRAY);
@@ -453,6 +458,11 @@ namespace EqlParser
 					throw new InvalidOperationException("Invalid operator type '" + op + "'");
 			}
 			return result;
+		}
+
+		protected override Reduction CreateRule_Identifiedexpr(List<Token> Tokens)
+		{
+			return Tokens[0].Data as ComplexContext;
 		}
 
 		protected override Reduction CreateRule_Identifiedexpr2(List<Token> Tokens)
@@ -656,6 +666,11 @@ namespace EqlParser
 					new SimpleContext("Name", value)
 				}
 			};
+		}
+
+		protected override Reduction CreateRule_Objectpath(List<Token> Tokens)
+		{
+			return Tokens[0].Data as ComplexContext;
 		}
 
 		/// <summary>
@@ -1459,6 +1474,47 @@ namespace EqlParser
 			return result;
 		}
 
+		protected override Reduction CreateRule_Predicateexpr(List<Token> Tokens)
+		{
+			return Tokens[0].Data as ComplexContext;
+		}
+
+		protected override Reduction CreateRule_Predicateor(List<Token> Tokens)
+		{
+			return Tokens[0].Data as ComplexContext;
+		}
+
+		protected override Reduction CreateRule_Predicateor_Or(List<Token> Tokens)
+		{
+			ComplexContext result = new ComplexContext("Predicate", "BooleanPredicateExpr");
+			result.Reductions.Add(new SimpleContext("Type", OPERATOR_OR));
+			ComplexContext leftExpr = Tokens[0].Data as ComplexContext;
+			leftExpr.Name = "LeftExpr";
+			ComplexContext rightExpr = Tokens[2].Data as ComplexContext;
+			rightExpr.Name = "RightExpr";
+			result.Reductions.Add(leftExpr);
+			result.Reductions.Add(rightExpr);
+			return result;
+		}
+
+		protected override Reduction CreateRule_Predicateand(List<Token> Tokens)
+		{
+			return Tokens[0].Data as ComplexContext;
+		}
+
+		protected override Reduction CreateRule_Predicateand_And(List<Token> Tokens)
+		{
+			ComplexContext result = new ComplexContext("Predicate", "BooleanPredicateExpr");
+			result.Reductions.Add(new SimpleContext("Type", OPERATOR_AND));
+			ComplexContext leftExpr = Tokens[0].Data as ComplexContext;
+			leftExpr.Name = "LeftExpr";
+			ComplexContext rightExpr = Tokens[2].Data as ComplexContext;
+			rightExpr.Name = "RightExpr";
+			result.Reductions.Add(leftExpr);
+			result.Reductions.Add(rightExpr);
+			return result;
+		}
+
 		protected override Reduction CreateRule_Predicateequality_Comparableoperator(List<Token> Tokens)
 		{
 			ComplexContext result = new ComplexContext("Predicate", "ComparablePredicateExpr");
@@ -1590,6 +1646,11 @@ namespace EqlParser
 					new SimpleContext("Value", uri)
 				}
 			};
+		}
+
+		protected override Reduction CreateRule_Matchesoperand(List<Token> Tokens)
+		{
+			return Tokens[0].Data as ComplexContext;
 		}
 
 		protected override Reduction CreateRule_Matchesoperand_Urivalue(List<Token> Tokens)
