@@ -57,6 +57,7 @@ namespace TemplateTool.Tests
 
             Assert.Equal(aql, Text(query));
             Assert.Equal(OperatorKind.Operator.op_or, ((BooleanClassExpr)query.From.Contains.ClassExpr).Type);
+            Assert.Equal("SELECT c\nFROM EHR e CONTAINS COMPOSITION c CONTAINS OBSERVATION o", Text(Parse("SELECT c FROM EHR e CONTAINS (COMPOSITION c CONTAINS OBSERVATION o)")));
         }
 
         [Fact]

@@ -803,12 +803,11 @@ namespace EqlParser
 		}
 
 		/// <summary>
-		/// The token at index 2 is appended to the class expression from index 1.
+		/// The class expression between the parentheses, at index 1, is passed on.
 		/// </summary>
 		protected override Reduction CreateRule_Classexpr_Lparan_Rparan(List<Token> Tokens)
 		{
 			ComplexContext result = Tokens[1].Data as ComplexContext;
-			result.Reductions.Add(Tokens[2].Data as BaseContext);
 			return result;
 		}
 
