@@ -1,13 +1,12 @@
 // Stand-in for the GOLD parser engine (namespace GoldParser), which no package registry serves.
 // Only the members the project calls. It reads its grammar from a plain text form (terminals with
-// .NET regular expressions, then the productions in rule-index order), builds LR(1) parse tables
-// from it when loaded, and then parses like the GOLD engine: one ParseMessage per call to Parse,
-// reductions carrying the rule's table index, and rules whose right side is a single nonterminal
-// passed up without a reduction when TrimReductions is on.
+// .NET regular expressions, then the productions in rule-index order), builds LALR(1) parse
+// tables from it when loaded (see Grammar.cs), and then parses like the GOLD engine: one
+// ParseMessage per call to Parse, reductions carrying the rule's table index, and rules whose
+// right side is a single nonterminal passed up without a reduction when TrimReductions is on.
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 using System.Text.RegularExpressions;
 
 namespace GoldParser
@@ -41,11 +40,6 @@ namespace GoldParser
 		}
 
 		public string Name { get; private set; }
-
-		public override string ToString()
-		{
-			return Terminal ? Name : "<" + Name + ">";
-		}
 	}
 
 	public class Rule
@@ -81,12 +75,7 @@ namespace GoldParser
 		}
 
 		/// <summary>The text of a terminal, or the Reduction of a nonterminal.</summary>
-		public object Data { get; set; }
-
-		public override string ToString()
-		{
-			return Data == null ? "" : Data.ToString();
-		}
+		public object Data { get; internal set; }
 	}
 
 	public class Reduction
