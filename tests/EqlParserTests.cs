@@ -38,6 +38,15 @@ namespace TemplateTool.Tests
         }
 
         [Fact]
+        public void MatchesConditionsReadIntoTheModelAndPrintBack()
+        {
+            string from = "\nFROM EHR e CONTAINS COMPOSITION c [openEHR-EHR-COMPOSITION.encounter.v1]\nWHERE ";
+
+            Assert.Equal("SELECT c" + from + "c/name/value matches { 'a', 'b' }", Text(Parse("SELECT c" + from + "c/name/value matches {'a', 'b'}")));
+            Assert.Equal("SELECT c" + from + "c/name/value matches {/enc.*/}", Text(Parse("SELECT c" + from + "c/name/value matches {/enc.*/}")));
+        }
+
+        [Fact]
         public void TopAndOrderByAreReadWithoutEnteringTheSelectOrWhere()
         {
             Query query = Parse("select top 10 forward c/name/value from EHR e contains COMPOSITION c[openEHR-EHR-COMPOSITION.encounter.v1] " +

@@ -11,6 +11,9 @@ namespace EhrBankQueryObjectModel
     [XmlInclude(typeof(ValuePredicateOperand))]
     [XmlInclude(typeof(ParameterPredicateOperand))]
     [XmlInclude(typeof(PathPredicateOperand))]
+    [XmlInclude(typeof(ValueListOperand))]
+    [XmlInclude(typeof(UriOperand))]
+    [XmlInclude(typeof(PrimitiveOperand))]
     public abstract class IdentifiedOperand
     {
         public abstract string ToEhrPath();
