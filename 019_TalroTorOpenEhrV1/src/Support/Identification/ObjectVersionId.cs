@@ -1,0 +1,63 @@
+using System;
+using DesignByContract;
+
+namespace TalroTor.OpenEhrV1.Support.Identification
+{
+    /// <summary>
+    /// Identifier of one version of a versioned object:
+    /// "object_id::creating_system_id::version_tree_id".
+    /// </summary>
+    public class ObjectVersionId : UidBasedId
+    {
+        private static readonly string[] separator = new string[] { "::" };
+
+        private Uid objectId;
+        private Uid creatingSystemId;
+        private VersionTreeId versionTreeId;
+
+        public ObjectVersionId()
+        {
+        }
+
+        public ObjectVersionId(string value)
+            : base(value)
+        {
+            Check.Require(value != null, "object version id value must not be null");
+            string[] parts = value.Split(separator, StringSplitOptions.None);
+            Check.Require(parts.Length == 3 && parts[0].Length > 0 && parts[1].Length > 0,
+                "object version id must be object_id::creating_system_id::version_tree_id: " + value);
+            this.objectId = new Uid(parts[0]);
+            this.creatingSystemId = new Uid(parts[1]);
+            this.versionTreeId = new VersionTreeId(parts[2]);
+        }
+
+        public ObjectVersionId(Uid objectId, Uid creatingSystemId, VersionTreeId versionTreeId)
+            : this(objectId.Value + "::" + creatingSystemId.Value + "::" + versionTreeId.Value)
+        {
+        }
+
+        /// <summary>
+        /// The first version, 1, of a new object created on the given system.
+        /// </summary>
+        public static ObjectVersionId CreateNew(HierObjectId systemId)
+        {
+            Check.Require(systemId != null, "systemId must not be null");
+            return new ObjectVersionId(Guid.NewGuid().ToString() + "::" + systemId.Value + "::1");
+        }
+
+        public Uid ObjectId
+        {
+            get { return this.objectId; }
+        }
+
+        public Uid CreatingSystemId
+        {
+            get { return this.creatingSystemId; }
+        }
+
+        public VersionTreeId VersionTreeId
+        {
+            get { return this.versionTreeId; }
+        }
+    }
+}
