@@ -8,7 +8,6 @@ using EhrClasses.openEHR;
 using EhrClasses.openEHR.Data_types;
 using EhrClasses.openEHR.Data_types.Quantities;
 using EhrClasses.openEHR.Data_types.Constraints;
-using TalroTor.OpenEhrV1.DataTypes.Coding;
 using TalroTor.OpenEhrV1.DataTypes.Quantity;
 using TalroTor.EhrGateApi.EhrContext;
 using TalroTor.OpenEhrV1.Composition;

@@ -7,7 +7,6 @@ using EhrClasses;
 using EhrClasses.openEHR;
 using EhrClasses.openEHR.Data_types;
 using EhrClasses.openEHR.Data_types.Constraints;
-using TalroTor.OpenEhrV1.DataTypes.Coding;
 using TalroTor.OpenEhrV1.DataTypes.Quantity;
 using TalroTor.OpenEhrV1.DataTypes.Uri;
 using TalroTor.EhrGateApi.EhrContext;

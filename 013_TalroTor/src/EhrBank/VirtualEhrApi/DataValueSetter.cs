@@ -10,7 +10,6 @@ using TalroTor.OpenEhrV1.DataTypes.Text;
 using TalroTor.OpenEhrV1.DataTypes.Uri;
 using TalroTor.OpenEhrV1.DataTypes.Basic;
 using TalroTor.OpenEhrV1.DataTypes.Encapsulated;
-using TalroTor.OpenEhrV1.DataTypes.Quantized;
 using TalroTor.OpenEhrV1.DataTypes.Quantity;
 using TalroTor.OpenEhrV1.DataTypes.Quantity.DateTime;
 

@@ -9,7 +9,6 @@ using TalroTor.OpenEhrV1.DataStructures.ItemStructure.Representation;
 using TalroTor.OpenEhrV1.DataStructures.History;
 using TalroTor.OpenEhrV1.DataTypes.Quantity;
 using TalroTor.OpenEhrV1.DataTypes.Quantity.DateTime;
-using TalroTor.OpenEhrV1.DataTypes.CodedText;
 using TalroTor.OpenEhrV1.DataTypes.Basic;
 using TalroTor.OpenEhrV1.DataTypes.Uri;
 using TalroTor.OpenEhrV1.Support;
