@@ -1,9 +1,13 @@
 using System;
+using System.Linq;
 using DesignByContract;
+using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using TalroTor.OpenEhrV1.DataTypes.Quantity;
 using TalroTor.OpenEhrV1.DataTypes.Quantity.DateTime;
 using TalroTor.OpenEhrV1.Support.Assumed;
 using TalroTor.OpenEhrV1.Support.Identification;
+using TalroTor.OpenEhrV1.Support.Terminology;
+using TalroTor.Terminology;
 using Xunit;
 
 namespace TemplateTool.Tests
@@ -104,6 +108,17 @@ namespace TemplateTool.Tests
             Assert.True(new DvQuantity(1.5, "kg").CompareTo(new DvQuantity(2, "kg")) < 0);
             Assert.Equal(0, new DvQuantity(2, "kg").CompareTo(new DvQuantity(2.0, "kg")));
             Assert.Throws<PreconditionException>(() => new DvQuantity(1500, "g").CompareTo(new DvQuantity(1, "kg")));
+        }
+    
+        [Fact]
+        public void OpenEhrTerminologyGivesTheCodesOfAGroupAndTheirRubrics()
+        {
+            ITerminologyAccess openEhr = TerminologyServiceFactory.Create(ConfigurationSourceFactory.Create()).Terminology("openehr");
+
+            Assert.Equal(new[] { "271", "253", "272", "273" }, openEhr.CodesForGroupId("null flavours").Select(code => code.CodeString));
+            Assert.Equal("openehr", openEhr.CodesForGroupId("null flavours")[0].TerminologyId.Value);
+            Assert.Equal("event", openEhr.RubricForCode("433", "en"));
+            Assert.Throws<PreconditionException>(() => openEhr.CodesForGroupId("no such group"));
         }
     }
 }
