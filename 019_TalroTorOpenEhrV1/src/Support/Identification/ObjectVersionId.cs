@@ -5,15 +5,11 @@ namespace TalroTor.OpenEhrV1.Support.Identification
 {
     /// <summary>
     /// Identifier of one version of a versioned object:
-    /// "object_id::creating_system_id::version_tree_id".
+    /// "object_id::creating_system_id::version_tree_id". The parts are read from Value.
     /// </summary>
     public class ObjectVersionId : UidBasedId
     {
         private static readonly string[] separator = new string[] { "::" };
-
-        private Uid objectId;
-        private Uid creatingSystemId;
-        private VersionTreeId versionTreeId;
 
         public ObjectVersionId()
         {
@@ -26,9 +22,7 @@ namespace TalroTor.OpenEhrV1.Support.Identification
             string[] parts = value.Split(separator, StringSplitOptions.None);
             Check.Require(parts.Length == 3 && parts[0].Length > 0 && parts[1].Length > 0,
                 "object version id must be object_id::creating_system_id::version_tree_id: " + value);
-            this.objectId = new Uid(parts[0]);
-            this.creatingSystemId = new Uid(parts[1]);
-            this.versionTreeId = new VersionTreeId(parts[2]);
+            new VersionTreeId(parts[2]);
         }
 
         public ObjectVersionId(Uid objectId, Uid creatingSystemId, VersionTreeId versionTreeId)
@@ -47,17 +41,22 @@ namespace TalroTor.OpenEhrV1.Support.Identification
 
         public Uid ObjectId
         {
-            get { return this.objectId; }
+            get { return new Uid(Part(0)); }
         }
 
         public Uid CreatingSystemId
         {
-            get { return this.creatingSystemId; }
+            get { return new Uid(Part(1)); }
         }
 
         public VersionTreeId VersionTreeId
         {
-            get { return this.versionTreeId; }
+            get { return new VersionTreeId(Part(2)); }
+        }
+
+        private string Part(int index)
+        {
+            return Value.Split(separator, StringSplitOptions.None)[index];
         }
     }
 }
