@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Lanrafen.KnowledgeTools.ArchetypeBuilder;
 using OpenEhr.V1.Its.Xml;
 using OpenEhr.V1.Its.Xml.AM;
-using XMLParser.OpenEhr.V1.Its.Xml.AM;
 
 namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
 {

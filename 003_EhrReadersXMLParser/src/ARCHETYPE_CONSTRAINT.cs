@@ -1,4 +1,4 @@
-namespace EhrReaders.XMLParser
+namespace OpenEhr.V1.Its.Xml.AM
 {
 
 	using System.CodeDom.Compiler;
@@ -10,7 +10,7 @@ namespace EhrReaders.XMLParser
 	[Serializable()]
 	[DesignerCategory("code")]
 	[DebuggerStepThrough()]
-	[XmlType(Namespace="openEHR/v1/Archetype")]
+	[XmlType(Namespace="http://schemas.openehr.org/v1")]
 	[XmlInclude(typeof(C_COMPLEX_OBJECT))]
 	[XmlInclude(typeof(C_DOMAIN_TYPE))]
 	[XmlInclude(typeof(CONSTRAINT_REF))]

@@ -1,4 +1,4 @@
-namespace EhrReaders.XMLParser
+namespace OpenEhr.V1.Its.Xml.AM
 {
 
 	using System.CodeDom.Compiler;
@@ -10,7 +10,7 @@ namespace EhrReaders.XMLParser
 	[Serializable()]
 	[DesignerCategory("code")]
 	[DebuggerStepThrough()]
-	[XmlType(Namespace="openEHR/v1/Archetype")]
+	[XmlType(Namespace="http://schemas.openehr.org/v1")]
 	[XmlInclude(typeof(C_ORDINAL))]
 	[XmlInclude(typeof(C_CODE_PHRASE))]
 	[XmlInclude(typeof(C_QUANTITY))]
@@ -28,7 +28,7 @@ namespace EhrReaders.XMLParser
 
 		private string rm_type_nameField;
 
-		private interval_of_integer occurrencesField;
+		private IntervalOfInteger occurrencesField;
 
 		private string node_idField;
 
@@ -42,7 +42,7 @@ namespace EhrReaders.XMLParser
 			}
 		}
 
-				public interval_of_integer occurrences {
+				public IntervalOfInteger occurrences {
 			get {
 				return this.occurrencesField;
 			}

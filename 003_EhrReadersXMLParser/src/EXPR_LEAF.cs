@@ -1,4 +1,4 @@
-namespace EhrReaders.XMLParser
+namespace OpenEhr.V1.Its.Xml.AM
 {
 
 	using System.CodeDom.Compiler;
@@ -10,7 +10,7 @@ namespace EhrReaders.XMLParser
 	[Serializable()]
 	[DesignerCategory("code")]
 	[DebuggerStepThrough()]
-	[XmlType(Namespace="openEHR/v1/Archetype")]
+	[XmlType(Namespace="http://schemas.openehr.org/v1")]
 	[GeneratedCode("xsd", "2.0.50727.42")]
 	public partial class EXPR_LEAF : EXPR_ITEM {
 		#region Private Members

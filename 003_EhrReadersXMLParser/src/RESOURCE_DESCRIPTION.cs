@@ -1,4 +1,4 @@
-namespace EhrReaders.XMLParser
+namespace EhrReaders.Template
 {
 
 	using System.CodeDom.Compiler;
@@ -10,7 +10,7 @@ namespace EhrReaders.XMLParser
 	[Serializable()]
 	[DesignerCategory("code")]
 	[DebuggerStepThrough()]
-	[XmlType(Namespace="openEHR/v1/Archetype")]
+	[XmlType(Namespace="openEHR/v1/Template")]
 	[GeneratedCode("xsd", "2.0.50727.42")]
 	public partial class RESOURCE_DESCRIPTION {
 
@@ -20,7 +20,7 @@ namespace EhrReaders.XMLParser
 
 		private string lifecycle_stateField;
 
-		private RESOURCE_DESCRIPTION_ITEM[] detailsField;
+		private RESOURCE_DESCRIPTION_ITEM detailsField;
 
 		private string resource_package_uriField;
 
@@ -57,7 +57,7 @@ namespace EhrReaders.XMLParser
 		}
 
 		[XmlElement("details")]
-		public RESOURCE_DESCRIPTION_ITEM[] details {
+		public RESOURCE_DESCRIPTION_ITEM details {
 			get {
 				return this.detailsField;
 			}

@@ -1,4 +1,4 @@
-namespace EhrReaders.XMLParser
+namespace EhrReaders
 {
 
 	using System.CodeDom.Compiler;
@@ -6,11 +6,13 @@ namespace EhrReaders.XMLParser
 	using System.Diagnostics;
 	using System.Xml.Serialization;
 	using System;
+	using EhrReaders.Template;
+	using OpenEhr.V1.Its.Xml.AM;
 
 	[Serializable()]
 	[DesignerCategory("code")]
 	[DebuggerStepThrough()]
-	[XmlType(Namespace="openEHR/v1/Archetype")]
+	[XmlType(Namespace="openEHR/v1/Template")]
 	[GeneratedCode("xsd", "2.0.50727.42")]
 	public partial class RESOURCE_DESCRIPTION_ITEM {
 

@@ -1,0 +1,26 @@
+namespace OpenEhr.V1.Its.Xml.AM
+{
+
+	using System.ComponentModel;
+	using System.Diagnostics;
+	using System.Xml.Serialization;
+	using System;
+
+	[Serializable()]
+	[DesignerCategory("code")]
+	[DebuggerStepThrough()]
+	[XmlType(Namespace="http://schemas.openehr.org/v1")]
+	public partial class C_DATE_TIME : C_PRIMITIVE {
+
+		private string patternField;
+
+		public string pattern {
+			get {
+				return this.patternField;
+			}
+			set {
+				this.patternField = value;
+			}
+		}
+	}
+}

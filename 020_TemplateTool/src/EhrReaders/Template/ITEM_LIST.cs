@@ -1,0 +1,15 @@
+namespace EhrReaders.Template
+{
+
+	using System.ComponentModel;
+	using System.Diagnostics;
+	using System.Xml.Serialization;
+	using System;
+
+	[Serializable()]
+	[DesignerCategory("code")]
+	[DebuggerStepThrough()]
+	[XmlType(Namespace="openEHR/v1/Template")]
+	public partial class ITEM_LIST : ITEM_STRUCTURE {
+	}
+}

@@ -1,0 +1,64 @@
+namespace EhrReaders.Template
+{
+
+	using System.ComponentModel;
+	using System.Diagnostics;
+	using System.Xml.Serialization;
+	using System;
+
+	[Serializable()]
+	[DesignerCategory("code")]
+	[DebuggerStepThrough()]
+	[XmlType(Namespace="openEHR/v1/Template")]
+	public abstract partial class ITEM_STRUCTURE : archetyped {
+
+		private ITEM[] ItemsField;
+
+		private bool hide_on_formField;
+
+		private string minField;
+
+		private string maxField;
+
+		[XmlElement("Items")]
+		public ITEM[] Items {
+			get {
+				return this.ItemsField;
+			}
+			set {
+				this.ItemsField = value;
+			}
+		}
+
+		[XmlAttribute()]
+		[DefaultValue(false)]
+		public bool hide_on_form {
+			get {
+				return this.hide_on_formField;
+			}
+			set {
+				this.hide_on_formField = value;
+			}
+		}
+
+		[XmlAttribute()]
+		public string min {
+			get {
+				return this.minField;
+			}
+			set {
+				this.minField = value;
+			}
+		}
+
+		[XmlAttribute()]
+		public string max {
+			get {
+				return this.maxField;
+			}
+			set {
+				this.maxField = value;
+			}
+		}
+	}
+}
