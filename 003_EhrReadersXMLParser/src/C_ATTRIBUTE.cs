@@ -18,6 +18,8 @@ namespace OpenEhr.V1.Its.Xml.AM
 
 		private string rm_attribute_nameField;
 
+		private IntervalOfInteger existenceField;
+
 		private C_OBJECT[] childrenField;
 
 		private string minOccursField;
@@ -35,6 +37,15 @@ namespace OpenEhr.V1.Its.Xml.AM
 			}
 			set {
 				this.rm_attribute_nameField = value;
+			}
+		}
+
+		public IntervalOfInteger existence {
+			get {
+				return this.existenceField;
+			}
+			set {
+				this.existenceField = value;
 			}
 		}
 

@@ -16,6 +16,8 @@ namespace OpenEhr.V1.Its.Xml.AM
 
 		private string terminologyField;
 
+		private TERMINOLOGY_ID terminology_idField;
+
 		private string[] code_listField;
 
 		private string referenceField;
@@ -29,6 +31,15 @@ namespace OpenEhr.V1.Its.Xml.AM
 			}
 			set {
 				this.terminologyField = value;
+			}
+		}
+
+		public TERMINOLOGY_ID terminology_id {
+			get {
+				return this.terminology_idField;
+			}
+			set {
+				this.terminology_idField = value;
 			}
 		}
 

@@ -11,6 +11,7 @@ namespace OpenEhr.V1.Its.Xml.AM
 	[DesignerCategory("code")]
 	[DebuggerStepThrough()]
 	[XmlType(Namespace="http://schemas.openehr.org/v1")]
+	[XmlInclude(typeof(C_ARCHETYPE_ROOT))]
 	[GeneratedCode("xsd", "2.0.50727.42")]
 	public partial class C_COMPLEX_OBJECT : C_OBJECT {
 

@@ -2,9 +2,7 @@ using System;
 using System.Xml.Serialization;
 using TemplateTool.FormDesigner;
 using TalroTor.EhrBank.VirtualEhrApi;
-using OpenEhrTemplate;
 using OpenEhr.V1.Its.Xml.RM;
-using OpenEhr.V1.Its.Xml.Entry;
 
 namespace TemplateTool.Annotations
 {
