@@ -64,6 +64,11 @@ namespace TemplateTool.Tests
                 Assert.Equal("Blood pressure visit", template.name);
                 Assert.Equal("Record a blood pressure at a visit.", template.description.details.purpose);
                 Assert.Equal("A. Author", template.description.original_author.Single(a => a.key == "name").value);
+                RESOURCE_ANNOTATIONS annotations = Assert.Single(template.annotations);
+                Assert.Equal("[openEHR-EHR-COMPOSITION.encounter.v1]" + BloodPressure, annotations.path);
+                Assert.Equal("Observation", annotations.items[0].Item);
+                Assert.Equal("vitals", Assert.IsAssignableFrom<XmlElement>(annotations.items[1].Item).GetAttribute("table"));
+
                 var composition = Assert.IsType<COMPOSITION>(template.definition);
                 Assert.Equal("openEHR-EHR-COMPOSITION.encounter.v1", composition.archetype_id);
                 Assert.Equal("Visit", composition.name);

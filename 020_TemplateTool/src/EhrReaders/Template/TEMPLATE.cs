@@ -19,9 +19,9 @@ namespace EhrReaders.Template
 
 		private RESOURCE_DESCRIPTION descriptionField;
 
-		private archetyped definitionField;
-
 		private RESOURCE_ANNOTATIONS[] annotationsField;
+
+		private archetyped definitionField;
 
 		private T_VIEWConstraints[] viewField;
 
@@ -54,15 +54,6 @@ namespace EhrReaders.Template
 			}
 		}
 
-		public archetyped definition {
-			get {
-				return this.definitionField;
-			}
-			set {
-				this.definitionField = value;
-			}
-		}
-
 		[XmlElement("annotations")]
 		public RESOURCE_ANNOTATIONS[] annotations {
 			get {
@@ -70,6 +61,15 @@ namespace EhrReaders.Template
 			}
 			set {
 				this.annotationsField = value;
+			}
+		}
+
+		public archetyped definition {
+			get {
+				return this.definitionField;
+			}
+			set {
+				this.definitionField = value;
 			}
 		}
 

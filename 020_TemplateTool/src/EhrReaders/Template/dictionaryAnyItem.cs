@@ -25,7 +25,8 @@ namespace EhrReaders.Template
 			}
 		}
 
-		[XmlElement("value")]
+		[XmlAnyElement()]
+		[XmlElement("value", typeof(string))]
 		public object Item {
 			get {
 				return this.ItemField;
