@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml;
+using System.Xml.Linq;
 using EhrReaders.Template;
 using Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate;
 using OpenEhr.V1.Its.Xml.AM;
@@ -54,11 +55,7 @@ namespace TemplateTool.Tests
                 parser.WriteFormattedFile(written);
                 Assert.False(parser.WriteFileError, parser.Status());
 
-                var xml = new XmlDocument();
-                xml.Load(written);
-                Assert.Equal("openEHR/v1/Template", xml.DocumentElement.NamespaceURI);
-                var definition = (XmlElement)xml.DocumentElement.GetElementsByTagName("definition")[0];
-                Assert.Equal("COMPOSITION", definition.GetAttribute("type", "http://www.w3.org/2001/XMLSchema-instance"));
+                Assert.True(XNode.DeepEquals(WithoutNamespaceDeclarations(XElement.Load(Data("blood_pressure_visit.oet"))), WithoutNamespaceDeclarations(XElement.Load(written))));
 
                 TEMPLATE template = Open(written);
                 Assert.Equal("Blood pressure visit", template.name);
@@ -262,7 +259,7 @@ namespace TemplateTool.Tests
         }
 
         [Fact]
-        public void OperationalTemplateCloneIsAnEqualSeparateCopy()
+        public void OperationalTemplateCloneIsASeparateCopyThatWritesAsRead()
         {
             OPERATIONAL_TEMPLATE template;
             using (var stream = File.OpenRead(Data("device_report.opt")))
@@ -274,19 +271,28 @@ namespace TemplateTool.Tests
 
             Assert.NotSame(template, clone);
             Assert.NotSame(template.definition, clone.definition);
-            Assert.Equal("Device report", clone.template_id.value);
-            Assert.Equal("Not Specified", clone.description.original_author[0].Value);
-            Assert.Equal("openEHR-EHR-CLUSTER.device.v1", clone.definition.archetype_id.value);
-            Assert.Equal("Medical Device", clone.definition.term_definitions[0].items.Single(i => i.id == "text").Value);
             var items = (C_MULTIPLE_ATTRIBUTE)clone.definition.attributes[0];
-            Assert.Equal(1, items.existence.upper);
-            var battery = Assert.IsType<C_ARCHETYPE_ROOT>(Assert.Single(items.children));
+            var battery = Assert.IsType<C_ARCHETYPE_ROOT>(items.children[1]);
             Assert.Equal("openEHR-EHR-CLUSTER.battery.v1", battery.archetype_id.value);
-            Assert.True(battery.occurrences.upper_unbounded);
             Assert.True(battery.occurrences.lowerSpecified);
             Assert.False(battery.occurrences.upperSpecified);
+
+            XElement written;
+            using (var stream = new MemoryStream())
+            {
+                OpenEhr.V1.Its.Xml.XmlSerializer.Serialize(stream, clone);
+                stream.Position = 0;
+                written = XElement.Load(stream);
+            }
+            Assert.True(XNode.DeepEquals(WithoutNamespaceDeclarations(XElement.Load(Data("device_report.opt"))), WithoutNamespaceDeclarations(written)));
         }
-    
+
+        static XElement WithoutNamespaceDeclarations(XElement element)
+        {
+            element.DescendantsAndSelf().Attributes().Where(a => a.IsNamespaceDeclaration).Remove();
+            return element;
+        }
+
         [Fact]
         public void WrittenOperationalTemplateKeepsTheSchemaOrderOfAnAttribute()
         {

@@ -14,12 +14,23 @@ namespace OpenEhr.V1.Its.Xml.AM
 
 		private string patternField;
 
+		private IntervalOfDuration rangeField;
+
 		public string pattern {
 			get {
 				return this.patternField;
 			}
 			set {
 				this.patternField = value;
+			}
+		}
+
+		public IntervalOfDuration range {
+			get {
+				return this.rangeField;
+			}
+			set {
+				this.rangeField = value;
 			}
 		}
 	}

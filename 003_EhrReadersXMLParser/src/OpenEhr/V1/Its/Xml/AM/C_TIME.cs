@@ -14,12 +14,23 @@ namespace OpenEhr.V1.Its.Xml.AM
 
 		private string patternField;
 
+		private IntervalOfTime rangeField;
+
 		public string pattern {
 			get {
 				return this.patternField;
 			}
 			set {
 				this.patternField = value;
+			}
+		}
+
+		public IntervalOfTime range {
+			get {
+				return this.rangeField;
+			}
+			set {
+				this.rangeField = value;
 			}
 		}
 	}

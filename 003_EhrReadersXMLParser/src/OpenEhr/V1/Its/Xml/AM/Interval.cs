@@ -12,6 +12,10 @@ namespace OpenEhr.V1.Its.Xml.AM
 	[XmlType(Namespace="http://schemas.openehr.org/v1")]
 	[XmlInclude(typeof(IntervalOfInteger))]
 	[XmlInclude(typeof(IntervalOfReal))]
+	[XmlInclude(typeof(IntervalOfDate))]
+	[XmlInclude(typeof(IntervalOfTime))]
+	[XmlInclude(typeof(IntervalOfDateTime))]
+	[XmlInclude(typeof(IntervalOfDuration))]
 	public abstract partial class Interval {
 
 		private bool lower_includedField;
