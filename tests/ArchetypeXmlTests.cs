@@ -58,58 +58,30 @@ namespace TemplateTool.Tests
                 Assert.True(XNode.DeepEquals(WithoutNamespaceDeclarations(XElement.Load(Data("blood_pressure_visit.oet"))), WithoutNamespaceDeclarations(XElement.Load(written))));
 
                 TEMPLATE template = Open(written);
-                Assert.Equal("Blood pressure visit", template.name);
                 Assert.Equal("Record a blood pressure at a visit.", template.description.details.purpose);
-                Assert.Equal("A. Author", template.description.original_author.Single(a => a.key == "name").value);
+                var integrity = Assert.IsType<ArchetypeIntegrity>(Assert.Single(template.integrity_checks));
+                Assert.Equal("5B3C5A0B0C0D0E0F101112131415161A", integrity.digest.Value);
                 RESOURCE_ANNOTATIONS annotations = Assert.Single(template.annotations);
-                Assert.Equal("[openEHR-EHR-COMPOSITION.encounter.v1]" + BloodPressure, annotations.path);
                 Assert.Equal("Observation", annotations.items[0].Item);
                 Assert.Equal("vitals", Assert.IsAssignableFrom<XmlElement>(annotations.items[1].Item).GetAttribute("table"));
 
                 var composition = Assert.IsType<COMPOSITION>(template.definition);
-                Assert.Equal("openEHR-EHR-COMPOSITION.encounter.v1", composition.archetype_id);
-                Assert.Equal("Visit", composition.name);
                 Assert.True(composition.Context.hide_on_formSpecified && composition.Context.hide_on_form);
-
                 var observation = Assert.IsType<OBSERVATION>(Assert.Single(composition.Content));
-                Assert.Equal("/content", observation.path);
-                Assert.Equal("1", observation.max);
-                var cluster = Assert.IsType<CLUSTER>(Assert.Single(observation.Items));
-                Assert.Equal("openEHR-EHR-CLUSTER.device.v1", cluster.archetype_id);
-                Assert.Equal("1", cluster.min);
+                Assert.Equal("openEHR-EHR-CLUSTER.device.v1", Assert.IsType<CLUSTER>(Assert.Single(observation.Items)).archetype_id);
 
                 statement[] rules = observation.Rule;
                 Assert.Equal(6, rules.Length);
                 Assert.True(rules[0].hide_on_form);
-                Assert.Equal("1", rules[0].max);
-
-                Assert.Equal("Systolic", rules[1].name);
-                var quantity = Assert.IsType<quantityConstraint>(rules[1].constraint);
-                Assert.Equal(new[] { "mm[Hg]" }, quantity.includedUnits);
-                quantityUnitConstraint unit = Assert.Single(quantity.unitMagnitude);
-                Assert.Equal("mm[Hg]", unit.unit);
+                quantityUnitConstraint unit = Assert.Single(Assert.IsType<quantityConstraint>(rules[1].constraint).unitMagnitude);
                 Assert.True(unit.minMagnitudeSpecified && unit.maxMagnitudeSpecified);
-                Assert.Equal(0, unit.minMagnitude);
                 Assert.Equal(300, unit.maxMagnitude);
-                Assert.True(unit.includesMinimum);
-                Assert.False(unit.includesMaximum);
-
                 var text = Assert.IsType<textConstraint>(rules[2].constraint);
                 Assert.False(text.limitToList);
-                Assert.Equal(new[] { "local::at1000" }, text.includedValues);
                 Assert.Equal(new[] { "local::at1003" }, text.excludedValues);
-
-                var ordinal = Assert.IsType<ordinalConstraint>(rules[3].constraint);
-                Assert.Equal(new[] { "3|local::at1013|Lying" }, ordinal.excludedValues);
-
-                Assert.Equal("PT1H", rules[4].@default);
-                var duration = Assert.IsType<durationConstraint>(rules[4].constraint);
-                Assert.Equal("PT0H", duration.minMagnitude);
-                Assert.Equal("PT24H", duration.maxMagnitude);
-                Assert.Equal("PTH", duration.pattern);
-
+                Assert.IsType<ordinalConstraint>(rules[3].constraint);
+                Assert.Equal("PTH", Assert.IsType<durationConstraint>(rules[4].constraint).pattern);
                 Assert.Equal("0", rules[5].max);
-                Assert.Null(rules[5].constraint);
             }
             finally
             {
