@@ -148,15 +148,24 @@ namespace EhrReaders.Template
 				this.fileName = aFileName;
 				this.status = "";
 			}
-			catch (Exception ex)
+			catch (IOException ex)
 			{
-				if (!(ex is IOException || ex is UnauthorizedAccessException || ex is InvalidOperationException))
-				{
-					throw;
-				}
-				this.writeFileError = true;
-				this.status = string.Format("Unable to write template file '{0}': {1}", aFileName, ex.Message);
+				WriteFailed(aFileName, ex);
 			}
+			catch (UnauthorizedAccessException ex)
+			{
+				WriteFailed(aFileName, ex);
+			}
+			catch (InvalidOperationException ex)
+			{
+				WriteFailed(aFileName, ex);
+			}
+		}
+
+		private void WriteFailed(string aFileName, Exception ex)
+		{
+			this.writeFileError = true;
+			this.status = string.Format("Unable to write template file '{0}': {1}", aFileName, ex.Message);
 		}
 
 		private void Failed(string message)
