@@ -200,6 +200,7 @@ namespace TemplateTool.Tests
             var code = Assert.IsType<C_CODE_PHRASE>(codedText.attributes[0].children[0]);
             Assert.Equal("local", code.terminology_id.value);
             Assert.Equal(new[] { "at0002", "at0003" }, code.code_list);
+            Assert.Equal("at0003", code.assumed_value.code_string);
 
             var text = (C_COMPLEX_OBJECT)((C_COMPLEX_OBJECT)items.children[1]).attributes[0].children[0];
             var primitive = Assert.IsType<C_PRIMITIVE_OBJECT>(text.attributes[0].children[0]);

@@ -22,7 +22,7 @@ namespace OpenEhr.V1.Its.Xml.AM
 
 		private string referenceField;
 
-		private string assumed_valueField;
+		private CODE_PHRASE assumed_valueField;
 
 		#region Public Properties
 		public string terminology {
@@ -62,7 +62,7 @@ namespace OpenEhr.V1.Its.Xml.AM
 			}
 		}
 
-		public string assumed_value {
+		public CODE_PHRASE assumed_value {
 			get {
 				return this.assumed_valueField;
 			}

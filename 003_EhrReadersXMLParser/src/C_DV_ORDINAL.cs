@@ -16,7 +16,7 @@ namespace OpenEhr.V1.Its.Xml.AM
 		#region Private Members
 		private ORDINAL[] listField;
 
-		private string assumed_valueField;
+		private ORDINAL assumed_valueField;
 		#endregion
 
 		#region Public Properties
@@ -30,8 +30,7 @@ namespace OpenEhr.V1.Its.Xml.AM
 			}
 		}
 
-		[XmlElement(DataType="integer")]
-		public string assumed_value {
+		public ORDINAL assumed_value {
 			get {
 				return this.assumed_valueField;
 			}
