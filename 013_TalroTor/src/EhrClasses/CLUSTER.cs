@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+using EhrClasses.openEHR;
+using EhrClasses.openEHR.Common.Generic;
+using EhrClasses.openEHR.Data_structures;
+using EhrClasses.openEHR.Data_types;
+using EhrClasses.openEHR.Data_types.Constraints;
+
+namespace EhrClasses
+{
+	public class CLUSTER : ITEM, iContainer<ITEM>
+	{
+	}
+}
