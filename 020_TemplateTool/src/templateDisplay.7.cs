@@ -11,7 +11,6 @@ using TemplateTool.Annotations;
 using TemplateTool.FormDesigner;
 using TemplateTool.RMAttributes;
 using DV_PROPORTION=EhrClasses.openEHR.Data_types.DV_PROPORTION;
-using EXCLUDED_VALUE_SET=EhrClasses.openEHR.Data_types.EXCLUDED_VALUE_SET;
 
 namespace TemplateTool
 {

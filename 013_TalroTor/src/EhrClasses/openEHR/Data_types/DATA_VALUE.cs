@@ -1,14 +1,55 @@
 using System;
-using System.Collections.Generic;
-using EhrClasses;
-using EhrClasses.openEHR;
-using EhrClasses.openEHR.Common.Generic;
-using EhrClasses.openEHR.Data_structures;
 using EhrClasses.openEHR.Data_types.Constraints;
 
 namespace EhrClasses.openEHR.Data_types
 {
-	public abstract class DATA_VALUE
+	public delegate void ChangeValueEventHandler(object sender, EventArgs e);
+
+	/// <summary>
+	/// A data value and the constraint it is checked against. A plain DATA_VALUE stands for a
+	/// value of any type (or, with a CONSTRAINT_MULTIPLE, for a choice of types).
+	/// </summary>
+	public class DATA_VALUE
 	{
+		private CONSTRAINT _dataConstraint;
+
+		public event ChangeValueEventHandler ValueChanged;
+
+		public DATA_VALUE() : this(new CONSTRAINT_ANY())
+		{
+		}
+
+		public DATA_VALUE(CONSTRAINT a_constraint)
+		{
+			_dataConstraint = a_constraint;
+		}
+
+		public CONSTRAINT DataConstraint
+		{
+			get { return _dataConstraint; }
+			set { _dataConstraint = value; }
+		}
+
+		/// <summary>Sets the value from its text form; the subclasses say which.</summary>
+		public virtual void SetFromString(string a_value)
+		{
+			throw new NotSupportedException(GetType().Name + " has no text form.");
+		}
+
+		/// <summary>A copy with its own copy of the constraint and no ValueChanged handlers.</summary>
+		public DATA_VALUE Clone()
+		{
+			DATA_VALUE copy = (DATA_VALUE)MemberwiseClone();
+			copy.ValueChanged = null;
+			if (_dataConstraint != null)
+				copy._dataConstraint = _dataConstraint.Copy();
+			return copy;
+		}
+
+		protected void OnValueChanged()
+		{
+			if (ValueChanged != null)
+				ValueChanged(this, EventArgs.Empty);
+		}
 	}
 }

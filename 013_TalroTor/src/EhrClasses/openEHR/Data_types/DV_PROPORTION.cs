@@ -1,14 +1,64 @@
-using System;
-using System.Collections.Generic;
-using EhrClasses;
-using EhrClasses.openEHR;
-using EhrClasses.openEHR.Common.Generic;
-using EhrClasses.openEHR.Data_structures;
+using System.Globalization;
+using DesignByContract;
 using EhrClasses.openEHR.Data_types.Constraints;
 
 namespace EhrClasses.openEHR.Data_types
 {
+	/// <summary>
+	/// A proportion: numerator, denominator and kind. Its text form is numerator/denominator, or
+	/// numerator% for a percentage.
+	/// </summary>
 	public class DV_PROPORTION : DV_QUANTIFIED
 	{
+		private double _numerator;
+		private double _denominator = 1;
+		private ProportionKind _type = ProportionKind.RATIO;
+		private int _precision = -1;
+
+		public DV_PROPORTION() : this(new CONSTRAINT_PROPORTION())
+		{
+		}
+
+		public DV_PROPORTION(CONSTRAINT_PROPORTION a_constraint) : base(a_constraint)
+		{
+		}
+
+		public double Numerator { get { return _numerator; } }
+		public double Denominator { get { return _denominator; } }
+
+		public ProportionKind Type
+		{
+			get { return _type; }
+			set { _type = value; }
+		}
+
+		public int Precision
+		{
+			get { return _precision; }
+			set { _precision = value; }
+		}
+
+		public override void SetFromString(string a_value)
+		{
+			Check.Require(!string.IsNullOrEmpty(a_value), "proportion must not be empty.");
+			string s = TakeMagnitudeStatus(a_value);
+			double numerator, denominator = 1;
+			if (s.EndsWith("%"))
+			{
+				Check.Require(double.TryParse(s.TrimEnd('%'), NumberStyles.Float, CultureInfo.InvariantCulture, out numerator), "'" + a_value + "' is not a proportion.");
+				denominator = 100;
+				_type = ProportionKind.PERCENT;
+			}
+			else
+			{
+				string[] parts = s.Split('/', ':');
+				Check.Require(double.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out numerator), "'" + a_value + "' is not a proportion.");
+				if (parts.Length > 1)
+					Check.Require(double.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out denominator), "'" + a_value + "' is not a proportion.");
+			}
+			_numerator = numerator;
+			_denominator = denominator;
+			OnValueChanged();
+		}
 	}
 }

@@ -1,14 +1,8 @@
-using System;
-using System.Collections.Generic;
-using EhrClasses;
-using EhrClasses.openEHR;
-using EhrClasses.openEHR.Common.Generic;
-using EhrClasses.openEHR.Data_structures;
-using EhrClasses.openEHR.Data_types.Constraints;
-
 namespace EhrClasses.openEHR.Data_types
 {
+	/// <summary>An interval of ordered values, whatever their type.</summary>
 	public interface iInterval
 	{
+		DV_ORDERED LowerDvOrdered();
 	}
 }

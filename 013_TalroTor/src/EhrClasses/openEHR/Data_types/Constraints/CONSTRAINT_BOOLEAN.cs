@@ -1,14 +1,10 @@
-using System;
-using System.Collections.Generic;
-using EhrClasses;
-using EhrClasses.openEHR;
-using EhrClasses.openEHR.Common.Generic;
-using EhrClasses.openEHR.Data_structures;
-using EhrClasses.openEHR.Data_types;
-
 namespace EhrClasses.openEHR.Data_types.Constraints
 {
+	/// <summary>Constraint on a boolean; any true or false is allowed.</summary>
 	public class CONSTRAINT_BOOLEAN : CONSTRAINT
 	{
+		public CONSTRAINT_BOOLEAN() : base(ConstraintType.BOOLEAN)
+		{
+		}
 	}
 }

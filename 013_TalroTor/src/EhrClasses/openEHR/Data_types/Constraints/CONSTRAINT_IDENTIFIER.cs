@@ -1,14 +1,10 @@
-using System;
-using System.Collections.Generic;
-using EhrClasses;
-using EhrClasses.openEHR;
-using EhrClasses.openEHR.Common.Generic;
-using EhrClasses.openEHR.Data_structures;
-using EhrClasses.openEHR.Data_types;
-
 namespace EhrClasses.openEHR.Data_types.Constraints
 {
+	/// <summary>Constraint on an identifier; any identifier is allowed.</summary>
 	public class CONSTRAINT_IDENTIFIER : CONSTRAINT
 	{
+		public CONSTRAINT_IDENTIFIER() : base(ConstraintType.IDENTIFIER)
+		{
+		}
 	}
 }

@@ -1,14 +1,10 @@
-using System;
-using System.Collections.Generic;
-using EhrClasses;
-using EhrClasses.openEHR;
-using EhrClasses.openEHR.Common.Generic;
-using EhrClasses.openEHR.Data_structures;
-using EhrClasses.openEHR.Data_types;
-
 namespace EhrClasses.openEHR.Data_types.Constraints
 {
+	/// <summary>Constraint on a proportion; any ratio is allowed.</summary>
 	public class CONSTRAINT_PROPORTION : CONSTRAINT
 	{
+		public CONSTRAINT_PROPORTION() : base(ConstraintType.PROPORTION)
+		{
+		}
 	}
 }

@@ -1,14 +1,17 @@
-using System;
-using System.Collections.Generic;
-using EhrClasses;
-using EhrClasses.openEHR;
-using EhrClasses.openEHR.Common.Generic;
-using EhrClasses.openEHR.Data_structures;
-using EhrClasses.openEHR.Data_types;
-
 namespace EhrClasses.openEHR.Data_types.Constraints
 {
+	/// <summary>Constraint on a URI, saying whether it must be an EHR URI (ehr: scheme).</summary>
 	public class CONSTRAINT_URI : CONSTRAINT
 	{
+		private bool _isEhrUri;
+
+		public CONSTRAINT_URI() : base(ConstraintType.URI)
+		{
+		}
+
+		public bool IsEhrUri
+		{
+			get { return _isEhrUri; }
+		}
 	}
 }
