@@ -1,14 +1,11 @@
-using System;
-using System.Collections.Generic;
-using EhrClasses.openEHR;
 using EhrClasses.openEHR.Common.Generic;
-using EhrClasses.openEHR.Data_structures;
-using EhrClasses.openEHR.Data_types;
-using EhrClasses.openEHR.Data_types.Constraints;
 
 namespace EhrClasses
 {
+	/// <summary>An object that can be the root of an archetype.</summary>
 	public interface Archetyped
 	{
+		ARCHETYPE_ID ArchetypeID { get; }
+		bool IsArchetyped { get; }
 	}
 }

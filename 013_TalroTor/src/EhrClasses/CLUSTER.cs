@@ -1,14 +1,20 @@
-using System;
-using System.Collections.Generic;
-using EhrClasses.openEHR;
-using EhrClasses.openEHR.Common.Generic;
-using EhrClasses.openEHR.Data_structures;
-using EhrClasses.openEHR.Data_types;
-using EhrClasses.openEHR.Data_types.Constraints;
-
 namespace EhrClasses
 {
+	/// <summary>An item holding further items.</summary>
 	public class CLUSTER : ITEM, iContainer<ITEM>
 	{
+		private EhrList<ITEM> _items = new EhrList<ITEM>();
+
+		public EhrList<ITEM> Items { get { return _items; } }
+
+		public override EHR_OBJECT[] ContainedObjects()
+		{
+			return _items.ToArray();
+		}
+
+		protected override void CopyContents()
+		{
+			_items = CopyList(_items, this);
+		}
 	}
 }

@@ -1,13 +1,6 @@
-using System;
-using System.Collections.Generic;
-using EhrClasses.openEHR;
-using EhrClasses.openEHR.Common.Generic;
-using EhrClasses.openEHR.Data_structures;
-using EhrClasses.openEHR.Data_types;
-using EhrClasses.openEHR.Data_types.Constraints;
-
 namespace EhrClasses
 {
+	/// <summary>Content of a composition: a section or an entry.</summary>
 	public abstract class CONTENT_ITEM : PathedObject
 	{
 	}

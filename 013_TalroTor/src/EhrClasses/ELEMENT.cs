@@ -1,14 +1,17 @@
-using System;
-using System.Collections.Generic;
-using EhrClasses.openEHR;
-using EhrClasses.openEHR.Common.Generic;
-using EhrClasses.openEHR.Data_structures;
 using EhrClasses.openEHR.Data_types;
-using EhrClasses.openEHR.Data_types.Constraints;
 
 namespace EhrClasses
 {
+	/// <summary>A leaf item: its data value, or the reason (null flavour) there is none.</summary>
 	public class ELEMENT : ITEM
 	{
+		public DATA_VALUE DataValue { get; set; }
+		public DV_CODED_TEXT NullFlavor { get; set; }
+
+		protected override void CopyContents()
+		{
+			if (DataValue != null)
+				DataValue = DataValue.Clone();
+		}
 	}
 }

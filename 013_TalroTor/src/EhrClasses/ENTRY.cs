@@ -1,13 +1,6 @@
-using System;
-using System.Collections.Generic;
-using EhrClasses.openEHR;
-using EhrClasses.openEHR.Common.Generic;
-using EhrClasses.openEHR.Data_structures;
-using EhrClasses.openEHR.Data_types;
-using EhrClasses.openEHR.Data_types.Constraints;
-
 namespace EhrClasses
 {
+	/// <summary>A clinical statement of a composition.</summary>
 	public abstract class ENTRY : CONTENT_ITEM
 	{
 	}

@@ -1,14 +1,30 @@
-using System;
 using System.Collections.Generic;
-using EhrClasses.openEHR;
-using EhrClasses.openEHR.Common.Generic;
-using EhrClasses.openEHR.Data_structures;
-using EhrClasses.openEHR.Data_types;
-using EhrClasses.openEHR.Data_types.Constraints;
+using System.Globalization;
 
 namespace EhrClasses
 {
-	public class EhrList<T> : System.Collections.Generic.List<T>, IEhrList where T : EHR_OBJECT
+	/// <summary>The objects held in one attribute of a structure, e.g. the items of a cluster.</summary>
+	public class EhrList<T> : List<T>, IEhrList where T : EHR_OBJECT
 	{
+		/// <summary>Whether no other object of the list bears the name.</summary>
+		public bool IsUniqueName(string a_name, EHR_OBJECT a_object)
+		{
+			return !Exists(o => o != a_object && o.Name != null && o.Name.Text == a_name);
+		}
+
+		/// <summary>The name followed by the first number that makes it unique, e.g. "Pulse 2".</summary>
+		public string GetUniqueName(string a_name, EHR_OBJECT a_object)
+		{
+			int n = 2;
+			string name = a_name;
+			while (!IsUniqueName(name, a_object))
+				name = a_name + " " + (n++).ToString(CultureInfo.InvariantCulture);
+			return name;
+		}
+
+		public void RemoveItem(EHR_OBJECT a_object)
+		{
+			Remove((T)a_object);
+		}
 	}
 }

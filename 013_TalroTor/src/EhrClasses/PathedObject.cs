@@ -1,13 +1,6 @@
-using System;
-using System.Collections.Generic;
-using EhrClasses.openEHR;
-using EhrClasses.openEHR.Common.Generic;
-using EhrClasses.openEHR.Data_structures;
-using EhrClasses.openEHR.Data_types;
-using EhrClasses.openEHR.Data_types.Constraints;
-
 namespace EhrClasses
 {
+	/// <summary>An object of a structure that has a place, and so a path, under its parent.</summary>
 	public abstract class PathedObject : EHR_OBJECT
 	{
 	}

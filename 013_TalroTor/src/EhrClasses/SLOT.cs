@@ -1,14 +1,32 @@
-using System;
-using System.Collections.Generic;
-using EhrClasses.openEHR;
-using EhrClasses.openEHR.Common.Generic;
-using EhrClasses.openEHR.Data_structures;
-using EhrClasses.openEHR.Data_types;
-using EhrClasses.openEHR.Data_types.Constraints;
+using EhrClasses.openEHR.Data_structures.Constraints;
 
 namespace EhrClasses
 {
+	/// <summary>An archetype slot of a structure.</summary>
 	public class SLOT : iSlot
 	{
+		private readonly CONSTRAINT_SLOT _constraint = new CONSTRAINT_SLOT();
+
+		public string SlotName { get; set; }
+		public string NodeID { get; set; }
+		public string InsertBefore { get; set; }
+		public Occurrences Occurrences { get; set; }
+
+		public CONSTRAINT_SLOT Constraint
+		{
+			get { return _constraint; }
+		}
+
+		public bool AllowedArchetype(string a_archetypeId)
+		{
+			return _constraint.Allows(a_archetypeId);
+		}
+
+		/// <summary>Whether the archetype is named by an include pattern other than "any" (.*).</summary>
+		public bool IncludedArchetype(string a_archetypeId)
+		{
+			return _constraint.Include.Exists(p => p != ".*" && CONSTRAINT_SLOT.Matches(new System.Collections.Generic.List<string> { p }, a_archetypeId))
+				&& !CONSTRAINT_SLOT.Matches(_constraint.Exclude, a_archetypeId);
+		}
 	}
 }

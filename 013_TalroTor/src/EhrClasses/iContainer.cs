@@ -1,14 +1,8 @@
-using System;
-using System.Collections.Generic;
-using EhrClasses.openEHR;
-using EhrClasses.openEHR.Common.Generic;
-using EhrClasses.openEHR.Data_structures;
-using EhrClasses.openEHR.Data_types;
-using EhrClasses.openEHR.Data_types.Constraints;
-
 namespace EhrClasses
 {
+	/// <summary>A structure holding a list of objects.</summary>
 	public interface iContainer<T> where T : EHR_OBJECT
 	{
+		EhrList<T> Items { get; }
 	}
 }

@@ -1,13 +1,6 @@
-using System;
-using System.Collections.Generic;
-using EhrClasses;
-using EhrClasses.openEHR.Common.Generic;
-using EhrClasses.openEHR.Data_structures;
-using EhrClasses.openEHR.Data_types;
-using EhrClasses.openEHR.Data_types.Constraints;
-
 namespace EhrClasses.openEHR
 {
+	/// <summary>An entry about the care of the subject: observation, evaluation, instruction or action.</summary>
 	public abstract class CARE_ENTRY : ENTRY
 	{
 	}

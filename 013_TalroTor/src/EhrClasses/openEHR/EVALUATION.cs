@@ -1,14 +1,21 @@
-using System;
-using System.Collections.Generic;
-using EhrClasses;
-using EhrClasses.openEHR.Common.Generic;
 using EhrClasses.openEHR.Data_structures;
-using EhrClasses.openEHR.Data_types;
-using EhrClasses.openEHR.Data_types.Constraints;
 
 namespace EhrClasses.openEHR
 {
+	/// <summary>An opinion or assessment.</summary>
 	public class EVALUATION : CARE_ENTRY
 	{
+		public ITEM_STRUCTURE Data { get; set; }
+
+		public override EHR_OBJECT[] ContainedObjects()
+		{
+			return Data == null ? new EHR_OBJECT[0] : new EHR_OBJECT[] { Data };
+		}
+
+		protected override void CopyContents()
+		{
+			if (Data != null)
+				Data = (ITEM_STRUCTURE)Data.Clone(this, Data.PathPrefix);
+		}
 	}
 }

@@ -1,14 +1,20 @@
-using System;
-using System.Collections.Generic;
-using EhrClasses;
-using EhrClasses.openEHR.Common.Generic;
-using EhrClasses.openEHR.Data_structures;
-using EhrClasses.openEHR.Data_types;
-using EhrClasses.openEHR.Data_types.Constraints;
-
 namespace EhrClasses.openEHR
 {
+	/// <summary>An instruction of things to be done, as its activities.</summary>
 	public class INSTRUCTION : CARE_ENTRY
 	{
+		private EhrList<ACTIVITY> _activities = new EhrList<ACTIVITY>();
+
+		public EhrList<ACTIVITY> Activities { get { return _activities; } }
+
+		public override EHR_OBJECT[] ContainedObjects()
+		{
+			return _activities.ToArray();
+		}
+
+		protected override void CopyContents()
+		{
+			_activities = CopyList(_activities, this);
+		}
 	}
 }

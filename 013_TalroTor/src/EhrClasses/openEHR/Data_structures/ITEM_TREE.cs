@@ -1,14 +1,7 @@
-using System;
-using System.Collections.Generic;
-using EhrClasses;
-using EhrClasses.openEHR;
-using EhrClasses.openEHR.Common.Generic;
-using EhrClasses.openEHR.Data_types;
-using EhrClasses.openEHR.Data_types.Constraints;
-
 namespace EhrClasses.openEHR.Data_structures
 {
-	public class ITEM_TREE : ITEM_STRUCTURE, iContainer<ITEM>
+	/// <summary>A tree of items.</summary>
+	public class ITEM_TREE : ITEM_STRUCTURE
 	{
 	}
 }
