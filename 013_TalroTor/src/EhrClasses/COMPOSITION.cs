@@ -1,3 +1,4 @@
+using EhrClasses.openEHR;
 using EhrClasses.openEHR.Data_types;
 
 namespace EhrClasses

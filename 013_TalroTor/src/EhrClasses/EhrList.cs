@@ -1,11 +1,28 @@
 using System.Collections.Generic;
 using System.Globalization;
+using EhrClasses.openEHR.Data_structures.Constraints;
 
 namespace EhrClasses
 {
 	/// <summary>The objects held in one attribute of a structure, e.g. the items of a cluster.</summary>
 	public class EhrList<T> : List<T>, IEhrList where T : EHR_OBJECT
 	{
+		private readonly List<iSlot> _slots = new List<iSlot>();
+		private Occurrences _cardinality = new Occurrences("0..*");
+
+		/// <summary>The slots of the attribute, where archetypes can be added.</summary>
+		public List<iSlot> Slots
+		{
+			get { return _slots; }
+		}
+
+		/// <summary>How many objects the list may hold.</summary>
+		public Occurrences Cardinality
+		{
+			get { return _cardinality; }
+			set { _cardinality = value; }
+		}
+
 		/// <summary>Whether no other object of the list bears the name.</summary>
 		public bool IsUniqueName(string a_name, EHR_OBJECT a_object)
 		{

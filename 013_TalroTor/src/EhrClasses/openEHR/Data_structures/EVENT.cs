@@ -1,7 +1,7 @@
 namespace EhrClasses.openEHR.Data_structures
 {
 	/// <summary>An event of a history, with its data.</summary>
-	public abstract class EVENT : PathedObject
+	public class EVENT : PathedObject
 	{
 		public ITEM_STRUCTURE Data { get; set; }
 

@@ -36,6 +36,12 @@ namespace EhrClasses.openEHR.Data_types
 			throw new NotSupportedException(GetType().Name + " has no text form.");
 		}
 
+		/// <summary>Whether no value has been given.</summary>
+		public virtual bool isNull()
+		{
+			return true;
+		}
+
 		/// <summary>A copy with its own copy of the constraint and no ValueChanged handlers.</summary>
 		public DATA_VALUE Clone()
 		{

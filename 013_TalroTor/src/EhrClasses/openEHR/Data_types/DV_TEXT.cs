@@ -120,6 +120,11 @@ namespace EhrClasses.openEHR.Data_types
 			return text;
 		}
 
+		public override bool isNull()
+		{
+			return string.IsNullOrEmpty(_text);
+		}
+
 		public override string ToString()
 		{
 			return _text;

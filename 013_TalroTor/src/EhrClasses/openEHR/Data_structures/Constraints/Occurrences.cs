@@ -12,6 +12,11 @@ namespace EhrClasses.openEHR.Data_structures.Constraints
 
 		public Occurrences(string a_range)
 		{
+			SetFromString(a_range);
+		}
+
+		public void SetFromString(string a_range)
+		{
 			string[] parts = a_range.Split(new[] { ".." }, System.StringSplitOptions.None);
 			Check.Require(parts.Length == 2, "'" + a_range + "' is not of the form min..max.");
 			MinVal = int.Parse(parts[0], CultureInfo.InvariantCulture);

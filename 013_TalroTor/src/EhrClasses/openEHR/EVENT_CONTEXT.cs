@@ -1,6 +1,6 @@
 using EhrClasses.openEHR.Data_structures;
 
-namespace EhrClasses
+namespace EhrClasses.openEHR
 {
 	/// <summary>The context of a clinical session, with its other context structure.</summary>
 	public class EVENT_CONTEXT : PathedObject

@@ -1,0 +1,26 @@
+using EhrClasses.openEHR.Data_structures.Constraints;
+
+namespace EhrClasses.openEHR.Data_structures
+{
+	/// <summary>A slot standing in a structure's place (e.g. an action's description) for archetyped structures.</summary>
+	public class StructureSlot : PathedObject, iSlot
+	{
+		private readonly SLOT _slot = new SLOT();
+
+		public string SlotName { get { return _slot.SlotName; } }
+		string iSlot.NodeID { get { return NodeID; } }
+		public string InsertBefore { get { return _slot.InsertBefore; } }
+		Occurrences iSlot.Occurrences { get { return Occurrences; } }
+		public CONSTRAINT_SLOT Constraint { get { return _slot.Constraint; } }
+
+		public bool AllowedArchetype(string a_archetypeId)
+		{
+			return _slot.AllowedArchetype(a_archetypeId);
+		}
+
+		public bool IncludedArchetype(string a_archetypeId)
+		{
+			return _slot.IncludedArchetype(a_archetypeId);
+		}
+	}
+}
