@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using EhrClasses;
 using EhrClasses.openEHR;
 using EhrClasses.openEHR.Data_types;
-using EhrClasses.openEHR.Data_types.Quantities;
 using EhrClasses.openEHR.Data_types.Constraints;
 using TalroTor.OpenEhrV1.DataTypes.Coding;
 using TalroTor.OpenEhrV1.DataTypes.Quantity;

@@ -14,7 +14,7 @@ using ICSharpCode.TextEditor.Document;
 using ICSharpCode.TextEditor;
 using TalroTor.ComposEhr.WinControls.ConnectionTools;
 using EhrClasses;
-using EhrClasses.openEHR.Data_types.Constraints.CONSTRAINT;
+using static EhrClasses.openEHR.Data_types.Constraints.CONSTRAINT;
 
 namespace TemplateTool
 {

@@ -9,7 +9,6 @@ using EhrClasses.openEHR.Common;
 using EhrClasses.openEHR.Common.Generic;
 using EhrClasses.openEHR.Data_structures;
 using EhrClasses.openEHR.Data_structures.Constraints;
-using EhrClasses.openEHR.Data_structures.History;
 using EhrClasses.openEHR.Data_types;
 using EhrClasses.openEHR.Data_types.Constraints;
 using EhrGate.Extensions;

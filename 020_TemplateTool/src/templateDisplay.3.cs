@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using ArchetypeBuilder.ArchetypeFormats.ArchetypeDesigner;
+using EhrClasses;
+using EhrClasses.openEHR;
 using EhrClasses.openEHR.Common.Generic;
 using EhrClasses.openEHR.Data_structures;
 using EhrClasses.openEHR.Data_structures.Constraints;

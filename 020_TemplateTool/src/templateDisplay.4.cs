@@ -5,12 +5,11 @@ using System.Collections.Generic;
 
 using EhrReaders.Template;
 using EhrClasses.openEHR.Data_types;
-using EhrClasses.openEHR.Structures;
+using EhrClasses;
 using EhrClasses.openEHR.Common.Generic;
-using EhrClasses.openEHR.Data_structures.Representation;
+using EhrClasses.openEHR.Data_structures;
 using EhrClasses.openEHR.Data_structures.Constraints;
 using TemplateTool.Internationalisation;
-using EhrClasses.openEHR.Data_Types.Time;
 
 namespace TemplateTool
 {

@@ -12,17 +12,10 @@ namespace TemplateTool
     using DesignByContract;
 
     using EhrClasses;
-    using EhrClasses.openEHR.Archetyped;
     using EhrClasses.openEHR.Common.Generic;
     using EhrClasses.openEHR.Data_structures;
     using EhrClasses.openEHR.Data_structures.Constraints;
-    using EhrClasses.openEHR.Data_types.Basic;
     using EhrClasses.openEHR.Data_types.Constraints;
-    using EhrClasses.openEHR.Data_types.Quantity;
-    using EhrClasses.openEHR.Data_types.Time;
-    using EhrClasses.openEHR.Data_values;
-    using EhrClasses.openEHR.Data_values.Quantity;
-    using EhrClasses.openEHR.Namespaces;
 
     using EhrReaders.Template;
 

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using EhrClasses.openEHR.Common.Generic;
 using EhrClasses.openEHR.Data_structures.Constraints;
+using EhrClasses.openEHR.Common;
 using EhrClasses.openEHR.Data_types;
 
 namespace EhrClasses

@@ -1,4 +1,5 @@
 using EhrClasses.openEHR.Data_structures.Constraints;
+using EhrClasses.openEHR.Data_types.Constraints;
 
 namespace EhrClasses
 {

@@ -1,6 +1,6 @@
 using EhrClasses.openEHR.Common.Generic;
 
-namespace EhrClasses
+namespace EhrClasses.openEHR.Common
 {
 	/// <summary>An object that can be the root of an archetype.</summary>
 	public interface Archetyped

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
-namespace EhrClasses.openEHR.Data_structures.Constraints
+namespace EhrClasses.openEHR.Data_types.Constraints
 {
 	/// <summary>
 	/// What a slot takes: the kind of archetype (Class) and the patterns of archetype ids it
