@@ -23,11 +23,9 @@ namespace EhrClasses
 			return _constraint.Allows(a_archetypeId);
 		}
 
-		/// <summary>Whether the archetype is named by an include pattern other than "any" (.*).</summary>
 		public bool IncludedArchetype(string a_archetypeId)
 		{
-			return _constraint.Include.Exists(p => p != ".*" && CONSTRAINT_SLOT.Matches(new System.Collections.Generic.List<string> { p }, a_archetypeId))
-				&& !CONSTRAINT_SLOT.Matches(_constraint.Exclude, a_archetypeId);
+			return _constraint.Includes(a_archetypeId);
 		}
 	}
 }

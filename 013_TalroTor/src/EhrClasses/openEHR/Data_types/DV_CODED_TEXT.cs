@@ -24,7 +24,7 @@ namespace EhrClasses.openEHR.Data_types
 
 		public DV_CODED_TEXT(string a_text, CODE_PHRASE a_definingCode) : this()
 		{
-			SetText(a_text);
+			Text = a_text;
 			_definingCode = a_definingCode;
 		}
 
@@ -53,7 +53,7 @@ namespace EhrClasses.openEHR.Data_types
 			string text = m.Groups["text"].Success && m.Groups["text"].Value.Length > 0 ? m.Groups["text"].Value : code.CodeString;
 			DesignByContract.Check.Require(isAllowedValue(code.ToString()) || isAllowedValue(text), "value is not allowed: " + a_value);
 			_definingCode = code;
-			SetText(text);
+			Text = text;
 			OnValueChanged();
 		}
 

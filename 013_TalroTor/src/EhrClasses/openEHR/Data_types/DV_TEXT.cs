@@ -36,11 +36,7 @@ namespace EhrClasses.openEHR.Data_types
 		public string Text
 		{
 			get { return _text; }
-		}
-
-		protected void SetText(string a_text)
-		{
-			_text = a_text;
+			set { _text = value; }
 		}
 
 		/// <summary>The texts the constraint limits this text to.</summary>

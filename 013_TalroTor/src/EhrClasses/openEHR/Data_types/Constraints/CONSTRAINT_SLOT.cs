@@ -9,28 +9,51 @@ namespace EhrClasses.openEHR.Data_types.Constraints
 	/// </summary>
 	public class CONSTRAINT_SLOT
 	{
+		/// <summary>
+		/// The kinds of archetype a slot takes: content items with or without sections
+		/// (CLUSTERENTRY, CLUSTERITEM), care entries (OBSERVATIONITEM), item structures (ITEM),
+		/// clusters and elements (EL0), or one reference model class.
+		/// </summary>
 		public enum SlotClasses
 		{
 			EL0,
 			ITEM,
 			CLUSTERITEM,
 			CLUSTERENTRY,
-			OBSERVATIONITEM
+			OBSERVATIONITEM,
+			SECTION,
+			OBSERVATION,
+			EVALUATION,
+			INSTRUCTION,
+			ACTION,
+			ADMIN_ENTRY,
+			CLUSTER,
+			ELEMENT
 		}
 
 		public SlotClasses Class;
-		public readonly List<string> Include = new List<string>();
-		public readonly List<string> Exclude = new List<string>();
+		public readonly List<Regex> Include = new List<Regex>();
+		public readonly List<Regex> Exclude = new List<Regex>();
 
-		/// <summary>Whether an archetype id matches an include pattern and no exclude pattern.</summary>
+		/// <summary>Whether an archetype id matches an include pattern (any, when none) and no exclude pattern.</summary>
 		internal bool Allows(string a_archetypeId)
 		{
 			return (Include.Count == 0 || Matches(Include, a_archetypeId)) && !Matches(Exclude, a_archetypeId);
 		}
 
-		internal static bool Matches(List<string> a_patterns, string a_archetypeId)
+		/// <summary>Whether an archetype id is named by an include pattern other than "any" (.*).</summary>
+		internal bool Includes(string a_archetypeId)
 		{
-			return a_patterns.Exists(p => Regex.IsMatch(a_archetypeId, "^(" + p + ")$"));
+			return Matches(Include.FindAll(r => r.ToString() != ".*"), a_archetypeId) && !Matches(Exclude, a_archetypeId);
+		}
+
+		private static bool Matches(List<Regex> a_patterns, string a_archetypeId)
+		{
+			return a_patterns.Exists(r =>
+			{
+				Match m = r.Match(a_archetypeId);
+				return m.Success && m.Length == a_archetypeId.Length;
+			});
 		}
 	}
 }
