@@ -3,7 +3,12 @@ namespace EhrClasses
 	/// <summary>An item holding further items.</summary>
 	public class CLUSTER : ITEM, iContainer<ITEM>
 	{
-		private EhrList<ITEM> _items = new EhrList<ITEM>();
+		private EhrList<ITEM> _items;
+
+		public CLUSTER()
+		{
+			_items = new EhrList<ITEM>(this, "items");
+		}
 
 		public EhrList<ITEM> Items { get { return _items; } }
 
@@ -12,9 +17,14 @@ namespace EhrClasses
 			return _items.ToArray();
 		}
 
+		internal override object AttributeValue(string a_attribute)
+		{
+			return a_attribute == "items" ? _items : base.AttributeValue(a_attribute);
+		}
+
 		protected override void CopyContents()
 		{
-			_items = CopyList(_items, this);
+			_items = _items.CopyFor(this);
 		}
 	}
 }

@@ -8,6 +8,16 @@ namespace EhrClasses
 		public DATA_VALUE DataValue { get; set; }
 		public DV_CODED_TEXT NullFlavor { get; set; }
 
+		internal override object AttributeValue(string a_attribute)
+		{
+			switch (a_attribute)
+			{
+				case "value": return DataValue;
+				case "null_flavour": return NullFlavor;
+				default: return base.AttributeValue(a_attribute);
+			}
+		}
+
 		protected override void CopyContents()
 		{
 			if (DataValue != null)

@@ -1,7 +1,34 @@
+using System.Collections.Generic;
+using EhrClasses.openEHR.Common.Generic;
+using EhrClasses.openEHR.Data_types;
+
 namespace EhrClasses
 {
-	/// <summary>A clinical statement of a composition.</summary>
+	/// <summary>
+	/// A clinical statement of a composition: its language and character set, subject, provider,
+	/// other participations and the workflow it belongs to.
+	/// </summary>
 	public abstract class ENTRY : CONTENT_ITEM
 	{
+		public CODE_PHRASE Language { get; set; }
+		public CODE_PHRASE Encoding { get; set; }
+		public PARTY_PROXY Subject { get; set; }
+		public PARTY_PROXY Provider { get; set; }
+		public List<PARTICIPATION> OtherParticipations { get; set; }
+		public OBJECT_REF WorkflowID { get; set; }
+
+		internal override object AttributeValue(string a_attribute)
+		{
+			switch (a_attribute)
+			{
+				case "language": return Language;
+				case "encoding": return Encoding;
+				case "subject": return Subject;
+				case "provider": return Provider;
+				case "other_participations": return OtherParticipations;
+				case "workflow_id": return WorkflowID;
+				default: return base.AttributeValue(a_attribute);
+			}
+		}
 	}
 }

@@ -3,5 +3,8 @@ namespace EhrClasses
 	/// <summary>An EhrList whatever the type of its objects.</summary>
 	public interface IEhrList
 	{
+		bool HasPrototype(string a_id);
+		void AddItem(EHR_OBJECT a_item);
+		void AddItem(EHR_OBJECT a_item, string a_nodeId);
 	}
 }

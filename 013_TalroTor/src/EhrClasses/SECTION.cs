@@ -3,7 +3,12 @@ namespace EhrClasses
 	/// <summary>A heading under which content is grouped.</summary>
 	public class SECTION : CONTENT_ITEM, iContainer<CONTENT_ITEM>
 	{
-		private EhrList<CONTENT_ITEM> _items = new EhrList<CONTENT_ITEM>();
+		private EhrList<CONTENT_ITEM> _items;
+
+		public SECTION()
+		{
+			_items = new EhrList<CONTENT_ITEM>(this, "items");
+		}
 
 		public EhrList<CONTENT_ITEM> Items { get { return _items; } }
 
@@ -12,9 +17,14 @@ namespace EhrClasses
 			return _items.ToArray();
 		}
 
+		internal override object AttributeValue(string a_attribute)
+		{
+			return a_attribute == "items" ? _items : base.AttributeValue(a_attribute);
+		}
+
 		protected override void CopyContents()
 		{
-			_items = CopyList(_items, this);
+			_items = _items.CopyFor(this);
 		}
 	}
 }

@@ -9,13 +9,17 @@ namespace EhrClasses.openEHR
 
 		public override EHR_OBJECT[] ContainedObjects()
 		{
-			return Data == null ? new EHR_OBJECT[0] : new EHR_OBJECT[] { Data };
+			return OBSERVATION.Structures(Data);
+		}
+
+		internal override object AttributeValue(string a_attribute)
+		{
+			return a_attribute == "data" ? Data : base.AttributeValue(a_attribute);
 		}
 
 		protected override void CopyContents()
 		{
-			if (Data != null)
-				Data = (ITEM_STRUCTURE)Data.Clone(this, Data.PathPrefix);
+			Data = CopyChild(Data);
 		}
 	}
 }

@@ -1,10 +1,22 @@
+using System.Collections;
+using EhrClasses.openEHR.Common.Generic;
 using EhrClasses.openEHR.Data_structures;
+using EhrClasses.openEHR.Data_types;
 
 namespace EhrClasses.openEHR
 {
-	/// <summary>The context of a clinical session, with its other context structure.</summary>
+	/// <summary>
+	/// The context of a clinical session: its times, setting, place and health care facility,
+	/// participations and other context structure.
+	/// </summary>
 	public class EVENT_CONTEXT : PathedObject
 	{
+		public DV_DATE_TIME StartTime { get; set; }
+		public DV_DATE_TIME EndTime { get; set; }
+		public DV_CODED_TEXT Setting { get; set; }
+		public string Location { get; set; }
+		public PARTY_IDENTIFIED HealthCareFacility { get; set; }
+		public ArrayList Participations { get; set; }
 		public ITEM_STRUCTURE OtherContext { get; set; }
 
 		public override EHR_OBJECT[] ContainedObjects()
@@ -12,10 +24,24 @@ namespace EhrClasses.openEHR
 			return OtherContext == null ? new EHR_OBJECT[0] : new EHR_OBJECT[] { OtherContext };
 		}
 
+		internal override object AttributeValue(string a_attribute)
+		{
+			switch (a_attribute)
+			{
+				case "start_time": return StartTime;
+				case "end_time": return EndTime;
+				case "setting": return Setting;
+				case "location": return Location;
+				case "health_care_facility": return HealthCareFacility;
+				case "participations": return Participations;
+				case "other_context": return OtherContext;
+				default: return base.AttributeValue(a_attribute);
+			}
+		}
+
 		protected override void CopyContents()
 		{
-			if (OtherContext != null)
-				OtherContext = (ITEM_STRUCTURE)OtherContext.Clone(this, OtherContext.PathPrefix);
+			OtherContext = CopyChild(OtherContext);
 		}
 	}
 }

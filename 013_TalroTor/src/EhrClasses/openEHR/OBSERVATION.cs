@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using EhrClasses.openEHR.Data_structures;
 
 namespace EhrClasses.openEHR
@@ -9,13 +10,29 @@ namespace EhrClasses.openEHR
 
 		public override EHR_OBJECT[] ContainedObjects()
 		{
-			return Data == null ? new EHR_OBJECT[0] : new EHR_OBJECT[] { Data };
+			return Structures(Data, Protocol);
+		}
+
+		internal override object AttributeValue(string a_attribute)
+		{
+			return a_attribute == "data" ? Data : base.AttributeValue(a_attribute);
 		}
 
 		protected override void CopyContents()
 		{
-			if (Data != null)
-				Data = (HISTORY)Data.Clone(this, Data.PathPrefix);
+			base.CopyContents();
+			Data = CopyChild(Data);
+		}
+
+		internal static EHR_OBJECT[] Structures(params EHR_OBJECT[] a_structures)
+		{
+			List<EHR_OBJECT> objects = new List<EHR_OBJECT>();
+			foreach (EHR_OBJECT o in a_structures)
+			{
+				if (o != null)
+					objects.Add(o);
+			}
+			return objects.ToArray();
 		}
 	}
 }

@@ -1,8 +1,11 @@
+using EhrClasses.openEHR.Data_types;
+
 namespace EhrClasses.openEHR.Data_structures
 {
-	/// <summary>An event of a history, with its data.</summary>
+	/// <summary>An event of a history: its time and data.</summary>
 	public class EVENT : PathedObject
 	{
+		public DV_DATE_TIME Time { get; set; }
 		public ITEM_STRUCTURE Data { get; set; }
 
 		public override EHR_OBJECT[] ContainedObjects()
@@ -10,10 +13,21 @@ namespace EhrClasses.openEHR.Data_structures
 			return Data == null ? new EHR_OBJECT[0] : new EHR_OBJECT[] { Data };
 		}
 
+		internal override object AttributeValue(string a_attribute)
+		{
+			switch (a_attribute)
+			{
+				case "time": return Time;
+				case "data": return Data;
+				default: return base.AttributeValue(a_attribute);
+			}
+		}
+
 		protected override void CopyContents()
 		{
-			if (Data != null)
-				Data = (ITEM_STRUCTURE)Data.Clone(this, Data.PathPrefix);
+			Data = CopyChild(Data);
+			if (Time != null)
+				Time = (DV_DATE_TIME)Time.Clone();
 		}
 	}
 }

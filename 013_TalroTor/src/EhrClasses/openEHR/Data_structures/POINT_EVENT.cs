@@ -15,5 +15,24 @@ namespace EhrClasses.openEHR.Data_structures
 		{
 			return Offset != null && Offset.HasValue;
 		}
+
+		/// <summary>An interval event standing where this event stands, with its name, time and data.</summary>
+		public INTERVAL_EVENT ToIntervalEvent()
+		{
+			INTERVAL_EVENT e = new INTERVAL_EVENT();
+			e.NodeID = NodeID;
+			e.Meaning = Meaning;
+			e.Name = Name;
+			e.Occurrences = Occurrences;
+			e.Status = Status;
+			e.Use = Use;
+			e.Parent = Parent;
+			e.PathPrefix = PathPrefix;
+			e.Time = Time;
+			e.Data = Data;
+			if (Data != null)
+				Data.Parent = e;
+			return e;
+		}
 	}
 }

@@ -4,9 +4,13 @@ using EhrClasses.openEHR.Data_types.Constraints;
 namespace EhrClasses.openEHR.Data_structures
 {
 	/// <summary>A slot standing in a structure's place (e.g. an action's description) for archetyped structures.</summary>
-	public class StructureSlot : PathedObject, iSlot
+	public class StructureSlot : ITEM_STRUCTURE, iSlot
 	{
 		private readonly SLOT _slot = new SLOT();
+
+		public StructureSlot() : base("items")
+		{
+		}
 
 		public string SlotName { get { return _slot.SlotName; } }
 		string iSlot.NodeID { get { return NodeID; } }

@@ -36,6 +36,15 @@ namespace EhrClasses.openEHR.Data_types
 			throw new NotSupportedException(GetType().Name + " has no text form.");
 		}
 
+		/// <summary>Whether the constraint allows a value of the kind: a kind offered by a choice, the constraint's own kind, or any kind when unconstrained.</summary>
+		public virtual bool isAllowedDataType(CONSTRAINT.ConstraintType a_type)
+		{
+			CONSTRAINT_MULTIPLE choice = _dataConstraint as CONSTRAINT_MULTIPLE;
+			if (choice != null)
+				return choice.IsAllowedType(a_type);
+			return _dataConstraint == null || _dataConstraint.DataConstraintType == a_type || _dataConstraint.DataConstraintType == CONSTRAINT.ConstraintType.ANY;
+		}
+
 		/// <summary>Whether no value has been given.</summary>
 		public virtual bool isNull()
 		{

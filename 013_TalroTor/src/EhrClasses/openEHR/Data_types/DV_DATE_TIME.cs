@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using DesignByContract;
 using EhrClasses.openEHR.Data_types.Constraints;
@@ -39,9 +41,47 @@ namespace EhrClasses.openEHR.Data_types
 			OnValueChanged();
 		}
 
+		/// <summary>The date/time in ISO 8601 form.</summary>
+		public string Value
+		{
+			get { return _value; }
+		}
+
 		public override string ToString()
 		{
 			return _value;
+		}
+
+		/// <summary>Whether a is later than b; false when either has no value.</summary>
+		public static bool operator >(DV_DATE_TIME a, DV_DATE_TIME b)
+		{
+			return HaveValues(a, b) && a.Instant() > b.Instant();
+		}
+
+		/// <summary>Whether a is earlier than b; false when either has no value.</summary>
+		public static bool operator <(DV_DATE_TIME a, DV_DATE_TIME b)
+		{
+			return HaveValues(a, b) && a.Instant() < b.Instant();
+		}
+
+		private static bool HaveValues(DV_DATE_TIME a, DV_DATE_TIME b)
+		{
+			return !ReferenceEquals(a, null) && !ReferenceEquals(b, null) && a._value != null && b._value != null;
+		}
+
+		/// <summary>The instant the value stands for; a partial date is taken at its start, a time on day one.</summary>
+		private DateTimeOffset Instant()
+		{
+			string s = _value;
+			if (_time.IsMatch(s) && !_date.IsMatch(s))
+				s = "0001-01-01T" + s.TrimStart('T');
+			int dateEnd = s.IndexOf('T') < 0 ? s.Length : s.IndexOf('T');
+			string date = s.Substring(0, dateEnd);
+			if (date.Length == 4)
+				date += "-01-01";
+			else if (date.Length == 7)
+				date += "-01";
+			return DateTimeOffset.Parse(date + s.Substring(dateEnd), CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal);
 		}
 	}
 }

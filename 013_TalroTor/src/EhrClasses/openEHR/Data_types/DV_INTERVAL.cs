@@ -62,7 +62,7 @@ namespace EhrClasses.openEHR.Data_types
 		}
 
 		/// <summary>Whether the bounds of this interval are of the kind.</summary>
-		public bool isAllowedDataType(CONSTRAINT.ConstraintType a_type)
+		public override bool isAllowedDataType(CONSTRAINT.ConstraintType a_type)
 		{
 			CONSTRAINT_INTERVAL ci = DataConstraint as CONSTRAINT_INTERVAL;
 			return ci != null && ci.TypeOfInterval() == a_type;

@@ -1,15 +1,11 @@
-using System;
-using System.Collections.Generic;
-using EhrClasses;
-using EhrClasses.openEHR;
 using EhrClasses.openEHR.Common.Generic;
-using EhrClasses.openEHR.Data_structures;
-using EhrClasses.openEHR.Data_types;
-using EhrClasses.openEHR.Data_types.Constraints;
 
 namespace EhrClasses.openEHR.WorkFlow
 {
+	/// <summary>The instruction and activity an action carried out.</summary>
 	public class INSTRUCTION_DETAILS : PathedObject
 	{
+		public LOCATABLE_REF InstructionId { get; set; }
+		public string ActivityID { get; set; }
 	}
 }

@@ -1,14 +1,20 @@
-using System;
-using System.Collections.Generic;
-using EhrClasses;
-using EhrClasses.openEHR;
-using EhrClasses.openEHR.Data_structures;
-using EhrClasses.openEHR.Data_types;
-using EhrClasses.openEHR.Data_types.Constraints;
-
 namespace EhrClasses.openEHR.Common.Generic
 {
+	/// <summary>Reference to a locatable object: the version id of its top-level object and its path there.</summary>
 	public class LOCATABLE_REF : OBJECT_REF
 	{
+		private string _path;
+
+		public new UID_BASED_ID Id
+		{
+			get { return base.Id as UID_BASED_ID; }
+			set { base.Id = value; }
+		}
+
+		public string Path
+		{
+			get { return _path; }
+			set { _path = value; }
+		}
 	}
 }

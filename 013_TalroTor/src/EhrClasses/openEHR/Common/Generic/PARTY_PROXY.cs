@@ -1,14 +1,14 @@
-using System;
-using System.Collections.Generic;
-using EhrClasses;
-using EhrClasses.openEHR;
-using EhrClasses.openEHR.Data_structures;
-using EhrClasses.openEHR.Data_types;
-using EhrClasses.openEHR.Data_types.Constraints;
-
 namespace EhrClasses.openEHR.Common.Generic
 {
-	public abstract class PARTY_PROXY
+	/// <summary>A party as the record knows it, with an optional reference to it in a demographic service.</summary>
+	public class PARTY_PROXY
 	{
+		private PARTY_REF _externalRef;
+
+		public PARTY_REF ExternalRef
+		{
+			get { return _externalRef; }
+			set { _externalRef = value; }
+		}
 	}
 }

@@ -1,13 +1,6 @@
-using System;
-using System.Collections.Generic;
-using EhrClasses;
-using EhrClasses.openEHR;
-using EhrClasses.openEHR.Data_structures;
-using EhrClasses.openEHR.Data_types;
-using EhrClasses.openEHR.Data_types.Constraints;
-
 namespace EhrClasses.openEHR.Common.Generic
 {
+	/// <summary>Reference to a party in a demographic or identity service.</summary>
 	public class PARTY_REF : OBJECT_REF
 	{
 	}

@@ -1,14 +1,16 @@
-using System;
-using System.Collections.Generic;
-using EhrClasses;
-using EhrClasses.openEHR;
-using EhrClasses.openEHR.Data_structures;
 using EhrClasses.openEHR.Data_types;
-using EhrClasses.openEHR.Data_types.Constraints;
 
 namespace EhrClasses.openEHR.Common.Generic
 {
+	/// <summary>A party identified by its relationship to the subject of the record, e.g. mother.</summary>
 	public class PARTY_RELATED : PARTY_IDENTIFIED
 	{
+		private DV_CODED_TEXT _relationship;
+
+		public DV_CODED_TEXT Relationship
+		{
+			get { return _relationship; }
+			set { _relationship = value; }
+		}
 	}
 }
