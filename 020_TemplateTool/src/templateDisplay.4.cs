@@ -5,9 +5,9 @@ using System.Collections.Generic;
 
 using EhrReaders.Template;
 using EhrClasses.openEHR.Data_types;
-using EhrClasses;
+using EhrClasses.openEHR.Common;
 using EhrClasses.openEHR.Common.Generic;
-using EhrClasses.openEHR.Data_structures;
+using EhrClasses.openEHR.Data_types.Constraints;
 using EhrClasses.openEHR.Data_structures.Constraints;
 using TemplateTool.Internationalisation;
 
@@ -438,8 +438,8 @@ namespace TemplateTool
             // single-type default is not used for it.
             if (constraintOnValue is multipleConstraint == false)
             {
-                if ((node.EhrObject as ELEMENT).DataValue.DataConstraint.DataConstraintType == CONSTRAINT.ConstraintType.CODED_TEXT ||
-                    (node.EhrObject as ELEMENT).DataValue.DataConstraint.DataConstraintType == CONSTRAINT.ConstraintType.ORDINAL)
+                if ((node.EhrObject as EhrClasses.ELEMENT).DataValue.DataConstraint.DataConstraintType == CONSTRAINT.ConstraintType.CODED_TEXT ||
+                    (node.EhrObject as EhrClasses.ELEMENT).DataValue.DataConstraint.DataConstraintType == CONSTRAINT.ConstraintType.ORDINAL)
                 {
                     set_default = true;
                 }
@@ -523,7 +523,7 @@ namespace TemplateTool
 
                         // An included string becomes coded text when the element is CODED_TEXT or
                         // the string has the coded format. Empty plain strings are skipped.
-                        if (((ELEMENT)node.EhrObject).DataValue.DataConstraint.DataConstraintType == CONSTRAINT.ConstraintType.CODED_TEXT
+                        if (((EhrClasses.ELEMENT)node.EhrObject).DataValue.DataConstraint.DataConstraintType == CONSTRAINT.ConstraintType.CODED_TEXT
                             || DV_CODED_TEXT.ValidStringFormat(s))
                         {
                             included = new DV_CODED_TEXT();
