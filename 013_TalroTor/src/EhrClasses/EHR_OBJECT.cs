@@ -258,6 +258,7 @@ namespace EhrClasses
 			copy._name = _name == null ? null : (DV_TEXT)_name.Clone();
 			copy._occurrences = new Occurrences(_occurrences.ToString());
 			copy._status = ObjectStatus.Cloned;
+			copy._links = _links == null ? null : new List<Link>(_links);
 			copy.CopyContents();
 			return copy;
 		}

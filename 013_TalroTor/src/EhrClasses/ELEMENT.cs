@@ -22,6 +22,8 @@ namespace EhrClasses
 		{
 			if (DataValue != null)
 				DataValue = DataValue.Clone();
+			if (NullFlavor != null)
+				NullFlavor = (DV_CODED_TEXT)NullFlavor.Clone();
 		}
 	}
 }

@@ -30,5 +30,11 @@ namespace EhrClasses
 				default: return base.AttributeValue(a_attribute);
 			}
 		}
+
+		protected override void CopyContents()
+		{
+			if (OtherParticipations != null)
+				OtherParticipations = new List<PARTICIPATION>(OtherParticipations);
+		}
 	}
 }

@@ -19,6 +19,7 @@ namespace EhrClasses.openEHR
 
 		protected override void CopyContents()
 		{
+			base.CopyContents();
 			Data = CopyChild(Data);
 		}
 	}

@@ -24,6 +24,7 @@ namespace EhrClasses.openEHR
 
 		protected override void CopyContents()
 		{
+			base.CopyContents();
 			Protocol = CopyChild(Protocol);
 		}
 	}

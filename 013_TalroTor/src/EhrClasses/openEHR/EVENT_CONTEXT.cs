@@ -42,6 +42,8 @@ namespace EhrClasses.openEHR
 		protected override void CopyContents()
 		{
 			OtherContext = CopyChild(OtherContext);
+			if (Participations != null)
+				Participations = new ArrayList(Participations);
 		}
 	}
 }

@@ -23,13 +23,18 @@ namespace EhrClasses.openEHR.Data_structures
 
 		public EhrList<EVENT> Events { get { return _events; } }
 
-		/// <summary>Places every event under this history, so each has its parent and path.</summary>
+		/// <summary>
+		/// Makes every event of the history one in use, patterns included, each placed under the
+		/// history, so all of them are shown.
+		/// </summary>
 		public void PopulateAllEvents()
 		{
 			foreach (EVENT e in _events)
 			{
 				e.Parent = this;
 				e.PathPrefix = "events";
+				if (e.Status == ObjectStatus.Prototype)
+					e.Status = ObjectStatus.Normal;
 			}
 		}
 

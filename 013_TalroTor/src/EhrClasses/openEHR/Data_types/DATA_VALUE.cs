@@ -3,8 +3,6 @@ using EhrClasses.openEHR.Data_types.Constraints;
 
 namespace EhrClasses.openEHR.Data_types
 {
-	public delegate void ChangeValueEventHandler(object sender, EventArgs e);
-
 	/// <summary>
 	/// A data value and the constraint it is checked against. A plain DATA_VALUE stands for a
 	/// value of any type (or, with a CONSTRAINT_MULTIPLE, for a choice of types).
@@ -58,7 +56,13 @@ namespace EhrClasses.openEHR.Data_types
 			copy.ValueChanged = null;
 			if (_dataConstraint != null)
 				copy._dataConstraint = _dataConstraint.Copy();
+			copy.CopyContents();
 			return copy;
+		}
+
+		/// <summary>Gives a copy its own copies of the lists it holds.</summary>
+		protected virtual void CopyContents()
+		{
 		}
 
 		protected void OnValueChanged()

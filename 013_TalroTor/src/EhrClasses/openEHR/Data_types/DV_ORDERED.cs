@@ -7,7 +7,7 @@ namespace EhrClasses.openEHR.Data_types
 	public abstract class DV_ORDERED : DATA_VALUE
 	{
 		private ReferenceRange _normalRange;
-		private readonly List<ReferenceRange> _referenceRanges = new List<ReferenceRange>();
+		private List<ReferenceRange> _referenceRanges = new List<ReferenceRange>();
 		private CODE_PHRASE _normalStatus;
 
 		protected DV_ORDERED(CONSTRAINT a_constraint) : base(a_constraint)
@@ -29,6 +29,11 @@ namespace EhrClasses.openEHR.Data_types
 		{
 			get { return _normalStatus; }
 			set { _normalStatus = value; }
+		}
+
+		protected override void CopyContents()
+		{
+			_referenceRanges = new List<ReferenceRange>(_referenceRanges);
 		}
 	}
 }

@@ -116,6 +116,11 @@ namespace EhrClasses.openEHR.Data_types
 			return text;
 		}
 
+		protected override void CopyContents()
+		{
+			_mappings = new List<TERM_MAPPING>(_mappings);
+		}
+
 		public override bool isNull()
 		{
 			return string.IsNullOrEmpty(_text);

@@ -1,4 +1,3 @@
-using System;
 using System.Globalization;
 
 namespace EhrClasses.openEHR.Data_types.Constraints
