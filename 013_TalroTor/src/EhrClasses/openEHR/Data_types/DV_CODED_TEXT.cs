@@ -57,10 +57,10 @@ namespace EhrClasses.openEHR.Data_types
 			OnValueChanged();
 		}
 
-		/// <summary>The text form: terminology::code|text|.</summary>
+		/// <summary>The text the code is shown as.</summary>
 		public string ToText()
 		{
-			return _definingCode + "|" + Text + "|";
+			return Text;
 		}
 	}
 }

@@ -54,7 +54,7 @@ namespace EhrClasses.openEHR.Data_types
 
 		public override string ToString()
 		{
-			return _value.ToString(CultureInfo.InvariantCulture) + "|" + (_symbol == null ? "" : _symbol.ToText());
+			return _value.ToString(CultureInfo.InvariantCulture) + "|" + (_symbol == null ? "" : _symbol.DefiningCode + "|" + _symbol.Text + "|");
 		}
 	}
 }

@@ -9,7 +9,8 @@ namespace EhrClasses.openEHR.Data_types.Constraints
 		/// <summary>
 		/// The kinds of constrained value. Several names stand for one kind: the reference model
 		/// names (DV_TEXT ...), the archetype constraint names (CONSTRAINT_INTEGER ...) and the
-		/// property names of the query designer (Text, Coded ...).
+		/// property names of the query designer (Text, Coded ...). A text, free or drawn from a
+		/// terminology, is TEXT; a coded text, from a term set or not, is CODED_TEXT.
 		/// </summary>
 		public enum ConstraintType
 		{
@@ -17,8 +18,6 @@ namespace EhrClasses.openEHR.Data_types.Constraints
 			ANY,
 			TEXT,
 			CODED_TEXT,
-			TERMSET,
-			TERMINOLOGY_CODE,
 			BOOLEAN,
 			COUNT,
 			QUANTITY,
@@ -59,6 +58,8 @@ namespace EhrClasses.openEHR.Data_types.Constraints
 			DV_IDENTIFIER = IDENTIFIER,
 			DV_PARSABLE = PARSABLE,
 
+			TERMSET = CODED_TEXT,
+			TERMINOLOGY_CODE = TEXT,
 			INTEGER = COUNT,
 			CONSTRAINT_INTEGER = COUNT,
 			CONSTRAINT_REAL = QUANTITY,
@@ -67,7 +68,7 @@ namespace EhrClasses.openEHR.Data_types.Constraints
 			CONSTRAINT_INTERVAL = INTERVAL,
 			CONSTRAINT_CODE = PARSABLE,
 			CONSTRAINT_CODE_DV_TEXT = CODED_TEXT,
-			CONSTRAINT_TERMINOLOGY = TERMINOLOGY_CODE,
+			CONSTRAINT_TERMINOLOGY = TEXT,
 
 			Text = TEXT,
 			Coded = CODED_TEXT,
@@ -108,7 +109,6 @@ namespace EhrClasses.openEHR.Data_types.Constraints
 				case ConstraintType.PARSABLE: return "PARSABLE";
 				case ConstraintType.MULTIPLE: return "MULTIPLE";
 				case ConstraintType.BOOLEAN: return "BOOLEAN";
-				case ConstraintType.TERMINOLOGY_CODE: return "TERMINOLOGY_CODE";
 				default: return System.Enum.GetName(typeof(ConstraintType), DataConstraintType);
 			}
 		}

@@ -83,7 +83,7 @@ namespace EhrClasses.openEHR.Data_types.Constraints
 					return false;
 				if (ct.TerminologyId == a_terminology)
 					return true;
-				return ct.DataConstraintType == ConstraintType.TERMSET && ct.IsAllowed(a_terminology + "::" + a_code);
+				return ct.TextType == CONSTRAINT_TEXT.TextConstraintType.TermSetOnly && ct.IsAllowed(a_terminology + "::" + a_code);
 			}));
 		}
 

@@ -34,21 +34,13 @@ namespace EhrClasses.openEHR.Data_types.Constraints
 			set { _textType = value; }
 		}
 
+		/// <summary>CODED_TEXT for coded and term set constraints, otherwise TEXT.</summary>
 		public override ConstraintType DataConstraintType
 		{
 			get
 			{
-				switch (_textType)
-				{
-					case TextConstraintType.TermSetOnly:
-						return ConstraintType.TERMSET;
-					case TextConstraintType.Coded:
-					case TextConstraintType.Terminology:
-					case TextConstraintType.QueryOnly:
-						return ConstraintType.CODED_TEXT;
-					default:
-						return ConstraintType.TEXT;
-				}
+				return _textType == TextConstraintType.Coded || _textType == TextConstraintType.TermSetOnly
+					? ConstraintType.CODED_TEXT : ConstraintType.TEXT;
 			}
 		}
 
