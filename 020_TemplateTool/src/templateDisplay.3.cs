@@ -4,7 +4,6 @@ using System.Text;
 using System.Windows.Forms;
 using ArchetypeBuilder.ArchetypeFormats.ArchetypeDesigner;
 using EhrClasses.openEHR.Common.Generic;
-using EhrClasses.openEHR.Data_structures;
 using EhrClasses.openEHR.Data_structures.Constraints;
 using EhrClasses.openEHR.Data_types;
 using EhrClasses.openEHR.Data_types.Constraints;
