@@ -62,7 +62,7 @@ namespace TemplateTool.Tests
             Assert.False(systolicValue.list[0].magnitude.upper_included);
             var position = (C_CODE_PHRASE)Node(definition, items + "[at0006]/value/defining_code");
             Assert.Equal(new[] { "at0007", "at0008" }, position.code_list);
-            Assert.Equal("at0008", position.assumed_value);
+            Assert.Equal("at0008", position.assumed_value.code_string);
             var confidence = (C_DV_ORDINAL)Node(definition, items + "[at0009]/value");
             Assert.Equal(new[] { "1:at0010", "2:at0011" }, confidence.list.Select(o => o.value + ":" + o.symbol.defining_code.code_string));
             Assert.Equal("ac0001", ((CONSTRAINT_REF)Node(definition, items + "[at0012]/value/defining_code")).reference);

@@ -303,7 +303,8 @@ namespace Adl
 					}
 					ordinal.list = items.ToArray();
 				}
-				ordinal.assumed_value = block.Value("assumed_value");
+				if (block["assumed_value"] != null)
+					ordinal.assumed_value = Assumed(ordinal.list, block["assumed_value"].Value("value"));
 				ordinal.rm_type_name = "DV_ORDINAL";
 				result = ordinal;
 			}
@@ -393,7 +394,7 @@ namespace Adl
 				int semicolon = codes.IndexOf(';');
 				if (semicolon >= 0)
 				{
-					phrase.assumed_value = codes.Substring(semicolon + 1).Trim();
+					phrase.assumed_value = CodePhrase(phrase.terminology_id.value + "::" + codes.Substring(semicolon + 1));
 					codes = codes.Substring(0, semicolon);
 				}
 				List<string> list = new List<string>();
@@ -425,11 +426,18 @@ namespace Adl
 			C_DV_ORDINAL result = new C_DV_ORDINAL();
 			result.list = list.ToArray();
 			if (scanner.TryChar(';'))
-				result.assumed_value = scanner.Token("}");
+				result.assumed_value = Assumed(result.list, scanner.Token("}"));
 			result.rm_type_name = "DV_ORDINAL";
 			result.node_id = "";
 			result.occurrences = IntegerInterval("1..1");
 			return result;
+		}
+
+		/// <summary>The ordinal of the list whose value is the assumed value.</summary>
+		private static ORDINAL Assumed(ORDINAL[] list, string value)
+		{
+			int number = int.Parse(value.Trim(), CultureInfo.InvariantCulture);
+			return Array.Find(list, delegate(ORDINAL ordinal) { return ordinal.value == number; });
 		}
 
 		private static ORDINAL Ordinal(string value, string code)
