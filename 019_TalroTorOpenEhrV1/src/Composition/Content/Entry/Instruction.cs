@@ -1,0 +1,20 @@
+using TalroTor.OpenEhrV1.DataTypes.Encapsulated;
+using TalroTor.OpenEhrV1.DataTypes.Quantity.DateTime;
+using TalroTor.OpenEhrV1.DataTypes.Text;
+
+namespace TalroTor.OpenEhrV1.Composition.Content.Entry
+{
+    /// <summary>
+    /// The openEHR INSTRUCTION: an order of activities to be carried out, with its narrative.
+    /// </summary>
+    public partial class Instruction : CareEntry
+    {
+        public DvText Narrative { get; set; }
+
+        public DvDateTime ExpiryTime { get; set; }
+
+        public DvParsable WfDefinition { get; set; }
+
+        public Support.Assumed.List<Activity> Activities { get; set; }
+    }
+}
