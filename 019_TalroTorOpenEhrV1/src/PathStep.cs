@@ -81,7 +81,9 @@ namespace TalroTor.OpenEhrV1
                 if (Depth(text, expression.Index) != 1)
                     continue;
                 int end = expression.Index + expression.Length;
-                Capture path = TopLevel(text, match.Groups["predicate_path"], expression.Index, end);
+                // At the first level the compared path is a fullPath, which may carry predicates
+                // of its own; predicate_path is the form inside those.
+                Capture path = TopLevel(text, match.Groups["fullPath"], expression.Index, end);
                 Capture op = TopLevel(text, match.Groups["predicate_path_operator"], expression.Index, end);
                 Capture criteria = TopLevel(text, match.Groups["predicate_criteria"], expression.Index, end);
                 if (path == null || op == null || criteria == null)

@@ -1,0 +1,95 @@
+using System;
+using TalroTor.OpenEhrV1;
+using TalroTor.OpenEhrV1.Common.Archetyped;
+using TalroTor.OpenEhrV1.Composition;
+using TalroTor.OpenEhrV1.Composition.Content;
+using TalroTor.OpenEhrV1.Composition.Content.Entry;
+using TalroTor.OpenEhrV1.DataStructures.History;
+using TalroTor.OpenEhrV1.DataStructures.ItemStructure;
+using TalroTor.OpenEhrV1.DataStructures.ItemStructure.Representation;
+using TalroTor.OpenEhrV1.DataTypes.Quantity;
+using TalroTor.OpenEhrV1.DataTypes.Text;
+using TalroTor.OpenEhrV1.Support.Identification;
+using Xunit;
+using OeList = TalroTor.OpenEhrV1.Support.Assumed;
+
+namespace TemplateTool.Tests
+{
+    public class RmPathTests
+    {
+        private const string Observation = "/content[openEHR-EHR-OBSERVATION.bp.v1]";
+        private const string Items = Observation + "/data[at0001]/events[at0006]/data[at0003]/items";
+
+        private static Element NewElement(string name, double magnitude)
+        {
+            return new Element { ArchetypeNodeId = "at0004", Name = new DvText(name), Value = new DvQuantity(magnitude, "mm[Hg]") };
+        }
+
+        /// <summary>
+        /// A blood pressure composition whose two readings share node id at0004 and differ by name.
+        /// </summary>
+        private static Composition NewComposition()
+        {
+            ItemTree tree = new ItemTree { ArchetypeNodeId = "at0003", Name = new DvText("blood pressure"),
+                Items = new OeList.List<Item> { NewElement("Systolic", 120), NewElement("Diastolic", 80) } };
+            PointEvent<ItemStructure> anyEvent = new PointEvent<ItemStructure> { ArchetypeNodeId = "at0006", Name = new DvText("any event"), Data = tree };
+            History<ItemStructure> history = new History<ItemStructure> { ArchetypeNodeId = "at0001", Name = new DvText("history"),
+                Events = new OeList.List<Event<ItemStructure>> { anyEvent } };
+            Observation observation = new Observation { ArchetypeNodeId = "openEHR-EHR-OBSERVATION.bp.v1", Name = new DvText("Blood pressure"),
+                ArchetypeDetails = new Archetyped(new ArchetypeId("openEHR-EHR-OBSERVATION.bp.v1"), null, "1.0.1"), Data = history };
+            return new Composition { ArchetypeNodeId = "openEHR-EHR-COMPOSITION.encounter.v1", Name = new DvText("Encounter"),
+                Content = new OeList.List<ContentItem> { observation } };
+        }
+
+        [Fact]
+        public void PathIsParsedIntoStepsAndResolvedOnComposition()
+        {
+            Path path = new Path(Items + "[at0004 and name/value='Systolic']/value");
+            Assert.Equal("content", path.CurrentAttribute);
+            Assert.Equal("openEHR-EHR-OBSERVATION.bp.v1", path.Current.ArchetypeId);
+            path.MoveLast();
+            Assert.Equal("value", path.CurrentAttribute);
+            Assert.False(path.IsCurrentIdentified);
+            Assert.True(path.PrecedingStep());
+            Assert.Equal("at0004", path.Current.NodeId);
+            Assert.Equal("Systolic", path.Current.NameValue);
+            Assert.Equal(Items + "[at0004 and name/value='Systolic']", path.Current.Path);
+
+            Composition composition = NewComposition();
+            DvQuantity systolic = (DvQuantity)composition.ItemAtPath(path.ToString());
+            Assert.Equal(120, systolic.Magnitude);
+            Assert.Same(systolic, new Path(path.ToString()).ItemAtPath(composition));
+        }
+
+        [Fact]
+        public void PredicatesSelectByArchetypeIdNodeIdAndName()
+        {
+            Composition composition = NewComposition();
+
+            Assert.True(composition.PathUnique(Observation));
+            Assert.Equal("bp", ((Locatable)composition.ItemAtPath(Observation)).Concept);
+            Assert.False(composition.PathExists("/content[openEHR-EHR-OBSERVATION.other.v1]"));
+
+            Assert.True(composition.PathExists(Items + "[at0004]"));
+            Assert.False(composition.PathUnique(Items + "[at0004]"));
+            Assert.Equal(2, composition.ItemsAtPath(Items + "[at0004]").Count);
+
+            Element diastolic = (Element)composition.ItemAtPath(Items + "[at0004, 'Diastolic']");
+            Assert.Equal(80, ((DvQuantity)diastolic.Value).Magnitude);
+            Assert.Equal(Items + "[at0004 and name/value='Diastolic']", composition.PathOfItem(diastolic));
+            Assert.Equal(80, ((DvQuantity)composition.ItemAtPath(Items + "[name/value='Diastolic']/value")).Magnitude);
+            Assert.Same(composition.ItemAtPath(Items + "[at0004]"), composition.ItemAtPath(Items + "[1]"));
+        }
+
+        [Fact]
+        public void PathThatDoesNotExistFindsNothing()
+        {
+            Composition composition = NewComposition();
+
+            Assert.False(composition.PathExists(Items + "[at0005]"));
+            Assert.Null(composition.ItemAtPath(Items + "[at0005]/value"));
+            Assert.Empty(composition.ItemsAtPath(Observation + "/protocol"));
+            Assert.Throws<ArgumentException>(() => new Path("/content[at0001"));
+        }
+    }
+}
