@@ -242,7 +242,7 @@ namespace TalroTor.EhrGate.ArchetypedBuilder
             validationMessage = null;
             // A deleted version is rejected outright rather than reported through
             // ValidationMessage, so callers see an exception, not a false result.
-            if (LifecycleState == OpenEhrFactory.DvCodedText(OpenEhrV1.Terminology.VersionLifecycleState.deleted))
+            if (LifecycleState == OpenEhrFactory.Instance.DvCodedText(OpenEhrV1.Terminology.VersionLifecycleState.deleted))
                 throw new NotSupportedException("Deleted directory version not supported");
 
             else if (Data == null)

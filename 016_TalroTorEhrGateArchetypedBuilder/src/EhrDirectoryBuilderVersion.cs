@@ -12,14 +12,12 @@ using TalroTor.OpenEhrV1.Ehr;
 using TalroTor.OpenEhrV1.Composition;
 using TalroTor.OpenEhrV1.DataTypes.Basic;
 using TalroTor.OpenEhrV1.Composition.Content.Entry;
-using TalroTor.OpenEhrV1.DataStructures.Item;
 using TalroTor.OpenEhrV1.DataTypes.Text;
 using TalroTor.OpenEhrV1.Support.Identification;
 using TalroTor.OpenEhrV1.Terminology;
 using TalroTor.OpenEhrV1.Validation;
 using TalroTor.OpenEhrV1.Support;
 using ArchetypedObjectReference = TalroTor.OpenEhrV1.Support.Identification.ObjectRef;
-using CNamedConstraint = TalroTor.OpenEhrV1.AM.Archetype.ConstraintModel.Primitive.CNamedConstraint;
 
 #endregion
 

@@ -9,10 +9,8 @@ using TalroTor.OpenEhrV1.Common.Archetyped;
 using TalroTor.OpenEhrV1.Common.ChangeControl;
 using TalroTor.OpenEhrV1.Common.Directory;
 using TalroTor.OpenEhrV1.Common.Generic;
-using TalroTor.OpenEhrV1.Common.PartyIdentified;
 using TalroTor.OpenEhrV1.Composition;
 using TalroTor.OpenEhrV1.Composition.Content.Entry;
-using TalroTor.OpenEhrV1.DataStructures.Item;
 using TalroTor.OpenEhrV1.DataTypes.Basic;
 using TalroTor.OpenEhrV1.DataTypes.Text;
 using TalroTor.OpenEhrV1.Ehr;
@@ -20,7 +18,6 @@ using TalroTor.OpenEhrV1.Support.Identification;
 using TalroTor.OpenEhrV1.Terminology;
 using TalroTor.OpenEhrV1.Validation;
 using TalroTor.OpenEhrV1.Validation.Configuration;
-using CNamedConstraint = TalroTor.OpenEhrV1.AM.Archetype.ConstraintModel.Primitive.CNamedConstraint;
 
 namespace TalroTor.EhrGate.ArchetypedBuilder
 {

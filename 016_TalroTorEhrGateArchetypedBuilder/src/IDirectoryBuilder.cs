@@ -8,7 +8,6 @@ using TalroTor.OpenEhrV1.Common.Generic;
 using TalroTor.OpenEhrV1.Composition;
 using TalroTor.OpenEhrV1.DataTypes.Basic;
 using TalroTor.OpenEhrV1.Composition.Content.Entry;
-using TalroTor.OpenEhrV1.DataStructures.Item;
 using TalroTor.OpenEhrV1.DataTypes.Text;
 using TalroTor.OpenEhrV1.Support.Identification;
 using TalroTor.OpenEhrV1.Terminology;

@@ -6,7 +6,6 @@ using TalroTor.OpenEhrV1.DataTypes.Text;
 using TalroTor.OpenEhrV1.Ehr;
 using TalroTor.OpenEhrV1.Support.Identification;
 using TalroTor.OpenEhrV1.Validation;
-using CNamedConstraint = TalroTor.OpenEhrV1.AM.Archetype.ConstraintModel.Primitive.CNamedConstraint;
 
 namespace TalroTor.EhrGate.ArchetypedBuilder
 {

@@ -887,7 +887,7 @@ namespace TalroTor.EhrGate
 		{
 			// The change type enum is converted to its coded text form and the commit then follows
 			// the coded text overload.
-			CommitContribution(committer, comment, TalroTor.OpenEhrV1.OpenEhrFactory.DvCodedText(changeType));
+			CommitContribution(committer, comment, TalroTor.OpenEhrV1.OpenEhrFactory.Instance.DvCodedText(changeType));
 		}
 
 		/// <summary>

@@ -27,7 +27,6 @@ using TalroTor.OpenEhrV1.Composition;
 using TalroTor.OpenEhrV1.Composition.Content;
 using TalroTor.OpenEhrV1.Composition.Content.Entry;
 using TalroTor.OpenEhrV1.Composition.Content.Navigation;
-using TalroTor.OpenEhrV1.Composition.Content.Structure;
 using TalroTor.OpenEhrV1.DataTypes.Basic;
 using TalroTor.OpenEhrV1.DataTypes.Encapsulated;
 using TalroTor.OpenEhrV1.DataTypes.Quantity;

@@ -1,7 +1,6 @@
 using DesignByContract;
 
 using TalroTor.OpenEhrV1.Common.Archetyped;
-using TalroTor.OpenEhrV1.PrimitiveTypes;
 using System.Collections.Generic;
 using TalroTor.EhrGateApi;
 using System.Collections;
