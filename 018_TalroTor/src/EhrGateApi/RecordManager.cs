@@ -103,7 +103,7 @@ namespace TalroTor.EhrGateApi
 
             // The contribution audit must agree with the version: the same committer, the change
             // type Deleted, and the current time in UTC.
-            TalroTor.OpenEhrV1.Common.Generic.AuditDetails audits = new TalroTor.OpenEhrV1.Common.Generic.AuditDetails(serverSystemId.Value, new TalroTor.OpenEhrV1.DataTypes.Quantity.DateTime.DvDateTime(DateTime.UtcNow), TalroTor.OpenEhrV1.OpenEhrFactory.DvCodedText(TalroTor.OpenEhrV1.Terminology.AuditChangeType.Deleted), committer, null);
+            TalroTor.OpenEhrV1.Common.Generic.AuditDetails audits = new TalroTor.OpenEhrV1.Common.Generic.AuditDetails(serverSystemId.Value, new TalroTor.OpenEhrV1.DataTypes.Quantity.DateTime.DvDateTime(DateTime.UtcNow), TalroTor.OpenEhrV1.OpenEhrFactory.Instance.DvCodedText(TalroTor.OpenEhrV1.Terminology.AuditChangeType.Deleted), committer, null);
 
             // The deletion is committed as a contribution that holds this single version.
             TalroTor.EhrBank.CommitStatus status = session.EhrServer.CommitContribution(session.SessionId, ehrId, audits, new TalroTor.OpenEhrV1.Common.ChangeControl.IVersion[] { ver }); 
