@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate;
+using Lanrafen.KnowledgeTools.ArchetypeBuilder;
 using OpenEhr.V1.Its.Xml.AM;
 using Xunit;
 
@@ -10,10 +12,14 @@ namespace TemplateTool.Tests
     {
         const string BloodPressure = "openEHR-EHR-OBSERVATION.blood_pressure.v1";
 
-        static ARCHETYPE Read(string id)
+        static ArchetypeObjectCache Archetypes(string folder)
         {
-            return Adl.AdlParser.Parse(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "repository", id + ".adl")));
+            var repository = new TemplateRepository();
+            repository.SetArchetypePaths(folder, null);
+            return new ArchetypeObjectCache(repository);
         }
+
+        static readonly string RepositoryFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "repository");
 
         /// <summary>The object at a path of attribute[node id] steps; a step without a node id takes the attribute's first object.</summary>
         static C_OBJECT Node(C_OBJECT node, string path)
@@ -35,7 +41,7 @@ namespace TemplateTool.Tests
         [Fact]
         public void ArchetypeReadsWithItsTermsAndConstraints()
         {
-            ARCHETYPE archetype = Read(BloodPressure);
+            ARCHETYPE archetype = Archetypes(RepositoryFolder).Get(BloodPressure);
 
             Assert.Equal(BloodPressure, archetype.archetype_id.value);
             Assert.Equal("at0000", archetype.concept);
@@ -85,6 +91,32 @@ namespace TemplateTool.Tests
             Assert.Equal("archetype_id/value", ((EXPR_LEAF)include.left_operand).item);
             Assert.Equal(@"openEHR-EHR-CLUSTER\.device(-[a-zA-Z0-9_]+)*\.v1", ((C_STRING)((EXPR_LEAF)include.right_operand).item).pattern);
             Assert.Equal(@"archetype_id/value matches {/openEHR-EHR-CLUSTER\.device-draft\.v1/}", device.excludes[0].string_expression);
+        }
+
+        [Fact]
+        public void DigestLeavesTheDescriptionOutWhicheverFormTheArchetypeIsIn()
+        {
+            ArchetypeObjectCache archetypes = Archetypes(RepositoryFolder);
+            Assert.Null(archetypes.GetDigest("openEHR-EHR-OBSERVATION.absent.v1"));
+            ARCHETYPE archetype = archetypes.Get(BloodPressure);
+            string digest = archetypes.GetDigest(BloodPressure);
+            Assert.Equal(archetype.description.other_details.Single(d => d.id == "MD5-CAM-1.0.1").Value, digest);
+
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(folder);
+            try
+            {
+                archetype.description.lifecycle_state = "Published";
+                using (var stream = File.Create(Path.Combine(folder, BloodPressure + ".xml")))
+                {
+                    new System.Xml.Serialization.XmlSerializer(typeof(ARCHETYPE)).Serialize(stream, archetype);
+                }
+                Assert.Equal(digest, Archetypes(folder).GetDigest(BloodPressure));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
         }
     }
 }
