@@ -1,14 +1,15 @@
 // Stand-in for the openEHR reference ADL 1.4 parser (not to be had here): cADL, the constraint part
 // of ADL (the definition section), read into the OpenEhr.V1.Its.Xml.AM constraint classes.
-// Covered: complex objects with node ids, occurrences and "matches {*}"; attributes with existence
-// and cardinality (an attribute with a cardinality is a C_MULTIPLE_ATTRIBUTE, all others
-// C_SINGLE_ATTRIBUTE: the reference model is not consulted); archetype slots (allow_archetype) with
-// include / exclude assertions of the form "path matches {/pattern/}"; use_node internal
-// references; constraint references [acNNNN]; code phrases [terminology::code, code; assumed];
-// ordinals n|[terminology::code]; C_DV_QUANTITY and C_DV_ORDINAL dADL blocks; primitives: string
-// lists and /patterns/, integer and real lists and intervals, booleans, date, time, date/time and
-// duration patterns. Assumed values of primitives are read and dropped (the model has no place for
-// them); date, time and duration values or intervals are not covered.
+// Covered: complex objects (generic type names too) with node ids, occurrences and "matches {*}";
+// attributes with existence and cardinality (an attribute with a cardinality is a
+// C_MULTIPLE_ATTRIBUTE, all others C_SINGLE_ATTRIBUTE: the reference model is not consulted);
+// archetype slots (allow_archetype) with include / exclude assertions of the form
+// "path matches {/pattern/}"; use_node internal references; constraint references [acNNNN]; code
+// phrases [terminology::code, code; assumed]; ordinals n|[terminology::code], with an assumed
+// value; C_DV_QUANTITY and C_DV_ORDINAL dADL blocks; primitives: string lists and /patterns/,
+// integer and real lists and intervals, booleans, date, time, date/time and duration patterns.
+// Assumed values of primitives are read and dropped (the model has no place for them); date, time
+// and duration values or intervals are not covered.
 namespace Adl
 {
 	using System;
@@ -22,6 +23,8 @@ namespace Adl
 		/// <summary>The openEHR operator kind code of "matches".</summary>
 		private const int OperatorMatches = 2007;
 
+		private static readonly Regex NumberInterval = new Regex(@"^[\s\d.<>=*+-]*$");
+		private static readonly Regex GenericAhead = new Regex(@"\G<\s*[A-Z][A-Za-z0-9_]*(\s*,\s*[A-Z][A-Za-z0-9_]*)*\s*>");
 		private static readonly Regex OrdinalAhead = new Regex(@"\G[-+]?\d+\s*\|\s*\[");
 		private static readonly Regex BooleanAhead = new Regex(@"\G(?i:true|false)\b");
 		private static readonly Regex DateTimePattern = new Regex(@"\G[yY]{4}-[mM?X]{2}-[dD?X]{2}T[hH]{2}(:[mM?X]{2}(:[sS?X]{2})?)?");
@@ -39,7 +42,7 @@ namespace Adl
 		/// <summary>Reads the root object of a definition section.</summary>
 		public C_COMPLEX_OBJECT ReadDefinition()
 		{
-			return ReadComplexObject(scanner.Word());
+			return ReadComplexObject(TypeName());
 		}
 
 		private C_COMPLEX_OBJECT ReadComplexObject(string type)
@@ -187,11 +190,11 @@ namespace Adl
 			if (scanner.TryWord("use_node"))
 			{
 				ARCHETYPE_INTERNAL_REF reference = new ARCHETYPE_INTERNAL_REF();
-				ReadObjectHead(reference, scanner.Word());
+				ReadObjectHead(reference, TypeName());
 				reference.target_path = scanner.Token("}");
 				return reference;
 			}
-			string type = scanner.Word();
+			string type = TypeName();
 			if (scanner.Peek() == '<')
 				return ReadDomainType(type);
 			return ReadComplexObject(type);
@@ -200,7 +203,7 @@ namespace Adl
 		private ARCHETYPE_SLOT ReadSlot()
 		{
 			ARCHETYPE_SLOT slot = new ARCHETYPE_SLOT();
-			ReadObjectHead(slot, scanner.Word());
+			ReadObjectHead(slot, TypeName());
 			ExpectMatches();
 			scanner.Expect('{');
 			List<ASSERTION> includes = new List<ASSERTION>();
@@ -330,6 +333,8 @@ namespace Adl
 		{
 			scanner.Expect('|');
 			string interval = scanner.Until('|');
+			if (!NumberInterval.IsMatch(interval))
+				throw scanner.Error("only integer and real intervals are covered");
 			if (interval.Replace("..", "").IndexOf('.') >= 0)
 			{
 				C_REAL real = new C_REAL();
@@ -457,6 +462,14 @@ namespace Adl
 			result.occurrences = IntegerInterval("1..1");
 			result.item = item;
 			return result;
+		}
+
+		/// <summary>A type name, generic ones such as DV_INTERVAL&lt;DV_COUNT&gt; with their parameters.</summary>
+		private string TypeName()
+		{
+			string name = scanner.Word();
+			string parameters = scanner.TryTake(GenericAhead);
+			return parameters == null ? name : name + Regex.Replace(parameters, @"\s", "");
 		}
 
 		/// <summary>"matches {text}": the text between the braces.</summary>

@@ -15,7 +15,7 @@ namespace Adl
 		public readonly List<KeyValuePair<string, DadlNode>> Keyed = new List<KeyValuePair<string, DadlNode>>();
 		public readonly List<string> Values = new List<string>();
 
-		private static readonly Regex KeyAhead = new Regex(@"\G\[[^\]]*\]\s*=");
+		private static readonly Regex KeyAhead = new Regex(@"\G\[\s*(""([^""\\]|\\.)*""|[^\]""]*)\s*\]\s*=");
 		private static readonly Regex AttributeAhead = new Regex(@"\G[A-Za-z_]\w*\s*=");
 
 		/// <summary>Reads attributes (name = &lt;...&gt;) up to the end of the scanner's text.</summary>
