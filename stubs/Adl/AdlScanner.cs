@@ -76,13 +76,6 @@ namespace Adl
 			return pos < end ? text[pos] : '\0';
 		}
 
-		/// <summary>The character <paramref name="offset"/> places after the next one that is not white space.</summary>
-		public char PeekAt(int offset)
-		{
-			SkipSpace();
-			return pos + offset < end ? text[pos + offset] : '\0';
-		}
-
 		public bool TryChar(char c)
 		{
 			if (Peek() != c)
@@ -110,12 +103,6 @@ namespace Adl
 				return false;
 			pos = after;
 			return true;
-		}
-
-		public void ExpectWord(string word)
-		{
-			if (!TryWord(word))
-				throw Error("'" + word + "' expected");
 		}
 
 		/// <summary>An identifier: a letter or '_' and then letters, digits and '_'.</summary>
