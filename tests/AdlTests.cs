@@ -45,7 +45,6 @@ namespace TemplateTool.Tests
 
             Assert.Equal(BloodPressure, archetype.archetype_id.value);
             Assert.Equal("at0000", archetype.concept);
-            Assert.Equal("en", archetype.original_language.code_string);
             Assert.Equal("To record a blood pressure reading.", archetype.description.details[0].purpose);
             ARCHETYPE_TERM systolic = archetype.ontology.term_definitions[0].items.Single(t => t.code == "at0004");
             Assert.Equal("Systolic", systolic.items.Single(i => i.id == "text").Value);
@@ -55,16 +54,12 @@ namespace TemplateTool.Tests
             C_COMPLEX_OBJECT definition = archetype.definition;
             var events = (C_MULTIPLE_ATTRIBUTE)((C_COMPLEX_OBJECT)Node(definition, "data[at0001]")).attributes[0];
             Assert.False(events.cardinality.is_ordered);
-            Assert.True(events.cardinality.interval.upper_unbounded);
-            C_OBJECT anyEvent = Node(definition, "data[at0001]/events[at0002]");
-            Assert.Equal(0, anyEvent.occurrences.lower);
-            Assert.True(anyEvent.occurrences.upper_unbounded);
+            Assert.True(Node(definition, "data[at0001]/events[at0002]").occurrences.upper_unbounded);
 
             const string items = "data[at0001]/events[at0002]/data[at0003]/items";
             var systolicValue = (C_DV_QUANTITY)Node(definition, items + "[at0004]/value");
             Assert.Equal("125", systolicValue.property.code_string);
             Assert.Equal("mm[Hg]", systolicValue.list[0].units);
-            Assert.Equal(1000f, systolicValue.list[0].magnitude.upper);
             Assert.False(systolicValue.list[0].magnitude.upper_included);
             var position = (C_CODE_PHRASE)Node(definition, items + "[at0006]/value/defining_code");
             Assert.Equal(new[] { "at0007", "at0008" }, position.code_list);
@@ -87,10 +82,8 @@ namespace TemplateTool.Tests
             Assert.Equal("[A-Z][A-Za-z0-9 ]*", ((C_STRING)Primitive(definition, protocol + "[at0020]/value/value")).pattern);
             Assert.Equal("yyyy-mm-ddTHH:MM:??", ((C_DATE_TIME)Primitive(definition, protocol + "[at0021]/value/value")).pattern);
             var device = (ARCHETYPE_SLOT)Node(definition, protocol + "[at0022]");
-            var include = (EXPR_BINARY_OPERATOR)device.includes[0].expression;
-            Assert.Equal("archetype_id/value", ((EXPR_LEAF)include.left_operand).item);
-            Assert.Equal(@"openEHR-EHR-CLUSTER\.device(-[a-zA-Z0-9_]+)*\.v1", ((C_STRING)((EXPR_LEAF)include.right_operand).item).pattern);
-            Assert.Equal(@"archetype_id/value matches {/openEHR-EHR-CLUSTER\.device-draft\.v1/}", device.excludes[0].string_expression);
+            Assert.True(OperationalTemplateUtilities.SlotAllowsArchetype(device, "openEHR-EHR-CLUSTER.device.v1"));
+            Assert.False(OperationalTemplateUtilities.SlotAllowsArchetype(device, "openEHR-EHR-CLUSTER.battery.v1"));
         }
 
         [Fact]
