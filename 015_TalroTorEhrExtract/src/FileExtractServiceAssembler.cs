@@ -43,10 +43,10 @@ namespace TalroTor.EhrExtract
             Check.Require(!String.IsNullOrEmpty(path), "fileDropPath must not be null or empty");
 
             // A relative path resolves against the application base directory, for example "drop"
-            // under "C:\app\" becomes "C:\app\drop".
+            // under "C:\app\" (or "C:\app") becomes "C:\app\drop".
             if (!Path.IsPathRooted(path))
             {
-                Uri baseUri = new Uri(AppDomain.CurrentDomain.BaseDirectory);
+                Uri baseUri = new Uri(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar);
                 fileDropUri = new Uri(baseUri, path);
             }
             else

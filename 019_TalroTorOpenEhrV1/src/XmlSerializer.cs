@@ -164,6 +164,7 @@ namespace TalroTor.OpenEhrV1
         /// </summary>
         internal static void WriteContent(XmlWriter writer, object obj)
         {
+            UseXsiPrefix(writer);
             IVersion version = obj as IVersion;
             if (version != null)
             {
@@ -251,7 +252,7 @@ namespace TalroTor.OpenEhrV1
                 writer.WriteString(FromPrimitive(value));
             else
             {
-                writer.WriteAttributeString("type", XsiNamespace, RmTypeName(value));
+                writer.WriteAttributeString(UseXsiPrefix(writer), "type", XsiNamespace, RmTypeName(value));
                 WriteContent(writer, value);
             }
             writer.WriteEndElement();
@@ -479,17 +480,12 @@ namespace TalroTor.OpenEhrV1
         }
 
         /// <summary>
-        /// The properties that hold RM attributes, those of base classes first: readable, with a
-        /// setter, a list, or named by a constructor parameter; not the parent link, the archetype
-        /// constraint or the members of framework classes.
+        /// The properties that hold RM attributes, those of base classes first: readable, and with a
+        /// setter (of any access) or holding a list; not the parent link, the archetype constraint
+        /// or the members of framework classes.
         /// </summary>
         private static List<PropertyInfo> RmProperties(Type type)
         {
-            List<string> parameterNames = new List<string>();
-            foreach (ConstructorInfo constructor in type.GetConstructors())
-                foreach (ParameterInfo parameter in constructor.GetParameters())
-                    parameterNames.Add(Key(parameter.Name));
-
             List<Type> hierarchy = new List<Type>();
             for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
                 hierarchy.Insert(0, t);
@@ -514,7 +510,7 @@ namespace TalroTor.OpenEhrV1
                         || (propertyType.Namespace != null && (propertyType.Namespace.StartsWith("TalroTor.OpenEhrV1.AM")
                             || propertyType.Namespace.StartsWith("TalroTor.OpenEhrV1.OperationalTemplate"))))
                         continue;
-                    if (Setter(property) != null || ElementType(propertyType) != null || parameterNames.Contains(Key(property.Name)))
+                    if (Setter(property) != null || ElementType(propertyType) != null)
                     {
                         names.Add(property.Name);
                         result.Add(property);

@@ -29,21 +29,25 @@ namespace TalroTor.OpenEhrV1.Extract.Common
         public string ArchetypeNodeId
         {
             get { return archetypeNodeId; }
+            private set { archetypeNodeId = value; }
         }
 
         public DvText Name
         {
             get { return name; }
+            private set { name = value; }
         }
 
         public ExtractEntityIdentifier EntityIdentifier
         {
             get { return entityIdentifier; }
+            private set { entityIdentifier = value; }
         }
 
         public ExtractContent Content
         {
             get { return content; }
+            private set { content = value; }
         }
     }
 }

@@ -23,11 +23,13 @@ namespace TalroTor.OpenEhrV1.Extract.Common
         public string ArchetypeNodeId
         {
             get { return archetypeNodeId; }
+            private set { archetypeNodeId = value; }
         }
 
         public DvText Name
         {
             get { return name; }
+            private set { name = value; }
         }
     }
 }

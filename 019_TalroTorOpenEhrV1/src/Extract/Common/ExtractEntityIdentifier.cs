@@ -24,11 +24,13 @@ namespace TalroTor.OpenEhrV1.Extract.Common
         public HierObjectId EntityId
         {
             get { return entityId; }
+            private set { entityId = value; }
         }
 
         public PartyIdentified Subject
         {
             get { return subject; }
+            private set { subject = value; }
         }
     }
 }
