@@ -11,7 +11,7 @@ namespace OpenEhr.V1.Its.Xml.AM
 	[DebuggerStepThrough()]
 	[XmlType(Namespace="http://schemas.openehr.org/v1")]
 	[XmlInclude(typeof(DV_CODED_TEXT))]
-	public partial class DV_TEXT {
+	public partial class DV_TEXT : DATA_VALUE {
 
 		private string valueField;
 
