@@ -16,11 +16,13 @@ namespace OpenEhr.V1.Its.Xml.AM
 
 		private string terminologyField;
 
+		private TERMINOLOGY_ID terminology_idField;
+
 		private string[] code_listField;
 
 		private string referenceField;
 
-		private string assumed_valueField;
+		private CODE_PHRASE assumed_valueField;
 
 		#region Public Properties
 		public string terminology {
@@ -29,6 +31,15 @@ namespace OpenEhr.V1.Its.Xml.AM
 			}
 			set {
 				this.terminologyField = value;
+			}
+		}
+
+		public TERMINOLOGY_ID terminology_id {
+			get {
+				return this.terminology_idField;
+			}
+			set {
+				this.terminology_idField = value;
 			}
 		}
 
@@ -51,7 +62,7 @@ namespace OpenEhr.V1.Its.Xml.AM
 			}
 		}
 
-		public string assumed_value {
+		public CODE_PHRASE assumed_value {
 			get {
 				return this.assumed_valueField;
 			}

@@ -7,8 +7,8 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
 	public partial class OperationalTemplateUtilities
 	{
 		/// <summary>
-		/// The first child of the given kind whose RM type is the given one, ignoring case; null
-		/// when there is none.
+		/// Looks for the first child of type T whose RM type name equals targetTypeName, ignoring
+		/// case as ChildWithRmTypeName does; null when none matches.
 		/// </summary>
 		public static T ChildWithRmTypeAndName<T>(List<C_OBJECT> childList, string targetTypeName)
 				where T : C_OBJECT
@@ -16,27 +16,23 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
 			foreach (C_OBJECT child in childList)
 			{
 				T typedChild = child as T;
-				if (typedChild != null && typedChild.rm_type_name != null
-				    && typedChild.rm_type_name.Equals(targetTypeName, StringComparison.InvariantCultureIgnoreCase))
-				{
+				if (typedChild != null && targetTypeName.Equals(typedChild.rm_type_name, StringComparison.InvariantCultureIgnoreCase))
 					return typedChild;
-				}
 			}
 			return null;
 		}
 
 		/// <summary>
-		/// The first child of the given kind; null when there is none.
+		/// Looks for the first child of type T; null when none is.
 		/// </summary>
-		public static T ChildWithRmType<T>(List<C_OBJECT> childList) where T : C_OBJECT
+		public static T ChildWithRmType<T>(List<C_OBJECT> childList)
+				where T : C_OBJECT
 		{
 			foreach (C_OBJECT child in childList)
 			{
 				T typedChild = child as T;
 				if (typedChild != null)
-				{
 					return typedChild;
-				}
 			}
 			return null;
 		}
