@@ -5,8 +5,9 @@ using OpenEhr.V1.Its.Xml.AM;
 namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
 {
     /// <summary>
-    /// Narrows the ordinals of a DV_ORDINAL value to the included symbols and drops the excluded
-    /// ones; symbols are written "terminology::code", e.g. "local::at0012".
+    /// Narrows the ordinals of a DV_ORDINAL value to the included ones and drops the excluded
+    /// ones; the template writes them "value|terminology::code|text", e.g. "3|local::at1013|Lying",
+    /// and they are told apart by their symbol.
     /// </summary>
     public class OrdinalConstraintApplicator : TsConstraintApplicator
     {
@@ -17,8 +18,8 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
             {
                 return;
             }
-            List<string> included = ChildTexts(tsConstraintNode, "includedValues");
-            List<string> excluded = ChildTexts(tsConstraintNode, "excludedValues");
+            List<string> included = ChildTexts(tsConstraintNode, "includedValues").ConvertAll(SymbolOf);
+            List<string> excluded = ChildTexts(tsConstraintNode, "excludedValues").ConvertAll(SymbolOf);
             List<ORDINAL> kept = new List<ORDINAL>();
             foreach (ORDINAL item in ordinal.list)
             {
@@ -29,6 +30,18 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
                 }
             }
             ordinal.list = kept.ToArray();
+        }
+
+        private static string SymbolOf(string value)
+        {
+            foreach (string part in value.Split('|'))
+            {
+                if (part.Contains("::"))
+                {
+                    return part;
+                }
+            }
+            return value;
         }
 
         private static string Symbol(ORDINAL item)
