@@ -127,5 +127,105 @@ namespace TemplateTool.Tests
             Assert.Equal(new[] { "Routine check", "Follow-up" }, reason.list);
             Assert.False(reason.list_open);
         }
+
+        static string TemporaryFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+
+        [Fact]
+        public void OpeningAnArchetypeChecksItsRecordedDigest()
+        {
+            string folder = TemporaryFolder();
+            try
+            {
+                const string device = "openEHR-EHR-CLUSTER.device.v1";
+                string text = File.ReadAllText(Path.Combine(RepositoryFolder, device + ".adl"));
+                File.WriteAllText(Path.Combine(folder, device + ".adl"), text);
+                var repository = new TemplateRepository();
+                repository.SetArchetypePaths(folder, null);
+                RepositoryArchetypeID id = repository.GetArchetypeListRegEx(new List<Regex> { new Regex("device") }).Single();
+
+                repository.OpenArchetype(id);
+                Assert.True(id.HasValidatedDigest);
+                Assert.True(id.IsDigestValid);
+                Assert.Equal("An instrument used for a medical purpose.", id.ConceptDescription);
+
+                // a changed constraint no longer matches the digest the archetype records
+                File.WriteAllText(Path.Combine(folder, device + ".adl"), text.Replace("\"pump\", \"monitor\"", "\"pump\""));
+                repository.OpenArchetype(id);
+                Assert.False(id.IsDigestValid);
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void TemplateCacheBuildsOnlyWhenArchetypeDigestsMatch()
+        {
+            TemplateRepository repository = Repository();
+            var parser = new EhrReaders.Template.TemplateParser();
+            parser.OpenFile(repository.GetTemplatePathByUniqueId(ClinicBloodPressure));
+            EhrReaders.Template.TEMPLATE template = parser.Template;
+            var archetypeIds = new[] { "openEHR-EHR-COMPOSITION.encounter.v1", "openEHR-EHR-OBSERVATION.blood_pressure.v1", "openEHR-EHR-CLUSTER.device.v1" };
+            var archetypes = new ArchetypeObjectCacheEx(archetypeIds.Select(id => new ArchetypeObjectCache(repository).Get(id)).ToArray());
+            template.integrity_checks = archetypeIds.Select(id => repository.ArchetypeMetaData(new EhrClasses.openEHR.Common.Generic.ARCHETYPE_ID(id)).GetIntegrityCheck()).ToArray();
+
+            var cache = new EmbeddedTemplateCacheEx(new[] { template }, archetypes, new System.Globalization.CultureInfo("en"), null, true);
+            Assert.Equal("openEHR-EHR-OBSERVATION.blood_pressure.v1", ((C_ARCHETYPE_ROOT)Node(cache.Get(ClinicBloodPressure).definition, "content")).archetype_id.value);
+
+            ((EhrReaders.Template.ArchetypeIntegrity)template.integrity_checks[1]).digest.Value = "00000000000000000000000000000000";
+            cache = new EmbeddedTemplateCacheEx(new[] { template }, archetypes, new System.Globalization.CultureInfo("en"), null, true);
+            var failure = Assert.Throws<Lanrafen.KnowledgeRepository.ArtefactBuilders.IntegrityFailException>(() => cache.Get(ClinicBloodPressure));
+            Assert.Contains("openEHR-EHR-OBSERVATION.blood_pressure.v1", failure.Message);
+        }
+
+        [Fact]
+        public void WorkingArchetypesAreListedOnlyWhenDraftsAreAllowed()
+        {
+            string working = TemporaryFolder();
+            try
+            {
+                File.Copy(Path.Combine(RepositoryFolder, "openEHR-EHR-CLUSTER.device.v1.adl"), Path.Combine(working, "openEHR-EHR-CLUSTER.device-pump.v1.adl"));
+                var repository = new TemplateRepository();
+                repository.SetArchetypePaths(RepositoryFolder, working);
+                var changes = new List<bool>();
+                repository.RepositoryChanged += (sender, e) => changes.Add(e.ArchetypesChanged);
+                var pumps = new List<Regex> { new Regex("device-pump") };
+
+                Assert.Empty(repository.GetArchetypeListRegEx(pumps));
+                repository.AllowDraftArchetypes = true;
+                Assert.Single(repository.GetArchetypeListRegEx(pumps));
+                Assert.Equal(new[] { true }, changes);
+            }
+            finally
+            {
+                Directory.Delete(working, true);
+            }
+        }
+
+        [Fact]
+        public void TemplateWrittenAfterListingIsFoundByItsId()
+        {
+            string folder = TemporaryFolder();
+            try
+            {
+                var repository = new TemplateRepository();
+                repository.TemplatePath = folder;
+                Assert.Empty(repository.GetTemplateListRegEx(new List<Regex> { new Regex(".*") }));
+
+                string copy = Path.Combine(folder, "copy.oet");
+                File.WriteAllText(copy, File.ReadAllText(Path.Combine(RepositoryFolder, "encounter_blood_pressure.oet")));
+                Assert.Equal(copy, repository.GetTemplatePathByUniqueId(ClinicBloodPressure));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
     }
 }

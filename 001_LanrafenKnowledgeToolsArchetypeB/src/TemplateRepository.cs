@@ -208,6 +208,25 @@ namespace Lanrafen.KnowledgeTools.ArchetypeBuilder
 		}
 
 		/// <summary>
+		/// Reads the archetype to describe it; an archetype the repository lacks throws.
+		/// </summary>
+		public ArchetypeMetaData ArchetypeMetaData(EhrClasses.openEHR.Common.Generic.ARCHETYPE_ID archetypeId)
+		{
+			return new ArchetypeMetaData(ArchetypeObjectModelBuilder.Build(archetypeId.Value, this));
+		}
+
+		/// <summary>
+		/// Reads a listed archetype, completing its entry and checking its digest.
+		/// </summary>
+		public void OpenArchetype(RepositoryArchetypeID archetypeId)
+		{
+			ArchetypeMetaData metaData = ArchetypeMetaData(archetypeId);
+			archetypeId.ConceptDescription = metaData.ConceptDescription;
+			archetypeId.Specialize = metaData.Specializes;
+			archetypeId.IsDigestValid = metaData.IsArchetypeDigestValid;
+		}
+
+		/// <summary>
 		/// Whether some program is registered to open .adl files.
 		/// </summary>
 		public bool AdlEditorRegistered()

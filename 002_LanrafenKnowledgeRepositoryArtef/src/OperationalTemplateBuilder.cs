@@ -181,30 +181,34 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
         private void AddConstraints(TemplateConstraintsDictionary pathConstraints, archetyped node, string rootPath, OperationalTemplateSettings settings)
         {
             string prefix = rootPath == "/" ? "" : rootPath;
-            if (node.Rule != null)
+            List<statement> rules = new List<statement>(node.Rule ?? new statement[0]);
+            COMPOSITION composition = node as COMPOSITION;
+            if (composition != null && composition.Context != null && composition.Context.Rule != null)
             {
-                foreach (statement rule in node.Rule)
+                // The composition's context holds rules of its own on the composition's paths.
+                rules.AddRange(composition.Context.Rule);
+            }
+            foreach (statement rule in rules)
+            {
+                string path = string.IsNullOrEmpty(rule.path) || rule.path == "/" ? rootPath : prefix + rule.path;
+                if (rule.cloneSpecified && rule.clone && !string.IsNullOrEmpty(rule.name))
                 {
-                    string path = string.IsNullOrEmpty(rule.path) || rule.path == "/" ? rootPath : prefix + rule.path;
-                    if (rule.cloneSpecified && rule.clone && !string.IsNullOrEmpty(rule.name))
-                    {
-                        // The node is copied once for each clone; the copy's own constraints are
-                        // under its name.
-                        Item(pathConstraints, path).CloneList.Add(rule.name);
-                        path = path.Insert(path.Length - 1, " and name/value='" + rule.name + "'");
-                    }
-                    TemplateConstraintsDictionaryItem item = Item(pathConstraints, path);
-                    if (!string.IsNullOrEmpty(rule.name))
-                    {
-                        item.Name = rule.name;
-                    }
-                    item.Minimum = rule.min ?? item.Minimum;
-                    item.Maximum = rule.max ?? item.Maximum;
-                    item.DefaultValue = rule.@default ?? item.DefaultValue;
-                    foreach (XmlNode constraint in RuleConstraints(rule))
-                    {
-                        item.RuleConstraintList.Add(constraint);
-                    }
+                    // The node is copied once for each clone; the copy's own constraints are
+                    // under its name.
+                    Item(pathConstraints, path).CloneList.Add(rule.name);
+                    path = path.Insert(path.Length - 1, " and name/value='" + rule.name + "'");
+                }
+                TemplateConstraintsDictionaryItem item = Item(pathConstraints, path);
+                if (!string.IsNullOrEmpty(rule.name))
+                {
+                    item.Name = rule.name;
+                }
+                item.Minimum = rule.min ?? item.Minimum;
+                item.Maximum = rule.max ?? item.Maximum;
+                item.DefaultValue = rule.@default ?? item.DefaultValue;
+                foreach (XmlNode constraint in RuleConstraints(rule))
+                {
+                    item.RuleConstraintList.Add(constraint);
                 }
             }
 
@@ -279,9 +283,10 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
 
         /// <summary>
         /// The archetyped template nodes below this one (composition content, section and entry
-        /// items, cluster items, event context ...), found by their types.
+        /// items, cluster items, the other context and items of the event context ...), found by
+        /// their types.
         /// </summary>
-        private static IEnumerable<archetyped> ChildNodes(archetyped node)
+        private static IEnumerable<archetyped> ChildNodes(object node)
         {
             foreach (PropertyInfo property in node.GetType().GetProperties())
             {
@@ -291,6 +296,17 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
                     if (child != null)
                     {
                         yield return child;
+                    }
+                }
+                else if (property.PropertyType == typeof(EVENT_CONTEXT))
+                {
+                    object context = property.GetValue(node, null);
+                    if (context != null)
+                    {
+                        foreach (archetyped child in ChildNodes(context))
+                        {
+                            yield return child;
+                        }
                     }
                 }
                 else if (property.PropertyType.IsArray && typeof(archetyped).IsAssignableFrom(property.PropertyType.GetElementType()))
