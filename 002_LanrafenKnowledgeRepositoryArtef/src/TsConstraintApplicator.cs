@@ -32,6 +32,12 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
                     return new CountConstraintApplicator();
                 case "ordinalConstraint":
                     return new OrdinalConstraintApplicator();
+                case "dateConstraint":
+                    return new DateConstraintApplicator();
+                case "durationConstraint":
+                    return new DurationConstraintApplicator();
+                case "parsableConstraint":
+                    return new ParsableConstraintApplicator();
             }
             throw new NotSupportedException(string.Format("The template constraint type '{0}' is not supported.", constraintType));
         }
