@@ -11,7 +11,7 @@ namespace Lanrafen.KnowledgeTools.ArchetypeBuilder
 	/// folder of working (draft) archetypes and a folder of templates (.oet). Archetypes and
 	/// templates are indexed on first use and again after each change.
 	/// </summary>
-	public partial class TemplateRepository
+	public class TemplateRepository
 	{
 		public delegate void RepositoryChangedEventHandler(object sender, RepositoryEventArgs e);
 
