@@ -423,7 +423,7 @@ namespace TalroTor.EhrGate.ResultSet
 				if (dateTime != null)
 					date = DvDateTime.ToDateTime(dateTime);
 				else
-					date = Assumed.Iso8601DateTime.ToDateTime(value as string);
+					date = TalroTor.OpenEhrV1.Support.Assumed.Iso8601DateTime.ToDateTime(value as string);
 				return date;
 			}
 			catch(Exception e)
