@@ -1,6 +1,9 @@
 using System;
 using TalroTor.OpenEhrV1;
+using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using TalroTor.OpenEhrV1.Common.Archetyped;
+using TalroTor.OpenEhrV1.Common.ChangeControl;
+using TalroTor.OpenEhrV1.Common.Generic;
 using TalroTor.OpenEhrV1.Composition;
 using TalroTor.OpenEhrV1.Composition.Content;
 using TalroTor.OpenEhrV1.Composition.Content.Entry;
@@ -10,6 +13,7 @@ using TalroTor.OpenEhrV1.DataStructures.ItemStructure.Representation;
 using TalroTor.OpenEhrV1.DataTypes.Quantity;
 using TalroTor.OpenEhrV1.DataTypes.Text;
 using TalroTor.OpenEhrV1.Support.Identification;
+using TalroTor.OpenEhrV1.Terminology;
 using Xunit;
 using OeList = TalroTor.OpenEhrV1.Support.Assumed;
 
@@ -90,6 +94,35 @@ namespace TemplateTool.Tests
             Assert.Null(composition.ItemAtPath(Items + "[at0005]/value"));
             Assert.Empty(composition.ItemsAtPath(Observation + "/protocol"));
             Assert.Throws<ArgumentException>(() => new Path("/content[at0001"));
+        }
+
+        [Fact]
+        public void ValidatorChecksVersionAndNodesAgainstReferenceModelInvariants()
+        {
+            Composition composition = NewComposition();
+            composition.Language = new CodePhrase("en", "ISO_639-1");
+            composition.Territory = new CodePhrase("GB", "ISO_3166-1");
+            composition.Category = new DvCodedText("persistent", "431", "openehr");
+            composition.Composer = new PartySelf();
+            Observation observation = (Observation)composition.Content[0];
+            observation.Language = composition.Language;
+            observation.Encoding = new CodePhrase("UTF-8", "IANA_character-sets");
+            observation.Subject = new PartySelf();
+            AuditDetails audit = new AuditDetails("test.system", OpenEhrFactory.Instance.DvCodedText(AuditChangeType.creation));
+            audit.Committer = new PartyIdentified("committer");
+            OriginalVersion<Composition> version = new OriginalVersion<Composition>(new ObjectVersionId("8849182c-82ad-4088-a07f-48ead4180515::test.system::1"),
+                null, OpenEhrFactory.Instance.DvCodedText(VersionLifecycleState.complete), audit, null, composition);
+            IConfigurationSource configSource = ConfigurationSourceFactory.Create();
+            RmValidator.Validate(version, configSource);
+
+            Element systolic = (Element)composition.ItemAtPath(Items + "[at0004, 'Systolic']");
+            systolic.Value = null;
+            composition.Category = new DvCodedText("persistent", "999", "openehr");
+            ApplicationException error = Assert.Throws<ApplicationException>(() => RmValidator.Validate(version, configSource));
+            Assert.Contains("composition category must be a code of the openEHR group composition category", error.Message);
+            Assert.Contains("/content[1]/data/events[1]/data/items[1]: an element without value must have a null flavour", error.Message);
+            systolic.NullFlavour = new DvCodedText("unknown", "253", "openehr");
+            Assert.DoesNotContain("null flavour", Assert.Throws<ApplicationException>(() => RmValidator.Validate(version, configSource)).Message);
         }
     }
 }
