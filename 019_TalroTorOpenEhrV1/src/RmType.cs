@@ -2,6 +2,9 @@ using System;
 using System.Collections;
 using System.Reflection;
 using System.Text;
+using System.Xml;
+using System.Xml.Schema;
+using System.Xml.Serialization;
 using DesignByContract;
 using TalroTor.OpenEhrV1.AM.Archetype.ConstraintModel;
 using TalroTor.OpenEhrV1.Common.Archetyped;
@@ -11,8 +14,9 @@ namespace TalroTor.OpenEhrV1
     /// <summary>
     /// Base of the RM classes. RM attribute names (archetype_node_id) map to the class's
     /// properties (ArchetypeNodeId), and RM type names (ITEM_TREE) to its class name (ItemTree).
+    /// In XML an RM object is written as the content of an element, in openEHR XML.
     /// </summary>
-    public abstract class RmType : IRmType
+    public abstract class RmType : IRmType, IXmlSerializable
     {
         private CObject constraint;
 
@@ -180,6 +184,21 @@ namespace TalroTor.OpenEhrV1
         {
             get { return constraint; }
             set { constraint = value; }
+        }
+
+        XmlSchema IXmlSerializable.GetSchema()
+        {
+            return null;
+        }
+
+        void IXmlSerializable.ReadXml(XmlReader reader)
+        {
+            XmlSerializer.ReadContentInto(reader, this);
+        }
+
+        void IXmlSerializable.WriteXml(XmlWriter writer)
+        {
+            XmlSerializer.WriteContent(writer, this);
         }
     }
 }
