@@ -1,22 +1,26 @@
 using System.IO;
 using System.Xml;
-using TalroTor.OpenEhrV1;
+using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using TalroTor.OpenEhrV1.Common.Archetyped;
 using TalroTor.OpenEhrV1.Common.ChangeControl;
 using TalroTor.OpenEhrV1.Common.Directory;
 using TalroTor.OpenEhrV1.Common.Generic;
-using TalroTor.OpenEhrV1.Composition;
-using TalroTor.OpenEhrV1.Composition.Content;
 using TalroTor.OpenEhrV1.Composition.Content.Entry;
+using TalroTor.OpenEhrV1.Composition.Content;
+using TalroTor.OpenEhrV1.Composition;
 using TalroTor.OpenEhrV1.DataStructures.History;
-using TalroTor.OpenEhrV1.DataStructures.ItemStructure;
 using TalroTor.OpenEhrV1.DataStructures.ItemStructure.Representation;
-using TalroTor.OpenEhrV1.DataTypes.Quantity;
+using TalroTor.OpenEhrV1.DataStructures.ItemStructure;
 using TalroTor.OpenEhrV1.DataTypes.Quantity.DateTime;
+using TalroTor.OpenEhrV1.DataTypes.Quantity;
 using TalroTor.OpenEhrV1.DataTypes.Text;
 using TalroTor.OpenEhrV1.Ehr;
 using TalroTor.OpenEhrV1.Extract.Common.XmlSerializable;
+using TalroTor.OpenEhrV1.OperationalTemplate;
 using TalroTor.OpenEhrV1.Support.Identification;
+using TalroTor.OpenEhrV1.Validation;
+using TalroTor.OpenEhrV1;
+using TalroTor.Terminology;
 using Xunit;
 
 namespace TemplateTool.Tests
@@ -143,6 +147,118 @@ namespace TemplateTool.Tests
         {
             return new OriginalVersion<Folder>(new ObjectVersionId(uid), null,
                 new DvCodedText("complete", "532", "openehr"), null, null, new Folder());
+        }
+    }
+
+    public class RmValidationTests
+    {
+        private const string Opt = @"<template xmlns='http://schemas.openehr.org/v1' xmlns:xsi='http://www.w3.org/2001/XMLSchema-instance'>
+  <language><terminology_id><value>ISO_639-1</value></terminology_id><code_string>en</code_string></language>
+  <template_id><value>Blood pressure encounter</value></template_id>
+  <concept>Blood pressure encounter</concept>
+  <definition>
+    <rm_type_name>COMPOSITION</rm_type_name><node_id>at0000</node_id>
+    <attributes xsi:type='C_SINGLE_ATTRIBUTE'><rm_attribute_name>category</rm_attribute_name>
+      <children xsi:type='C_COMPLEX_OBJECT'><rm_type_name>DV_CODED_TEXT</rm_type_name><node_id></node_id>
+        <attributes xsi:type='C_SINGLE_ATTRIBUTE'><rm_attribute_name>defining_code</rm_attribute_name>
+          <children xsi:type='C_CODE_PHRASE'><rm_type_name>CODE_PHRASE</rm_type_name><node_id></node_id></children>
+        </attributes>
+      </children>
+    </attributes>
+    <attributes xsi:type='C_MULTIPLE_ATTRIBUTE'><rm_attribute_name>content</rm_attribute_name>
+      <children xsi:type='C_ARCHETYPE_ROOT'><rm_type_name>OBSERVATION</rm_type_name><node_id>at0000</node_id>
+        <attributes xsi:type='C_SINGLE_ATTRIBUTE'><rm_attribute_name>data</rm_attribute_name>
+          <children xsi:type='C_COMPLEX_OBJECT'><rm_type_name>HISTORY</rm_type_name><node_id>at0001</node_id>
+            <attributes xsi:type='C_MULTIPLE_ATTRIBUTE'><rm_attribute_name>events</rm_attribute_name>
+              <children xsi:type='C_COMPLEX_OBJECT'><rm_type_name>EVENT</rm_type_name><node_id>at0006</node_id>
+                <attributes xsi:type='C_SINGLE_ATTRIBUTE'><rm_attribute_name>data</rm_attribute_name>
+                  <children xsi:type='C_COMPLEX_OBJECT'><rm_type_name>ITEM_TREE</rm_type_name><node_id>at0003</node_id>
+                    <attributes xsi:type='C_MULTIPLE_ATTRIBUTE'><rm_attribute_name>items</rm_attribute_name>
+                      <children xsi:type='C_COMPLEX_OBJECT'><rm_type_name>ELEMENT</rm_type_name><node_id>at0004</node_id>
+                        <attributes xsi:type='C_SINGLE_ATTRIBUTE'><rm_attribute_name>value</rm_attribute_name>
+                          <children xsi:type='C_DV_QUANTITY'><rm_type_name>DV_QUANTITY</rm_type_name><node_id></node_id></children>
+                        </attributes>
+                      </children>
+                      <children xsi:type='ARCHETYPE_SLOT'><rm_type_name>CLUSTER</rm_type_name><node_id>at0010</node_id></children>
+                    </attributes>
+                  </children>
+                </attributes>
+              </children>
+            </attributes>
+          </children>
+        </attributes>
+        <archetype_id><value>openEHR-EHR-OBSERVATION.bp.v1</value></archetype_id>
+      </children>
+    </attributes>
+    <archetype_id><value>openEHR-EHR-COMPOSITION.encounter.v1</value></archetype_id>
+  </definition>
+</template>";
+
+        private static OperationalTemplate Template()
+        {
+            return OperationalTemplate.Read(XmlReader.Create(new StringReader(Opt)));
+        }
+
+        private static ArchetypeModelValidator Validator()
+        {
+            IConfigurationSource config = ConfigurationSourceFactory.Create();
+            return new ArchetypeModelValidator(TerminologyServiceFactory.Create(config), OptValidationScheme.Create(config));
+        }
+
+        private static Element Systolic(Composition composition)
+        {
+            return (Element)composition.ItemAtPath(RmXmlTests.ValuePath.Substring(0, RmXmlTests.ValuePath.Length - "/value".Length));
+        }
+
+        [Fact]
+        public void CompositionIsValidAgainstItsOperationalTemplate()
+        {
+            string message = null;
+
+            bool valid = Validator().Validate(RmXmlTests.BloodPressureComposition(), true, Template(), ref message);
+
+            Assert.True(valid, message);
+            Assert.Equal("Blood pressure encounter", Template().TemplateId.Value);
+        }
+
+        [Fact]
+        public void NodeTypeOrCodeTheTemplateDoesNotAllowMakesTheCompositionInvalid()
+        {
+            string message = null;
+            Composition otherNode = RmXmlTests.BloodPressureComposition();
+            Systolic(otherNode).ArchetypeNodeId = "at0005";
+            Assert.False(Validator().Validate(otherNode, true, Template(), ref message));
+            Assert.Equal("/content[openEHR-EHR-OBSERVATION.bp.v1]/data[at0001]/events[at0006]/data[at0003]/items: ELEMENT at0005 is not allowed by the template", message);
+
+            Composition otherType = RmXmlTests.BloodPressureComposition();
+            Systolic(otherType).Value = new DvCount();
+            Assert.False(Validator().Validate(otherType, true, Template(), ref message));
+            Assert.Contains("items[at0004]/value: DV_COUNT is not allowed", message);
+
+            Composition otherCode = RmXmlTests.BloodPressureComposition();
+            otherCode.Category = new DvCodedText("event", "999", "openehr");
+            Assert.False(Validator().Validate(otherCode, true, Template(), ref message));
+            Assert.Equal("/category: code 999 is not in the openEHR terminology", message);
+        }
+
+        [Fact]
+        public void MissingTemplateFailsOnlyWhereARepositoryIsAvailable()
+        {
+            string message = null;
+
+            Assert.False(Validator().Validate(RmXmlTests.BloodPressureComposition(), true, null, ref message));
+            Assert.True(Validator().Validate(RmXmlTests.BloodPressureComposition(), false, null, ref message));
+        }
+
+        [Fact]
+        public void ArchetypeRootDefaultValueIsArchetypedByIt()
+        {
+            CArchetypeRoot observation = (CArchetypeRoot)Template().Definition.ConstraintAtPath("/content[openEHR-EHR-OBSERVATION.bp.v1]");
+
+            TalroTor.OpenEhrV1.Composition.Content.Entry.Observation value = (TalroTor.OpenEhrV1.Composition.Content.Entry.Observation)observation.DefaultValue;
+
+            Assert.Equal("openEHR-EHR-OBSERVATION.bp.v1", value.ArchetypeNodeId);
+            Assert.Equal("openEHR-EHR-OBSERVATION.bp.v1", value.ArchetypeDetails.ArchetypeId.Value);
         }
     }
 }

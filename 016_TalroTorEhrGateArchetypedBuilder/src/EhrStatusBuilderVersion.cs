@@ -248,7 +248,7 @@ namespace TalroTor.EhrGate.ArchetypedBuilder
             ArchetypeModelValidator validator = new ArchetypeModelValidator(configSource);
 
             ValidationMode optMode = validator.OptValidation;
-            if (optMode == ValidationMode.no)
+            if (optMode == ValidationMode.Off)
             {
                 validationMessage = String.Format("OPT validation is off, {0} not validated", "ehrStatus");
                 Trace.WriteLine(validationMessage);

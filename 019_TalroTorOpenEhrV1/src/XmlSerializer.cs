@@ -562,6 +562,16 @@ namespace TalroTor.OpenEhrV1
             return type;
         }
 
+        /// <summary>
+        /// The class of the RM type of that name (a generic class as its definition); null for a
+        /// name that is no RM type.
+        /// </summary>
+        internal static Type RmClass(string rmTypeName)
+        {
+            Type type;
+            return RmTypes.TryGetValue(rmTypeName, out type) ? type : null;
+        }
+
         private static Dictionary<string, Type> RmTypes
         {
             get
@@ -574,7 +584,7 @@ namespace TalroTor.OpenEhrV1
                         string ns = type.Namespace;
                         if (ns == null || !ns.StartsWith("TalroTor.OpenEhrV1") || ns.StartsWith("TalroTor.OpenEhrV1.AM")
                             || ns.StartsWith("TalroTor.OpenEhrV1.OperationalTemplate") || ns.EndsWith("XmlSerializable")
-                            || !type.IsClass || type.IsAbstract || !type.IsPublic)
+                            || !type.IsClass || !type.IsPublic)
                             continue;
                         types[RmType.GetRmTypeName(type)] = type;
                     }
