@@ -92,6 +92,7 @@ namespace TalroTor.OpenEhrV1
             XmlDocument document = new XmlDocument();
             document.Load(reader.ReadSubtree());
             reader.Read();
+            reader.MoveToContent();
             XmlNamespaceManager namespaces = new XmlNamespaceManager(document.NameTable);
             namespaces.AddNamespace("oe", XmlSchemaVersion.TargetNamespace);
             XmlElement data = document.DocumentElement.SelectSingleNode("oe:data", namespaces) as XmlElement;
@@ -273,6 +274,7 @@ namespace TalroTor.OpenEhrV1
             if (reader.IsEmptyElement)
             {
                 reader.Read();
+                reader.MoveToContent();
                 return values;
             }
             reader.ReadStartElement();
@@ -290,6 +292,7 @@ namespace TalroTor.OpenEhrV1
                 reader.MoveToContent();
             }
             reader.ReadEndElement();
+            reader.MoveToContent();
             return values;
         }
 
