@@ -17,7 +17,8 @@ namespace TalroTor.OpenEhrV1
 {
     /// <summary>
     /// Checks a version against the invariants of the openEHR reference model before it is
-    /// committed: the version's own attributes and commit audit, and every node of its data.
+    /// committed: the version's own attributes and commit audit, and every node of its data. The
+    /// system id and time of the commit audit are left out, as the commit itself sets them.
     /// Codes that must come from a group of the openEHR terminology are looked up in the
     /// terminology service the configuration names.
     /// </summary>
@@ -47,12 +48,8 @@ namespace TalroTor.OpenEhrV1
                 errors.Add("commit audit must exist");
             else
             {
-                if (string.IsNullOrEmpty(audit.SystemId))
-                    errors.Add("commit audit system id must not be empty");
                 if (audit.Committer == null)
                     errors.Add("commit audit committer must exist");
-                if (audit.TimeCommitted == null)
-                    errors.Add("commit audit time committed must exist");
                 if (audit.ChangeType == null)
                     errors.Add("commit audit change type must exist");
                 else

@@ -6,7 +6,8 @@ namespace TalroTor.OpenEhrV1.Common.Generic
 {
     /// <summary>
     /// The openEHR AUDIT_DETAILS: who committed a change, of what kind, on which system, when.
-    /// An audit made without a time takes the time it is made at.
+    /// An audit made with the change type and the system or the committer alone is completed with
+    /// the rest when the change is committed.
     /// </summary>
     public partial class AuditDetails : RmType
     {
@@ -15,19 +16,18 @@ namespace TalroTor.OpenEhrV1.Common.Generic
         }
 
         public AuditDetails(string systemId, DvCodedText changeType)
-            : this(systemId, new DvDateTime(System.DateTime.Now), changeType, null, null)
+            : this(systemId, null, changeType, null, null)
         {
         }
 
         public AuditDetails(DvCodedText changeType, PartyProxy committer)
-            : this(null, new DvDateTime(System.DateTime.Now), changeType, committer, null)
+            : this(null, null, changeType, committer, null)
         {
         }
 
         public AuditDetails(string systemId, DvDateTime timeCommitted, DvCodedText changeType, PartyProxy committer, DvText description)
         {
             Check.Require(changeType != null, "changeType must not be null");
-            Check.Require(timeCommitted != null, "timeCommitted must not be null");
 
             SystemId = systemId;
             TimeCommitted = timeCommitted;
