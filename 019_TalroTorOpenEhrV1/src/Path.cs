@@ -64,7 +64,7 @@ namespace TalroTor.OpenEhrV1
         /// </summary>
         public bool IsCurrentIdentified
         {
-            get { return Current != null && !string.IsNullOrEmpty(Current.ArchetypeNodeId); }
+            get { return Current != null && Current.IsIdentified; }
         }
 
         public bool NextStep()

@@ -201,6 +201,14 @@ namespace TalroTor.OpenEhrV1
             get { return archetypeId.Length > 0 ? archetypeId : nodeId; }
         }
 
+        /// <summary>
+        /// True when the step names its node by archetype id or node id.
+        /// </summary>
+        public bool IsIdentified
+        {
+            get { return ArchetypeNodeId.Length > 0; }
+        }
+
         public bool HasName
         {
             get { return nameValue != null || nameCode != null; }
