@@ -1,5 +1,6 @@
 using System;
 using TalroTor.OpenEhrV1;
+using TalroTor.OpenEhrV1.AM.Archetype.ConstraintModel;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using TalroTor.OpenEhrV1.Common.Archetyped;
 using TalroTor.OpenEhrV1.Common.ChangeControl;
@@ -123,6 +124,35 @@ namespace TemplateTool.Tests
             Assert.Contains("/content[1]/data/events[1]/data/items[1]: an element without value must have a null flavour", error.Message);
             systolic.NullFlavour = new DvCodedText("unknown", "253", "openehr");
             Assert.DoesNotContain("null flavour", Assert.Throws<ApplicationException>(() => RmValidator.Validate(version, configSource)).Message);
+        }
+    
+
+        private static CComplexObject Constraint(string rmTypeName, string nodeId, string attribute, params CObject[] children)
+        {
+            CComplexObject result = new CComplexObject { RmTypeName = rmTypeName, NodeId = nodeId };
+            if (attribute != null)
+                result.Attributes = new OeList.List<CAttribute> { new CAttribute { RmAttributeName = attribute, Children = new OeList.List<CObject>(children) } };
+            return result;
+        }
+
+        [Fact]
+        public void BuildPathCreatesMissingNodesFromTheirConstraints()
+        {
+            CComplexObject definition = Constraint("COMPOSITION", "openEHR-EHR-COMPOSITION.encounter.v1", "content",
+                Constraint("OBSERVATION", "openEHR-EHR-OBSERVATION.bp.v1", "data",
+                    Constraint("HISTORY", "at0001", "events", Constraint("POINT_EVENT", "at0006", null))));
+            Assert.Equal("POINT_EVENT", definition.ConstraintAtPath(Observation + "/data[at0001]/events[at0006]").RmTypeName);
+            Assert.Null(definition.ConstraintAtPath(Observation + "/protocol"));
+
+            Composition composition = new Composition { ArchetypeNodeId = "openEHR-EHR-COMPOSITION.encounter.v1", Name = new DvText("Encounter") };
+            ((IRmType)composition).Constraint = definition;
+            string eventPath = Observation + "/data[at0001]/events[at0006 and name/value='any event']";
+            ((IRmType)composition).BuildPath(new Path(eventPath));
+
+            PointEvent<ItemStructure> anyEvent = (PointEvent<ItemStructure>)composition.ItemAtPath(eventPath);
+            Assert.Equal("any event", anyEvent.Name.Value);
+            Assert.Same(definition.ConstraintAtPath(eventPath), ((IRmType)anyEvent).Constraint);
+            Assert.IsType<Observation>(anyEvent.Parent.Parent);
         }
     }
 }

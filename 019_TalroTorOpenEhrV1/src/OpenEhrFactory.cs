@@ -97,14 +97,27 @@ namespace TalroTor.OpenEhrV1
         }
 
         /// <summary>
-        /// A new object of the RM type of that name; null for an abstract or generic type.
+        /// A new object of the RM type of that name. A generic type whose parameter must derive
+        /// from a class (HISTORY, EVENT of an item structure) is made for that class; null for an
+        /// abstract type or another generic one.
         /// </summary>
         public static object CreateRmType(string rmTypeName)
         {
             Check.Require(IsRmType(rmTypeName), "rmTypeName must be an RM type name: " + rmTypeName);
 
             Type type = RmTypes[rmTypeName];
-            if (type.IsAbstract || type.IsGenericTypeDefinition)
+            if (type.IsGenericTypeDefinition)
+            {
+                Type[] parameters = type.GetGenericArguments();
+                Type baseConstraint = null;
+                foreach (Type constraint in parameters[0].GetGenericParameterConstraints())
+                    if (constraint.IsClass)
+                        baseConstraint = constraint;
+                if (parameters.Length != 1 || baseConstraint == null)
+                    return null;
+                type = type.MakeGenericType(baseConstraint);
+            }
+            if (type.IsAbstract)
                 return null;
             return Activator.CreateInstance(type);
         }

@@ -126,7 +126,8 @@ namespace TalroTor.OpenEhrV1
         /// <summary>
         /// Walks the path from this object, step by step from the path's current step. Where a step
         /// finds no node, the child constraint of the step's attribute and node id gives a default
-        /// node, which is set on the attribute (or added to it when it holds a list).
+        /// node, named as the step's name predicate says, which is set on the attribute (or added
+        /// to it when it holds a list).
         /// </summary>
         public virtual void BuildPath(Path path)
         {
@@ -148,6 +149,11 @@ namespace TalroTor.OpenEhrV1
                     if (childConstraint == null)
                         throw new ApplicationException("no constraint for path step " + step.Value);
                     child = childConstraint.DefaultValue;
+                    Locatable locatable = child as Locatable;
+                    if (locatable != null && step.HasNameValue)
+                        locatable.Name = new DataTypes.Text.DvText(step.NameValue);
+                    else if (locatable != null && step.NameCode != null)
+                        locatable.Name = new DataTypes.Text.DvCodedText(step.NameCode);
                     IRmType childRmType = child as IRmType;
                     if (childRmType != null)
                         childRmType.Constraint = childConstraint;
@@ -158,7 +164,7 @@ namespace TalroTor.OpenEhrV1
             } while (path.NextStep());
         }
 
-        private static void AddToAttribute(object parent, string attributeName, object child)
+        internal static void AddToAttribute(object parent, string attributeName, object child)
         {
             PropertyInfo property = AttributeProperty(parent.GetType(), attributeName);
             if (property == null)
