@@ -11,8 +11,6 @@ namespace TalroTor.OpenEhrV1.AM.Archetype
     {
         public ArchetypeId ArchetypeId { get; set; }
 
-        public string Concept { get; set; }
-
         public CComplexObject Definition { get; set; }
     }
 }

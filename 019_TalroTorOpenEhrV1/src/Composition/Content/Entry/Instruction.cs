@@ -1,5 +1,3 @@
-using TalroTor.OpenEhrV1.DataTypes.Encapsulated;
-using TalroTor.OpenEhrV1.DataTypes.Quantity.DateTime;
 using TalroTor.OpenEhrV1.DataTypes.Text;
 
 namespace TalroTor.OpenEhrV1.Composition.Content.Entry
@@ -10,10 +8,6 @@ namespace TalroTor.OpenEhrV1.Composition.Content.Entry
     public partial class Instruction : CareEntry
     {
         public DvText Narrative { get; set; }
-
-        public DvDateTime ExpiryTime { get; set; }
-
-        public DvParsable WfDefinition { get; set; }
 
         public Support.Assumed.List<Activity> Activities { get; set; }
     }

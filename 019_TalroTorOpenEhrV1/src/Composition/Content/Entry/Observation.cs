@@ -9,7 +9,5 @@ namespace TalroTor.OpenEhrV1.Composition.Content.Entry
     public partial class Observation : CareEntry
     {
         public History<ItemStructure> Data { get; set; }
-
-        public History<ItemStructure> State { get; set; }
     }
 }
