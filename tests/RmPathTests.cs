@@ -2,6 +2,7 @@ using System;
 using TalroTor.OpenEhrV1;
 using TalroTor.OpenEhrV1.AM.Archetype.ConstraintModel;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
+using TalroTor.EhrGate.ArchetypedBuilder;
 using TalroTor.OpenEhrV1.Common.Archetyped;
 using TalroTor.OpenEhrV1.Common.ChangeControl;
 using TalroTor.OpenEhrV1.Common.Generic;
@@ -12,6 +13,7 @@ using TalroTor.OpenEhrV1.DataStructures.History;
 using TalroTor.OpenEhrV1.DataStructures.ItemStructure;
 using TalroTor.OpenEhrV1.DataStructures.ItemStructure.Representation;
 using TalroTor.OpenEhrV1.DataTypes.Quantity;
+using TalroTor.OpenEhrV1.DataTypes.Quantity.DateTime;
 using TalroTor.OpenEhrV1.DataTypes.Text;
 using TalroTor.OpenEhrV1.Support.Identification;
 using TalroTor.OpenEhrV1.Terminology;
@@ -153,6 +155,55 @@ namespace TemplateTool.Tests
             Assert.Equal("any event", anyEvent.Name.Value);
             Assert.Same(definition.ConstraintAtPath(eventPath), ((IRmType)anyEvent).Constraint);
             Assert.IsType<Observation>(anyEvent.Parent.Parent);
+        }
+    
+
+        private class CheckedCompositionBuilder : CompositionBuilderBase
+        {
+            public CheckedCompositionBuilder(Composition composition)
+                : base(new ObjectVersionId("8849182c-82ad-4088-a07f-48ead4180515::test.system::1"), null,
+                    OpenEhrFactory.Instance.DvCodedText(VersionLifecycleState.complete), null, null, composition)
+            {
+            }
+
+            protected override bool Validate()
+            {
+                return true;
+            }
+        }
+
+        [Fact]
+        public void CompositionBuilderAddsNodesFromTheTemplateAndSetsValuesAtPaths()
+        {
+            CComplexObject definition = Constraint("COMPOSITION", "openEHR-EHR-COMPOSITION.encounter.v1", "content",
+                Constraint("OBSERVATION", "openEHR-EHR-OBSERVATION.bp.v1", "data",
+                    Constraint("HISTORY", "at0001", "events",
+                        Constraint("POINT_EVENT", "at0006", "data", Constraint("ITEM_TREE", "at0003", "items", Constraint("ELEMENT", "at0004", null))))));
+            Composition composition = new Composition { ArchetypeNodeId = "openEHR-EHR-COMPOSITION.encounter.v1", Name = new DvText("Encounter"),
+                Language = new CodePhrase("en", "ISO_639-1") };
+            ((IRmType)composition).Constraint = definition;
+            ICompositionBuilder builder = new CheckedCompositionBuilder(composition);
+            string eventAdded = null;
+            builder.EventAdded += delegate(object sender, CompositionBuilderEventArgs e) { eventAdded = e.Path; };
+
+            string observationPath = builder.AddObservation("/content", "openEHR-EHR-OBSERVATION.bp.v1", "Blood pressure");
+            string eventPath = builder.AddPointEvent(observationPath + "/data[at0001]/events[at0006]", "any event", new DvDateTime("2024-01-02T10:00:00"));
+            string systolicPath = builder.AddElement(eventPath + "/data[at0003]/items[at0004]", "Systolic");
+            builder.SetQuantityValue(systolicPath, 120, "mm[Hg]");
+            string diastolicPath = builder.AddElement(eventPath + "/data[at0003]/items[at0004]", "Diastolic");
+
+            Assert.Equal(Observation, observationPath);
+            Assert.Equal(eventPath, eventAdded);
+            Assert.Equal(Items + "[at0004 and name/value='Diastolic']", diastolicPath);
+            Assert.Equal("en", ((Observation)composition.ItemAtPath(observationPath)).Language.CodeString);
+            Assert.Equal(120, ((DvQuantity)builder.ItemAtPath(Items + "[at0004, 'Systolic']/value")).Magnitude);
+            Assert.Null(((Element)builder.ItemAtPath(diastolicPath)).Value);
+            Assert.Throws<ApplicationException>(() => builder.AddObservation("/content", "openEHR-EHR-OBSERVATION.other.v1", "Other"));
+
+            builder.RemoveAtPath(diastolicPath);
+            Assert.False(builder.PathExists(diastolicPath));
+            Assert.True(builder.PathUnique(Items + "[at0004]"));
+            Assert.Same(builder, builder.Version);
         }
     }
 }

@@ -306,7 +306,7 @@ namespace TalroTor.EhrBank.VirtualEhrApi
                 composition);
             // Template validation happens at once here, so a bad composition is never added to
             // either the inner context or the base contribution.
-            if (!cb.Validate())
+            if (!((ICompositionBuilder)cb).Validate())
             {
                 throw new ApplicationException(cb.ValidationMessage);
             }
@@ -381,7 +381,7 @@ namespace TalroTor.EhrBank.VirtualEhrApi
                 commitAudit,
                 this.Contribution.ObjectRef,
                 composition);
-            if (!cb.Validate())
+            if (!((ICompositionBuilder)cb).Validate())
             {
                 throw new ApplicationException(cb.ValidationMessage);
             }
