@@ -1,3 +1,4 @@
+using System.Xml.Serialization;
 using TalroTor.OpenEhrV1.Common.Archetyped;
 using TalroTor.OpenEhrV1.Common.ChangeControl;
 using TalroTor.OpenEhrV1.Common.Generic;
@@ -15,9 +16,10 @@ namespace TalroTor.OpenEhrV1.Composition
     /// <summary>
     /// Builds a composition node by node, addressed by openEHR paths: the composition's own
     /// attributes, its entries, events, clusters and elements, and the values of the elements.
-    /// The Add methods return the path of the node they add.
+    /// The Add methods return the path of the node they add. A builder reads and writes its
+    /// composition version as XML.
     /// </summary>
-    public interface ICompositionBuilder : IComposition
+    public interface ICompositionBuilder : IComposition, IXmlSerializable
     {
         event CompositionBuilderEventHandler EventAdded;
 
