@@ -242,12 +242,16 @@ namespace TemplateTool.Tests
         }
 
         [Fact]
-        public void MissingTemplateFailsOnlyWhereARepositoryIsAvailable()
+        public void MissingTemplateFailsOnlyWhereARepositoryIsAvailableAndTheDataNamesOne()
         {
             string message = null;
+            Composition noTemplate = RmXmlTests.BloodPressureComposition();
+            noTemplate.ArchetypeDetails.TemplateId = null;
 
             Assert.False(Validator().Validate(RmXmlTests.BloodPressureComposition(), true, null, ref message));
+            Assert.Equal("Operational template 'Blood pressure encounter' of COMPOSITION not found", message);
             Assert.True(Validator().Validate(RmXmlTests.BloodPressureComposition(), false, null, ref message));
+            Assert.True(Validator().Validate(noTemplate, true, null, ref message));
         }
 
         [Fact]

@@ -47,8 +47,8 @@ namespace TalroTor.OpenEhrV1.Validation
 
         /// <summary>
         /// Validates data against the template opt. Without a template repository (optAvailable
-        /// false) the data is accepted unchecked; with one, a missing template fails. The message
-        /// says what was found.
+        /// false), or when the data names no template, the data is accepted unchecked; a template
+        /// the data names but the repository lacks fails. The message says what was found.
         /// </summary>
         public bool Validate(object data, bool optAvailable, OperationalTemplate.OperationalTemplate opt, ref string validationMessage)
         {
@@ -62,7 +62,13 @@ namespace TalroTor.OpenEhrV1.Validation
             }
             if (opt == null)
             {
-                validationMessage = string.Format("No operational template found for {0}", rmTypeName);
+                Locatable locatable = data as Locatable;
+                if (locatable == null || locatable.ArchetypeDetails == null || locatable.ArchetypeDetails.TemplateId == null)
+                {
+                    validationMessage = string.Format("{0} names no operational template, not validated", rmTypeName);
+                    return true;
+                }
+                validationMessage = string.Format("Operational template '{0}' of {1} not found", locatable.ArchetypeDetails.TemplateId.Value, rmTypeName);
                 return false;
             }
             string invalidity = Invalidity(data, opt.Definition, "", terminologyService);
