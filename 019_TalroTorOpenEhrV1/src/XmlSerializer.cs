@@ -23,7 +23,7 @@ namespace TalroTor.OpenEhrV1
     /// </summary>
     public static class XmlSerializer
     {
-        public const string XsiNamespace = "http://www.w3.org/2001/XMLSchema-instance";
+        private const string XsiNamespace = "http://www.w3.org/2001/XMLSchema-instance";
         private const string archetypeNodeIdAttribute = "archetype_node_id";
 
         private static Dictionary<string, Type> rmTypes;
@@ -84,7 +84,7 @@ namespace TalroTor.OpenEhrV1
         /// Reads an original version from the element the reader is on, of the data type that the
         /// xsi:type of its data element names.
         /// </summary>
-        public static IVersion DeserializeVersion(XmlReader reader)
+        internal static IVersion DeserializeVersion(XmlReader reader)
         {
             Check.Require(reader != null, "reader must not be null");
 
