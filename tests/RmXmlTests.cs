@@ -130,23 +130,27 @@ namespace TemplateTool.Tests
         }
 
         [Fact]
-        public void LatestTrunkVersionIsTheHighestTrunkVersionNotABranch()
+        public void VersionedObjectFindsTheLatestTrunkVersionAndTheVersionAtATime()
         {
             VersionedFolder folder = new VersionedFolder(
                 new ObjectRef(new HierObjectId("ehr1"), "test.system", "EHR"), new HierObjectId("8849182c"));
-            folder.Add(FolderVersion("8849182c::test.system::2"));
-            folder.Add(FolderVersion("8849182c::test.system::1"));
-            folder.Add(FolderVersion("8849182c::test.system::2.1.1"));
+            folder.Add(FolderVersion("8849182c::test.system::2", "2024-03-02T09:00:00"));
+            folder.Add(FolderVersion("8849182c::test.system::1", "2024-03-01T09:00:00"));
+            folder.Add(FolderVersion("8849182c::test.system::2.1.1", "2024-03-03T09:00:00"));
 
             Assert.Equal("8849182c::test.system::2", folder.LatestTrunkVersion().Uid.Value);
             Assert.Equal("8849182c::test.system::2.1.1", folder.LatestVersion().Uid.Value);
             Assert.True(folder.LatestVersion().IsBranch);
+            Assert.Equal("8849182c::test.system::1", folder.VersionAtTime(new DvDateTime("2024-03-01T12:00:00")).Uid.Value);
+            Assert.False(folder.HasVersionAtTime(new DvDateTime("2024-02-28T12:00:00")));
         }
 
-        private static OriginalVersion<Folder> FolderVersion(string uid)
+        private static OriginalVersion<Folder> FolderVersion(string uid, string timeCommitted)
         {
             return new OriginalVersion<Folder>(new ObjectVersionId(uid), null,
-                new DvCodedText("complete", "532", "openehr"), null, null, new Folder());
+                new DvCodedText("complete", "532", "openehr"),
+                new AuditDetails("test.system", new DvDateTime(timeCommitted), new DvCodedText("creation", "249", "openehr"), new PartySelf(), null),
+                null, new Folder());
         }
     }
 
