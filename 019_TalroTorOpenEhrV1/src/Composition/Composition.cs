@@ -6,7 +6,7 @@ using TalroTor.OpenEhrV1.DataTypes.Text;
 namespace TalroTor.OpenEhrV1.Composition
 {
     /// <summary>
-    /// The openEHR COMPOSITION: the content committed to the record by one clinical session or
+    /// The openEHR COMPOSITION: the content committed to the record by one clinical encounter or
     /// document, with its composer, language, territory, category and the context of the event
     /// it records.
     /// </summary>

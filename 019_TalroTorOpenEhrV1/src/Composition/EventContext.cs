@@ -6,7 +6,7 @@ using TalroTor.OpenEhrV1.DataTypes.Text;
 namespace TalroTor.OpenEhrV1.Composition
 {
     /// <summary>
-    /// The openEHR EVENT_CONTEXT: the clinical session a composition records: when and where,
+    /// The openEHR EVENT_CONTEXT: the clinical encounter a composition records: when and where,
     /// in which setting, at which facility and with whom.
     /// </summary>
     public partial class EventContext : Pathable
