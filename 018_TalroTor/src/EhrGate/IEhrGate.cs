@@ -13,7 +13,6 @@ using TalroTor.EhrBank;
 using TalroTor.EhrBank.VirtualEhrApi;
 using TalroTor.OpenEhrV1.Support.Identification;
 using TalroTor.OpenEhrV1.Support.Assumed;
-using TalroTor.OpenEhrV1.Support.ResultSet;
 using TalroTor.OpenEhrV1.Common.Generic;
 using TalroTor.OpenEhrV1.Ehr;
 using TalroTor.OpenEhrV1.Common.Directory;
