@@ -2,6 +2,9 @@ using System;
 using System.Collections;
 using System.Reflection;
 using System.Text;
+using System.Xml;
+using System.Xml.Schema;
+using System.Xml.Serialization;
 using DesignByContract;
 using TalroTor.OpenEhrV1.AM.Archetype.ConstraintModel;
 using TalroTor.OpenEhrV1.Common.Archetyped;
@@ -11,8 +14,9 @@ namespace TalroTor.OpenEhrV1
     /// <summary>
     /// Base of the RM classes. RM attribute names (archetype_node_id) map to the class's
     /// properties (ArchetypeNodeId), and RM type names (ITEM_TREE) to its class name (ItemTree).
+    /// In XML an RM object is written as the content of an element, in openEHR XML.
     /// </summary>
-    public abstract class RmType : IRmType
+    public abstract class RmType : IRmType, IXmlSerializable
     {
         private CObject constraint;
 
@@ -122,7 +126,8 @@ namespace TalroTor.OpenEhrV1
         /// <summary>
         /// Walks the path from this object, step by step from the path's current step. Where a step
         /// finds no node, the child constraint of the step's attribute and node id gives a default
-        /// node, which is set on the attribute (or added to it when it holds a list).
+        /// node, named as the step's name predicate says, which is set on the attribute (or added
+        /// to it when it holds a list).
         /// </summary>
         public virtual void BuildPath(Path path)
         {
@@ -144,6 +149,11 @@ namespace TalroTor.OpenEhrV1
                     if (childConstraint == null)
                         throw new ApplicationException("no constraint for path step " + step.Value);
                     child = childConstraint.DefaultValue;
+                    Locatable locatable = child as Locatable;
+                    if (locatable != null && step.HasNameValue)
+                        locatable.Name = new DataTypes.Text.DvText(step.NameValue);
+                    else if (locatable != null && step.NameCode != null)
+                        locatable.Name = new DataTypes.Text.DvCodedText(step.NameCode);
                     IRmType childRmType = child as IRmType;
                     if (childRmType != null)
                         childRmType.Constraint = childConstraint;
@@ -154,7 +164,7 @@ namespace TalroTor.OpenEhrV1
             } while (path.NextStep());
         }
 
-        private static void AddToAttribute(object parent, string attributeName, object child)
+        internal static void AddToAttribute(object parent, string attributeName, object child)
         {
             PropertyInfo property = AttributeProperty(parent.GetType(), attributeName);
             if (property == null)
@@ -180,6 +190,21 @@ namespace TalroTor.OpenEhrV1
         {
             get { return constraint; }
             set { constraint = value; }
+        }
+
+        XmlSchema IXmlSerializable.GetSchema()
+        {
+            return null;
+        }
+
+        void IXmlSerializable.ReadXml(XmlReader reader)
+        {
+            XmlSerializer.ReadContentInto(reader, this);
+        }
+
+        void IXmlSerializable.WriteXml(XmlWriter writer)
+        {
+            XmlSerializer.WriteContent(writer, this);
         }
     }
 }
