@@ -174,12 +174,11 @@ namespace TalroTor.EhrBank
         {
             reader.ReadStartElement();
             reader.MoveToContent();
-            // ReadString leaves the reader on the Name end tag; the call to
-            // ReadElementContentAsInt below then moves to the element that follows, which has to
-            // be TotalResults.
+            reader.ReadStartElement("ResultSet");
+            reader.MoveToContent();
             if (reader.LocalName == "Name")
             {
-                this.Name = reader.ReadString();
+                this.Name = reader.ReadElementString();
             }
 
             // Throws if the content is not a valid int, so a missing or empty TotalResults element
@@ -228,7 +227,8 @@ namespace TalroTor.EhrBank
                 }
                 reader.ReadEndElement();
             }
-            // Consumes the wrapper end tag opened by ReadStartElement at the top.
+            // Consumes the ResultSet wrapper end tag that WriteXml writes, then the outer one.
+            reader.ReadEndElement();
             reader.ReadEndElement();
         }
 

@@ -447,10 +447,6 @@ namespace EhrServer
             throw new NotSupportedException("The EHR server answers comparisons with values, joined by and, or, xor and not; not " + expr + ".");
         }
 
-        /// <summary>
-        /// A result set must have a name: ResultSet reads an empty Name element as no name and
-        /// then fails on it.
-        /// </summary>
         static ResultSet ResultSet(string name, ResultColumn[] columns, List<object[]> rows)
         {
             ResultSet resultSet = new ResultSet();

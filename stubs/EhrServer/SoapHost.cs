@@ -7,6 +7,7 @@ using System.IO;
 using System.Net;
 using System.Reflection;
 using System.Text;
+using System.Web.Services;
 using System.Web.Services.Protocols;
 using System.Xml;
 using System.Xml.Serialization;
@@ -35,7 +36,10 @@ namespace EhrServer
             listener.Prefixes.Add(Prefix);
 
             Type proxyType = typeof(TalroTor.EhrBank.IOpenEhrServer).Assembly.GetType("TalroTor.EhrBank.WsClient.EhrServiceProxy", true);
-            XmlReflectionImporter importer = new XmlReflectionImporter();
+            // Types without a namespace of their own are in the binding's namespace, as the proxy
+            // writes them.
+            WebServiceBindingAttribute binding = (WebServiceBindingAttribute)Attribute.GetCustomAttribute(proxyType, typeof(WebServiceBindingAttribute));
+            XmlReflectionImporter importer = new XmlReflectionImporter(binding.Namespace);
             importer.IncludeTypes(proxyType);
             foreach (MethodInfo method in proxyType.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
             {
