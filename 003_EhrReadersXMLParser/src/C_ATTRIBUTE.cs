@@ -1,4 +1,4 @@
-namespace EhrReaders.XMLParser
+namespace OpenEhr.V1.Its.Xml.AM
 {
 
 	using System.CodeDom.Compiler;
@@ -10,13 +10,15 @@ namespace EhrReaders.XMLParser
 	[Serializable()]
 	[DesignerCategory("code")]
 	[DebuggerStepThrough()]
-	[XmlType(Namespace="openEHR/v1/Archetype")]
+	[XmlType(Namespace="http://schemas.openehr.org/v1")]
 	[XmlInclude(typeof(C_SINGLE_ATTRIBUTE))]
 	[XmlInclude(typeof(C_MULTIPLE_ATTRIBUTE))]
 	[GeneratedCode("xsd", "2.0.50727.42")]
 	public abstract partial class C_ATTRIBUTE : ARCHETYPE_CONSTRAINT {
 
 		private string rm_attribute_nameField;
+
+		private IntervalOfInteger existenceField;
 
 		private C_OBJECT[] childrenField;
 
@@ -35,6 +37,15 @@ namespace EhrReaders.XMLParser
 			}
 			set {
 				this.rm_attribute_nameField = value;
+			}
+		}
+
+		public IntervalOfInteger existence {
+			get {
+				return this.existenceField;
+			}
+			set {
+				this.existenceField = value;
 			}
 		}
 

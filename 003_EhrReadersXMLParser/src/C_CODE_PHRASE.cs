@@ -1,4 +1,4 @@
-namespace EhrReaders.XMLParser
+namespace OpenEhr.V1.Its.Xml.AM
 {
 
 	using System.CodeDom.Compiler;
@@ -10,17 +10,19 @@ namespace EhrReaders.XMLParser
 	[Serializable()]
 	[DesignerCategory("code")]
 	[DebuggerStepThrough()]
-	[XmlType(Namespace="openEHR/v1/Archetype")]
+	[XmlType(Namespace="http://schemas.openehr.org/v1")]
 	[GeneratedCode("xsd", "2.0.50727.42")]
 	public partial class C_CODE_PHRASE : C_DOMAIN_TYPE {
 
 		private string terminologyField;
 
+		private TERMINOLOGY_ID terminology_idField;
+
 		private string[] code_listField;
 
 		private string referenceField;
 
-		private string assumed_valueField;
+		private CODE_PHRASE assumed_valueField;
 
 		#region Public Properties
 		public string terminology {
@@ -29,6 +31,15 @@ namespace EhrReaders.XMLParser
 			}
 			set {
 				this.terminologyField = value;
+			}
+		}
+
+		public TERMINOLOGY_ID terminology_id {
+			get {
+				return this.terminology_idField;
+			}
+			set {
+				this.terminology_idField = value;
 			}
 		}
 
@@ -51,7 +62,7 @@ namespace EhrReaders.XMLParser
 			}
 		}
 
-		public string assumed_value {
+		public CODE_PHRASE assumed_value {
 			get {
 				return this.assumed_valueField;
 			}

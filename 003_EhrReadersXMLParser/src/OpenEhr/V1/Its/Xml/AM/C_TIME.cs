@@ -1,0 +1,37 @@
+namespace OpenEhr.V1.Its.Xml.AM
+{
+
+	using System.ComponentModel;
+	using System.Diagnostics;
+	using System.Xml.Serialization;
+	using System;
+
+	[Serializable()]
+	[DesignerCategory("code")]
+	[DebuggerStepThrough()]
+	[XmlType(Namespace="http://schemas.openehr.org/v1")]
+	public partial class C_TIME : C_PRIMITIVE {
+
+		private string patternField;
+
+		private IntervalOfTime rangeField;
+
+		public string pattern {
+			get {
+				return this.patternField;
+			}
+			set {
+				this.patternField = value;
+			}
+		}
+
+		public IntervalOfTime range {
+			get {
+				return this.rangeField;
+			}
+			set {
+				this.rangeField = value;
+			}
+		}
+	}
+}
