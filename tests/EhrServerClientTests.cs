@@ -3,7 +3,6 @@ using System.Configuration;
 using System.Diagnostics;
 using System.Threading;
 using System.Web.Services.Protocols;
-using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using TalroTor.EhrBank;
 using TalroTor.EhrBank.WsClient;
 using TalroTor.OpenEhrV1;
@@ -60,7 +59,7 @@ namespace TemplateTool.Tests
 
     public class EhrServerClientTests : IClassFixture<EhrServerProcess>
     {
-        private readonly IOpenEhrServer server = new EhrServerProviderFactory(ConfigurationSourceFactory.Create()).CreateDefault();
+        private readonly IOpenEhrServer server = EhrServerFactory.Create();
 
         private static AuditDetails Audit()
         {

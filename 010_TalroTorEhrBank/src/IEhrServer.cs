@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-using OpenEhr.V1.Its.Xml.COMMONS;
+using OpenEhr.V1.Its.Xml.AM;
 using OpenEhr.V1.Its.Xml.RM;
 
 namespace TalroTor.EhrBank
