@@ -156,8 +156,9 @@ namespace EhrServer
         #region Compositions
 
         /// <summary>
-        /// A version that is already stored, or whose preceding version is not, is refused, and
-        /// then none of the contribution's versions is stored.
+        /// A version of the EHR's status replaces the status; other versions are kept beside the
+        /// earlier ones. A version that is already stored, or whose preceding version is not, is
+        /// refused, and then none of the contribution's versions is stored.
         /// </summary>
         public CommitStatus CommitContribution(string sessionId, HierObjectId ehrId, AuditDetails audit, XmlSerializableOriginalVersion[] versions)
         {
@@ -166,14 +167,20 @@ namespace EhrServer
             foreach (XmlSerializableOriginalVersion version in versions)
             {
                 IVersion v = version.Version;
-                if (ehr.Versions.Any(s => s.Version.Uid.Value == v.Uid.Value))
+                List<IVersion> stored = ehr.Versions.Select(s => s.Version).Concat(new IVersion[] { ehr.StatusVersion }).ToList();
+                if (stored.Any(s => s.Uid.Value == v.Uid.Value))
                     throw new VersionExistsException("Version " + v.Uid.Value + " is already committed.");
-                if (v.PrecedingVersionUid != null && !ehr.Versions.Any(s => s.Version.Uid.Value == v.PrecedingVersionUid.Value))
+                if (v.PrecedingVersionUid != null && !stored.Any(s => s.Uid.Value == v.PrecedingVersionUid.Value))
                     throw new ArgumentException("The preceding version " + v.PrecedingVersionUid.Value + " is not committed.");
             }
             DateTime now = DateTime.UtcNow;
             foreach (XmlSerializableOriginalVersion version in versions)
-                ehr.Versions.Add(new StoredVersion { Version = version.Version, Committed = now });
+            {
+                if (version.Version.Data is EhrStatus)
+                    ehr.StatusVersion = version.Version;
+                else
+                    ehr.Versions.Add(new StoredVersion { Version = version.Version, Committed = now });
+            }
             return CommitStatus.Succeeded;
         }
 
@@ -271,7 +278,7 @@ namespace EhrServer
 
         static IEnumerable<IVersion> LatestTrunkVersions(EhrRecord ehr)
         {
-            return ehr.Versions.Where(s => !s.Version.IsBranch).GroupBy(s => s.Version.OwnerId.Value).Select(g => g.Last().Version);
+            return ehr.Versions.Where(s => !s.Version.IsBranch && s.Version.Data is Composition).GroupBy(s => s.Version.OwnerId.Value).Select(g => g.Last().Version);
         }
 
         static bool Holds(object value, string op, string operand)
@@ -350,7 +357,7 @@ namespace EhrServer
             List<PrimitiveClassExpr> chain = new List<PrimitiveClassExpr>();
             for (PrimitiveClassExpr c = query.From; c != null; c = c.Contains == null ? null : Contained(c.Contains.ClassExpr))
                 chain.Add(c);
-            string ehrUid = query.GetEhrUid();
+            string ehrUid = query.From.Predicate == null ? null : query.GetEhrUid();
 
             List<Dictionary<string, object>> bindings = new List<Dictionary<string, object>>();
             foreach (EhrRecord ehr in ehrs.Where(e => ehrUid == null || e.EhrId.Value == ehrUid))
