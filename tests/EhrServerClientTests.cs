@@ -1,5 +1,5 @@
 using System;
-using System.Configuration;
+using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using System.Diagnostics;
 using System.Threading;
 using System.Web.Services.Protocols;
@@ -20,7 +20,7 @@ namespace TemplateTool.Tests
 {
     /// <summary>
     /// The stand-in EHR server, started at the port of the configured web-service address for the
-    /// tests of this class and stopped after them.
+    /// tests of the "EHR server" collection and stopped after them.
     /// </summary>
     public sealed class EhrServerProcess : IDisposable
     {
@@ -28,7 +28,7 @@ namespace TemplateTool.Tests
 
         public EhrServerProcess()
         {
-            EhrServerSettings settings = (EhrServerSettings)ConfigurationManager.GetSection(EhrServerSettings.SectionName);
+            EhrServerSettings settings = (EhrServerSettings)ConfigurationSourceFactory.Create().GetSection(EhrServerSettings.SectionName);
             EhrServiceClientData client = (EhrServiceClientData)settings.EhrServerProviders.Get(settings.DefaultEhrServer);
             int port = new Uri(client.WebServiceUrl).Port;
 
@@ -57,7 +57,13 @@ namespace TemplateTool.Tests
         }
     }
 
-    public class EhrServerClientTests : IClassFixture<EhrServerProcess>
+    [CollectionDefinition("EHR server")]
+    public class EhrServerCollection : ICollectionFixture<EhrServerProcess>
+    {
+    }
+
+    [Collection("EHR server")]
+    public class EhrServerClientTests
     {
         private readonly IOpenEhrServer server = EhrServerFactory.Create();
 
