@@ -23,7 +23,7 @@ namespace TalroTor.OpenEhrV1
     /// </summary>
     public static class XmlSerializer
     {
-        public const string XsiNamespace = "http://www.w3.org/2001/XMLSchema-instance";
+        private const string XsiNamespace = "http://www.w3.org/2001/XMLSchema-instance";
         private const string archetypeNodeIdAttribute = "archetype_node_id";
 
         private static Dictionary<string, Type> rmTypes;
@@ -84,7 +84,7 @@ namespace TalroTor.OpenEhrV1
         /// Reads an original version from the element the reader is on, of the data type that the
         /// xsi:type of its data element names.
         /// </summary>
-        public static IVersion DeserializeVersion(XmlReader reader)
+        internal static IVersion DeserializeVersion(XmlReader reader)
         {
             Check.Require(reader != null, "reader must not be null");
 
@@ -92,6 +92,7 @@ namespace TalroTor.OpenEhrV1
             XmlDocument document = new XmlDocument();
             document.Load(reader.ReadSubtree());
             reader.Read();
+            reader.MoveToContent();
             XmlNamespaceManager namespaces = new XmlNamespaceManager(document.NameTable);
             namespaces.AddNamespace("oe", XmlSchemaVersion.TargetNamespace);
             XmlElement data = document.DocumentElement.SelectSingleNode("oe:data", namespaces) as XmlElement;
@@ -164,6 +165,7 @@ namespace TalroTor.OpenEhrV1
         /// </summary>
         internal static void WriteContent(XmlWriter writer, object obj)
         {
+            UseXsiPrefix(writer);
             IVersion version = obj as IVersion;
             if (version != null)
             {
@@ -251,7 +253,7 @@ namespace TalroTor.OpenEhrV1
                 writer.WriteString(FromPrimitive(value));
             else
             {
-                writer.WriteAttributeString("type", XsiNamespace, RmTypeName(value));
+                writer.WriteAttributeString(UseXsiPrefix(writer), "type", XsiNamespace, RmTypeName(value));
                 WriteContent(writer, value);
             }
             writer.WriteEndElement();
@@ -272,6 +274,7 @@ namespace TalroTor.OpenEhrV1
             if (reader.IsEmptyElement)
             {
                 reader.Read();
+                reader.MoveToContent();
                 return values;
             }
             reader.ReadStartElement();
@@ -289,6 +292,7 @@ namespace TalroTor.OpenEhrV1
                 reader.MoveToContent();
             }
             reader.ReadEndElement();
+            reader.MoveToContent();
             return values;
         }
 
@@ -479,17 +483,12 @@ namespace TalroTor.OpenEhrV1
         }
 
         /// <summary>
-        /// The properties that hold RM attributes, those of base classes first: readable, with a
-        /// setter, a list, or named by a constructor parameter; not the parent link, the archetype
-        /// constraint or the members of framework classes.
+        /// The properties that hold RM attributes, those of base classes first: readable, and with a
+        /// setter (of any access) or holding a list; not the parent link, the archetype constraint
+        /// or the members of framework classes.
         /// </summary>
         private static List<PropertyInfo> RmProperties(Type type)
         {
-            List<string> parameterNames = new List<string>();
-            foreach (ConstructorInfo constructor in type.GetConstructors())
-                foreach (ParameterInfo parameter in constructor.GetParameters())
-                    parameterNames.Add(Key(parameter.Name));
-
             List<Type> hierarchy = new List<Type>();
             for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
                 hierarchy.Insert(0, t);
@@ -514,7 +513,7 @@ namespace TalroTor.OpenEhrV1
                         || (propertyType.Namespace != null && (propertyType.Namespace.StartsWith("TalroTor.OpenEhrV1.AM")
                             || propertyType.Namespace.StartsWith("TalroTor.OpenEhrV1.OperationalTemplate"))))
                         continue;
-                    if (Setter(property) != null || ElementType(propertyType) != null || parameterNames.Contains(Key(property.Name)))
+                    if (Setter(property) != null || ElementType(propertyType) != null)
                     {
                         names.Add(property.Name);
                         result.Add(property);
@@ -566,6 +565,16 @@ namespace TalroTor.OpenEhrV1
             return type;
         }
 
+        /// <summary>
+        /// The class of the RM type of that name (a generic class as its definition); null for a
+        /// name that is no RM type.
+        /// </summary>
+        internal static Type RmClass(string rmTypeName)
+        {
+            Type type;
+            return RmTypes.TryGetValue(rmTypeName, out type) ? type : null;
+        }
+
         private static Dictionary<string, Type> RmTypes
         {
             get
@@ -578,7 +587,7 @@ namespace TalroTor.OpenEhrV1
                         string ns = type.Namespace;
                         if (ns == null || !ns.StartsWith("TalroTor.OpenEhrV1") || ns.StartsWith("TalroTor.OpenEhrV1.AM")
                             || ns.StartsWith("TalroTor.OpenEhrV1.OperationalTemplate") || ns.EndsWith("XmlSerializable")
-                            || !type.IsClass || type.IsAbstract || !type.IsPublic)
+                            || !type.IsClass || !type.IsPublic)
                             continue;
                         types[RmType.GetRmTypeName(type)] = type;
                     }
