@@ -74,7 +74,7 @@ namespace TemplateTool.Tests
 
         private HierObjectId CreateEhr(string sessionId, string subjectId)
         {
-            return server.CreateEhr(sessionId, new EhrStatus(new GenericId(subjectId, "local"), "patients"), Audit(), null);
+            return server.CreateEhr(sessionId, new EhrStatus(new GenericId(subjectId, "local"), "patients"), Audit(), new PartyRef(new GenericId("gk", "local"), "staff", "PERSON"));
         }
 
         [Fact]

@@ -17,10 +17,6 @@ namespace TalroTor.EhrBank.WsClient {
     [System.Web.Services.WebServiceBindingAttribute(Name="EhrServiceSoap", Namespace="http://ehrbank.example/TalroTor/EhrBank/EhrService")]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(XmlSerializableOriginalVersion))]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(GenericId))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(ObjectVersionId))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(TalroTor.OpenEhrV1.Common.Generic.PartySelf))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(TalroTor.OpenEhrV1.Common.Generic.PartyIdentified))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(TalroTor.OpenEhrV1.DataTypes.Text.DvCodedText))]
     class EhrServiceProxy : System.Web.Services.Protocols.SoapHttpClientProtocol {
         
         private System.Threading.SendOrPostCallback CloseSessionOperationCompleted;

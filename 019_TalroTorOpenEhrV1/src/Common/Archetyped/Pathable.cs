@@ -15,7 +15,6 @@ namespace TalroTor.OpenEhrV1.Common.Archetyped
         /// The object this one is a part of. It is set when a path walk reaches this object from
         /// its parent.
         /// </summary>
-        [System.Xml.Serialization.XmlIgnore]
         public Pathable Parent
         {
             get { return parent; }
