@@ -59,9 +59,8 @@ namespace EhrServer
         }
 
         /// <summary>
-        /// A value as a query result holds it: primitive values as they are, RM objects that write
-        /// themselves as XML (versions) as they are, other objects by their value attribute
-        /// (DV_TEXT, DV_DATE_TIME, identifiers ...).
+        /// A value as a query result holds it: primitive values and RM objects (which write
+        /// themselves as XML) as they are, other objects (identifiers) as their text.
         /// </summary>
         public static object ResultValue(object value)
         {
@@ -77,11 +76,6 @@ namespace EhrServer
                 return ((DateTime)value).ToString("o", CultureInfo.InvariantCulture);
             if (value is System.Xml.Serialization.IXmlSerializable && value is TalroTor.OpenEhrV1.IRmType)
                 return value;
-            PropertyInfo valueProperty = Property(value.GetType(), "value");
-            if (valueProperty != null)
-                return ResultValue(valueProperty.GetValue(value, null));
-            if (value is TalroTor.OpenEhrV1.IRmType)
-                throw new NotSupportedException("A " + TalroTor.OpenEhrV1.OpenEhrFactory.GetRmTypeName(value) + " cannot be a query result; select its attributes.");
             return value.ToString();
         }
 
