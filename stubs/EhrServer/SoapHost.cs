@@ -112,9 +112,8 @@ namespace EhrServer
         void Answer(HttpListenerContext context)
         {
             Operation operation = null;
-            object[] arguments = null;
-            string fault = null;
-            object result = null;
+            MemoryStream body;
+            int status = 200;
             try
             {
                 XmlReader reader = XmlReader.Create(context.Request.InputStream);
@@ -130,16 +129,33 @@ namespace EhrServer
                 reader.MoveToContent();
                 if (!operations.TryGetValue(reader.LocalName, out operation))
                     throw new NotSupportedException("The EHR server has no operation " + reader.LocalName + ".");
-                arguments = (object[])operation.Request.Deserialize(reader);
-                result = operation.Handler.Invoke(service, arguments);
+                object[] arguments = (object[])operation.Request.Deserialize(reader);
+                object result = operation.Handler.Invoke(service, arguments);
+                object[] results = operation.Handler.ReturnType == typeof(void) ? new object[0] : new object[] { result };
+                body = Envelope(writer => operation.Response.Serialize(writer, results));
             }
             catch (Exception e)
             {
                 Exception cause = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
-                fault = cause.Message;
                 Console.Error.WriteLine((operation == null ? "" : operation.Handler.Name + ": ") + cause);
+                status = 500;
+                body = Envelope(writer =>
+                {
+                    writer.WriteStartElement("soap", "Fault", SoapNamespace);
+                    writer.WriteElementString("faultcode", "soap:Client");
+                    writer.WriteElementString("faultstring", cause.Message);
+                    writer.WriteEndElement();
+                });
             }
 
+            context.Response.StatusCode = status;
+            context.Response.ContentType = "text/xml; charset=utf-8";
+            context.Response.ContentLength64 = body.Length;
+            body.WriteTo(context.Response.OutputStream);
+        }
+
+        static MemoryStream Envelope(Action<XmlWriter> writeBody)
+        {
             MemoryStream body = new MemoryStream();
             XmlWriterSettings settings = new XmlWriterSettings();
             settings.Encoding = new UTF8Encoding(false);
@@ -150,26 +166,11 @@ namespace EhrServer
                 writer.WriteAttributeString("xmlns", "xsi", null, "http://www.w3.org/2001/XMLSchema-instance");
                 writer.WriteAttributeString("xmlns", "xsd", null, "http://www.w3.org/2001/XMLSchema");
                 writer.WriteStartElement("soap", "Body", SoapNamespace);
-                if (fault == null)
-                {
-                    object[] results = operation.Handler.ReturnType == typeof(void) ? new object[0] : new object[] { result };
-                    operation.Response.Serialize(writer, results);
-                }
-                else
-                {
-                    writer.WriteStartElement("soap", "Fault", SoapNamespace);
-                    writer.WriteElementString("faultcode", "soap:Client");
-                    writer.WriteElementString("faultstring", fault);
-                    writer.WriteEndElement();
-                }
+                writeBody(writer);
                 writer.WriteEndElement();
                 writer.WriteEndElement();
             }
-
-            context.Response.StatusCode = fault == null ? 200 : 500;
-            context.Response.ContentType = "text/xml; charset=utf-8";
-            context.Response.ContentLength64 = body.Length;
-            body.WriteTo(context.Response.OutputStream);
+            return body;
         }
     }
 }

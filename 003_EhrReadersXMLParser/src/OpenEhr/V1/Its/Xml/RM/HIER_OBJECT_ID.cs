@@ -7,8 +7,8 @@ namespace OpenEhr.V1.Its.Xml.RM
 	using System;
 
 	/// <summary>
-	/// The openEHR XML schema's HIER_OBJECT_ID, as the obsolete TalroTor.EhrBank.IEhrServer names it; it
-	/// has no members that the project reads or sets.
+	/// The openEHR XML schema's HIER_OBJECT_ID, a parameter or result type of the obsolete
+	/// TalroTor.EhrBank.IEhrServer.
 	/// </summary>
 	[Serializable()]
 	[DesignerCategory("code")]
