@@ -16,6 +16,7 @@ namespace TalroTor.EhrBank.WsClient {
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Web.Services.WebServiceBindingAttribute(Name="EhrServiceSoap", Namespace="http://ehrbank.example/TalroTor/EhrBank/EhrService")]
     [System.Xml.Serialization.XmlIncludeAttribute(typeof(XmlSerializableOriginalVersion))]
+    [System.Xml.Serialization.XmlIncludeAttribute(typeof(GenericId))]
     class EhrServiceProxy : System.Web.Services.Protocols.SoapHttpClientProtocol {
         
         private System.Threading.SendOrPostCallback CloseSessionOperationCompleted;
