@@ -51,9 +51,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyRelationshipGoDownPagedOperationCompleted(object arg) {
-            if ((this.TerminologyRelationshipGoDownPagedCompleted != null)) {
+            if ((this.x != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.TerminologyRelationshipGoDownPagedCompleted(this, new TerminologyRelationshipGoDownPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.x(this, new TerminologyRelationshipGoDownPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -83,9 +83,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyRelationshipGoUpOperationCompleted(object arg) {
-            if ((this.TerminologyRelationshipGoUpCompleted != null)) {
+            if ((this.y != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.TerminologyRelationshipGoUpCompleted(this, new TerminologyRelationshipGoUpCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.y(this, new TerminologyRelationshipGoUpCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -122,9 +122,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyRelationshipGoUpPagedOperationCompleted(object arg) {
-            if ((this.TerminologyRelationshipGoUpPagedCompleted != null)) {
+            if ((this.z != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.TerminologyRelationshipGoUpPagedCompleted(this, new TerminologyRelationshipGoUpPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.z(this, new TerminologyRelationshipGoUpPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -150,9 +150,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyBrowserOpenOperationCompleted(object arg) {
-            if ((this.TerminologyBrowserOpenCompleted != null)) {
+            if ((this.aa != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.TerminologyBrowserOpenCompleted(this, new TerminologyBrowserOpenCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.aa(this, new TerminologyBrowserOpenCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -185,9 +185,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyBrowserOpenPagedOperationCompleted(object arg) {
-            if ((this.TerminologyBrowserOpenPagedCompleted != null)) {
+            if ((this.ab != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.TerminologyBrowserOpenPagedCompleted(this, new TerminologyBrowserOpenPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ab(this, new TerminologyBrowserOpenPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -213,9 +213,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyGetTraversalDirectionOperationCompleted(object arg) {
-            if ((this.TerminologyGetTraversalDirectionCompleted != null)) {
+            if ((this.ac != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.TerminologyGetTraversalDirectionCompleted(this, new TerminologyGetTraversalDirectionCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ac(this, new TerminologyGetTraversalDirectionCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -241,9 +241,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyGetRelationshipsOperationCompleted(object arg) {
-            if ((this.TerminologyGetRelationshipsCompleted != null)) {
+            if ((this.ad != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.TerminologyGetRelationshipsCompleted(this, new TerminologyGetRelationshipsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ad(this, new TerminologyGetRelationshipsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -267,9 +267,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyGetConceptRegExpMaskOperationCompleted(object arg) {
-            if ((this.TerminologyGetConceptRegExpMaskCompleted != null)) {
+            if ((this.ae != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.TerminologyGetConceptRegExpMaskCompleted(this, new TerminologyGetConceptRegExpMaskCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ae(this, new TerminologyGetConceptRegExpMaskCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -295,9 +295,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyGetPropertiesOperationCompleted(object arg) {
-            if ((this.TerminologyGetPropertiesCompleted != null)) {
+            if ((this.af != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.TerminologyGetPropertiesCompleted(this, new TerminologyGetPropertiesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.af(this, new TerminologyGetPropertiesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -321,9 +321,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyGetLanguagesOperationCompleted(object arg) {
-            if ((this.TerminologyGetLanguagesCompleted != null)) {
+            if ((this.ag != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.TerminologyGetLanguagesCompleted(this, new TerminologyGetLanguagesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ag(this, new TerminologyGetLanguagesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -347,9 +347,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyGetTerminologyProvidersOperationCompleted(object arg) {
-            if ((this.TerminologyGetTerminologyProvidersCompleted != null)) {
+            if ((this.ah != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.TerminologyGetTerminologyProvidersCompleted(this, new TerminologyGetTerminologyProvidersCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ah(this, new TerminologyGetTerminologyProvidersCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -377,9 +377,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyProviderGetTermsForConceptOperationCompleted(object arg) {
-            if ((this.TerminologyProviderGetTermsForConceptCompleted != null)) {
+            if ((this.ai != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.TerminologyProviderGetTermsForConceptCompleted(this, new TerminologyProviderGetTermsForConceptCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ai(this, new TerminologyProviderGetTermsForConceptCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -405,9 +405,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyProviderGetRelationshipsOperationCompleted(object arg) {
-            if ((this.TerminologyProviderGetRelationshipsCompleted != null)) {
+            if ((this.aj != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.TerminologyProviderGetRelationshipsCompleted(this, new TerminologyProviderGetRelationshipsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.aj(this, new TerminologyProviderGetRelationshipsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -433,9 +433,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyProviderGetPropertiesOperationCompleted(object arg) {
-            if ((this.TerminologyProviderGetPropertiesCompleted != null)) {
+            if ((this.ak != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.TerminologyProviderGetPropertiesCompleted(this, new TerminologyProviderGetPropertiesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ak(this, new TerminologyProviderGetPropertiesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -463,9 +463,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyBrowserTextSearchOperationCompleted(object arg) {
-            if ((this.TerminologyBrowserTextSearchCompleted != null)) {
+            if ((this.al != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.TerminologyBrowserTextSearchCompleted(this, new TerminologyBrowserTextSearchCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.al(this, new TerminologyBrowserTextSearchCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         

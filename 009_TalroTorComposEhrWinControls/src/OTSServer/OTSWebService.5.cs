@@ -9,12 +9,6 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
     using System.Data;
     
     
-    /// <remarks/>
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.18408")]
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Web.Services.WebServiceBindingAttribute(Name="OTSWebServiceSoap", Namespace="http://terminology.example/")]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(SourceSetBinding))]
     public partial class OTSWebService : System.Web.Services.Protocols.SoapHttpClientProtocol {
         
         /// <remarks/>
@@ -37,9 +31,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyBrowserTextSearchPagedOperationCompleted(object arg) {
-            if ((this.TerminologyBrowserTextSearchPagedCompleted != null)) {
+            if ((this.am != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.TerminologyBrowserTextSearchPagedCompleted(this, new TerminologyBrowserTextSearchPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.am(this, new TerminologyBrowserTextSearchPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -70,9 +64,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyBrowserGetConceptDetailsOperationCompleted(object arg) {
-            if ((this.TerminologyBrowserGetConceptDetailsCompleted != null)) {
+            if ((this.an != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.TerminologyBrowserGetConceptDetailsCompleted(this, new TerminologyBrowserGetConceptDetailsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.an(this, new TerminologyBrowserGetConceptDetailsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -105,9 +99,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnQueryGoDownOperationCompleted(object arg) {
-            if ((this.QueryGoDownCompleted != null)) {
+            if ((this.ao != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.QueryGoDownCompleted(this, new QueryGoDownCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ao(this, new QueryGoDownCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -147,9 +141,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnQueryGoDownPagedOperationCompleted(object arg) {
-            if ((this.QueryGoDownPagedCompleted != null)) {
+            if ((this.ap != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.QueryGoDownPagedCompleted(this, new QueryGoDownPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ap(this, new QueryGoDownPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -182,9 +176,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnQueryGoUpOperationCompleted(object arg) {
-            if ((this.QueryGoUpCompleted != null)) {
+            if ((this.aq != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.QueryGoUpCompleted(this, new QueryGoUpCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.aq(this, new QueryGoUpCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -224,9 +218,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnQueryGoUpPagedOperationCompleted(object arg) {
-            if ((this.QueryGoUpPagedCompleted != null)) {
+            if ((this.ar != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.QueryGoUpPagedCompleted(this, new QueryGoUpPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ar(this, new QueryGoUpPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -255,9 +249,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyGetConceptForTermOperationCompleted(object arg) {
-            if ((this.TerminologyGetConceptForTermCompleted != null)) {
+            if ((this.at != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.TerminologyGetConceptForTermCompleted(this, new TerminologyGetConceptForTermCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.at(this, new TerminologyGetConceptForTermCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -290,9 +284,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnQueryGetTermsForConceptOperationCompleted(object arg) {
-            if ((this.QueryGetTermsForConceptCompleted != null)) {
+            if ((this.au != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.QueryGetTermsForConceptCompleted(this, new QueryGetTermsForConceptCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.au(this, new QueryGetTermsForConceptCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -321,9 +315,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnResultSubsetGetTermsForConceptOperationCompleted(object arg) {
-            if ((this.ResultSubsetGetTermsForConceptCompleted != null)) {
+            if ((this.av != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ResultSubsetGetTermsForConceptCompleted(this, new ResultSubsetGetTermsForConceptCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.av(this, new ResultSubsetGetTermsForConceptCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -354,9 +348,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyGetTermsForConceptOperationCompleted(object arg) {
-            if ((this.TerminologyGetTermsForConceptCompleted != null)) {
+            if ((this.aw != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.TerminologyGetTermsForConceptCompleted(this, new TerminologyGetTermsForConceptCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.aw(this, new TerminologyGetTermsForConceptCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -387,9 +381,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyGetPreferredTermsOperationCompleted(object arg) {
-            if ((this.TerminologyGetPreferredTermsCompleted != null)) {
+            if ((this.ax != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.TerminologyGetPreferredTermsCompleted(this, new TerminologyGetPreferredTermsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ax(this, new TerminologyGetPreferredTermsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -420,9 +414,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnQueryGetAllTermsOperationCompleted(object arg) {
-            if ((this.QueryGetAllTermsCompleted != null)) {
+            if ((this.ay != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.QueryGetAllTermsCompleted(this, new QueryGetAllTermsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ay(this, new QueryGetAllTermsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -453,9 +447,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnQueryGetAllConceptsOperationCompleted(object arg) {
-            if ((this.QueryGetAllConceptsCompleted != null)) {
+            if ((this.az != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.QueryGetAllConceptsCompleted(this, new QueryGetAllConceptsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.az(this, new QueryGetAllConceptsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -486,9 +480,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnQueryGetTreeOperationCompleted(object arg) {
-            if ((this.QueryGetTreeCompleted != null)) {
+            if ((this.ba != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.QueryGetTreeCompleted(this, new QueryGetTreeCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.ba(this, new QueryGetTreeCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -522,9 +516,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnQueryExportLatestResultSubsetOperationCompleted(object arg) {
-            if ((this.QueryExportLatestResultSubsetCompleted != null)) {
+            if ((this.bb != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.QueryExportLatestResultSubsetCompleted(this, new QueryExportLatestResultSubsetCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.bb(this, new QueryExportLatestResultSubsetCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         

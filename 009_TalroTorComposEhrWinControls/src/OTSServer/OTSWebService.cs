@@ -1,11 +1,5 @@
 namespace TalroTor.ComposEhr.WinControls.OTSServer
 {
-	/// <remarks/>
-	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.18408")]
-	[System.Diagnostics.DebuggerStepThroughAttribute()]
-	[System.ComponentModel.DesignerCategoryAttribute("code")]
-	[System.Web.Services.WebServiceBindingAttribute(Name="OTSWebServiceSoap", Namespace="http://ots.example/")]
-	[System.Xml.Serialization.XmlIncludeAttribute(typeof(SourceSetBinding))]
 	public partial class OTSWebService : System.Web.Services.Protocols.SoapHttpClientProtocol {
 		/// <remarks/>
 		public event TerminologyRelationshipGoDownPagedCompletedEventHandler TerminologyRelationshipGoDownPagedCompleted {
