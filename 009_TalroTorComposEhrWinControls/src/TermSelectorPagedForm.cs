@@ -758,7 +758,7 @@ namespace TalroTor.ComposEhr.WinControls
 
 		private void TermListPanel_Enter(object sender, System.EventArgs e)
 		{
-			AcceptButton = okBtn;
+			AcceptButton = okBtn as IButtonControl;
 		}
 		
 		private void TermSelector_KeyDown(object sender, KeyEventArgs e)
