@@ -74,6 +74,12 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://alneno.biz/")]
     public enum TraversalDirection {
+        
+        /// <remarks/>
+        Down,
+        
+        /// <remarks/>
+        Up,
     }
     
     /// <remarks/>
@@ -81,6 +87,12 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
     [System.SerializableAttribute()]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://alneno.biz/")]
     public enum CacheMode {
+        
+        /// <remarks/>
+        UseCache,
+        
+        /// <remarks/>
+        IgnoreCache,
     }
     
 }

@@ -75,7 +75,7 @@ namespace TemplateTool.Properties
         }
 
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("http://terminology.example/OTS/OTSService.asmx")]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://127.0.0.1:8732/OTS/OTSService.asmx")]
         [global::System.Configuration.UserScopedSettingAttribute()]
         public string OTSWebServiceURL
         {
