@@ -91,6 +91,9 @@ namespace TalroTor.ComposEhr.WinControls {
             this.HighlightPreferredTerms = highlightPreferredTerms;
 
             termsDataGridView.AutoGenerateColumns = false;
+            // the grid is not data-bound; with a binding context of its own it is not rebound (under
+            // Mono, which moves its current cell) each time the list is added to or taken from the panel
+            termsDataGridView.BindingContext = new BindingContext();
             MemoryCache = new DataCache(dataRetriever, 64);
             // the header shows the total row count, e.g. "Findings" with 120 rows gives "Findings
             // (120)".
@@ -116,7 +119,8 @@ namespace TalroTor.ComposEhr.WinControls {
             DataGridViewColumn col = termsDataGridView.Columns[0];
             col.SortMode = DataGridViewColumnSortMode.NotSortable;
             col.DefaultCellStyle.ForeColor = col.InheritedStyle.ForeColor;   // set default back
-            col.DefaultCellStyle.Font = new Font(col.InheritedStyle.Font, FontStyle.Regular); // set default back
+            // under Mono a column's inherited style carries no font; the grid's default cell style does
+            col.DefaultCellStyle.Font = new Font(col.InheritedStyle.Font ?? termsDataGridView.DefaultCellStyle.Font, FontStyle.Regular); // set default back
 
             // add the rows of data - virtual mode
             termsDataGridView.RowCount = dataRetriever.RowCount;
