@@ -39,31 +39,11 @@ namespace OtsServer
             listener.Start();
         }
 
-        public void Stop()
-        {
-            listener.Close();
-        }
-
-        /// <summary>Answers requests one after another until the endpoint is stopped.</summary>
+        /// <summary>Answers requests one after another for as long as the program runs.</summary>
         public void Serve()
         {
             while (true)
-            {
-                HttpListenerContext context;
-                try
-                {
-                    context = listener.GetContext();
-                }
-                catch (Exception) when (!listener.IsListening)
-                {
-                    return;
-                }
-                catch (ObjectDisposedException)
-                {
-                    return;
-                }
-                Answer(context);
-            }
+                Answer(listener.GetContext());
         }
 
         void Answer(HttpListenerContext context)
