@@ -9,7 +9,9 @@ namespace Microsoft.Practices.EnterpriseLibrary.Common.Configuration
     {
         public ConfigurationSection GetSection(string sectionName)
         {
-            return ConfigurationManager.GetSection(sectionName) as ConfigurationSection;
+            // read from the file itself: under Mono, once a web-service proxy has been made,
+            // ConfigurationManager.GetSection answers through System.Web's configuration instead
+            return ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).GetSection(sectionName);
         }
     }
 }
