@@ -3,7 +3,7 @@ namespace TalroTor.OpenEhrV1.Paths {
     using System.Text.RegularExpressions;
     
     
-    internal partial class PathPatternRunner1 : RegexRunner {
+    internal partial class PathPatternRunner1 : TalroTor.OpenEhrV1.Support.Assumed.InterpretedRegexRunner {
         
         /// <summary>
         /// Because the pattern starts with ^, a match can only begin at the start of the input. Any

@@ -9,9 +9,9 @@ namespace TalroTor.OpenEhrV1.Paths
 {
 	/// <summary>
 	/// Runner driving the matcher for PathPartPattern. Only the start-position scan and the
-	/// backtrack stack size are overridden here; the matching itself is in the other piece.
+	/// backtrack stack size are overridden here; matching itself comes from the base class.
 	/// </summary>
-	internal partial class PathPartPatternRunner2 : RegexRunner
+	internal class PathPartPatternRunner2 : TalroTor.OpenEhrV1.Support.Assumed.InterpretedRegexRunner
 	{
 		/// <summary>
 		/// Skips ahead to the first character in the runner's start class, so no match is attempted

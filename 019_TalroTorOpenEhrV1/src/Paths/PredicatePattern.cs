@@ -362,7 +362,7 @@ using System.Text.RegularExpressions;
 }
 
 namespace TalroTor.OpenEhrV1.Paths {
-  internal partial class PredicatePatternRunner3 : System.Text.RegularExpressions.RegexRunner {
+  internal partial class PredicatePatternRunner3 : TalroTor.OpenEhrV1.Support.Assumed.InterpretedRegexRunner {
       /// <summary>
       /// Every match starts with a literal '[', so the scan skips ahead to the next '[' at or after
       /// runtextpos. Starting a match anywhere else would always fail.
