@@ -1,0 +1,7 @@
+namespace EhrClasses
+{
+	/// <summary>An EhrList whatever the type of its objects.</summary>
+	public interface IEhrList
+	{
+	}
+}

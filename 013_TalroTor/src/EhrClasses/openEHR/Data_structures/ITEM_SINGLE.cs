@@ -1,0 +1,7 @@
+namespace EhrClasses.openEHR.Data_structures
+{
+	/// <summary>A single element.</summary>
+	public class ITEM_SINGLE : ITEM_STRUCTURE
+	{
+	}
+}
