@@ -7,9 +7,9 @@ using Lanrafen.KnowledgeRepositoryClient.Configuration;
 namespace Lanrafen.KnowledgeRepositoryClient
 {
 	/// <summary>
-	/// Summary description for FileSystemRepositoryValueFactory.
+	/// Summary description for KnowledgeRepositoryValueFactory.
 	/// </summary>
-    public class FileSystemRepositoryValueFactory
+    public class KnowledgeRepositoryValueFactory
     {
         readonly IBuilderContext context;
         readonly IConfigurationSource configSource;
@@ -20,7 +20,7 @@ namespace Lanrafen.KnowledgeRepositoryClient
 		/// All four arguments are required and kept unchanged, because Value may run long after
 		/// construction and needs the same builder context and configuration.
 		/// </summary>
-		internal FileSystemRepositoryValueFactory(IBuilderContext context,
+		internal KnowledgeRepositoryValueFactory(IBuilderContext context,
 			IConfigurationSource configSource,
 			ConfigurationReflectionCache reflectionCache,
 			FileSystemRepositoryDataType repositoryDataType)
@@ -42,7 +42,7 @@ namespace Lanrafen.KnowledgeRepositoryClient
         /// </summary>
         public IKnowledgeRepository Value()
         {
-            return FileSystemRepositoryObjectFactory.Instance.Create(context,
+            return KnowledgeRepositoryCustomFactory.Instance.Create(context,
                 repositoryDataType,
 				configSource,
 				reflectionCache);

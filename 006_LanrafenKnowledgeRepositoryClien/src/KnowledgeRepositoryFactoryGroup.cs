@@ -15,14 +15,14 @@ namespace Lanrafen.KnowledgeRepositoryClient
     [ConfigurationElementType(typeof(KnowledeRepositoryGroupData))]
     [CustomFactoryAttribute(typeof(KnowledgeRepositoryFactoryGroupCustomFactory))]
     [ConfigurationNameMapper(typeof(KnowledgeRepositoryFactoryGroupDataRetriever))]
-    public class KnowledgeRepositoryFactoryGroup : IKnowledgeRepositoryGroup
+    public class KnowledgeRepositoryGroup : IKnowledgeRepositoryGroup
     {
         private readonly Dictionary<string, TalroTor.Common.Lazy<IKnowledgeRepository>> repositories;
 
         /// <summary>
         /// The contract check rejects only null, so an empty dictionary is accepted.
         /// </summary>
-        internal KnowledgeRepositoryFactoryGroup(Dictionary<string, TalroTor.Common.Lazy<IKnowledgeRepository>> repositories)
+        internal KnowledgeRepositoryGroup(Dictionary<string, TalroTor.Common.Lazy<IKnowledgeRepository>> repositories)
         {
             Check.Require(repositories != null, "repositories must not be null or empty.");
             this.repositories = repositories;
