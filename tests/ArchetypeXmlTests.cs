@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml;
+using System.Xml.Linq;
 using EhrReaders.Template;
 using Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate;
 using OpenEhr.V1.Its.Xml.AM;
@@ -54,60 +55,33 @@ namespace TemplateTool.Tests
                 parser.WriteFormattedFile(written);
                 Assert.False(parser.WriteFileError, parser.Status());
 
-                var xml = new XmlDocument();
-                xml.Load(written);
-                Assert.Equal("openEHR/v1/Template", xml.DocumentElement.NamespaceURI);
-                var definition = (XmlElement)xml.DocumentElement.GetElementsByTagName("definition")[0];
-                Assert.Equal("COMPOSITION", definition.GetAttribute("type", "http://www.w3.org/2001/XMLSchema-instance"));
+                Assert.True(XNode.DeepEquals(WithoutNamespaceDeclarations(XElement.Load(Data("blood_pressure_visit.oet"))), WithoutNamespaceDeclarations(XElement.Load(written))));
 
                 TEMPLATE template = Open(written);
-                Assert.Equal("Blood pressure visit", template.name);
                 Assert.Equal("Record a blood pressure at a visit.", template.description.details.purpose);
-                Assert.Equal("A. Author", template.description.original_author.Single(a => a.key == "name").value);
-                var composition = Assert.IsType<COMPOSITION>(template.definition);
-                Assert.Equal("openEHR-EHR-COMPOSITION.encounter.v1", composition.archetype_id);
-                Assert.Equal("Visit", composition.name);
-                Assert.True(composition.Context.hide_on_formSpecified && composition.Context.hide_on_form);
+                var integrity = Assert.IsType<ArchetypeIntegrity>(Assert.Single(template.integrity_checks));
+                Assert.Equal("5B3C5A0B0C0D0E0F101112131415161A", integrity.digest.Value);
+                RESOURCE_ANNOTATIONS annotations = Assert.Single(template.annotations);
+                Assert.Equal("Observation", annotations.items[0].Item);
+                Assert.Equal("vitals", Assert.IsAssignableFrom<XmlElement>(annotations.items[1].Item).GetAttribute("table"));
 
+                var composition = Assert.IsType<COMPOSITION>(template.definition);
+                Assert.True(composition.Context.hide_on_formSpecified && composition.Context.hide_on_form);
                 var observation = Assert.IsType<OBSERVATION>(Assert.Single(composition.Content));
-                Assert.Equal("/content", observation.path);
-                Assert.Equal("1", observation.max);
-                var cluster = Assert.IsType<CLUSTER>(Assert.Single(observation.Items));
-                Assert.Equal("openEHR-EHR-CLUSTER.device.v1", cluster.archetype_id);
-                Assert.Equal("1", cluster.min);
+                Assert.Equal("openEHR-EHR-CLUSTER.device.v1", Assert.IsType<CLUSTER>(Assert.Single(observation.Items)).archetype_id);
 
                 statement[] rules = observation.Rule;
                 Assert.Equal(6, rules.Length);
                 Assert.True(rules[0].hide_on_form);
-                Assert.Equal("1", rules[0].max);
-
-                Assert.Equal("Systolic", rules[1].name);
-                var quantity = Assert.IsType<quantityConstraint>(rules[1].constraint);
-                Assert.Equal(new[] { "mm[Hg]" }, quantity.includedUnits);
-                quantityUnitConstraint unit = Assert.Single(quantity.unitMagnitude);
-                Assert.Equal("mm[Hg]", unit.unit);
+                quantityUnitConstraint unit = Assert.Single(Assert.IsType<quantityConstraint>(rules[1].constraint).unitMagnitude);
                 Assert.True(unit.minMagnitudeSpecified && unit.maxMagnitudeSpecified);
-                Assert.Equal(0, unit.minMagnitude);
                 Assert.Equal(300, unit.maxMagnitude);
-                Assert.True(unit.includesMinimum);
-                Assert.False(unit.includesMaximum);
-
                 var text = Assert.IsType<textConstraint>(rules[2].constraint);
                 Assert.False(text.limitToList);
-                Assert.Equal(new[] { "local::at1000" }, text.includedValues);
                 Assert.Equal(new[] { "local::at1003" }, text.excludedValues);
-
-                var ordinal = Assert.IsType<ordinalConstraint>(rules[3].constraint);
-                Assert.Equal(new[] { "3|local::at1013|Lying" }, ordinal.excludedValues);
-
-                Assert.Equal("PT1H", rules[4].@default);
-                var duration = Assert.IsType<durationConstraint>(rules[4].constraint);
-                Assert.Equal("PT0H", duration.minMagnitude);
-                Assert.Equal("PT24H", duration.maxMagnitude);
-                Assert.Equal("PTH", duration.pattern);
-
+                Assert.IsType<ordinalConstraint>(rules[3].constraint);
+                Assert.Equal("PTH", Assert.IsType<durationConstraint>(rules[4].constraint).pattern);
                 Assert.Equal("0", rules[5].max);
-                Assert.Null(rules[5].constraint);
             }
             finally
             {
@@ -226,6 +200,7 @@ namespace TemplateTool.Tests
             var code = Assert.IsType<C_CODE_PHRASE>(codedText.attributes[0].children[0]);
             Assert.Equal("local", code.terminology_id.value);
             Assert.Equal(new[] { "at0002", "at0003" }, code.code_list);
+            Assert.Equal("at0003", code.assumed_value.code_string);
 
             var text = (C_COMPLEX_OBJECT)((C_COMPLEX_OBJECT)items.children[1]).attributes[0].children[0];
             var primitive = Assert.IsType<C_PRIMITIVE_OBJECT>(text.attributes[0].children[0]);
@@ -257,7 +232,7 @@ namespace TemplateTool.Tests
         }
 
         [Fact]
-        public void OperationalTemplateCloneIsAnEqualSeparateCopy()
+        public void OperationalTemplateCloneIsASeparateCopyThatWritesAsRead()
         {
             OPERATIONAL_TEMPLATE template;
             using (var stream = File.OpenRead(Data("device_report.opt")))
@@ -269,17 +244,51 @@ namespace TemplateTool.Tests
 
             Assert.NotSame(template, clone);
             Assert.NotSame(template.definition, clone.definition);
-            Assert.Equal("Device report", clone.template_id.value);
-            Assert.Equal("Not Specified", clone.description.original_author[0].Value);
-            Assert.Equal("openEHR-EHR-CLUSTER.device.v1", clone.definition.archetype_id.value);
-            Assert.Equal("Medical Device", clone.definition.term_definitions[0].items.Single(i => i.id == "text").Value);
             var items = (C_MULTIPLE_ATTRIBUTE)clone.definition.attributes[0];
-            Assert.Equal(1, items.existence.upper);
-            var battery = Assert.IsType<C_ARCHETYPE_ROOT>(Assert.Single(items.children));
+            var battery = Assert.IsType<C_ARCHETYPE_ROOT>(items.children[1]);
             Assert.Equal("openEHR-EHR-CLUSTER.battery.v1", battery.archetype_id.value);
-            Assert.True(battery.occurrences.upper_unbounded);
             Assert.True(battery.occurrences.lowerSpecified);
             Assert.False(battery.occurrences.upperSpecified);
+
+            XElement written;
+            using (var stream = new MemoryStream())
+            {
+                OpenEhr.V1.Its.Xml.XmlSerializer.Serialize(stream, clone);
+                stream.Position = 0;
+                written = XElement.Load(stream);
+            }
+            Assert.True(XNode.DeepEquals(WithoutNamespaceDeclarations(XElement.Load(Data("device_report.opt"))), WithoutNamespaceDeclarations(written)));
         }
-    }
+
+        static XElement WithoutNamespaceDeclarations(XElement element)
+        {
+            element.DescendantsAndSelf().Attributes().Where(a => a.IsNamespaceDeclaration).Remove();
+            return element;
+        }
+
+        [Fact]
+        public void WrittenOperationalTemplateKeepsTheSchemaOrderOfAnAttribute()
+        {
+            var template = new OPERATIONAL_TEMPLATE();
+            var items = new C_MULTIPLE_ATTRIBUTE();
+            items.rm_attribute_name = "items";
+            items.existence = new IntervalOfInteger();
+            items.children = new C_OBJECT[] { new C_COMPLEX_OBJECT { rm_type_name = "ELEMENT", node_id = "at0001" } };
+            items.cardinality = new CARDINALITY { interval = new IntervalOfInteger() };
+            template.definition = new C_ARCHETYPE_ROOT { rm_type_name = "CLUSTER", attributes = new C_ATTRIBUTE[] { items } };
+
+            var xml = new XmlDocument();
+            using (var stream = new MemoryStream())
+            {
+                OpenEhr.V1.Its.Xml.XmlSerializer.Serialize(stream, template);
+                stream.Position = 0;
+                xml.Load(stream);
+            }
+
+            var attribute = (XmlElement)xml.GetElementsByTagName("attributes")[0];
+            Assert.Equal("C_MULTIPLE_ATTRIBUTE", attribute.GetAttribute("type", "http://www.w3.org/2001/XMLSchema-instance"));
+            Assert.Equal(new[] { "rm_attribute_name", "existence", "children", "cardinality" },
+                attribute.ChildNodes.Cast<XmlNode>().Select(n => n.LocalName).ToArray());
+        }
+}
 }
