@@ -3,8 +3,6 @@ using EhrClasses.openEHR.Data_types.Constraints;
 
 namespace EhrClasses.openEHR.Data_types
 {
-	public delegate void ChangeValueEventHandler(object sender, EventArgs e);
-
 	/// <summary>
 	/// A data value and the constraint it is checked against. A plain DATA_VALUE stands for a
 	/// value of any type (or, with a CONSTRAINT_MULTIPLE, for a choice of types).
@@ -36,6 +34,15 @@ namespace EhrClasses.openEHR.Data_types
 			throw new NotSupportedException(GetType().Name + " has no text form.");
 		}
 
+		/// <summary>Whether the constraint allows a value of the kind: a kind offered by a choice, the constraint's own kind, or any kind when unconstrained.</summary>
+		public virtual bool isAllowedDataType(CONSTRAINT.ConstraintType a_type)
+		{
+			CONSTRAINT_MULTIPLE choice = _dataConstraint as CONSTRAINT_MULTIPLE;
+			if (choice != null)
+				return choice.IsAllowedType(a_type);
+			return _dataConstraint == null || _dataConstraint.DataConstraintType == a_type || _dataConstraint.DataConstraintType == CONSTRAINT.ConstraintType.ANY;
+		}
+
 		/// <summary>Whether no value has been given.</summary>
 		public virtual bool isNull()
 		{
@@ -49,7 +56,13 @@ namespace EhrClasses.openEHR.Data_types
 			copy.ValueChanged = null;
 			if (_dataConstraint != null)
 				copy._dataConstraint = _dataConstraint.Copy();
+			copy.CopyContents();
 			return copy;
+		}
+
+		/// <summary>Gives a copy its own copies of the lists it holds.</summary>
+		protected virtual void CopyContents()
+		{
 		}
 
 		protected void OnValueChanged()
