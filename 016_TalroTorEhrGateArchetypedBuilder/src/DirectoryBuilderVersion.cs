@@ -4,7 +4,6 @@ using System.Diagnostics;
 using DesignByContract;
 using Microsoft.Practices.EnterpriseLibrary.Caching;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
-using TalroTor.EhrBank.EhrRepositoryClient;
 using TalroTor.OpenEhrV1;
 using TalroTor.OpenEhrV1.Common.ChangeControl;
 using TalroTor.OpenEhrV1.Common.Directory;

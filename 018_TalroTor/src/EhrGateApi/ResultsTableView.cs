@@ -17,7 +17,6 @@ using TalroTor.OpenEhrV1;
 using TalroTor.OpenEhrV1.Composition;
 using TalroTor.OpenEhrV1.Common.Archetyped;
 using TalroTor.OpenEhrV1.Common.ChangeControl;
-using TalroTor.OpenEhrV1.Common.EhrMasterData;
 using TalroTor.OpenEhrV1.Composition.Content.Navigation;
 using TalroTor.OpenEhrV1.DataStructures.ItemStructure;
 using TalroTor.OpenEhrV1.DataStructures.ItemStructure.Representation;

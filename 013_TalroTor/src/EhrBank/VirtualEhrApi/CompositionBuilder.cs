@@ -48,7 +48,6 @@ namespace TalroTor.EhrBank.VirtualEhrApi
     using System.Xml.Serialization;
 
     using TalroTor.OpenEhrV1.Common.Archetyped;
-    using TalroTor.EhrBank.EqlParser;
 
     using Link = TalroTor.OpenEhrV1.Common.Archetyped.Link;
 

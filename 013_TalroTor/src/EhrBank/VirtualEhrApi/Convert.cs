@@ -4,7 +4,6 @@ using OCM = OpenEhr.V1.Its.Xml.RM;
 using TalroTor.OpenEhrV1.DataTypes.Text;
 using TalroTor.OpenEhrV1.Common.Generic;
 using TalroTor.OpenEhrV1.Composition;
-using TalroTor.OpenEhrV1.Common.TermDefinitions;
 using TalroTor.OpenEhrV1.DataTypes.Basic;
 using TalroTor.OpenEhrV1.Support.Identification;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using TalroTor.OpenEhrV1.Support.Identification;
-using TalroTor.OpenEhrV1.Common.Attestation;
 
 namespace TalroTor.EhrGateApi.EhrContext
 {

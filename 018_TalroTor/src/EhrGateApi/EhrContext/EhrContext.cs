@@ -10,7 +10,6 @@ namespace TalroTor.EhrGateApi.EhrContext {
 	using TalroTor.EhrBank.VirtualEhrApi;
 	using TalroTor.EhrExtract;
 	using TalroTor.EhrGate.ArchetypedBuilder;
-	using TalroTor.EhrGate.Common;
 	using TalroTor.EhrGate.Query;
 	using TalroTor.EhrGate.ResultSet;
 	using TalroTor.EhrGateApi.Security;
@@ -20,23 +19,14 @@ namespace TalroTor.EhrGateApi.EhrContext {
 	using TalroTor.OpenEhrV1.Common.ChangeControl;
 	using TalroTor.OpenEhrV1.Common.Generic;
 	using TalroTor.OpenEhrV1.Common.Directory;
-	using TalroTor.OpenEhrV1.Common.Support;
-	using TalroTor.OpenEhrV1.Common.TermDefinitions;
 	using TalroTor.OpenEhrV1.Composition;
-	using TalroTor.OpenEhrV1.Data;
 	using TalroTor.OpenEhrV1.DataTypes;
 	using TalroTor.OpenEhrV1.DataTypes.Encapsulated;
 	using TalroTor.OpenEhrV1.DataTypes.Text;
 	using TalroTor.OpenEhrV1.DataTypes.Uri;
-	using TalroTor.OpenEhrV1.Directory;
 	using TalroTor.OpenEhrV1.Ehr;
 	using TalroTor.OpenEhrV1.Extract.Common;
-	using TalroTor.OpenEhrV1.Extract.Composition;
-	using TalroTor.OpenEhrV1.Extract.Ehr;
-	using TalroTor.OpenEhrV1.Extract.Folder;
-	using TalroTor.OpenEhrV1.Extract.PartyIdentity;
 	using VirtualEhr = TalroTor.EhrBank.VirtualEhrApi;
-	using TalroTor.OpenEhrV1.Persistence;
 	using TalroTor.OpenEhrV1.Support.Identification;
 	using TalroTor.OpenEhrV1.Terminology;
 
