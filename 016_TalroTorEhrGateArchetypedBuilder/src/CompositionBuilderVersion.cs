@@ -46,7 +46,7 @@ namespace TalroTor.EhrGate.ArchetypedBuilder
         }
 
         /// Performs full consistency check of composition and terminology resolution against terminology source specified in the OPT instance related to composition.
-        protected override bool Validate()
+        protected internal override bool Validate()
         {
             var valid = true;
 

@@ -19,7 +19,7 @@ namespace TalroTor.EhrGate.ArchetypedBuilder
         }
 
         /// Validation of deleted version, no validation needed
-        protected override bool Validate()
+        protected internal override bool Validate()
         {
             // A deleted version has no content to check against a template, so it is always
             // accepted.
