@@ -50,6 +50,7 @@ namespace TalroTor.EhrBank.VirtualEhrApi
     using TalroTor.OpenEhrV1.Common.Archetyped;
 
     using Link = TalroTor.OpenEhrV1.Common.Archetyped.Link;
+    using ProportionKind = TalroTor.OpenEhrV1.DataTypes.Quantity.ProportionKind;
 
     /// <summary>
     /// Builds the composition from the flat ehr data format to the composition component data format.

@@ -29,7 +29,7 @@ namespace TalroTor.EhrBank.VirtualEhrApi
     /// own: every member reads or writes the wrapped builder, so values reflect the builder at the
     /// moment of the call.
     /// </summary>
-    public class CompositionBuilderBridge : MutableVersion<Composition>, INotifyingCompositionBuilder
+    public class CompositionBuilderBridge : MutableVersion<Composition>, INotifyingCompositionBuilder, IXmlSerializable
     {
         /// <summary>
         /// Assigned only in the constructor and never null after it.
