@@ -48,9 +48,9 @@ namespace TalroTor.EhrBank.VirtualEhrApi
     using System.Xml.Serialization;
 
     using TalroTor.OpenEhrV1.Common.Archetyped;
-    using TalroTor.EhrBank.EqlParser;
 
     using Link = TalroTor.OpenEhrV1.Common.Archetyped.Link;
+    using ProportionKind = TalroTor.OpenEhrV1.DataTypes.Quantity.ProportionKind;
 
     /// <summary>
     /// Builds the composition from the flat ehr data format to the composition component data format.
