@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using WeifenLuo.WinFormsUI;
+using WeifenLuo.WinFormsUI.Docking;
 using TemplateTool.ExplorerComponent;
 using EhrClasses.openEHR.Common.Generic;
 using Lanrafen.KnowledgeTools.ArchetypeBuilder;
@@ -440,7 +440,7 @@ namespace TemplateTool {
             return false;
         }
 
-        public void ShowDefault(WeifenLuo.WinFormsUI.DockPanel dockPanelTemplateTool) {
+        public void ShowDefault(WeifenLuo.WinFormsUI.Docking.DockPanel dockPanelTemplateTool) {
             this.Show(dockPanelTemplateTool, DockState.DockRight);
         }
         #endregion ITemplateToolWindow interface implementation

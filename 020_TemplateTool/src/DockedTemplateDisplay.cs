@@ -8,14 +8,11 @@ namespace TemplateTool
 
     using TalroTor.Common;
     using TalroTor.Common.Extensions;
-    using TalroTor.EhrGate.Common;
-    using TalroTor.EhrGate.Common.Extensions;
-    using TalroTor.Common.Interfaces;
     using TalroTor.EhrGateApi;
 
     using DesignByContract;
 
-    using WeifenLuo.WinFormsUI;
+    using WeifenLuo.WinFormsUI.Docking;
 
     #endregion
 

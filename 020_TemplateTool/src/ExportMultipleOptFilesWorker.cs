@@ -11,7 +11,7 @@ using DesignByContract;
 using Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate;
 using Lanrafen.KnowledgeTools.ArchetypeBuilder;
 using OpenEhr.V1.Its.Xml.AM;
-using WeifenLuo.WinFormsUI;
+using WeifenLuo.WinFormsUI.Docking;
 
 namespace TemplateTool
 {

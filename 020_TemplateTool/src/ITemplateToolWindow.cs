@@ -76,7 +76,7 @@ namespace TemplateTool
         /// <summary>
         /// Shows the window in the given dock panel at its default position.
         /// </summary>
-        void ShowDefault(WeifenLuo.WinFormsUI.DockPanel dockPanelTemplateTool);
+        void ShowDefault(WeifenLuo.WinFormsUI.Docking.DockPanel dockPanelTemplateTool);
     }
 
     /// <summary>

@@ -20,7 +20,7 @@ using TemplateTool.FormDesigner;
 using TemplateTool.Query;
 using TemplateTool.RMAttributes;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
-using WeifenLuo.WinFormsUI;
+using WeifenLuo.WinFormsUI.Docking;
 using TemplateTool.Annotations;
 using EhrReaders.Template;
 using TemplateTool.Mapping;
@@ -54,6 +54,7 @@ namespace TemplateTool
 			// Must run first: the lines below use dockPanelTemplate, toolStrip1 and menuMain,
 			// which it creates.
 			InitializeComponent();
+			dockPanelTemplate.Theme = new DockPanelTheme(dockPanelTemplate.Theme);
 
 			// Force window size wise to 80% of display size
 			Width = (int)(Convert.ToDouble(Screen.PrimaryScreen.WorkingArea.Width) * 0.80);

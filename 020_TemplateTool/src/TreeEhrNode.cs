@@ -16,17 +16,15 @@ using EhrClasses.openEHR.Data_structures.Constraints;
 using EhrClasses.openEHR.Data_types;
 using EhrClasses.openEHR.Data_types.Constraints;
 using EhrReaders.Template;
-using TalroTor.Common.Ehr.TypeInfo;
 using TalroTor.OpenEhrV1.DataTypes.Quantity;
 using TalroTor.OpenEhrV1.DataTypes.Text;
 using TalroTor.OpenEhrV1.Support.Identification;
-using TemplateDesigner;
+using static TemplateTool.TemplateDesigner;
 using TemplateTool.Annotations;
 using TemplateTool.Internationalisation;
 using TemplateTool.RMAttributes;
 using templateEhrTerminology=openEHRTerminologySupport.openEhrTerminology;
 using System.Data;
-using TemplateTool.OpenEhrModel.TerminologyProvider;
 
 namespace TemplateTool
 {

@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using DigitalTalroTor.CompleteEhr;
-using WeifenLuo.WinFormsUI;
+using WeifenLuo.WinFormsUI.Docking;
 using System.IO;
 using TemplateTool.RMAttributes;
 using TemplateTool.Annotations;
@@ -12,7 +11,6 @@ using TemplateTool.FormDesigner;
 using TemplateTool.Query;
 using ICSharpCode.TextEditor.Document;
 using ICSharpCode.TextEditor;
-using TalroTor.ComposEhr.WinControls.ConnectionTools;
 using EhrClasses;
 using static EhrClasses.openEHR.Data_types.Constraints.CONSTRAINT;
 
@@ -69,7 +67,7 @@ namespace TemplateTool
 
     public class WindowsManager
     {
-        private WeifenLuo.WinFormsUI.DockPanel dockPanelTemplateTool;
+        private WeifenLuo.WinFormsUI.Docking.DockPanel dockPanelTemplateTool;
         private TemplateRepository repository;
         private ToolStrip parentToolBar;
         private MenuStrip parentMenu;
@@ -80,18 +78,18 @@ namespace TemplateTool
             set { repository = value; }
         }
 
-        public WeifenLuo.WinFormsUI.DockPanel DockPanelTemplateTool
+        public WeifenLuo.WinFormsUI.Docking.DockPanel DockPanelTemplateTool
         {
             get { return dockPanelTemplateTool; }
             set { dockPanelTemplateTool = value; }
         }
         
-        public WeifenLuo.WinFormsUI.DockContent ActiveWindow
+        public WeifenLuo.WinFormsUI.Docking.DockContent ActiveWindow
         {
-            get { return (WeifenLuo.WinFormsUI.DockContent)dockPanelTemplateTool.ActiveContent; }   
+            get { return (WeifenLuo.WinFormsUI.Docking.DockContent)dockPanelTemplateTool.ActiveContent; }   
         }
      
-        public WindowsManager(WeifenLuo.WinFormsUI.DockPanel docPanel, ToolStrip toolBar, MenuStrip mainMenu)
+        public WindowsManager(WeifenLuo.WinFormsUI.Docking.DockPanel docPanel, ToolStrip toolBar, MenuStrip mainMenu)
         {
             dockPanelTemplateTool = docPanel;
             parentToolBar = toolBar;
@@ -104,7 +102,7 @@ namespace TemplateTool
         /// </summary>
         public bool CloseAll()
         {
-            WeifenLuo.WinFormsUI.DockContent activeForm;
+            WeifenLuo.WinFormsUI.Docking.DockContent activeForm;
 
             // The active window is closed first so that any prompt it raises appears for the
             // window the user is looking at, before the rest are closed.
@@ -143,7 +141,7 @@ namespace TemplateTool
             {
                 // Every docked content is cast to ITemplateToolWindow, so each window added to
                 // this panel has to implement that interface.
-                templateToolWindow = (ITemplateToolWindow)((WeifenLuo.WinFormsUI.DockPanel)sender).ActiveContent;
+                templateToolWindow = (ITemplateToolWindow)((WeifenLuo.WinFormsUI.Docking.DockPanel)sender).ActiveContent;
                 if (templateToolWindow != null)
                 {
                     if (templateToolWindow.IsDirty)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
-using ArchetypeBuilder.ArchetypeFormats.ArchetypeDesigner;
 using EhrClasses.openEHR.Common.Generic;
 using EhrClasses.openEHR.Data_structures.Constraints;
 using EhrClasses.openEHR.Data_types;
@@ -10,8 +9,6 @@ using EhrClasses.openEHR.Data_types.Constraints;
 using EhrReaders.Template;
 using TemplateTool.Annotations;
 using TemplateTool.Internationalisation;
-using TemplateTool.NodesAndConstants;
-using TemplateTool.Utilities;
 
 namespace TemplateTool
 {

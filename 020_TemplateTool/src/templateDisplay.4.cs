@@ -72,7 +72,7 @@ namespace TemplateTool
             {
                 if (CanDisplayMessageBox)
                 {
-                    MessageBox.Show(e.Message, Internationalisation.InternationalisationText.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    MessageBox.Show(e.Message, InternationalisationText.Error, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
                 else
                 {

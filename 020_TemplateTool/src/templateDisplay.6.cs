@@ -5,26 +5,18 @@ using System.Text;
 using System.Windows.Forms;
 using System.Collections.Specialized;
 using ICSharpCode.TextEditor;
-using TemplateTool.TablePreview;
 using System.Threading;
 using TemplateTool.Annotations;
-using TemplateTool.cadl;
-using TemplateTool.HtmlTableExport;
-using TemplateTool.HierarchicalHtmlExport;
 using TemplateTool.Export;
 using TemplateTool.Documentation;
-using TemplateTool.RMTypes;
 using TemplateTool.RMAttributes;
-using TemplateTool.DADL;
 using Lanrafen.KnowledgeTools.Common.Utils;
 using Lanrafen.KnowledgeTools.ArchetypeBuilder;
 using Lanrafen.KnowledgeTools.Common.PathHelper;
 using System.IO;
 using EhrReaders.Template;
-using TemplateTool.TableViewMapping;
 using System.Xml;
 using TalroTor.Common;
-using EhrReaders.ArchetypeWriters;
 using EhrClasses.openEHR.Common;
 
 namespace TemplateTool

@@ -15,17 +15,9 @@ using EhrClasses.openEHR.Data_types;
 using EhrClasses.openEHR.Data_structures;
 using EhrReaders;
 using EhrReaders.Template;
-using KnowledgeTools.Common.Utils;
-using Ocean.EhrClasses.OpenEhr.V1.Datatypes.DataValues;
-using Ocean.EhrClasses.OpenEhr.V1.Datatypes.DataValues.QuantityVariations;
-using Ocean.EhrClasses.OpenEhr.V1.Datatypes.TermDefinitions;
-using Ocean.EhrGate.Api;
-using Ocean.EhrGate.Common.Constraints;
-using Ocean.EhrGate.Common.Models;
-using Ocean.EhrGate.Common.Responses;
 using Lanrafen.KnowledgeRepository.ArtefactBuilders.Helpers;
 using Lanrafen.KnowledgeTools.ArchetypeBuilder;
-using TemplateDesigner;
+using static TemplateTool.TemplateDesigner;
 using TemplateTool;
 using TemplateTool.Annotations;
 using TemplateTool.Documentation;
@@ -207,7 +199,7 @@ namespace TemplateTool
             RMAttributesDock rmAttributesDock = null;
             // Only the first RMAttributesDock in the dock panel is updated. Without a tool window
             // parent or a dock, nothing happens.
-            foreach (WeifenLuo.WinFormsUI.IDockContent d in templateToolWindow.WindowsManager.DockPanelTemplateTool.Contents)
+            foreach (WeifenLuo.WinFormsUI.Docking.IDockContent d in templateToolWindow.WindowsManager.DockPanelTemplateTool.Contents)
             {
                 rmAttributesDock = d as RMAttributesDock;
                 if (rmAttributesDock != null)
@@ -224,7 +216,7 @@ namespace TemplateTool
             AnnotationsDock annotationsDock = null;
             // Only the first AnnotationsDock is updated. Without a tool window parent or a dock,
             // nothing happens.
-            foreach (WeifenLuo.WinFormsUI.IDockContent d in templateToolWindow.WindowsManager.DockPanelTemplateTool.Contents)
+            foreach (WeifenLuo.WinFormsUI.Docking.IDockContent d in templateToolWindow.WindowsManager.DockPanelTemplateTool.Contents)
             {
                 annotationsDock = d as AnnotationsDock;
                 if (annotationsDock != null)

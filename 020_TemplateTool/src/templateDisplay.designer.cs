@@ -14,13 +14,7 @@ using EhrClasses.openEHR;
 using EhrClasses.openEHR.Common;
 using EhrClasses.openEHR.Common.Generic;
 using EhrClasses.openEHR.Data_structures.Constraints;
-using OpenEhr.TypeSpec;
-using OceanFileTransform;
-using OceanFileTransform.Converters.TemplateConverters;
-using OceanFileTransform.CommonCode;
 using Microsoft.Win32;
-using VoidStandard.Narrative.Definition;
-using EhrReaders.Language;
 using EhrReaders.Template;
 using Lanrafen.KnowledgeTools.ArchetypeBuilder;
 

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
-using WeifenLuo.WinFormsUI;
+using WeifenLuo.WinFormsUI.Docking;
 using System.Collections.Generic;
 using TalroTor.Common.Extensions;
 using TalroTor.EhrBank.VirtualEhrApi;
@@ -138,7 +138,7 @@ namespace TemplateTool.Annotations
 		/// Docking preference: as a tab beside the Properties window; otherwise below the archetype
 		/// repository at 35% of its pane; otherwise docked right.
 		/// </summary>
-		public void ShowDefault(WeifenLuo.WinFormsUI.DockPanel dockPanelTemplateTool)
+		public void ShowDefault(WeifenLuo.WinFormsUI.Docking.DockPanel dockPanelTemplateTool)
 		{
 			foreach (DockContent content in dockPanelTemplateTool.Contents)
 			{

@@ -6,13 +6,10 @@ using System.Data;
 using System.Windows.Forms;
 using TalroTor.EhrGateApi;
 using System.Drawing.Design;
-using WeifenLuo.WinFormsUI;
+using WeifenLuo.WinFormsUI.Docking;
 using System.ComponentModel.Design;
 using TemplateTool.FormDesigner;
-using TemplateTool.FormDesigner.Properties;
 using TemplateTool.FormDesigner.WindowsManager;
-using TemplateTool.FormDesigner.UserControls;
-using TemplateTool.FormDesigner.Entities;
 using TalroTor.OpenEhrV1.Support.Identification;
 
 using ErrorsToDisplay = TemplateTool.FormDesigner.WindowsManager.ErrorsToDisplay;

@@ -17,14 +17,14 @@ namespace TemplateTool.FormDesigner
         #endregion
 
         #region Fields
-        private WeifenLuo.WinFormsUI.DockContent parentDockContent;
+        private WeifenLuo.WinFormsUI.Docking.DockContent parentDockContent;
         private Timer notifcationTimer = new Timer();
         private string originalTabText = string.Empty;
         private int numberOfElipses;
         private string progressMessage = string.Empty;
         #endregion
 
-        public LogInProgressText(WeifenLuo.WinFormsUI.DockContent parent, string progressText)
+        public LogInProgressText(WeifenLuo.WinFormsUI.Docking.DockContent parent, string progressText)
         {
             progressMessage = progressText;
             parentDockContent = parent;

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using System.IO;
 
 using TemplateTool.Properties;
-using WeifenLuo.WinFormsUI;
+using WeifenLuo.WinFormsUI.Docking;
 using EhrClasses.Paths;
 
 namespace TemplateTool.Mapping

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
-using WeifenLuo.WinFormsUI;
+using WeifenLuo.WinFormsUI.Docking;
 using TalroTor.EhrGateApi;
 using TemplateTool.FormDesigner;
 using System.Text.RegularExpressions;

@@ -10,15 +10,11 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using EhrReaders;
-using EhrReaders.Query;
 using EhrReaders.Template;
-using EhrReaders.Util;
 using TalroTor.EhrBank;
 using Lanrafen.KnowledgeTools.ArchetypeBuilder;
 using OpenEhr.V1;
-using OpenEhr.V1.Its.MicrosoftXml31;
-using OpenEhr.V1.Its.RmInstance;
-using WeifenLuo.WinFormsUI;
+using WeifenLuo.WinFormsUI.Docking;
 
 namespace TemplateTool.Query
 {

@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 using EhrClasses.openEHR.Data_types;
 using EhrClasses.openEHR.Common.Generic;
-using TemplateDesigner;
+using static TemplateTool.TemplateDesigner;
 
 namespace TemplateTool.Query
 {

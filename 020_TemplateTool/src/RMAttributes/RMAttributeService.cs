@@ -7,7 +7,6 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using OceanFileTransform.Common;
 using TalroTor.Common;
 using TalroTor.Common.Extensions;
 using Lanrafen.KnowledgeTools.Common.Utils;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using WeifenLuo.WinFormsUI;
+using WeifenLuo.WinFormsUI.Docking;
 using DesignByContract;
 using Lanrafen.KnowledgeTools.Common.Utils;
 using TemplateTool.Annotations;

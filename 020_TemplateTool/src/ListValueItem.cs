@@ -1,0 +1,43 @@
+namespace TemplateTool
+{
+	/// <summary>
+	/// One entry of a node's value list (list values, units, data types, names, null flavours,
+	/// subjects): the value and the state it has in the template against the archetype.
+	/// </summary>
+	public class ListValueItem
+	{
+		public enum ValueState
+		{
+			Normal,
+			Original,
+			Checked,
+			UnChecked,
+			Selected,
+			Added,
+			Removed,
+			ValueFromDb
+		}
+
+		public ListValueItem()
+		{
+		}
+
+		public ListValueItem(object value, ValueState state)
+		{
+			Value = value;
+			StateOfValue = state;
+		}
+
+		public object Value { get; set; }
+
+		public ValueState StateOfValue { get; set; }
+
+		/// <summary>
+		/// The value's own text, as the check lists and property grids show it.
+		/// </summary>
+		public override string ToString()
+		{
+			return Value == null ? string.Empty : Value.ToString();
+		}
+	}
+}
