@@ -1,9 +1,8 @@
 using System;
-using System.Configuration;
+using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using System.Diagnostics;
 using System.Threading;
 using System.Web.Services.Protocols;
-using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using TalroTor.EhrBank;
 using TalroTor.EhrBank.WsClient;
 using TalroTor.OpenEhrV1;
@@ -21,7 +20,7 @@ namespace TemplateTool.Tests
 {
     /// <summary>
     /// The stand-in EHR server, started at the port of the configured web-service address for the
-    /// tests of this class and stopped after them.
+    /// tests of the "EHR server" collection and stopped after them.
     /// </summary>
     public sealed class EhrServerProcess : IDisposable
     {
@@ -29,7 +28,7 @@ namespace TemplateTool.Tests
 
         public EhrServerProcess()
         {
-            EhrServerSettings settings = (EhrServerSettings)ConfigurationManager.GetSection(EhrServerSettings.SectionName);
+            EhrServerSettings settings = (EhrServerSettings)ConfigurationSourceFactory.Create().GetSection(EhrServerSettings.SectionName);
             EhrServiceClientData client = (EhrServiceClientData)settings.EhrServerProviders.Get(settings.DefaultEhrServer);
             int port = new Uri(client.WebServiceUrl).Port;
 
@@ -58,9 +57,15 @@ namespace TemplateTool.Tests
         }
     }
 
-    public class EhrServerClientTests : IClassFixture<EhrServerProcess>
+    [CollectionDefinition("EHR server")]
+    public class EhrServerCollection : ICollectionFixture<EhrServerProcess>
     {
-        private readonly IOpenEhrServer server = new EhrServerProviderFactory(ConfigurationSourceFactory.Create()).CreateDefault();
+    }
+
+    [Collection("EHR server")]
+    public class EhrServerClientTests
+    {
+        private readonly IOpenEhrServer server = EhrServerFactory.Create();
 
         private static AuditDetails Audit()
         {
@@ -69,7 +74,7 @@ namespace TemplateTool.Tests
 
         private HierObjectId CreateEhr(string sessionId, string subjectId)
         {
-            return server.CreateEhr(sessionId, new EhrStatus(new GenericId(subjectId, "local"), "patients"), Audit(), null);
+            return server.CreateEhr(sessionId, new EhrStatus(new GenericId(subjectId, "local"), "patients"), Audit(), new PartyRef(new GenericId("gk", "local"), "staff", "PERSON"));
         }
 
         [Fact]

@@ -59,8 +59,8 @@ namespace EhrServer
         }
 
         /// <summary>
-        /// A value as a query result holds it: primitive values as they are, RM objects that write
-        /// themselves as XML as they are, other objects as their text.
+        /// A value as a query result holds it: primitive values and RM objects (which write
+        /// themselves as XML) as they are, other objects (identifiers) as their text.
         /// </summary>
         public static object ResultValue(object value)
         {
