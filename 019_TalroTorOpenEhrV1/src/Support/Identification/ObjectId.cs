@@ -36,6 +36,19 @@ namespace TalroTor.OpenEhrV1.Support.Identification
             return this.value == null ? 0 : this.value.GetHashCode();
         }
 
+        /// <summary>
+        /// Identifiers compare by kind and value, as Equals does.
+        /// </summary>
+        public static bool operator ==(ObjectId a, ObjectId b)
+        {
+            return ReferenceEquals(a, b) || (!ReferenceEquals(a, null) && a.Equals(b));
+        }
+
+        public static bool operator !=(ObjectId a, ObjectId b)
+        {
+            return !(a == b);
+        }
+
         public override string ToString()
         {
             return this.value;

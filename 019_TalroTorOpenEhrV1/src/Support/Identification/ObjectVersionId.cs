@@ -25,7 +25,7 @@ namespace TalroTor.OpenEhrV1.Support.Identification
             new VersionTreeId(parts[2]);
         }
 
-        public ObjectVersionId(Uid objectId, Uid creatingSystemId, VersionTreeId versionTreeId)
+        public ObjectVersionId(Uid objectId, HierObjectId creatingSystemId, VersionTreeId versionTreeId)
             : this(objectId.Value + "::" + creatingSystemId.Value + "::" + versionTreeId.Value)
         {
         }
@@ -44,9 +44,9 @@ namespace TalroTor.OpenEhrV1.Support.Identification
             get { return new Uid(Part(0)); }
         }
 
-        public Uid CreatingSystemId
+        public HierObjectId CreatingSystemId
         {
-            get { return new Uid(Part(1)); }
+            get { return new HierObjectId(Part(1)); }
         }
 
         public VersionTreeId VersionTreeId
