@@ -1,0 +1,79 @@
+using Lanrafen.KnowledgeRepositoryClient;
+using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
+using TalroTor.EhrGate.ArchetypedBuilder;
+using TalroTor.OpenEhrV1;
+using TalroTor.OpenEhrV1.Common.Archetyped;
+using TalroTor.OpenEhrV1.Common.Generic;
+using TalroTor.OpenEhrV1.Composition;
+using TalroTor.OpenEhrV1.Composition.Content;
+using TalroTor.OpenEhrV1.Composition.Content.Entry;
+using TalroTor.OpenEhrV1.DataStructures.History;
+using TalroTor.OpenEhrV1.DataStructures.ItemStructure;
+using TalroTor.OpenEhrV1.DataStructures.ItemStructure.Representation;
+using TalroTor.OpenEhrV1.DataTypes.Quantity;
+using TalroTor.OpenEhrV1.DataTypes.Text;
+using TalroTor.OpenEhrV1.Support.Identification;
+using TalroTor.OpenEhrV1.Terminology;
+using TalroTor.OpenEhrV1.Validation;
+using Xunit;
+using OeList = TalroTor.OpenEhrV1.Support.Assumed;
+
+namespace TemplateTool.Tests
+{
+    public class EhrGateTests
+    {
+        private const string TemplateName = "Clinic blood pressure";
+
+        private static Element NewElement(string nodeId, string name, double magnitude)
+        {
+            return new Element { ArchetypeNodeId = nodeId, Name = new DvText(name), Value = new DvQuantity(magnitude, "mm[Hg]") };
+        }
+
+        /// <summary>
+        /// An encounter of the test repository's "Clinic blood pressure" template, holding one blood
+        /// pressure reading with the given elements.
+        /// </summary>
+        private static Composition NewEncounter(params Element[] readings)
+        {
+            ItemTree tree = new ItemTree { ArchetypeNodeId = "at0003", Name = new DvText("blood pressure"),
+                Items = new OeList.List<Item>(readings) };
+            PointEvent<ItemStructure> anyEvent = new PointEvent<ItemStructure> { ArchetypeNodeId = "at0002", Name = new DvText("any event"), Data = tree };
+            History<ItemStructure> history = new History<ItemStructure> { ArchetypeNodeId = "at0001", Name = new DvText("history"),
+                Events = new OeList.List<Event<ItemStructure>> { anyEvent } };
+            Observation observation = new Observation { ArchetypeNodeId = "openEHR-EHR-OBSERVATION.blood_pressure.v1", Name = new DvText("Blood pressure"),
+                ArchetypeDetails = new Archetyped(new ArchetypeId("openEHR-EHR-OBSERVATION.blood_pressure.v1"), null, "1.0.1"), Data = history };
+            return new Composition { ArchetypeNodeId = "openEHR-EHR-COMPOSITION.encounter.v1", Name = new DvText("Encounter"),
+                ArchetypeDetails = new Archetyped(new ArchetypeId("openEHR-EHR-COMPOSITION.encounter.v1"), new TemplateId(TemplateName), "1.0.1"),
+                Category = new DvCodedText("event", "433", "openehr"),
+                Content = new OeList.List<ContentItem> { observation } };
+        }
+
+        /// <summary>
+        /// The composition version the EHR gate commits for a whole composition, as the contribution
+        /// bridge makes it: validated against the operational template its archetype details name.
+        /// </summary>
+        private static ICompositionBuilder NewVersion(IConfigurationSource config, Composition composition)
+        {
+            HierObjectId system = new HierObjectId("test.system");
+            return CompositionBuilderFactory.Create(KnowledgeRepositoryFactory.Create(config, "OperationalTemplates"),
+                TalroTor.Terminology.TerminologyServiceFactory.Create(config), OptValidationScheme.Create(config),
+                ObjectVersionId.CreateNew(system), null, OpenEhrFactory.Instance.DvCodedText(VersionLifecycleState.Complete),
+                new AuditDetails(system.Value, OpenEhrFactory.Instance.DvCodedText(AuditChangeType.Creation)),
+                new ObjectRef(HierObjectId.NewObjectId(), system.Value, "CONTRIBUTION"), composition);
+        }
+
+        [Fact]
+        public void CompositionThatBreaksItsTemplateIsRefusedByValidationWithTheMessage()
+        {
+            IConfigurationSource config = ConfigurationSourceFactory.Create();
+
+            ICompositionBuilder valid = NewVersion(config, NewEncounter(NewElement("at0004", "Systolic", 120), NewElement("at0005", "Diastolic", 80)));
+            Assert.True(valid.Validate(), valid.ValidationMessage);
+
+            ICompositionBuilder broken = NewVersion(config, NewEncounter(NewElement("at0004", "Systolic", 120), NewElement("at0013", "Comment", 1)));
+            Assert.False(broken.Validate());
+            Assert.Equal("/content[openEHR-EHR-OBSERVATION.blood_pressure.v1]/data[at0001]/events[at0002]/data[at0003]/items: ELEMENT at0013 is not allowed by the template",
+                broken.ValidationMessage);
+        }
+    }
+}
