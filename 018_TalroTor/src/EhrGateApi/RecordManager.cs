@@ -110,7 +110,7 @@ namespace TalroTor.EhrGateApi
 
             // Any status other than OK becomes an ApplicationException that includes the status
             // text.
-            if (status != TalroTor.EhrBank.CommitStatus.OK)
+            if (status != TalroTor.EhrBank.CommitStatus.Succeeded)
                 throw new ApplicationException("Commit DeleteEhr failed. (Commit status: " + status.ToString() + ")");
         }
 

@@ -18,10 +18,10 @@ namespace TalroTor.EhrGateApi
     /// </summary>
     /// <param name="name">The query name of the result set.</param>
     /// <param name="resultSet">The untyped result set.</param>
-    internal VersionResultSet(string name, IResultSet resultSet)
+    internal VersionResultSet(string name, TalroTor.EhrBank.IResultSet resultSet)
       : base(name, resultSet)
     {
-      foreach (IResultRow row in resultSet.Rows)
+      foreach (TalroTor.EhrBank.IResultRow row in resultSet.Rows)
       {
         // Only the first column of each row is used, and it must be a version, otherwise the whole
         // construction fails.

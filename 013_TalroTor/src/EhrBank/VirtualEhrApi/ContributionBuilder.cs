@@ -184,7 +184,7 @@ namespace TalroTor.EhrBank.VirtualEhrApi
             // Builders are disposed with rolledBack false only after the server accepts the batch;
             // on any other status they stay pending and Rollback or Dispose can still discard
             // them.
-            if (status == CommitStatus.Ok)
+            if (status == CommitStatus.Succeeded)
             {
                 foreach (ICompositionBuilder cb in this.contributionContext.Values)
                 {

@@ -224,7 +224,7 @@ namespace TalroTor.EhrBank.VirtualEhrApi
             // The context's audit is sent as-is; unlike ContributionBuilder.Commit, no new commit
             // timestamp or change type is built here.
             CommitStatus status = this.EhrServer.CommitContribution(sessionId, ehrId, this.ContributionContext.Audit, contribution.ToArray<IVersion>());
-            if (status == CommitStatus.Ok)
+            if (status == CommitStatus.Succeeded)
             {
                 foreach (ICompositionBuilder cb in this.ContributionContext.CompositionBuilders)
                 {
@@ -365,7 +365,7 @@ namespace TalroTor.EhrBank.VirtualEhrApi
 
             // Convert.ToInt32 throws on a branched id such as "1.2.3"; the round-trip check also
             // rejects forms like "01" that would parse but differ as text.
-            int intBranch = Convert.ToInt32(precedingVersionUid.VersionTreeId.Value);
+            int intBranch = System.Convert.ToInt32(precedingVersionUid.VersionTreeId.Value);
             Check.Require(intBranch.ToString() == precedingVersionUid.VersionTreeId.Value, "precedingVersionUid VersionTreeId must not be a branch");
             intBranch++;
             ObjectVersionId uid = new ObjectVersionId

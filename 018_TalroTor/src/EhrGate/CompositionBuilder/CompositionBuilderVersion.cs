@@ -160,12 +160,12 @@ namespace TalroTor.EhrGate.CompositionBuilder
                 if (optRepositoryExits)
                 {
                     // Dereference the template ID from the archetype-details object
-                    if ((((Locatable)(object)Data).ArchetypeDetails != null) && (((OpenEhr.RM.Common.Archetyped.Archetyped)((Locatable)(object)Data).ArchetypeDetails).TemplateId != null))
+                    if ((((Locatable)(object)Data).ArchetypeDetails != null) && (((TalroTor.OpenEhrV1.Common.Archetyped.Archetyped)((Locatable)(object)Data).ArchetypeDetails).TemplateId != null))
                     {
                         // The template id is read only when both the archetype details and their
                         // template id are present; otherwise the template stays null and is passed
                         // to the validator as such.
-                        string templateId = ((OpenEhr.RM.Common.Archetyped.Archetyped)((Locatable)(object)Data).ArchetypeDetails).TemplateId.Value;
+                        string templateId = ((TalroTor.OpenEhrV1.Common.Archetyped.Archetyped)((Locatable)(object)Data).ArchetypeDetails).TemplateId.Value;
                         // Get the operational template version that matches the template id
                         template = OptRepository.GetItem(templateId, new OperationalTemplateOutputAdapter()) as TalroTor.OpenEhrV1.OperationalTemplate.OperationalTemplate;
                     }

@@ -5,6 +5,7 @@ using Microsoft.Practices.EnterpriseLibrary.Caching;
 using Microsoft.Practices.EnterpriseLibrary.Caching.Expirations;
 using DesignByContract;
 using Lanrafen.KnowledgeRepositoryClient;
+using TalroTor.Common.Caching;
 
 namespace TalroTor.EhrGateApi.EhrContext
 {

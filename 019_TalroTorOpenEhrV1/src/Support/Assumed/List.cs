@@ -20,5 +20,21 @@ namespace TalroTor.OpenEhrV1.Support.Assumed
         {
             return Contains(item);
         }
+
+        /// <summary>
+        /// The first item; the list must not be empty.
+        /// </summary>
+        public T First
+        {
+            get { return this[0]; }
+        }
+
+        /// <summary>
+        /// The last item; the list must not be empty.
+        /// </summary>
+        public T Last
+        {
+            get { return this[Count - 1]; }
+        }
     }
 }
