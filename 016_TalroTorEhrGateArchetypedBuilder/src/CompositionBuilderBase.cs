@@ -1,5 +1,4 @@
 using System;
-using TalroTor.OpenEhrV1;
 using System.Collections;
 using DesignByContract;
 using TalroTor.OpenEhrV1;
@@ -26,18 +25,6 @@ using TalroTor.OpenEhrV1.Terminology;
 namespace TalroTor.EhrGate.ArchetypedBuilder
 {
     /// <summary>
-    /// A composition version as a composition builder: the composition comes whole (or, for a
-    /// deleted version, not at all), is checked by the subclass's <see cref="Validate"/> and gets
-    /// its committer at commit. It is not built node by node: those members throw.
-    /// </summary>
-    public abstract class CompositionBuilderBase : MutableVersion<Composition>, ICompositionBuilder
-    {
-        /// <summary>
-        /// Set by <see cref="Validate"/>: why the composition was refused, or how it was checked.
-        /// </summary>
-        protected string validationMessage;
-
-        protected CompositionBuilderBase(ObjectVersionId uid, ObjectVersionId precedingVersionUid, DvCodedText lifecycleState, AuditDetails commitAudit, ObjectRef contribution, Composition composition)
     /// A version of a composition that builds the composition it holds, node by node at openEHR
     /// paths. New nodes are made from the template constraint the composition carries as its
     /// IRmType.Constraint; values, names and the composition's own attributes are set on the nodes
@@ -57,9 +44,6 @@ namespace TalroTor.EhrGate.ArchetypedBuilder
         }
 
         /// <summary>
-        /// True when the composition may be committed; sets <see cref="validationMessage"/>.
-        /// </summary>
-        protected internal abstract bool Validate();
         /// Checks the composition, leaving the reason in validationMessage.
         /// </summary>
         protected abstract bool Validate();
@@ -69,20 +53,6 @@ namespace TalroTor.EhrGate.ArchetypedBuilder
             get { return validationMessage; }
         }
 
-        private static NotSupportedException NotBuiltByPath()
-        {
-            return new NotSupportedException("A composition version is committed whole; it is not built node by node.");
-        }
-
-        #region ICompositionBuilder Members
-
-        /// <summary>
-        /// Nodes are never added to a composition version, so the event is never raised.
-        /// </summary>
-        event CompositionBuilderEventHandler ICompositionBuilder.EventAdded
-        {
-            add { }
-            remove { }
         #region nodes at paths
 
         private Pathable NodeAt(string path)
@@ -200,26 +170,6 @@ namespace TalroTor.EhrGate.ArchetypedBuilder
             return Validate();
         }
 
-        /// <summary>
-        /// The commit audit keeps its system id, time, change type and description; the committer
-        /// is the one given. Without an audit the change is a creation.
-        /// </summary>
-        void ICompositionBuilder.SetCommitAudit(PartyProxy committer)
-        {
-            AuditDetails commitAudit = CommitAudit;
-            if (commitAudit == null)
-            {
-                CommitAudit = new AuditDetails(OpenEhrFactory.Instance.DvCodedText(AuditChangeType.Creation), committer);
-            }
-            else
-            {
-                CommitAudit = new AuditDetails(commitAudit.SystemId, commitAudit.TimeCommitted, commitAudit.ChangeType, committer, commitAudit.Description);
-            }
-        }
-
-        void ICompositionBuilder.SetComposition(string compositionName, string composerName)
-        {
-            throw NotBuiltByPath();
         void ICompositionBuilder.SetComposition(string compositionName, string composerName)
         {
             Check.Require(!string.IsNullOrEmpty(compositionName), "composition name must not be null or empty");
@@ -229,7 +179,6 @@ namespace TalroTor.EhrGate.ArchetypedBuilder
 
         void ICompositionBuilder.SetComposition(CodePhrase language, CodePhrase territory, PartyProxy composer)
         {
-            throw NotBuiltByPath();
             Check.Require(language != null, "language must not be null");
             Check.Require(territory != null, "territory must not be null");
             Check.Require(composer != null, "composer must not be null");
@@ -240,7 +189,6 @@ namespace TalroTor.EhrGate.ArchetypedBuilder
 
         void ICompositionBuilder.SetComposition(DvText name, CodePhrase language, CodePhrase territory, PartyProxy composer)
         {
-            throw NotBuiltByPath();
             Check.Require(name != null, "name must not be null");
             Data.Name = name;
             ((ICompositionBuilder)this).SetComposition(language, territory, composer);
@@ -262,7 +210,6 @@ namespace TalroTor.EhrGate.ArchetypedBuilder
 
         void ICompositionBuilder.SetVersion(DvCodedText lifecycleState)
         {
-            throw NotBuiltByPath();
             Check.Require(lifecycleState != null, "lifecycleState must not be null");
             string code = lifecycleState.DefiningCode.CodeString;
             Check.Require(code == "532" || code == "553" || code == "523", "lifecycle state code string must be 553, 532 or 523");
@@ -271,29 +218,16 @@ namespace TalroTor.EhrGate.ArchetypedBuilder
 
         void ICompositionBuilder.SetContext(DvDateTime startTime)
         {
-            throw NotBuiltByPath();
             ((ICompositionBuilder)this).SetContext(startTime, null, null, null);
         }
 
         void ICompositionBuilder.SetContext(DvDateTime startTime, string healthCareFacilityName)
         {
-            throw NotBuiltByPath();
             ((ICompositionBuilder)this).SetContext(startTime, null, null, new PartyIdentified(healthCareFacilityName));
         }
 
         void ICompositionBuilder.SetContext(DvDateTime startTime, PartyIdentified healthCareFacility)
         {
-            throw NotBuiltByPath();
-        }
-
-        void ICompositionBuilder.SetContext(DvDateTime startTime, DvDateTime endTime, DvCodedText setting, PartyIdentified healthCareFacility)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.BuildPath(string path)
-        {
-            throw NotBuiltByPath();
             ((ICompositionBuilder)this).SetContext(startTime, null, null, healthCareFacility);
         }
 
@@ -331,37 +265,27 @@ namespace TalroTor.EhrGate.ArchetypedBuilder
 
         void ICompositionBuilder.SetName(string path, string name)
         {
-            throw NotBuiltByPath();
             Check.Require(!string.IsNullOrEmpty(name), "name must not be null or empty");
             SetNameAtPath(path, new DvText(name));
         }
 
         void ICompositionBuilder.SetName(string path, DvText name)
         {
-            throw NotBuiltByPath();
             SetNameAtPath(path, name);
         }
 
         void ICompositionBuilder.SetValue(string path, DataValue value)
         {
-            throw NotBuiltByPath();
             SetElementValue(path, value);
         }
 
         void ICompositionBuilder.SetValue(string path, string name, DataValue value)
         {
-            throw NotBuiltByPath();
             ((ICompositionBuilder)this).SetValue(path, string.IsNullOrEmpty(name) ? null : new DvText(name), value);
         }
 
         void ICompositionBuilder.SetValue(string path, DvText name, DataValue value)
         {
-            throw NotBuiltByPath();
-        }
-
-        void ICompositionBuilder.SetAttribute(string path, object value)
-        {
-            throw NotBuiltByPath();
             SetNameAtPath(path, name);
             SetElementValue(path, value);
         }
@@ -382,56 +306,47 @@ namespace TalroTor.EhrGate.ArchetypedBuilder
 
         void ICompositionBuilder.SetTextValue(string path, string value)
         {
-            throw NotBuiltByPath();
             SetElementValue(path, new DvText(value));
         }
 
         void ICompositionBuilder.SetTextValue(string path, string name, string value)
         {
-            throw NotBuiltByPath();
             SetNameAtPath(path, new DvText(name));
             SetElementValue(path, new DvText(value));
         }
 
         void ICompositionBuilder.SetCodedValue(string path, string value, string codeString, string terminologyId)
         {
-            throw NotBuiltByPath();
             SetElementValue(path, new DvCodedText(value, codeString, terminologyId));
         }
 
         void ICompositionBuilder.SetCodedValue(string path, string codeString)
         {
-            throw NotBuiltByPath();
             SetElementValue(path, new DvCodedText("", codeString, LocalTerminology));
         }
 
         void ICompositionBuilder.SetOrdinalValue(string path, int value, string symbolValue, string symbolCode, string symbolTerminology)
         {
-            throw NotBuiltByPath();
             SetElementValue(path, new DvOrdinal(value, new DvCodedText(symbolValue, symbolCode, symbolTerminology), null, null));
         }
 
         void ICompositionBuilder.SetQuantityValue(string path, double magnitude, string units)
         {
-            throw NotBuiltByPath();
             SetElementValue(path, new DvQuantity(magnitude, units));
         }
 
         void ICompositionBuilder.SetQuantityValue(string path, double magnitude, string units, DvInterval<DvQuantity> normalRange, int precision)
         {
-            throw NotBuiltByPath();
             SetElementValue(path, new DvQuantity(magnitude, units, precision, normalRange));
         }
 
         void ICompositionBuilder.SetQuantityValue(string path, double magnitude, string units, DvInterval<DvQuantity> normalRange, ReferenceRange<DvQuantity>[] referenceRanges, int precision)
         {
-            throw NotBuiltByPath();
             SetElementValue(path, new DvQuantity(magnitude, units, precision, normalRange, ReferenceRangeList(referenceRanges)));
         }
 
         void ICompositionBuilder.SetQuantityValue(string path, double magnitude, string units, int precision, DvInterval<DvQuantity> normalRange, ReferenceRange<DvQuantity>[] referenceRanges, CodePhrase normalStatus, string magnitudeStatus)
         {
-            throw NotBuiltByPath();
             DvQuantity value = new DvQuantity(magnitude, units, precision, normalRange, ReferenceRangeList(referenceRanges), magnitudeStatus);
             value.NormalStatus = normalStatus;
             SetElementValue(path, value);
@@ -439,55 +354,46 @@ namespace TalroTor.EhrGate.ArchetypedBuilder
 
         void ICompositionBuilder.SetCountValue(string path, long magnitude)
         {
-            throw NotBuiltByPath();
             SetElementValue(path, new DvCount(magnitude));
         }
 
         void ICompositionBuilder.SetCountValue(string path, long magnitude, DvInterval<DvCount> normalRange)
         {
-            throw NotBuiltByPath();
             SetElementValue(path, new DvCount(magnitude, normalRange));
         }
 
         void ICompositionBuilder.SetCountValue(string path, long magnitude, DvInterval<DvCount> normalRange, ReferenceRange<DvCount>[] referenceRanges)
         {
-            throw NotBuiltByPath();
             SetElementValue(path, new DvCount(magnitude, normalRange, ReferenceRangeList(referenceRanges), -1f, false, null));
         }
 
         void ICompositionBuilder.SetProportionValue(string path, float numerator, float denominator, ProportionKind type)
         {
-            throw NotBuiltByPath();
             SetElementValue(path, new DvProportion(numerator, denominator, type));
         }
 
         void ICompositionBuilder.SetProportionValue(string path, float numerator, float denominator, ProportionKind type, bool isIntegral, int precision)
         {
-            throw NotBuiltByPath();
             SetElementValue(path, new DvProportion(numerator, denominator, type, isIntegral, precision));
         }
 
         void ICompositionBuilder.SetProportionValue(string path, float numerator, float denominator, ProportionKind type, bool isIntegral, int precision, DvInterval<DvProportion> normalRange)
         {
-            throw NotBuiltByPath();
             SetElementValue(path, new DvProportion(numerator, denominator, type, isIntegral, precision, normalRange, null));
         }
 
         void ICompositionBuilder.SetProportionValue(string path, DvProportion proportionValue)
         {
-            throw NotBuiltByPath();
             SetElementValue(path, proportionValue);
         }
 
         void ICompositionBuilder.SetIntervalValue(string path, double magnitude, string units, bool included, bool lowerUnbounded, bool upperUnbounded)
         {
-            throw NotBuiltByPath();
             SetElementValue(path, new DvInterval<DvQuantity>(new DvQuantity(magnitude, units), included, lowerUnbounded, upperUnbounded));
         }
 
         void ICompositionBuilder.SetIntervalValue(string path, double lowerMagnitude, bool lowerIncluded, bool lowerUnbounded, double upperMagnitude, bool upperIncluded, bool upperUnbounded, string units)
         {
-            throw NotBuiltByPath();
             SetElementValue(path, new DvInterval<DvQuantity>(
                 lowerUnbounded ? null : new DvQuantity(lowerMagnitude, units), lowerIncluded, lowerUnbounded,
                 upperUnbounded ? null : new DvQuantity(upperMagnitude, units), upperIncluded, upperUnbounded));
@@ -495,14 +401,12 @@ namespace TalroTor.EhrGate.ArchetypedBuilder
 
         void ICompositionBuilder.SetIntervalValue(string path, int magnitude, bool included, bool lowerUnbounded, bool upperUnbounded)
         {
-            throw NotBuiltByPath();
             Check.Require(!(lowerUnbounded && upperUnbounded), "an interval of one limit must be bounded on one side");
             SetElementValue(path, new DvInterval<DvCount>(new DvCount(magnitude), included, lowerUnbounded, upperUnbounded));
         }
 
         void ICompositionBuilder.SetIntervalValue(string path, int lowerMagnitude, bool lowerIncluded, bool lowerUnbounded, int upperMagnitude, bool upperIncluded, bool upperUnbounded)
         {
-            throw NotBuiltByPath();
             SetElementValue(path, new DvInterval<DvCount>(
                 lowerUnbounded ? null : new DvCount(lowerMagnitude), lowerIncluded, lowerUnbounded,
                 upperUnbounded ? null : new DvCount(upperMagnitude), upperIncluded, upperUnbounded));
@@ -510,274 +414,12 @@ namespace TalroTor.EhrGate.ArchetypedBuilder
 
         void ICompositionBuilder.SetIntervalValue(string path, float numerator, float denominator, ProportionKind type, int precision, bool isIntegral, bool included, bool lowerUnbounded, bool upperUnbounded)
         {
-            throw NotBuiltByPath();
             SetElementValue(path, new DvInterval<DvProportion>(new DvProportion(numerator, denominator, type, isIntegral, precision),
                 included, lowerUnbounded, upperUnbounded));
         }
 
         void ICompositionBuilder.SetIntervalValue(string path, float lowerNumerator, float lowerDenominator, bool lowerIncluded, bool lowerUnbounded, float upperNumerator, float upperDenominator, bool upperIncluded, bool upperUnbounded, ProportionKind type, int precision, bool isIntegral)
         {
-            throw NotBuiltByPath();
-        }
-
-        void ICompositionBuilder.SetDateTimeValue(string path, string value)
-        {
-            throw NotBuiltByPath();
-        }
-
-        void ICompositionBuilder.SetDateTimeValue(string path, DvDateTime value)
-        {
-            throw NotBuiltByPath();
-        }
-
-        void ICompositionBuilder.SetDateValue(string path, Iso8601Date value)
-        {
-            throw NotBuiltByPath();
-        }
-
-        void ICompositionBuilder.SetDateValue(string path, string value)
-        {
-            throw NotBuiltByPath();
-        }
-
-        void ICompositionBuilder.SetDateValue(string path, DvDate value)
-        {
-            throw NotBuiltByPath();
-        }
-
-        void ICompositionBuilder.SetTimeValue(string path, Iso8601Time value)
-        {
-            throw NotBuiltByPath();
-        }
-
-        void ICompositionBuilder.SetTimeValue(string path, DvTime value)
-        {
-            throw NotBuiltByPath();
-        }
-
-        void ICompositionBuilder.SetTimeValue(string path, string value)
-        {
-            throw NotBuiltByPath();
-        }
-
-        void ICompositionBuilder.SetDurationValue(string path, Iso8601Duration value)
-        {
-            throw NotBuiltByPath();
-        }
-
-        void ICompositionBuilder.SetDurationValue(string path, DvDuration value)
-        {
-            throw NotBuiltByPath();
-        }
-
-        void ICompositionBuilder.SetDurationValue(string path, string value)
-        {
-            throw NotBuiltByPath();
-        }
-
-        void ICompositionBuilder.SetBooleanValue(string path, bool value)
-        {
-            throw NotBuiltByPath();
-        }
-
-        void ICompositionBuilder.SetIdentifierValue(string path, string issuer, string assigner, string id, string type)
-        {
-            throw NotBuiltByPath();
-        }
-
-        void ICompositionBuilder.SetMultimediaValue(string path, string mimeType, string data)
-        {
-            throw NotBuiltByPath();
-        }
-
-        void ICompositionBuilder.SetMultimediaValue(string path, string mimeType, string alternateText, string uri)
-        {
-            throw NotBuiltByPath();
-        }
-
-        void ICompositionBuilder.SetParsableValue(string path, DvParsable value)
-        {
-            throw NotBuiltByPath();
-        }
-
-        void ICompositionBuilder.SetUriValue(string path, DvUri uri)
-        {
-            throw NotBuiltByPath();
-        }
-
-        void ICompositionBuilder.SetUriValue(string path, DvEhrUri uri)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.AddSection(string path, string archetypeId, string name)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.AddObservation(string path, string archetypeId, string nameValue)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.AddObservation(string path, string archetypeId, DvText name)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.AddEvaluation(string path, string archetypeId, string name)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.AddAction(string path, string actionArchetypeId, string descriptionArchetypeId, string nameValue, DvDateTime time, DvCodedText currentState)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.AddAction(string path, string actionArchetypeId, string descriptionArchetypeId, DvText name, DvDateTime time, IsmTransition ismTransition, InstructionDetails instructionDetails)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.AddAction(string path, string actionArchetypeId, DvText name, DvDateTime time, IsmTransition ismTransition, InstructionDetails instructionDetails)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.AddInstruction(string path, string archetypeId, string name, string narrativeText)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.AddActivity(string path, string descriptionArchetypeId, string name, string actionArchetypeId, string timingValue, string timingFormalism)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.AddActivity(string path, string descriptionArchetypeId, string name, string actionArchetypeId, DvParsable timing)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.AddActivity(string path, DvText name, string actionArchetypeId, DvParsable timing)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.AddPointEvent(string path, string name, DvDateTime time)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.AddIntervalEvent(string path, string name, DvDateTime time, DvDuration width, DvCodedText mathFunction)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.AddIntervalEvent(string path, string name, DvDateTime time, DvDuration width, DvCodedText mathFunction, int sampleCount)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.AddCluster(string path, string clusterArchetypeId, string name)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.AddCluster(string path, string clusterArchetypeId, DvText name)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.AddCluster(string path, string name)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.AddCluster(string path, string nameValue, string nameCodeString, string nameTerminologyId)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.AddCluster(string path, DvText name)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.AddElement(string path, string name)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.AddElement(string path, DvText name)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.AddElement(string path, string nameValue, string nameCodeString, string nameTerminologyId)
-        {
-            throw NotBuiltByPath();
-        }
-
-        void ICompositionBuilder.AddTermMapping(string path, string codeString, string terminologyId)
-        {
-            throw NotBuiltByPath();
-        }
-
-        void ICompositionBuilder.AddLink(string path, string meaning, string type, string target)
-        {
-            throw NotBuiltByPath();
-        }
-
-        void ICompositionBuilder.AddLink(string path, Link link)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.AddAdminEntry(string path, string archetypeId, string nameValue)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.AddAdminEntry(string path, string archetypeId, DvText name)
-        {
-            throw NotBuiltByPath();
-        }
-
-        void ICompositionBuilder.SetFeederAudit(string path, FeederAudit feederAudit)
-        {
-            throw NotBuiltByPath();
-        }
-
-        void ICompositionBuilder.RemoveAtPath(string nodePath)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.AddAtPath(string slotPath, string archetypeId, DvText name)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.AddAtPath(string nodePath, DvText name)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.SetAtPath(string slotPath, string archetypeId, DvText name)
-        {
-            throw NotBuiltByPath();
-        }
-
-        string ICompositionBuilder.SetAtPath(string nodePath, DvText name)
-        {
-            throw NotBuiltByPath();
-        }
-
-        void ICompositionBuilder.AddParticipation(string path, Participation participation)
-        {
-            throw NotBuiltByPath();
             SetElementValue(path, new DvInterval<DvProportion>(
                 lowerUnbounded ? null : new DvProportion(lowerNumerator, lowerDenominator, type, isIntegral, precision), lowerIncluded, lowerUnbounded,
                 upperUnbounded ? null : new DvProportion(upperNumerator, upperDenominator, type, isIntegral, precision), upperIncluded, upperUnbounded));
@@ -785,12 +427,6 @@ namespace TalroTor.EhrGate.ArchetypedBuilder
 
         void ICompositionBuilder.SetIntervalValue<T>(string path, DvInterval<T> value)
         {
-            throw NotBuiltByPath();
-        }
-
-        #endregion
-
-        #region IComposition Members
             SetElementValue(path, value);
         }
 
@@ -1206,13 +842,6 @@ namespace TalroTor.EhrGate.ArchetypedBuilder
 
         bool IComposition.IsPersistent()
         {
-            return ((IComposition)Data).IsPersistent();
-        }
-
-        #endregion
-
-        #region ILocatable Members
-
             return Data.IsPersistent();
         }
 
