@@ -252,25 +252,25 @@ namespace TemplateTool {
                     artifactType = ExplorerViewType.Templates;
                 }
 
-                // Code is the fallback when the search type matches no case. The case labels must
+                // Concept text is the fallback when the search type matches no case. The case labels must
                 // match the entries in searchTypesArchetype and searchTypesTemplate exactly.
-                RepositorySearchCriteria bctype = RepositorySearchCriteria.Code;
+                RepositorySearchCriteria bctype = RepositorySearchCriteria.ArchetypeConceptText;
                 switch (SearchText.SearchType)
                 {
                     case "Concept":
-                        bctype = RepositorySearchCriteria.Code;
+                        bctype = RepositorySearchCriteria.ArchetypeConceptText;
                         break;
                     case "Description":
-                        bctype = RepositorySearchCriteria.Text;
+                        bctype = RepositorySearchCriteria.ArchetypeConceptDescription;
                         break;
                     case "Archetype ID":
-                        bctype = RepositorySearchCriteria.ArcheTypeId;
+                        bctype = RepositorySearchCriteria.ArchetypeID;
                         break;
                     case "Name":
-                        bctype = RepositorySearchCriteria.Name;
+                        bctype = RepositorySearchCriteria.TemplateName;
                         break;
                     case "Root Archetype ID":
-                        bctype = RepositorySearchCriteria.RootAt;
+                        bctype = RepositorySearchCriteria.TemplateRootArchetypeID;
                         break;
                 }
                 

@@ -79,25 +79,6 @@ namespace TemplateTool
         void ShowDefault(WeifenLuo.WinFormsUI.Docking.DockPanel dockPanelTemplateTool);
     }
 
-    /// <summary>
-    /// Carries the path, window type and file kind for a file open request.
-    /// </summary>
-    public class OpenFileEventArgs : EventArgs
-    {
-        public OpenFileEventArgs(string filePath, dockedFormType docType, FileType fType )
-        {
-            DocType = docType;
-            FilePath = filePath;
-            FType = fType;
-        }
-
-        public dockedFormType DocType { get; set; }
-
-        public FileType FType { get; set; }
-
-        public string FilePath { get; set; }
-    }
-
     public enum FileType
     {
         Archetype,

@@ -664,7 +664,7 @@ namespace TemplateTool
 				DockedFormdesigner dfd = dc as DockedFormdesigner;
 				// The language is chosen by the Name of the clicked item. If cToolStripMenuItem is
 				// renamed in the designer, every request produces Visual Basic.
-				string codeAsString = dfd.GetCode(menu.Name == "cToolStripMenuItem" ? CodeLanguage.C : CodeLanguage.VisualBasic);
+				string codeAsString = dfd.GetCode(menu.Name == "cToolStripMenuItem" ? CodeLanguage.CSharp : CodeLanguage.VB);
 
 				viewer.SetText(codeAsString);
 				// The full path is shown here, while the XML views show only the file name.

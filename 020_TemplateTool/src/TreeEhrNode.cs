@@ -25,6 +25,7 @@ using TemplateTool.Internationalisation;
 using TemplateTool.RMAttributes;
 using templateEhrTerminology=openEHRTerminologySupport.openEhrTerminology;
 using System.Data;
+using EVENT_CONTEXT = EhrClasses.openEHR.EVENT_CONTEXT;
 
 namespace TemplateTool
 {

@@ -15,18 +15,7 @@ namespace TemplateTool
 {
     public partial class templateDisplay : UserControl
     {
-        /// <summary>
-        /// When this is false, errors go to the error log instead of a message box. This is the
-        /// setting to use when no user is present.
-        /// </summary>
-        public bool CanDisplayMessageBox = false;
-
         #region properties
-
-        public TEMPLATE Template
-        {
-            get; set;
-        }
 
         #endregion properties
 

@@ -9,11 +9,10 @@ using System.Drawing.Design;
 using WeifenLuo.WinFormsUI.Docking;
 using System.ComponentModel.Design;
 using TemplateTool.FormDesigner;
-using TemplateTool.FormDesigner.WindowsManager;
 using TalroTor.OpenEhrV1.Support.Identification;
 
-using ErrorsToDisplay = TemplateTool.FormDesigner.WindowsManager.ErrorsToDisplay;
-using WindowEdited = TemplateTool.FormDesigner.WindowsManager.WindowEdited;
+using ErrorsToDisplay = TemplateTool.ErrorsToDisplay;
+using WindowEdited = TemplateTool.WindowEdited;
 
 #endregion Using directives
 
@@ -32,7 +31,7 @@ namespace TemplateTool.FormDesigner {
 		private bool disableSelectionChange = false;
 		private EhrGateConfigurationPresenter presenter;
 		private bool loggedIn = false;
-		private WindowsManager.WindowsManager windowsManager;
+		private WindowsManager windowsManager;
 
 		public bool LoggedIn {
 			get { return loggedIn; }
@@ -82,7 +81,7 @@ namespace TemplateTool.FormDesigner {
 			get { return dockedFormType.EhrGate; }
 		}
 
-		WindowsManager.WindowsManager ITemplateToolWindow.WindowsManager {
+		WindowsManager ITemplateToolWindow.WindowsManager {
 			get { return windowsManager; }
 			set { windowsManager = value; }
 		}

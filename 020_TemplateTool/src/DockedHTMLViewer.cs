@@ -1,0 +1,88 @@
+using System;
+using WeifenLuo.WinFormsUI.Docking;
+
+namespace TemplateTool
+{
+	/// <summary>
+	/// Document window that shows an HTML view of a template in a browser.
+	/// </summary>
+	public class DockedHTMLViewer : DockContent, ITemplateToolWindow
+	{
+		public System.Windows.Forms.WebBrowser wwwTemplate = new System.Windows.Forms.WebBrowser();
+
+		public DockedHTMLViewer()
+		{
+			wwwTemplate.Dock = System.Windows.Forms.DockStyle.Fill;
+			Controls.Add(wwwTemplate);
+			TabText = Text = "HTML";
+		}
+
+		#region ITemplateToolWindow
+
+		public event ErrorsToDisplay DisplayErrors;
+		public event WindowEdited IsDirtyChanged;
+
+		public dockedFormType WindowType
+		{
+			get { return dockedFormType.HTMLViewer; }
+		}
+
+		public WindowsManager WindowsManager { get; set; }
+
+		/// <summary>
+		/// The viewer holds no file: it is never dirty or new, and every file operation reports
+		/// false.
+		/// </summary>
+		public bool IsDirty
+		{
+			get { return false; }
+		}
+
+		public bool IsNew
+		{
+			get { return false; }
+		}
+
+		public bool SingleInstanceOnly
+		{
+			get { return true; }
+		}
+
+		public string FileName
+		{
+			get { return string.Empty; }
+		}
+
+		public bool SaveFile()
+		{
+			return false;
+		}
+
+		public bool SaveFile(bool requestPermission)
+		{
+			return false;
+		}
+
+		public bool SaveFileAs()
+		{
+			return false;
+		}
+
+		public bool OpenFile()
+		{
+			return false;
+		}
+
+		public bool OpenFile(string fileName)
+		{
+			return false;
+		}
+
+		public void ShowDefault(DockPanel dockPanelTemplateTool)
+		{
+			Show(dockPanelTemplateTool, DockState.Document);
+		}
+
+		#endregion
+	}
+}
