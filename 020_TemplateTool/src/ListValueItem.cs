@@ -33,6 +33,17 @@ namespace TemplateTool
 		public ValueState StateOfValue { get; set; }
 
 		/// <summary>
+		/// Whether another item's numeric constraint has the unit of this item's; a predicate for
+		/// finding a unit in a node's unit list.
+		/// </summary>
+		public bool HasSameUnit(ListValueItem other)
+		{
+			AbstractNumericConstraint mine = Value as AbstractNumericConstraint;
+			AbstractNumericConstraint theirs = other.Value as AbstractNumericConstraint;
+			return mine != null && theirs != null && mine.Unit == theirs.Unit;
+		}
+
+		/// <summary>
 		/// The value's own text, as the check lists and property grids show it.
 		/// </summary>
 		public override string ToString()

@@ -26,6 +26,13 @@ using TemplateTool.RMAttributes;
 using templateEhrTerminology=openEHRTerminologySupport.openEhrTerminology;
 using System.Data;
 using EVENT_CONTEXT = EhrClasses.openEHR.EVENT_CONTEXT;
+using ELEMENT = EhrClasses.ELEMENT;
+using COMPOSITION = EhrClasses.COMPOSITION;
+using ACTION = EhrClasses.openEHR.ACTION;
+using SECTION = EhrClasses.SECTION;
+using ITEM = EhrClasses.ITEM;
+using ITEM_STRUCTURE = EhrClasses.openEHR.Data_structures.ITEM_STRUCTURE;
+using CLUSTER = EhrClasses.CLUSTER;
 
 namespace TemplateTool
 {

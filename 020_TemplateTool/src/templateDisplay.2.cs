@@ -16,6 +16,7 @@ using EhrReaders.Template;
 using Lanrafen.KnowledgeTools.ArchetypeBuilder;
 using TemplateTool.Annotations;
 using TemplateTool.Documentation;
+using COMPOSITION = EhrClasses.COMPOSITION;
 
 namespace TemplateTool {
     public partial class templateDisplay : UserControl {

@@ -24,6 +24,9 @@ namespace TemplateTool
     using EhrReaders;
 
     using TemplateTool.RMAttributes;
+    using ELEMENT = EhrClasses.ELEMENT;
+    using ITEM = EhrClasses.ITEM;
+    using ITEM_STRUCTURE = EhrClasses.openEHR.Data_structures.ITEM_STRUCTURE;
 
     public partial class templateDisplay : UserControl
     {
