@@ -501,7 +501,7 @@ namespace TemplateTool
 				string optionalName = value;
 				// A blank name is replaced by the node's Meaning, but only for archetyped element
 				// nodes that have a parent. In every other case the value is passed on unchanged.
-				if(CurrentNode.EhrNodeType == TreeEhrNode.NodeType.EhrElement)
+				if(CurrentNode.EhrNodeType == TreeEhrNode.EhrType.Locatable)
 				{
 					if(CurrentNode.EhrObject.IsArchetyped && CurrentNode.Parent != null)
 					{

@@ -10,7 +10,7 @@ namespace TemplateTool
 	public class NumberConstraint<T> : AbstractNumericConstraint where T : IComparable<T>
 	{
 		private readonly Interval<T> archetypeRange = new Interval<T>();
-		private readonly Interval<T> templateRange = new Interval<T>();
+		private Interval<T> templateRange = new Interval<T>();
 
 		public NumberConstraint()
 		{
@@ -32,6 +32,7 @@ namespace TemplateTool
 		public Interval<T> TemplateRange
 		{
 			get { return templateRange; }
+			set { templateRange = value; }
 		}
 
 		/// <summary>

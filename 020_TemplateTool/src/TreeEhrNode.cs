@@ -1951,6 +1951,7 @@ namespace TemplateTool
 		
 		public List<ListValueItem> DataSubjects
 		{
+			get { return _listSubjects; }
 			set
 			{
 				_listSubjects = value; 
@@ -3316,7 +3317,7 @@ namespace TemplateTool
 				if((HasMaxOccurs & MaxOccurs > 1) | !HasMaxOccurs)
 				{
 					MaxOccurs = 1;
-					TemplateDesigner.templateDisplay td = (TemplateDesigner.templateDisplay)TreeView.Parent;
+					templateDisplay td = (templateDisplay)TreeView.Parent;
 					td.MarkDirtyAfterTemplateLoad();
 				}
 			}

@@ -344,7 +344,7 @@ namespace TemplateTool {
                     item.hide_on_formSpecified = true;
                 }
                 switch (a_node.EhrNodeType) {
-                    case TreeEhrNode.EhrType.Objekt:
+                    case TreeEhrNode.EhrType.Locatable:
                         // A clone is identified by its displayed text, because its item name
                         // belongs to the node it was copied from.
                         if (a_node.IsCloned()) {

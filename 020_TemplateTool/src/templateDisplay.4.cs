@@ -333,7 +333,7 @@ namespace TemplateTool
 
                     // Name, name constraint, condition and value settings only apply to Node-type
                     // nodes. Hiding, notes and occurrence limits apply to any node.
-                    if (node_to_change.EhrNodeType == EhrNode.EhrNodeTypeEnum.Node)
+                    if (node_to_change.EhrNodeType == TreeEhrNode.EhrType.Locatable)
                     {
                         if (current_statement.name != null && current_statement.name != "")
                         {
@@ -516,7 +516,7 @@ namespace TemplateTool
                             || DV_CODED_TEXT.ValidStringFormat(s))
                         {
                             included = new DV_CODED_TEXT();
-                            if (included.ValidStringFormat(s))
+                            if (DV_CODED_TEXT.ValidStringFormat(s))
                             {
                                 included.SetFromString(s);
                                 ListValueItem lvi = new ListValueItem();
@@ -836,7 +836,7 @@ namespace TemplateTool
         {
             foreach (ListValueItem li in list)
             {
-                if ((li.Value as ConstraintTypeWithDescription).ConstraintType == ct)
+                if (((ConstraintTypeWithDescription)li.Value).ConstraintType == ct)
                 {
                     li.StateOfValue = ListValueItem.ValueState.Checked;
                 }

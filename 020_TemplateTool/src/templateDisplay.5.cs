@@ -551,7 +551,7 @@ namespace TemplateTool
                                     ehrNode.BuildConstraintString(false));
                 }
 
-                if (ehrNode.EhrNodeType == TreeEhrNode.EhrType.Rm)
+                if (ehrNode.EhrNodeType == TreeEhrNode.EhrType.RMAttribute)
                 {
                     if (ehrNode.ItemName != "")
                     {

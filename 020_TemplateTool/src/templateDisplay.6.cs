@@ -275,7 +275,7 @@ namespace TemplateTool
             {
                 canEdit = false;
             }
-            else if (node.EhrNodeType == TreeEhrNode.EhrType.ArchetypeSlot)
+            else if (node.EhrNodeType == TreeEhrNode.EhrType.Slot)
             {
                 if (node.HasNameConstraint())
                 {

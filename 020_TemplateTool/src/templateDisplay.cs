@@ -54,6 +54,15 @@ namespace TemplateTool
         public bool CanDisplayMessageBox = true;
 
         private BeginDragHandler beginDrag;
+
+        /// <summary>
+        /// Raised when a node of the template starts being dragged.
+        /// </summary>
+        public event BeginDragHandler BeginDrag
+        {
+            add { beginDrag += value; }
+            remove { beginDrag -= value; }
+        }
         private TreeEhrNode activeSlotNode;
         private bool showCardinalityConstraint;
         private ToolStripStatusLabel toolStripDragStatusLabel = new ToolStripStatusLabel();

@@ -404,6 +404,48 @@ namespace TemplateTool
             }
         }
 
+        /// <summary>
+        /// Archetypes, templates, template nodes and files dragged over the tree are copied in
+        /// when dropped; anything else is refused.
+        /// </summary>
+        private void tvTemplate_DragEnter(object sender, DragEventArgs e)
+        {
+            if (e.Data.GetDataPresent(typeof(TreeEhrNode)) || e.Data.GetDataPresent(typeof(string))
+                || e.Data.GetDataPresent(typeof(RepositoryArchetypeID)) || e.Data.GetDataPresent(typeof(RepositoryTemplateID))
+                || e.Data.GetDataPresent("FileNameW"))
+            {
+                e.Effect = DragDropEffects.Copy;
+            }
+            else
+            {
+                e.Effect = DragDropEffects.None;
+            }
+        }
+
+        private void OnBeginDrag(object sender, ItemDragEventArgs e)
+        {
+            if (beginDrag != null)
+            {
+                beginDrag(sender, e);
+            }
+        }
+
+        /// <summary>
+        /// Whether the node is the other node or one of its ancestors, so that a node is not
+        /// dropped into itself.
+        /// </summary>
+        private static bool IsParentNode(TreeNode node, TreeNode other)
+        {
+            for (TreeNode current = other; current != null; current = current.Parent)
+            {
+                if (current == node)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         private void ShowDragStatusLabel()
         {
             Program.templateDesigner.statusStrip1.Items.Add(toolStripDragStatusLabel);

@@ -4,12 +4,13 @@ using System.Windows.Forms;
 namespace TemplateTool.Metadata
 {
 	/// <summary>
-	/// The user's own metadata items of templates (key and value), which new templates take as
-	/// their other details.
+	/// A named set of the user's own metadata items of templates (key and value), which new
+	/// templates take as their other details.
 	/// </summary>
 	public class MetadataForm : Form
 	{
 		private readonly DataTable properties = new DataTable("Metadata");
+		private readonly TextBox setName = new TextBox();
 
 		public MetadataForm()
 		{
@@ -19,10 +20,21 @@ namespace TemplateTool.Metadata
 			DataGridView grid = new DataGridView();
 			grid.Dock = DockStyle.Fill;
 			grid.DataSource = properties;
+			setName.Dock = DockStyle.Top;
+			setName.Text = TemplateTool.Properties.Settings.Default.MetaDataSet;
 			Controls.Add(grid);
+			Controls.Add(setName);
 			Text = InternationalisationText.TemplateProperties;
 			Width = 480;
 			Height = 320;
+		}
+
+		/// <summary>
+		/// The name of the set of items.
+		/// </summary>
+		public string MetaDataSetName
+		{
+			get { return setName.Text; }
 		}
 
 		/// <summary>
