@@ -26,7 +26,6 @@ namespace Lanrafen.KnowledgeRepositoryClient.EhrMetaData
 
             Archetype result = new Archetype();
             result.ArchetypeId = new ArchetypeId(archetype.archetype_id.value);
-            result.Concept = archetype.concept;
             result.Definition = (CComplexObject)Convert(archetype.definition, new CComplexObject());
             return result;
         }
