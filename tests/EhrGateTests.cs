@@ -18,6 +18,10 @@ using TalroTor.OpenEhrV1.Validation;
 using Xunit;
 using OeList = TalroTor.OpenEhrV1.Support.Assumed;
 
+// Mono's runtime crashes now and then (SIGSEGV in its string hashing) when these tests load and
+// read the repository's files while other test classes run beside them; run the classes in turn.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace TemplateTool.Tests
 {
     public class EhrGateTests
