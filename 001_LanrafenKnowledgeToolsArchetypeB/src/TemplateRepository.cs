@@ -11,7 +11,7 @@ namespace Lanrafen.KnowledgeTools.ArchetypeBuilder
 	/// folder of working (draft) archetypes and a folder of templates (.oet). Archetypes and
 	/// templates are indexed on first use and again after each change.
 	/// </summary>
-	public partial class TemplateRepository
+	public class TemplateRepository
 	{
 		public delegate void RepositoryChangedEventHandler(object sender, RepositoryEventArgs e);
 
@@ -205,6 +205,25 @@ namespace Lanrafen.KnowledgeTools.ArchetypeBuilder
 		{
 			TemplateIdAtFileSystem template = FindTemplate(templateId, templateName);
 			return template == null ? null : File.ReadAllText(template.TemplatePath);
+		}
+
+		/// <summary>
+		/// Reads the archetype to describe it; an archetype the repository lacks throws.
+		/// </summary>
+		public ArchetypeMetaData ArchetypeMetaData(EhrClasses.openEHR.Common.Generic.ARCHETYPE_ID archetypeId)
+		{
+			return new ArchetypeMetaData(ArchetypeObjectModelBuilder.Build(archetypeId.Value, this));
+		}
+
+		/// <summary>
+		/// Reads a listed archetype, completing its entry and checking its digest.
+		/// </summary>
+		public void OpenArchetype(RepositoryArchetypeID archetypeId)
+		{
+			ArchetypeMetaData metaData = ArchetypeMetaData(archetypeId);
+			archetypeId.ConceptDescription = metaData.ConceptDescription;
+			archetypeId.Specialize = metaData.Specializes;
+			archetypeId.IsDigestValid = metaData.IsArchetypeDigestValid;
 		}
 
 		/// <summary>
