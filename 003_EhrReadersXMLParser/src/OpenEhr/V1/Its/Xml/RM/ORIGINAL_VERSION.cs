@@ -1,0 +1,19 @@
+namespace OpenEhr.V1.Its.Xml.RM
+{
+
+	using System.ComponentModel;
+	using System.Diagnostics;
+	using System.Xml.Serialization;
+	using System;
+
+	/// <summary>
+	/// The openEHR XML schema's ORIGINAL_VERSION, a parameter or result type of the obsolete
+	/// TalroTor.EhrBank.IEhrServer.
+	/// </summary>
+	[Serializable()]
+	[DesignerCategory("code")]
+	[DebuggerStepThrough()]
+	[XmlType(Namespace="http://schemas.openehr.org/v1")]
+	public partial class ORIGINAL_VERSION : VERSION {
+	}
+}
