@@ -575,6 +575,17 @@ namespace TalroTor.EhrBank.VirtualEhrApi
 			}
         }
         
+        /// <summary>
+        /// A date, time or date-time: its ordering and magnitude status. Its accuracy, a U (a
+        /// duration), has no place in the EhrClasses value, whose accuracy is a number.
+        /// </summary>
+        private void SetDvAbsoluteQuantity<T, U>(EhrClasses.openEHR.Data_types.DV_DATE_TIME ehrClassesValue, T dataValue)
+        where T : DvQuantified<T>
+        where U : DvAmount<U>
+        {
+            SetDvQuantified<EhrClasses.openEHR.Data_types.DV_DATE_TIME, T>(ehrClassesValue, dataValue);
+        }
+
         private void SetDvAmount<T, U>(T ehrClassesValue, U dataValue)
         where T  : EhrClasses.openEHR.Data_types.DV_QUANTIFIED, new()
         where U : DvAmount<U>
