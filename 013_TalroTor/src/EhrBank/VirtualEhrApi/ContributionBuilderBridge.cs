@@ -302,7 +302,7 @@ namespace TalroTor.EhrBank.VirtualEhrApi
                 null, 
                 lifecycleState, 
                 commitAudit, 
-                this.Contribution.ObjectRef, 
+                this.ContributionContext.ObjectRef, 
                 composition);
             // Template validation happens at once here, so a bad composition is never added to
             // either the inner context or the base contribution.
@@ -379,7 +379,7 @@ namespace TalroTor.EhrBank.VirtualEhrApi
                 precedingVersionUid,
                 lifecycleState,
                 commitAudit,
-                this.Contribution.ObjectRef,
+                this.ContributionContext.ObjectRef,
                 composition);
             if (!((ICompositionBuilder)cb).Validate())
             {
