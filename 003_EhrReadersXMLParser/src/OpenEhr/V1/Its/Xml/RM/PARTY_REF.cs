@@ -14,6 +14,6 @@ namespace OpenEhr.V1.Its.Xml.RM
 	[DesignerCategory("code")]
 	[DebuggerStepThrough()]
 	[XmlType(Namespace="http://schemas.openehr.org/v1")]
-	public partial class PARTY_REF {
+	public partial class PARTY_REF : OBJECT_REF {
 	}
 }

@@ -3,6 +3,7 @@ namespace OpenEhr.V1.Its.Xml.RM
 
 	using System.ComponentModel;
 	using System.Diagnostics;
+	using System.Xml;
 	using System.Xml.Serialization;
 	using System;
 
@@ -15,5 +16,29 @@ namespace OpenEhr.V1.Its.Xml.RM
 	[DebuggerStepThrough()]
 	[XmlType(Namespace="http://schemas.openehr.org/v1")]
 	public partial class VERSION {
+		private XmlElement[] anyField;
+		private XmlAttribute[] anyAttrField;
+
+		/// <remarks>The elements of the type's attributes, as the XML has them.</remarks>
+		[XmlAnyElement()]
+		public XmlElement[] Any {
+			get {
+				return this.anyField;
+			}
+			set {
+				this.anyField = value;
+			}
+		}
+
+		/// <remarks>The type's XML attributes (archetype_node_id), as the XML has them.</remarks>
+		[XmlAnyAttribute()]
+		public XmlAttribute[] AnyAttr {
+			get {
+				return this.anyAttrField;
+			}
+			set {
+				this.anyAttrField = value;
+			}
+		}
 	}
 }

@@ -1,0 +1,19 @@
+namespace OpenEhr.V1.Its.Xml.RM
+{
+
+	using System.ComponentModel;
+	using System.Diagnostics;
+	using System.Xml;
+	using System.Xml.Serialization;
+	using System;
+
+	/// <summary>
+	/// The openEHR XML schema's GENERIC_ID.
+	/// </summary>
+	[Serializable()]
+	[DesignerCategory("code")]
+	[DebuggerStepThrough()]
+	[XmlType(Namespace="http://schemas.openehr.org/v1")]
+	public partial class GENERIC_ID : OBJECT_ID {
+	}
+}
