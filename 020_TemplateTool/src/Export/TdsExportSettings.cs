@@ -43,7 +43,7 @@ namespace TemplateTool.Export
         /// Xsl transform file for TDS export
         /// </summary>
         [Description("TDS export transform (XSLT file name or embedded resource name)")]
-        [Editor(typeof(FolderEditors.ResourceSelectorPresenter), typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor(typeof(ResourceSelectorPresenter), typeof(System.Drawing.Design.UITypeEditor))]
         [ResourceFileFilterPattern(tdsPattern)]
         [Category("Template Data Schema")]
         public XslTransformInfo XslTransform
