@@ -24,7 +24,7 @@ namespace TemplateTool.Mapping
 				{
 					BeginDrag(this, e);
 				}
-				tvInput.DoDragDrop(((System.Windows.Forms.TreeNode)e.Item).FullPath, System.Windows.Forms.DragDropEffects.Copy);
+				tvInput.DoDragDrop(e.Item, System.Windows.Forms.DragDropEffects.Copy);
 			};
 			Controls.Add(tvInput);
 			TabText = Text = "[]";
@@ -90,29 +90,30 @@ namespace TemplateTool.Mapping
 		}
 
 		/// <summary>
-		/// Shows the elements of the input file as a tree; a node's path is what a drag carries.
+		/// Shows the elements of the input file as a tree, whose nodes are dragged onto a map.
 		/// </summary>
 		public bool OpenFile(string fileName)
 		{
 			System.Xml.XmlDocument document = new System.Xml.XmlDocument();
 			document.Load(fileName);
 			tvInput.Nodes.Clear();
-			AddElement(tvInput.Nodes, document.DocumentElement);
+			AddElement(tvInput.Nodes, document.DocumentElement, fileName);
 			tvInput.ExpandAll();
 			this.fileName = fileName;
 			TabText = string.Format("[{0}]", System.IO.Path.GetFileName(fileName));
 			return true;
 		}
 
-		private static void AddElement(System.Windows.Forms.TreeNodeCollection nodes, System.Xml.XmlElement element)
+		private static void AddElement(System.Windows.Forms.TreeNodeCollection nodes, System.Xml.XmlElement element, string fileName)
 		{
-			System.Windows.Forms.TreeNode node = nodes.Add(element.LocalName);
+			TreeXmlNode node = new TreeXmlNode(element.LocalName, fileName);
+			nodes.Add(node);
 			foreach (System.Xml.XmlNode child in element.ChildNodes)
 			{
 				System.Xml.XmlElement childElement = child as System.Xml.XmlElement;
 				if (childElement != null)
 				{
-					AddElement(node.Nodes, childElement);
+					AddElement(node.Nodes, childElement, fileName);
 				}
 			}
 		}

@@ -125,7 +125,7 @@ namespace TemplateTool.Query
             // The field is set before the helpers run because they read currentNode rather than
             // their arguments.
             currentNode = node;
-            ClassType nodeClass = TalroTor.Common.openEhrClass.GetClassType (currentNode.EhrTypeAsString ());
+            ClassType nodeClass = openEhrClass.GetClassType (currentNode.EhrTypeAsString ());
             switch (nodeClass)
             {
               case ClassType.SlotForStructure :
