@@ -76,26 +76,7 @@ namespace TemplateTool
         /// <summary>
         /// Shows the window in the given dock panel at its default position.
         /// </summary>
-        void ShowDefault(WeifenLuo.WinFormsUI.DockPanel dockPanelTemplateTool);
-    }
-
-    /// <summary>
-    /// Carries the path, window type and file kind for a file open request.
-    /// </summary>
-    public class OpenFileEventArgs : EventArgs
-    {
-        public OpenFileEventArgs(string filePath, dockedFormType docType, FileType fType )
-        {
-            DocType = docType;
-            FilePath = filePath;
-            FType = fType;
-        }
-
-        public dockedFormType DocType { get; set; }
-
-        public FileType FType { get; set; }
-
-        public string FilePath { get; set; }
+        void ShowDefault(WeifenLuo.WinFormsUI.Docking.DockPanel dockPanelTemplateTool);
     }
 
     public enum FileType

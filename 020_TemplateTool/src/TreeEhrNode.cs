@@ -16,17 +16,23 @@ using EhrClasses.openEHR.Data_structures.Constraints;
 using EhrClasses.openEHR.Data_types;
 using EhrClasses.openEHR.Data_types.Constraints;
 using EhrReaders.Template;
-using TalroTor.Common.Ehr.TypeInfo;
 using TalroTor.OpenEhrV1.DataTypes.Quantity;
 using TalroTor.OpenEhrV1.DataTypes.Text;
 using TalroTor.OpenEhrV1.Support.Identification;
-using TemplateDesigner;
+using static TemplateTool.TemplateDesigner;
 using TemplateTool.Annotations;
 using TemplateTool.Internationalisation;
 using TemplateTool.RMAttributes;
 using templateEhrTerminology=openEHRTerminologySupport.openEhrTerminology;
 using System.Data;
-using TemplateTool.OpenEhrModel.TerminologyProvider;
+using EVENT_CONTEXT = EhrClasses.openEHR.EVENT_CONTEXT;
+using ELEMENT = EhrClasses.ELEMENT;
+using COMPOSITION = EhrClasses.COMPOSITION;
+using ACTION = EhrClasses.openEHR.ACTION;
+using SECTION = EhrClasses.SECTION;
+using ITEM = EhrClasses.ITEM;
+using ITEM_STRUCTURE = EhrClasses.openEHR.Data_structures.ITEM_STRUCTURE;
+using CLUSTER = EhrClasses.CLUSTER;
 
 namespace TemplateTool
 {
@@ -1945,6 +1951,7 @@ namespace TemplateTool
 		
 		public List<ListValueItem> DataSubjects
 		{
+			get { return _listSubjects; }
 			set
 			{
 				_listSubjects = value; 
@@ -3310,7 +3317,7 @@ namespace TemplateTool
 				if((HasMaxOccurs & MaxOccurs > 1) | !HasMaxOccurs)
 				{
 					MaxOccurs = 1;
-					TemplateDesigner.templateDisplay td = (TemplateDesigner.templateDisplay)TreeView.Parent;
+					templateDisplay td = (templateDisplay)TreeView.Parent;
 					td.MarkDirtyAfterTemplateLoad();
 				}
 			}

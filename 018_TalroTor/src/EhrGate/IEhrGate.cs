@@ -6,7 +6,6 @@ using TalroTor.Common;
 using Lanrafen.KnowledgeRepositoryClient;
 using TalroTor.Common.Caching;
 using TalroTor.EhrGate;
-using TalroTor.EhrGate.Common;
 using TalroTor.EhrGate.ArchetypedBuilder;
 using TalroTor.EhrExtract;
 using TalroTor.EhrBank;
