@@ -102,6 +102,32 @@ namespace Adl
 			ontology.terminologies_available = node.ValueList("terminologies_available");
 			ontology.term_definitions = Definitions(node["term_definitions"]);
 			ontology.constraint_definitions = Definitions(node["constraint_definitions"]);
+			DadlNode termBindings = node["term_bindings"] ?? node["term_binding"];
+			if (termBindings != null)
+			{
+				List<TermBindingSet> sets = new List<TermBindingSet>();
+				foreach (KeyValuePair<string, DadlNode> terminology in termBindings.Keyed)
+				{
+					TermBindingSet set = new TermBindingSet();
+					set.terminology = terminology.Key;
+					List<TERM_BINDING_ITEM> items = new List<TERM_BINDING_ITEM>();
+					foreach (KeyValuePair<string, DadlNode> binding in terminology.Value["items"].Keyed)
+					{
+						// [TERMINOLOGY::code], the terminology and code of the node's binding
+						string[] code = binding.Value.Values[0].Trim('[', ']').Split(new[] { "::" }, StringSplitOptions.None);
+						TERM_BINDING_ITEM item = new TERM_BINDING_ITEM();
+						item.code = binding.Key;
+						item.value = new CODE_PHRASE();
+						item.value.terminology_id = new TERMINOLOGY_ID();
+						item.value.terminology_id.value = code[0];
+						item.value.code_string = code[1];
+						items.Add(item);
+					}
+					set.items = items.ToArray();
+					sets.Add(set);
+				}
+				ontology.term_bindings = sets.ToArray();
+			}
 			DadlNode bindings = node["constraint_bindings"] ?? node["constraint_binding"];
 			if (bindings != null)
 			{

@@ -6,5 +6,7 @@ namespace EhrClasses
 		bool HasPrototype(string a_id);
 		void AddItem(EHR_OBJECT a_item);
 		void AddItem(EHR_OBJECT a_item, string a_nodeId);
+		System.Collections.Generic.List<iSlot> Slots { get; }
+		EhrClasses.openEHR.Data_structures.Constraints.Occurrences Cardinality { get; set; }
 	}
 }

@@ -14,6 +14,12 @@ namespace EhrClasses.openEHR.Data_types.Constraints
 		{
 		}
 
+		/// <summary>Admits one more type of value, the given value being its pattern.</summary>
+		public void Add(DATA_VALUE a_prototype)
+		{
+			_allowed.Add(a_prototype);
+		}
+
 		public DATA_VALUE[] AllowedDataValues()
 		{
 			return _allowed.ToArray();
