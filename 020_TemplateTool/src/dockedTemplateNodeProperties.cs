@@ -1,4 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using EhrClasses;
+using EhrClasses.openEHR.Data_structures;
+using EhrClasses.openEHR.Data_types.Constraints;
 using WeifenLuo.WinFormsUI.Docking;
 
 namespace TemplateTool
@@ -34,12 +39,62 @@ namespace TemplateTool
 				NodeProperties nodeProperties = new NodeProperties();
 				nodeProperties.NodePropertyGrid = this;
 				nodeProperties.CurrentNode = node;
-				propertyGrid.SelectedObject = nodeProperties;
+				propertyGrid.SelectedObject = new npCustomTypeDescriptor(nodeProperties, NodePropertiesFor(node, nodeProperties));
 			}
 			else
 			{
 				propertyGrid.SelectedObject = propertyObject;
 			}
+		}
+
+		/// <summary>
+		/// The rows a node shows: what every node has, and what its class has (the value of an
+		/// element, by its data type; the timing of an event; the subject of an entry).
+		/// </summary>
+		private static PropertyDescriptorCollection NodePropertiesFor(TreeEhrNode node, NodeProperties nodeProperties)
+		{
+			List<string> names = new List<string> { "IsArchetyped", "Node_Class", "Path", "Description", "Annotation", "Cardinality", "ItemName", "ConditionalStatement", "NameValueSet", "NameTerminologyValueSet" };
+			if (node.EhrObject is ELEMENT)
+			{
+				names.AddRange(new[] { "DataType", "Value", "NullFlavor" });
+				switch (node.TemplateDataValueTyped.DataConstraint.DataConstraintType)
+				{
+					case CONSTRAINT.ConstraintType.TEXT:
+					case CONSTRAINT.ConstraintType.CODED_TEXT:
+						names.AddRange(new[] { "ListValueSet", "ValueFromList", "LimitToList", "AllowTerminologyLookUp", "TerminologyValueSet" });
+						break;
+					case CONSTRAINT.ConstraintType.ORDINAL:
+						names.AddRange(new[] { "ListValueSet", "ValueFromList" });
+						break;
+					case CONSTRAINT.ConstraintType.QUANTITY:
+						names.AddRange(new[] { "ValueUnits", "NumericRange" });
+						break;
+					case CONSTRAINT.ConstraintType.COUNT:
+					case CONSTRAINT.ConstraintType.PROPORTION:
+					case CONSTRAINT.ConstraintType.DURATION:
+						names.Add("NumericRange");
+						break;
+					case CONSTRAINT.ConstraintType.PARSABLE:
+						names.Add("Formalism");
+						break;
+					case CONSTRAINT.ConstraintType.MULTIPLE:
+						names.Add("MultipleValue");
+						break;
+				}
+			}
+			else if (node.EhrObject is EVENT)
+			{
+				names.AddRange(new[] { "EventType", "Offset", "Width", "MathFunctions" });
+			}
+			else if (node.EhrObject is ENTRY)
+			{
+				names.Add("DataSubjects");
+			}
+			PropertyDescriptorCollection all = TypeDescriptor.GetProperties(nodeProperties);
+			PropertyDescriptorCollection shown = new PropertyDescriptorCollection(null);
+			foreach (string name in names)
+				shown.Add(all[name]);
+			return shown;
 		}
 
 		public void Reset()

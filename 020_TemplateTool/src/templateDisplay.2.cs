@@ -59,10 +59,11 @@ namespace TemplateTool {
         }
 
         void DisplayErrorsInWindow(string parent) {
-            if (dl != null) {
+            if (displayErrors != null) {
                 var ev = new DisplayErrorsEventArgs(parent) {
                     ErrorText = DocumentErrors.GetAndClearErrors()
                 };
+                displayErrors(this, ev);
             }
         }
 

@@ -143,7 +143,7 @@ namespace EhrReaders
 			if (term != null)
 			{
 				obj.Name = new DV_TEXT(TermItem(term, "text"));
-				obj.Meaning = TermItem(term, "description");
+				obj.Meaning = TermItem(term, "text");
 			}
 			AM.C_COMPLEX_OBJECT complex = a_constraint as AM.C_COMPLEX_OBJECT;
 			if (complex != null && complex.attributes != null)
