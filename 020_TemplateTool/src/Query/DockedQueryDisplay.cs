@@ -325,7 +325,7 @@ namespace TemplateTool.Query
             }
             foreach (DockContent dc in dockPanelTemplateTool.Contents)
             {
-                if (((ITemplateToolWindow)dc).WindowType == dockedFormType.Tree)
+                if (((ITemplateToolWindow)dc).WindowType == dockedFormType.TemplateDisplay)
                 {
                     Show(dc.Pane, DockAlignment.Right, 0.5);
                     return;

@@ -482,12 +482,12 @@ namespace TemplateTool.Query
             get {
               // The getter returns a copy. Changing items in the returned array does not reach the
               // node; only assigning a new array through the setter does.
-              return CurrentNode.TemplateAllowedValues.ToArray ();
+              return CurrentNode.TemplateListValues.ToArray ();
             }
             set {
               // The array is copied into a new list, so the node does not share storage with the
               // editor's array.
-              CurrentNode.TemplateAllowedValues = new List<ListValueItem>(value);
+              CurrentNode.TemplateListValues = new List<ListValueItem>(value);
               SetTemplateDisplayIsDirty (CurrentNode);
               CurrentNode.TreeView.Refresh ();
             }
@@ -753,7 +753,7 @@ namespace TemplateTool.Query
               IWindowsFormsEditorService edSvc = provider.GetService(typeof (IWindowsFormsEditorService)) as IWindowsFormsEditorService;
               if (edSvc != null )
               {
-                CheckListConstraint form = new CheckListConstraint ();
+                CheckListConstraint3 form = new CheckListConstraint3 ();
                 form.ListValueSet  = (ListValueItem[]) value;
                 edSvc.DropDownControl ((Control) form);
                 value = form.ListValueSet;
