@@ -368,6 +368,13 @@ namespace TemplateTool
                 // fail for that type.
                 case dockedFormType.QueryDesign:
                     break;
+                case dockedFormType.QueryDisplay:
+                    dForm = new DockedQueryDisplay();
+                    ((DockedQueryDisplay)dForm).QueryTreeDisplay.Repository = repository;
+                    break;
+                case dockedFormType.QueryProperties:
+                    dForm = new DockedQueryNodeProperties();
+                    break;
                 case dockedFormType.QueryResults:
                     dForm = new DockedQueryResults();
                     break;
