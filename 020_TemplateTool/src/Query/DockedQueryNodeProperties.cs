@@ -737,53 +737,6 @@ namespace TemplateTool.Query
                 return _np;
             }
         }
-        public class ListConstraintEditor : UITypeEditor
-        {
-            public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
-            {
-              return UITypeEditorEditStyle.DropDown;
-            }
-    
-            /// <summary>
-            /// Without the editor service the value is returned unchanged. Otherwise the result is
-            /// whatever list the drop-down holds when it closes.
-            /// </summary>
-            public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
-            {
-              IWindowsFormsEditorService edSvc = provider.GetService(typeof (IWindowsFormsEditorService)) as IWindowsFormsEditorService;
-              if (edSvc != null )
-              {
-                CheckListConstraint form = new CheckListConstraint ();
-                form.ListValueSet  = (ListValueItem[]) value;
-                edSvc.DropDownControl ((Control) form);
-                value = form.ListValueSet;
-              }
-              return value;
-            }
-        }
-        public class CardinalityEditor : UITypeEditor 
-        {
-            public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
-            {
-              return UITypeEditorEditStyle.DropDown;
-            }
-    
-            public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
-            {
-              IWindowsFormsEditorService edSvc = provider.GetService(typeof (IWindowsFormsEditorService)) as IWindowsFormsEditorService;
-              if (edSvc != null )
-              {
-                PropertyConstraint form = new PropertyConstraint ();
-                // The dialog gets the full "archetype,node" pair from RealConstraint, not the "!"
-                // or "*" shown in the grid. The string it returns is passed to the Cardinality
-                // setter, which needs the same two-pair form.
-                form.Constraint = ((Node_Properties)((npCustomTypeDescriptor)context.Instance).GetPropertyOwner (null)).RealConstraint;
-                edSvc.DropDownControl ((Control) form);
-                value = form.Constraint;
-              }
-              return value;
-            }
-        }
         public class NumericConstraintEditor : UITypeEditor
         {
             public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
@@ -849,56 +802,6 @@ namespace TemplateTool.Query
                 }
                 return base.ConvertTo (context, culture, value, destinationType);
               }
-        }
-        internal class CardinalityConstraint : StringConverter
-        {
-            public override object ConvertTo (ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value, Type destType) 
-            {
-              if (destType == typeof(string) &&  value is string) 
-              {
-                string rc = ((Node_Properties)((npCustomTypeDescriptor)context.Instance).GetPropertyOwner (null)).RealConstraint;
-                // This turns the stored pair into readable text from the node part only.
-                // "[0..*],[1..3]" shows as "mandatory, repeating - limited [1..3]".
-                // "[0..1],[0..0]" shows as "prohibited [0..0]". "[1..1],[0..*]" shows as
-                // "optional, repeating - no limit [0..*]".
-                Regex regex = new Regex (@"\[.\.\..*\],(?<n_con>\[(?<n_min>.)\.\.(?<n_max>.*)\])");
-                Match match = regex.Match (rc);
-                StringBuilder sb = new StringBuilder ();
-                if (match.Groups ["n_max"].Value == "0")
-                {
-                  sb.Append ("prohibited ");
-                }
-                else
-                {
-                  if (match.Groups ["n_min"].Value == "0")
-                  {
-                    sb.Append ("optional, ");
-                  }
-                  else
-                  {
-                    sb.Append ("mandatory, ");
-                  }
-                  if (match.Groups ["n_max"].Value != "*")
-                  {
-                    if (match.Groups ["n_max"].Value == "1")
-                    {
-                      sb.Append ("not repeating ");
-                    }
-                    else
-                    {
-                      sb.Append ("repeating - limited ");
-                    }
-                  }
-                  else
-                  {
-                    sb.Append ("repeating - no limit ");
-                  }
-                }
-                sb.Append (match.Groups ["n_con"].Value);
-                return sb.ToString ();
-              }
-              return base.ConvertTo (context, culture, value, destType);
-            }
         }
         internal class ConstraintArray : ArrayConverter
         {
