@@ -60,8 +60,17 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
         /// </summary>
         public static void BuildXml(TemplateRepository repository, OpenEhr.V1.Its.Xml.AM.TEMPLATE_ID templateId, XmlWriter writer)
         {
-            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            BuildXml(repository, ReadTemplate(repository, templateId.value), Thread.CurrentThread.CurrentCulture, repository.UseIntegrityChecks, false, writer);
+        }
+
+        /// <summary>
+        /// Builds the given template, which may differ from the repository's copy, over the
+        /// repository's archetypes and writes it as XML.
+        /// </summary>
+        internal static void BuildXml(TemplateRepository repository, TEMPLATE template, CultureInfo culture, bool checkIntegrity, bool disable1279, XmlWriter writer)
+        {
             OperationalTemplateBuilder builder = new OperationalTemplateBuilder();
+            builder.Disable1279 = disable1279;
             builder.archetypeObjectCache = new ArchetypeObjectCache(repository);
             builder.ConfigurationSource = ConfigurationSourceFactory.Create();
             builder.embeddedTemplates = delegate(string id)
@@ -69,7 +78,7 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
                 return builder.Build(ReadTemplate(repository, id), culture, repository.UseIntegrityChecks);
             };
 
-            OPERATIONAL_TEMPLATE operationalTemplate = builder.Build(ReadTemplate(repository, templateId.value), culture, repository.UseIntegrityChecks);
+            OPERATIONAL_TEMPLATE operationalTemplate = builder.Build(template, culture, checkIntegrity);
 
             writer.WriteStartDocument();
             writer.WriteComment(string.Format(Constants.GENERATED_BY_PATTERN, CallingSoftwareVersion));

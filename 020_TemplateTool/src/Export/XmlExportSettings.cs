@@ -1,0 +1,10 @@
+namespace TemplateTool.Export
+{
+    /// <summary>
+    /// Settings of the exports that write XML (the operational template and the template data
+    /// schema).
+    /// </summary>
+    public abstract class XmlExportSettings : ExportSettings
+    {
+    }
+}
