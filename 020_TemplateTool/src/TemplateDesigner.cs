@@ -1042,8 +1042,8 @@ namespace TemplateTool
 					// match the manifest resource names exactly.
 					var templateArtefactBuilderAssembly =
 						viewType == ViewType.TabularHtml
-						? "Ocean.KnowledgeRepository.ArtefactBuilders.Transforms.html-table-default.xsl"
-						: "Ocean.KnowledgeRepository.ArtefactBuilders.Transforms.html-tree-default.xsl";
+						? "Lanrafen.KnowledgeRepository.ArtefactBuilders.Transforms.html-table-default.xsl"
+						: "Lanrafen.KnowledgeRepository.ArtefactBuilders.Transforms.html-tree-default.xsl";
 
 					var xmlArguments = new XsltArgumentList();
 					ArtefactBuilderWorker.BuildArgs(xmlArguments, relCssPath, relImagesPath);

@@ -15,7 +15,6 @@ using EhrClasses.openEHR.Data_types;
 using EhrClasses.openEHR.Data_structures;
 using EhrReaders;
 using EhrReaders.Template;
-using Lanrafen.KnowledgeRepository.ArtefactBuilders.Helpers;
 using Lanrafen.KnowledgeTools.ArchetypeBuilder;
 using static TemplateTool.TemplateDesigner;
 using TemplateTool;

@@ -369,7 +369,7 @@ namespace TemplateTool.Properties
         }
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("Ocean.KnowledgeRepository.ArtefactBuilders.Transforms.helperCsvSummary.xsl")]
+        [global::System.Configuration.DefaultSettingValueAttribute("Lanrafen.KnowledgeRepository.ArtefactBuilders.Transforms.helperCsvSummary.xsl")]
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Configuration.SettingsDescriptionAttribute("Relative path to CSV Items transform from execution folder")]
         public string CsvSummaryTransformName
