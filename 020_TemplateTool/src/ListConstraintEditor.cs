@@ -24,7 +24,7 @@ namespace TemplateTool
           IWindowsFormsEditorService edSvc = provider.GetService(typeof (IWindowsFormsEditorService)) as IWindowsFormsEditorService;
           if (edSvc != null )
           {
-            CheckListConstraint form = new CheckListConstraint ();
+            CheckListConstraint3 form = new CheckListConstraint3 ();
             form.ListValueSet  = (ListValueItem[]) value;
             edSvc.DropDownControl ((Control) form);
             value = form.ListValueSet;
