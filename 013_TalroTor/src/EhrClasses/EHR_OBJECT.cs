@@ -95,6 +95,8 @@ namespace EhrClasses
 		/// <summary>This object's step of a path: attribute[node id], with its name when it is not unique.</summary>
 		public string PathPart()
 		{
+			if (string.IsNullOrEmpty(PathId))
+				return _pathPrefix;
 			if (!IsUnique() && _name != null && !string.IsNullOrEmpty(_name.Text))
 				return string.Format("{0}[{1} and name/value='{2}']", _pathPrefix, PathId, _name.Text);
 			return string.Format("{0}[{1}]", _pathPrefix, PathId);
@@ -103,7 +105,7 @@ namespace EhrClasses
 		/// <summary>The path in the archetypes, by node ids only.</summary>
 		public string ArchetypePath
 		{
-			get { return _parent == null ? "/" : (_parent.ArchetypePath + "/" + _pathPrefix + "[" + PathId + "]").Replace("//", "/"); }
+			get { return _parent == null ? "/" : (_parent.ArchetypePath + "/" + _pathPrefix + (string.IsNullOrEmpty(PathId) ? "" : "[" + PathId + "]")).Replace("//", "/"); }
 		}
 
 		/// <summary>The path that tells this object from its siblings.</summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Globalization;
 using System.Text.RegularExpressions;
 using EhrClasses;
@@ -425,8 +426,12 @@ namespace EhrReaders
 		{
 			CONSTRAINT_QUANTITY constraint = new CONSTRAINT_QUANTITY();
 			if (a_quantity.property != null)
-				constraint.PhysicalProperty = new DV_CODED_TEXT(_terminology.RubricForCode(a_quantity.property.code_string, _language) ?? a_quantity.property.code_string,
+			{
+				// the openEHR property codes are named in the designer's property and unit table
+				DataRow[] property = openEHRTerminologySupport.openEhrTerminology.Instance.PhysicalPropertiesTable.Select(string.Format("openEHR = {0}", a_quantity.property.code_string));
+				constraint.PhysicalProperty = new DV_CODED_TEXT(property.Length > 0 ? (string)property[0]["Text"] : a_quantity.property.code_string,
 					new CODE_PHRASE(a_quantity.property.code_string, a_quantity.property.terminology_id.value));
+			}
 			foreach (AM.C_QUANTITY_ITEM item in a_quantity.list ?? new AM.C_QUANTITY_ITEM[0])
 			{
 				CONSTRAINT_QUANTITY_UNIT unit = new CONSTRAINT_QUANTITY_UNIT();

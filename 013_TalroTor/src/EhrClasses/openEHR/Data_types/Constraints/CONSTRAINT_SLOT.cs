@@ -35,16 +35,21 @@ namespace EhrClasses.openEHR.Data_types.Constraints
 		public readonly List<Regex> Include = new List<Regex>();
 		public readonly List<Regex> Exclude = new List<Regex>();
 
-		/// <summary>Whether an archetype id matches an include pattern (any, when none) and no exclude pattern.</summary>
+		/// <summary>
+		/// Whether an archetype id may fill the slot: one named by an include pattern always may (as
+		/// with "include these, exclude any other"); otherwise, when the includes admit any (none, or
+		/// .*), one no exclude pattern matches.
+		/// </summary>
 		internal bool Allows(string a_archetypeId)
 		{
-			return (Include.Count == 0 || Matches(Include, a_archetypeId)) && !Matches(Exclude, a_archetypeId);
+			return Includes(a_archetypeId) ||
+				((Include.Count == 0 || Include.Exists(r => r.ToString() == ".*")) && !Matches(Exclude, a_archetypeId));
 		}
 
 		/// <summary>Whether an archetype id is named by an include pattern other than "any" (.*).</summary>
 		internal bool Includes(string a_archetypeId)
 		{
-			return Matches(Include.FindAll(r => r.ToString() != ".*"), a_archetypeId) && !Matches(Exclude, a_archetypeId);
+			return Matches(Include.FindAll(r => r.ToString() != ".*"), a_archetypeId);
 		}
 
 		private static bool Matches(List<Regex> a_patterns, string a_archetypeId)
