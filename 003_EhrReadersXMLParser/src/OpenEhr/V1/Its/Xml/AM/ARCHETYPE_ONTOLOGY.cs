@@ -50,6 +50,10 @@ namespace OpenEhr.V1.Its.Xml.AM
 			}
 		}
 
+		/// <summary>The archetype's nodes bound to codes of external terminologies.</summary>
+		[XmlElement("term_bindings")]
+		public TermBindingSet[] term_bindings { get; set; }
+
 		[XmlElement("constraint_bindings")]
 		public ConstraintBindingSet[] constraint_bindings {
 			get {
