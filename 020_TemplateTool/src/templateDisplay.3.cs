@@ -522,6 +522,10 @@ namespace TemplateTool
 					{
 						ProcessContext(a_parent_node, context);
 					}
+					if (composition.Rule != null)
+					{
+						ProcessRule(a_parent_node, composition.Rule);
+					}
 					ProcessAttributes(a_parent_node, composition);
 					break;
 				case "section":
