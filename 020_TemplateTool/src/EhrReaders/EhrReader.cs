@@ -21,7 +21,7 @@ namespace EhrReaders
 	/// terms), occurrences, slots and data value constraints. The term bindings of the archetype
 	/// last read are kept in TermBindings.
 	/// </summary>
-	public class EhrReader
+	public partial class EhrReader
 	{
 		private static readonly Regex _slotPattern = new Regex(@"matches\s*\{\s*(?<d>[/^])(?<pattern>.*)\k<d>\s*\}");
 
@@ -54,7 +54,7 @@ namespace EhrReaders
 		/// <summary>The root object of the archetype, its id set; the archetype's slots are left empty.</summary>
 		public EHR_OBJECT MakeObject(ARCHETYPE_ID a_archetypeId)
 		{
-			_archetype = ArchetypeObjectModelBuilder.Build(a_archetypeId.Value, _repository);
+			_archetype = ReadArchetype(a_archetypeId.Value);
 			_language = Language();
 			_termBindings = ReadBindings();
 			EHR_OBJECT root = Make(_archetype.definition);

@@ -8,7 +8,7 @@ namespace EhrReaders
 	/// The openEHR terminology as the configured terminology service gives it, for the rubrics of the
 	/// openEHR codes an archetype constrains (composition category, event context setting).
 	/// </summary>
-	public class TerminologyAccess
+	public partial class TerminologyAccess
 	{
 		private readonly ITerminologyAccess _openEhr;
 

@@ -3,7 +3,6 @@ using DesignByContract;
 using EhrClasses.openEHR.Common.Generic;
 using EhrClasses.openEHR.Data_types;
 using EhrReaders;
-using EhrReaders.ContainmentReader;
 using EhrReaders.Services;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using Lanrafen.KnowledgeRepositoryClient;
@@ -194,7 +193,7 @@ namespace TalroTor.EhrBank.VirtualEhrApi
                                 templateRepository);
                             // The cast throws InvalidCastException if TerminologyAccess.Create
                             // returned something that is not a Terminology.
-                            ehrReader = new EhrReader((Terminology)TerminologyService, territory, archetypeRepository, tempRepository);
+                            ehrReader = new EhrReader((EhrReaders.Services.Terminology)TerminologyService, territory, archetypeRepository, tempRepository);
                             ehrReader.SetPalette(new Palette(language.CodeString, new TERMINOLOGY_ID("SNOMED-CT")));
                         }
                     }
