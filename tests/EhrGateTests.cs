@@ -1,6 +1,9 @@
+using System;
+using System.Collections.Generic;
 using Lanrafen.KnowledgeRepositoryClient;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using TalroTor.EhrGate.ArchetypedBuilder;
+using TalroTor.EhrGateApi;
 using TalroTor.OpenEhrV1;
 using TalroTor.OpenEhrV1.Common.Archetyped;
 using TalroTor.OpenEhrV1.Common.Generic;
@@ -20,6 +23,7 @@ using OeList = TalroTor.OpenEhrV1.Support.Assumed;
 
 namespace TemplateTool.Tests
 {
+    [Collection("EHR server")]
     public class EhrGateTests
     {
         private const string TemplateName = "Clinic blood pressure";
@@ -74,6 +78,49 @@ namespace TemplateTool.Tests
             Assert.False(broken.Validate());
             Assert.Equal("/content[openEHR-EHR-OBSERVATION.blood_pressure.v1]/data[at0001]/events[at0002]/data[at0003]/items: ELEMENT at0013 is not allowed by the template",
                 broken.ValidationMessage);
+        }
+
+        [Fact]
+        public void RecordIsKeptQueriedAndSentThroughTheGate()
+        {
+            using (EhrGate gate = new EhrGate())
+            {
+                string ticket = gate.OpenSession("clinician", gate.AuthenticateUser("clinician", "secret"));
+                Assert.True(EhrGate.IsValidSession(ticket));
+
+                string subjectId = Guid.NewGuid().ToString();
+                Assert.True(string.IsNullOrEmpty(gate.FindEhr(subjectId, "patients")));
+                string ehrId = gate.CreateEhr(subjectId, "patients", "Template Designer");
+                Assert.Equal(ehrId, gate.FindEhr(subjectId, "patients"));
+                gate.OpenEhr(ehrId);
+                gate.UseEhr(ehrId);
+                Assert.Equal(ehrId, gate.CurrentEhr);
+
+                gate.CreateContribution();
+                Composition encounter = NewEncounter(NewElement("at0004", "Systolic", 120), NewElement("at0005", "Diastolic", 80));
+                encounter.Language = new CodePhrase("en", "ISO_639-1");
+                encounter.Territory = new CodePhrase("GB", "ISO_3166-1");
+                encounter.Composer = new PartyIdentified("Dr Ada Clinician");
+                ICompositionBuilder builder = gate.CreateComposition(TemplateName, encounter);
+                string versionUid = builder.Version.Uid.Value;
+                gate.CommitContribution(new PartySelf(), "first reading", OpenEhrFactory.Instance.DvCodedText(AuditChangeType.Creation));
+
+                gate.CreateQuery("readings");
+                gate.SetQueryStatement("readings", "SELECT c/uid/value, c/name/value FROM EHR e[ehr_id/value='" + ehrId + "'] " +
+                    "CONTAINS COMPOSITION c[openEHR-EHR-COMPOSITION.encounter.v1]");
+                IResultSet readings = gate.ExecuteAndRetrieveQuery("readings");
+                Assert.Equal(1, readings.TotalResults);
+                Assert.Equal(versionUid, readings[0][0]);
+
+                IResultSet events = gate.GetCandidateCompositions("CompositionList", new List<string> { "name/value" }, null,
+                    "category/defining_code/code_string='433'");
+                Assert.Equal("Encounter", events[0][0]);
+
+                gate.SendExtract("patients", versionUid);
+
+                gate.CloseSession();
+                Assert.False(EhrGate.IsValidSession(ticket));
+            }
         }
     }
 }

@@ -36,8 +36,8 @@ namespace EhrReaders
 		}
 
 		/// <summary>
-		/// The root object of the template: the object of the archetype its definition roots, with
-		/// the template's id.
+		/// The root object of the template: the object of the archetype its definition roots; a
+		/// composition is in the language its terms were read in.
 		/// </summary>
 		public EHR_OBJECT MakeObject(TEMPLATE_ID a_templateId)
 		{
@@ -46,7 +46,11 @@ namespace EhrReaders
 			{
 				template = OpenEhr.V1.Its.Xml.XmlSerializer.DeserializeOperationalTemplate(stream);
 			}
-			return MakeObject(new ARCHETYPE_ID(template.definition.archetype_id.value));
+			EHR_OBJECT root = MakeObject(new ARCHETYPE_ID(template.definition.archetype_id.value));
+			COMPOSITION composition = root as COMPOSITION;
+			if (composition != null)
+				composition.Language = new CODE_PHRASE(_language, "ISO_639-1");
+			return root;
 		}
 
 		private AM.ARCHETYPE ReadArchetype(string a_archetypeId)

@@ -7,13 +7,14 @@ namespace EhrClasses.openEHR
 {
 	/// <summary>
 	/// The context of a clinical session: its times, setting, place and health care facility,
-	/// participations and other context structure.
+	/// participations and other context structure. The setting is mandatory in openEHR, so a
+	/// context starts with an empty one to be set.
 	/// </summary>
 	public class EVENT_CONTEXT : PathedObject
 	{
 		public DV_DATE_TIME StartTime { get; set; }
 		public DV_DATE_TIME EndTime { get; set; }
-		public DV_CODED_TEXT Setting { get; set; }
+		public DV_CODED_TEXT Setting { get; set; } = new DV_CODED_TEXT();
 		public string Location { get; set; }
 		public PARTY_IDENTIFIED HealthCareFacility { get; set; }
 		public ArrayList Participations { get; set; }
