@@ -1,8 +1,14 @@
 using System;
 using System.CodeDom;
+using System.Collections.Generic;
+using System.Xml;
+using System.Xml.Linq;
+using Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate;
+using OpenEhr.V1.Its.Xml.AM;
 using System.CodeDom.Compiler;
 using System.IO;
 using System.Windows.Forms;
+using TemplateTool.Properties;
 using WeifenLuo.WinFormsUI.Docking;
 
 namespace TemplateTool.FormDesigner
@@ -13,12 +19,16 @@ namespace TemplateTool.FormDesigner
 	/// </summary>
 	public class DockedFormdesigner : DockContent, ITemplateToolWindow
 	{
+		private const string formNamespace = "TemplateForms";
 		private readonly Panel designSurface = new Panel();
 		private string fileName = string.Empty;
+		private string templateId = string.Empty;
+		private readonly List<DataNode> dataNodes = new List<DataNode>();
 
 		public DockedFormdesigner()
 		{
 			designSurface.Dock = DockStyle.Fill;
+			designSurface.AutoScroll = true;
 			Controls.Add(designSurface);
 		}
 
@@ -27,31 +37,238 @@ namespace TemplateTool.FormDesigner
 		/// </summary>
 		public dockedTemplateNodeProperties NodeProperties { get; set; }
 
-		private string FormClassName
+		/// <summary>
+		/// One ELEMENT of the operational template: its path, label, RM type of its value and, for a
+		/// quantity, the units and magnitude range its constraint allows.
+		/// </summary>
+		private class DataNode
 		{
-			get { return fileName.Length == 0 ? "TemplateForm" : Path.GetFileNameWithoutExtension(fileName).Replace(' ', '_'); }
+			public string Path;
+			public string Label;
+			public string RmType;
+			public C_QUANTITY_ITEM[] Units;
 		}
 
 		/// <summary>
-		/// The form as a CodeDom class deriving from Form, in the namespace given.
+		/// The 009 control and the reference model value type for each RM data type; any other type
+		/// is shown by DV_Any.
+		/// </summary>
+		private static readonly Dictionary<string, string[]> controlTypes = new Dictionary<string, string[]>
+		{
+			{ "DV_QUANTITY", new[] { "DV_Quantity", "Quantity.DvQuantity" } },
+			{ "DV_DURATION", new[] { "DV_Duration", "Quantity.DateTime.DvDuration" } },
+			{ "DV_PROPORTION", new[] { "DV_Proportion", "Quantity.DvProportion" } },
+			{ "DV_URI", new[] { "DV_Uri", "Uri.DvUri" } },
+			{ "DV_EHR_URI", new[] { "DV_Uri", "Uri.DvUri" } },
+			{ "DV_MULTIMEDIA", new[] { "DV_Multimedia", "Encapsulated.DvMultimedia" } },
+			{ "DV_COUNT", new[] { "DV_Any", "Quantity.DvCount" } },
+			{ "DV_ORDINAL", new[] { "DV_Any", "Quantity.DvOrdinal" } },
+			{ "DV_DATE_TIME", new[] { "DV_Any", "Quantity.DateTime.DvDateTime" } },
+			{ "DV_BOOLEAN", new[] { "DV_Any", "Basic.DvBoolean" } },
+		};
+
+		private string FormClassName
+		{
+			get
+			{
+				string name = fileName.Length == 0 ? "TemplateForm" : Path.GetFileNameWithoutExtension(fileName);
+				return System.Text.RegularExpressions.Regex.Replace(name, "[^A-Za-z0-9_]", "_");
+			}
+		}
+
+		/// <summary>
+		/// Reads the data nodes of the template's operational template and lays out their controls.
+		/// </summary>
+		private void LoadTemplate(string templateId)
+		{
+			this.templateId = templateId;
+			OPERATIONAL_TEMPLATE opt;
+			using (MemoryStream stream = new MemoryStream())
+			{
+				using (XmlWriter writer = XmlWriter.Create(stream))
+				{
+					OperationalTemplateBuilder.BuildXml(WindowsManager.Repository, new TEMPLATE_ID { value = templateId }, writer);
+				}
+				stream.Position = 0;
+				opt = OpenEhr.V1.Its.Xml.XmlSerializer.DeserializeOperationalTemplate(stream);
+			}
+			dataNodes.Clear();
+			AddDataNodes(opt.definition, string.Empty, opt.definition);
+			LayOut();
+		}
+
+		private void AddDataNodes(C_COMPLEX_OBJECT node, string path, C_ARCHETYPE_ROOT archetype)
+		{
+			if (node.attributes == null)
+			{
+				return;
+			}
+			foreach (C_ATTRIBUTE attribute in node.attributes)
+			{
+				if (attribute.children == null)
+				{
+					continue;
+				}
+				foreach (C_OBJECT child in attribute.children)
+				{
+					C_COMPLEX_OBJECT complex = child as C_COMPLEX_OBJECT;
+					if (complex == null)
+					{
+						continue;
+					}
+					C_ARCHETYPE_ROOT root = child as C_ARCHETYPE_ROOT;
+					string childPath = path + "/" + attribute.rm_attribute_name
+						+ (root != null ? "[" + root.archetype_id.value + "]" : string.IsNullOrEmpty(child.node_id) ? string.Empty : "[" + child.node_id + "]");
+					if (child.rm_type_name == "ELEMENT")
+					{
+						dataNodes.Add(DataNodeOf(complex, childPath, root ?? archetype));
+					}
+					else
+					{
+						AddDataNodes(complex, childPath, root ?? archetype);
+					}
+				}
+			}
+		}
+
+		private static DataNode DataNodeOf(C_COMPLEX_OBJECT element, string path, C_ARCHETYPE_ROOT archetype)
+		{
+			DataNode node = new DataNode { Path = path, Label = element.node_id, RmType = "DV_TEXT" };
+			foreach (C_ATTRIBUTE attribute in element.attributes ?? new C_ATTRIBUTE[0])
+			{
+				C_OBJECT first = attribute.children != null && attribute.children.Length > 0 ? attribute.children[0] : null;
+				if (attribute.rm_attribute_name == "value" && first != null)
+				{
+					node.RmType = first.rm_type_name;
+					C_DV_QUANTITY quantity = first as C_DV_QUANTITY;
+					if (quantity != null)
+					{
+						node.Units = quantity.list;
+					}
+				}
+			}
+			foreach (ARCHETYPE_TERM term in archetype.term_definitions ?? new ARCHETYPE_TERM[0])
+			{
+				if (term.code == element.node_id)
+				{
+					foreach (StringDictionaryItem item in term.items)
+					{
+						if (item.id == "text")
+						{
+							node.Label = item.Value;
+						}
+					}
+				}
+			}
+			return node;
+		}
+
+		/// <summary>
+		/// Shows the design: a label and the control's type for each data node.
+		/// </summary>
+		private void LayOut()
+		{
+			designSurface.Controls.Clear();
+			int top = 8;
+			foreach (DataNode node in dataNodes)
+			{
+				designSurface.Controls.Add(new Label { Text = node.Label, Left = 8, Top = top, Width = 200 });
+				designSurface.Controls.Add(new Label { Text = ControlType(node) + " (" + node.RmType + ")", Left = 216, Top = top, Width = 300 });
+				top += 28;
+			}
+		}
+
+		private static string ControlType(DataNode node)
+		{
+			return controlTypes.ContainsKey(node.RmType) ? controlTypes[node.RmType][0] : "DV_Any";
+		}
+
+		private static string ValueType(DataNode node)
+		{
+			return "TalroTor.OpenEhrV1.DataTypes." + (controlTypes.ContainsKey(node.RmType) ? controlTypes[node.RmType][1] : "Text.DvText");
+		}
+
+		/// <summary>
+		/// The form as a CodeDom class deriving from Form, in the namespace given: a label and a
+		/// data-value control per data node, each bound through the form's EhrBindingSource.
 		/// </summary>
 		private CodeCompileUnit FormCode(string codeNamespace)
 		{
 			CodeTypeDeclaration form = new CodeTypeDeclaration(FormClassName);
 			form.BaseTypes.Add(typeof(Form));
+			CodeThisReferenceExpression me = new CodeThisReferenceExpression();
 			CodeConstructor constructor = new CodeConstructor();
 			constructor.Attributes = MemberAttributes.Public;
-			constructor.Statements.Add(new CodeAssignStatement(
-				new CodePropertyReferenceExpression(new CodeThisReferenceExpression(), "Text"),
-				new CodePrimitiveExpression(FormClassName)));
+			constructor.Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(me, "Text"), new CodePrimitiveExpression(FormClassName)));
+			constructor.Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(me, "AutoScroll"), new CodePrimitiveExpression(true)));
+
+			const string bindingSourceType = "TalroTor.ComposEhr.WinControls.EhrBindingSource";
+			form.Members.Add(new CodeMemberField(bindingSourceType, "ehrBindingSource") { Attributes = MemberAttributes.Public });
+			CodeFieldReferenceExpression bindingSource = new CodeFieldReferenceExpression(me, "ehrBindingSource");
+			constructor.Statements.Add(new CodeAssignStatement(bindingSource, new CodeObjectCreateExpression(bindingSourceType)));
+			CodePropertyReferenceExpression ehrBindings = new CodePropertyReferenceExpression(bindingSource, "EhrBindings");
+
+			int top = 8;
+			for (int i = 0; i < dataNodes.Count; i++)
+			{
+				DataNode node = dataNodes[i];
+				string name = "element" + i;
+				form.Members.Add(new CodeMemberField("TalroTor.ComposEhr.WinControls." + ControlType(node), name) { Attributes = MemberAttributes.Public });
+				CodeFieldReferenceExpression control = new CodeFieldReferenceExpression(me, name);
+				constructor.Statements.Add(new CodeAssignStatement(control, new CodeObjectCreateExpression("TalroTor.ComposEhr.WinControls." + ControlType(node))));
+				constructor.Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(control, "ElementPath"), new CodePrimitiveExpression(node.Path)));
+				constructor.Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(control, "ElementName"), new CodePrimitiveExpression(node.Label)));
+				constructor.Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(control, "Location"),
+					new CodeObjectCreateExpression(typeof(System.Drawing.Point), new CodePrimitiveExpression(216), new CodePrimitiveExpression(top))));
+				if (node.Units != null)
+				{
+					CodeExpression[] units = new CodeExpression[node.Units.Length];
+					for (int u = 0; u < units.Length; u++)
+					{
+						units[u] = new CodePrimitiveExpression(node.Units[u].units);
+					}
+					constructor.Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(control, "Units"),
+						new CodeObjectCreateExpression(typeof(System.Collections.ArrayList), new CodeArrayCreateExpression(typeof(object), units))));
+					IntervalOfReal magnitude = node.Units.Length > 0 ? node.Units[0].magnitude : null;
+					if (magnitude != null && magnitude.upperSpecified)
+					{
+						constructor.Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(control, "QuantityMaximum"),
+							new CodePrimitiveExpression(Convert.ToDecimal(magnitude.upper))));
+					}
+					if (magnitude != null && magnitude.lowerSpecified)
+					{
+						constructor.Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(control, "QuantityMinimum"),
+							new CodePrimitiveExpression(Convert.ToDecimal(magnitude.lower))));
+					}
+				}
+				constructor.Statements.Add(new CodeMethodInvokeExpression(ehrBindings, "Add", new CodePrimitiveExpression(name),
+					new CodePrimitiveExpression(node.Path), new CodeTypeOfExpression(ValueType(node))));
+				constructor.Statements.Add(new CodeMethodInvokeExpression(new CodePropertyReferenceExpression(control, "DataBindings"), "Add",
+					new CodePrimitiveExpression("BindingValue"), bindingSource, new CodePrimitiveExpression(name)));
+				constructor.Statements.Add(new CodeMethodInvokeExpression(new CodePropertyReferenceExpression(me, "Controls"), "Add",
+					new CodeObjectCreateExpression(typeof(Label), new CodeExpression[0])));
+				CodeExpression label = new CodeIndexerExpression(new CodePropertyReferenceExpression(me, "Controls"),
+					new CodeBinaryOperatorExpression(new CodePropertyReferenceExpression(new CodePropertyReferenceExpression(me, "Controls"), "Count"),
+						CodeBinaryOperatorType.Subtract, new CodePrimitiveExpression(1)));
+				constructor.Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(label, "Text"), new CodePrimitiveExpression(node.Label)));
+				constructor.Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(label, "Bounds"),
+					new CodeObjectCreateExpression(typeof(System.Drawing.Rectangle), new CodePrimitiveExpression(8), new CodePrimitiveExpression(top),
+						new CodePrimitiveExpression(200), new CodePrimitiveExpression(24))));
+				constructor.Statements.Add(new CodeMethodInvokeExpression(new CodePropertyReferenceExpression(me, "Controls"), "Add", control));
+				top += 32;
+			}
 			form.Members.Add(constructor);
 			CodeNamespace space = new CodeNamespace(codeNamespace);
 			space.Types.Add(form);
 			CodeCompileUnit unit = new CodeCompileUnit();
 			unit.Namespaces.Add(space);
-			unit.ReferencedAssemblies.Add("System.dll");
-			unit.ReferencedAssemblies.Add("System.Windows.Forms.dll");
+			unit.ReferencedAssemblies.AddRange(References());
 			return unit;
+		}
+
+		private static string[] References()
+		{
+			return new string[] { "System.dll", "System.Drawing.dll", "System.Windows.Forms.dll", typeof(DockedFormdesigner).Assembly.Location };
 		}
 
 		private static CodeDomProvider Provider(CodeLanguage language)
@@ -63,36 +280,37 @@ namespace TemplateTool.FormDesigner
 		{
 			using (StringWriter writer = new StringWriter())
 			{
-				Provider(language).GenerateCodeFromCompileUnit(FormCode("TemplateForms"), writer, new CodeGeneratorOptions());
+				Provider(language).GenerateCodeFromCompileUnit(FormCode(formNamespace), writer, new CodeGeneratorOptions());
 				return writer.ToString();
 			}
 		}
 
 		/// <summary>
-		/// The design as XML: the form's class and file.
+		/// The design as XML: the form's class and the template it is laid out for.
 		/// </summary>
 		public string GetXmlAsString()
 		{
-			return new System.Xml.Linq.XElement("formDesign",
-				new System.Xml.Linq.XAttribute("name", FormClassName),
-				new System.Xml.Linq.XAttribute("file", fileName)).ToString();
+			return new XElement("formDesign",
+				new XAttribute("name", FormClassName),
+				new XAttribute("template", templateId)).ToString();
 		}
 
 		/// <summary>
-		/// Compiles the form's C# code in memory and shows the form.
+		/// Compiles the form's C# code in memory and shows it. With the EHR gate in use (the EHR
+		/// session window is logged in) the form's bindings read and write a new composition of the
+		/// template, committed when the form is saved.
 		/// </summary>
 		public void Run()
 		{
-			CodeCompileUnit unit = FormCode("TemplateForms");
-			CompilerParameters parameters = new CompilerParameters(new string[] { "System.dll", "System.Windows.Forms.dll" });
+			CompilerParameters parameters = new CompilerParameters(References());
 			parameters.GenerateInMemory = true;
-			CompilerResults results = Provider(CodeLanguage.CSharp).CompileAssemblyFromDom(parameters, unit);
+			CompilerResults results = Provider(CodeLanguage.CSharp).CompileAssemblyFromDom(parameters, FormCode(formNamespace));
 			if (results.Errors.HasErrors)
 			{
 				MessageBox.Show(results.Errors[0].ToString(), InternationalisationText.Error);
 				return;
 			}
-			Form form = (Form)results.CompiledAssembly.CreateInstance("TemplateForms." + FormClassName);
+			Form form = (Form)results.CompiledAssembly.CreateInstance(formNamespace + "." + FormClassName);
 			form.Show(this);
 		}
 
@@ -117,11 +335,11 @@ namespace TemplateTool.FormDesigner
 		public WindowsManager WindowsManager { get; set; }
 
 		/// <summary>
-		/// The design has no edits of its own yet: it is never dirty and is not saved.
+		/// A design laid out from a template is dirty until it is saved as a form design file.
 		/// </summary>
 		public bool IsDirty
 		{
-			get { return false; }
+			get { return templateId.Length > 0 && Path.GetExtension(fileName) != ".ofd"; }
 		}
 
 		public bool IsNew
@@ -141,30 +359,73 @@ namespace TemplateTool.FormDesigner
 
 		public bool SaveFile()
 		{
-			return false;
+			if (Path.GetExtension(fileName) != ".ofd")
+			{
+				return SaveFileAs();
+			}
+			File.WriteAllText(fileName, GetXmlAsString());
+			return true;
 		}
 
 		public bool SaveFile(bool requestPermission)
 		{
-			return false;
+			if (requestPermission && MessageBox.Show(string.Format(InternationalisationText.SaveChangesTo, fileName), InternationalisationText.OceanTemplateDesigner,
+				MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+			{
+				return false;
+			}
+			return SaveFile();
 		}
 
 		public bool SaveFileAs()
 		{
-			return false;
+			using (SaveFileDialog dialog = new SaveFileDialog())
+			{
+				dialog.Filter = InternationalisationText.FormDesignFileFilter;
+				dialog.InitialDirectory = Settings.Default.FormDesignPath;
+				dialog.FileName = FormClassName + ".ofd";
+				if (dialog.ShowDialog() != DialogResult.OK)
+				{
+					return false;
+				}
+				fileName = dialog.FileName;
+			}
+			File.WriteAllText(fileName, GetXmlAsString());
+			TabText = string.Format("[{0}]", Path.GetFileName(fileName));
+			if (IsDirtyChanged != null)
+			{
+				IsDirtyChanged(this, new IsDirtyEventArgs(false));
+			}
+			return true;
 		}
 
+		/// <summary>
+		/// Opens a form design, or lays out a new one for a template.
+		/// </summary>
 		public bool OpenFile()
 		{
 			using (OpenFileDialog dialog = new OpenFileDialog())
 			{
-				dialog.Filter = InternationalisationText.FormDesignFileFilter;
+				dialog.Filter = InternationalisationText.FormDesignFileFilter + "|" + InternationalisationText.TemplateFileFilter;
+				dialog.InitialDirectory = Settings.Default.FormDesignPath;
 				return dialog.ShowDialog() == DialogResult.OK && OpenFile(dialog.FileName);
 			}
 		}
 
+		/// <summary>
+		/// A form design (.ofd) names its template; a template file (.oet) gives its own id.
+		/// </summary>
 		public bool OpenFile(string fileName)
 		{
+			XElement file = XElement.Load(fileName);
+			if (file.Name.LocalName == "formDesign")
+			{
+				LoadTemplate((string)file.Attribute("template"));
+			}
+			else
+			{
+				LoadTemplate((string)file.Element(file.Name.Namespace + "id"));
+			}
 			this.fileName = fileName;
 			TabText = string.Format("[{0}]", Path.GetFileName(fileName));
 			return true;
