@@ -82,7 +82,7 @@ namespace TalroTor.ComposEhr.WinControls
                 // copied into a new DvProportion.
                 DV_PROPORTION p = new DV_PROPORTION();
                 p.SetFromString(Text);
-                return new DvProportion(p.Numerator, p.Denominator, p.Type);
+                return new DvProportion((float)p.Numerator, (float)p.Denominator, (TalroTor.OpenEhrV1.DataTypes.Quantity.ProportionKind)p.Type);
             }
             set
             { 
