@@ -126,6 +126,27 @@ namespace TalroTor.ComposEhr.WinControls
             return i;
         }
 
+        /// <summary>
+        /// Once the list's item type is known, its items are also described with the EhrBindings
+        /// (see EhrBindingTypeDescriptionProvider).
+        /// </summary>
+        protected override void OnListChanged(ListChangedEventArgs e)
+        {
+            Type itemType = ListBindingHelper.GetListItemType(base.DataSource, base.DataMember);
+            if (itemType != null && itemType != describedItemType)
+            {
+                if (itemTypeProvider != null)
+                    TypeDescriptor.RemoveProvider(itemTypeProvider, describedItemType);
+                itemTypeProvider = new EhrBindingTypeDescriptionProvider(this, itemType);
+                TypeDescriptor.AddProvider(itemTypeProvider, itemType);
+                describedItemType = itemType;
+            }
+            base.OnListChanged(e);
+        }
+
+        private Type describedItemType;
+        private TypeDescriptionProvider itemTypeProvider;
+
         #region ITypedList interface
         // this is called by the binding API (ie. ControlBindingsCollection in DataBindings) to find what things to bind to
         // so this is where we add the actual binding. In build pre-dating the introduction of .Net 2.0 the abstract class
@@ -247,6 +268,10 @@ namespace TalroTor.ComposEhr.WinControls
                 if (components != null)
                 {
                     components.Dispose();
+                }
+                if (itemTypeProvider != null)
+                {
+                    TypeDescriptor.RemoveProvider(itemTypeProvider, describedItemType);
                 }
             }
             base.Dispose(disposing);
