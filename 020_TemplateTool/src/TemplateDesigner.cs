@@ -20,7 +20,7 @@ using TemplateTool.FormDesigner;
 using TemplateTool.Query;
 using TemplateTool.RMAttributes;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
-using WeifenLuo.WinFormsUI;
+using WeifenLuo.WinFormsUI.Docking;
 using TemplateTool.Annotations;
 using EhrReaders.Template;
 using TemplateTool.Mapping;
@@ -54,6 +54,7 @@ namespace TemplateTool
 			// Must run first: the lines below use dockPanelTemplate, toolStrip1 and menuMain,
 			// which it creates.
 			InitializeComponent();
+			dockPanelTemplate.Theme = new DockPanelTheme(dockPanelTemplate.Theme);
 
 			// Force window size wise to 80% of display size
 			Width = (int)(Convert.ToDouble(Screen.PrimaryScreen.WorkingArea.Width) * 0.80);
@@ -663,7 +664,7 @@ namespace TemplateTool
 				DockedFormdesigner dfd = dc as DockedFormdesigner;
 				// The language is chosen by the Name of the clicked item. If cToolStripMenuItem is
 				// renamed in the designer, every request produces Visual Basic.
-				string codeAsString = dfd.GetCode(menu.Name == "cToolStripMenuItem" ? CodeLanguage.C : CodeLanguage.VisualBasic);
+				string codeAsString = dfd.GetCode(menu.Name == "cToolStripMenuItem" ? CodeLanguage.CSharp : CodeLanguage.VB);
 
 				viewer.SetText(codeAsString);
 				// The full path is shown here, while the XML views show only the file name.

@@ -11,24 +11,12 @@ using EhrClasses.openEHR.Data_structures;
 using EhrClasses.openEHR.Data_structures.Constraints;
 using EhrClasses.openEHR.Data_types;
 using EhrClasses.openEHR.Data_types.Constraints;
-using EhrGate.Extensions;
 using EhrReaders;
-using EhrReaders.openEHR.Common.Generic;
-using EhrReaders.openEHR.Data_structures.Constraints;
-using EhrReaders.openEHR.Data_structures.History;
-using EhrReaders.openEHR.Data_types;
 using EhrReaders.Template;
-using EhrReaders.Template.openEHR.Common_Information_Model__Release_1;
-using EhrReaders.Template.openEHR.Common_Information_Model__Release_1.Generic_Package;
-using EhrReaders.Template.openEHR.Common_Information_Model__Release_1.Primitive_Package;
-using EhrReaders.Template.openEHR.Data_Types___Text_Entry__Release_1;
-using EhrReaders.Template.openEHR.Data_Types_Quantity_Ehr;
-using KnowledgeTools.Common.Utils;
-using KnowledgeTools.Common.Utils.Values;
-using KnowledgeTools.Common.Utils.ValuesUtility;
 using Lanrafen.KnowledgeTools.ArchetypeBuilder;
 using TemplateTool.Annotations;
 using TemplateTool.Documentation;
+using COMPOSITION = EhrClasses.COMPOSITION;
 
 namespace TemplateTool {
     public partial class templateDisplay : UserControl {
@@ -356,7 +344,7 @@ namespace TemplateTool {
                     item.hide_on_formSpecified = true;
                 }
                 switch (a_node.EhrNodeType) {
-                    case TreeEhrNode.EhrType.Objekt:
+                    case TreeEhrNode.EhrType.Locatable:
                         // A clone is identified by its displayed text, because its item name
                         // belongs to the node it was copied from.
                         if (a_node.IsCloned()) {

@@ -6,17 +6,13 @@ using System.Data;
 using System.Windows.Forms;
 using TalroTor.EhrGateApi;
 using System.Drawing.Design;
-using WeifenLuo.WinFormsUI;
+using WeifenLuo.WinFormsUI.Docking;
 using System.ComponentModel.Design;
 using TemplateTool.FormDesigner;
-using TemplateTool.FormDesigner.Properties;
-using TemplateTool.FormDesigner.WindowsManager;
-using TemplateTool.FormDesigner.UserControls;
-using TemplateTool.FormDesigner.Entities;
 using TalroTor.OpenEhrV1.Support.Identification;
 
-using ErrorsToDisplay = TemplateTool.FormDesigner.WindowsManager.ErrorsToDisplay;
-using WindowEdited = TemplateTool.FormDesigner.WindowsManager.WindowEdited;
+using ErrorsToDisplay = TemplateTool.ErrorsToDisplay;
+using WindowEdited = TemplateTool.WindowEdited;
 
 #endregion Using directives
 
@@ -35,7 +31,7 @@ namespace TemplateTool.FormDesigner {
 		private bool disableSelectionChange = false;
 		private EhrGateConfigurationPresenter presenter;
 		private bool loggedIn = false;
-		private WindowsManager.WindowsManager windowsManager;
+		private WindowsManager windowsManager;
 
 		public bool LoggedIn {
 			get { return loggedIn; }
@@ -85,7 +81,7 @@ namespace TemplateTool.FormDesigner {
 			get { return dockedFormType.EhrGate; }
 		}
 
-		WindowsManager.WindowsManager ITemplateToolWindow.WindowsManager {
+		WindowsManager ITemplateToolWindow.WindowsManager {
 			get { return windowsManager; }
 			set { windowsManager = value; }
 		}

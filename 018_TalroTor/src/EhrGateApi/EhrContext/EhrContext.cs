@@ -10,7 +10,6 @@ namespace TalroTor.EhrGateApi.EhrContext {
 	using TalroTor.EhrBank.VirtualEhrApi;
 	using TalroTor.EhrExtract;
 	using TalroTor.EhrGate.ArchetypedBuilder;
-	using TalroTor.EhrGate.Common;
 	using TalroTor.EhrGate.Query;
 	using TalroTor.EhrGate.ResultSet;
 	using TalroTor.EhrGateApi.Security;
