@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.IO.Compression;
@@ -151,13 +152,13 @@ namespace TemplateTool.Export
             using (ZipArchive archive = ZipFile.Open(path, ZipArchiveMode.Create))
             {
                 archive.CreateEntryFromFile(repository.GetTemplatePathByUniqueId(settings.Template.id), settings.TemplateFileId + ".oet");
+                HashSet<string> archetypes = new HashSet<string>();
                 foreach (XPathNavigator archetypeId in operationalTemplate.Select("//*[local-name()='archetype_id']/*[local-name()='value']"))
                 {
-                    string archetypePath = repository.GetArchetypePath(archetypeId.Value);
-                    string entryName = Path.GetFileName(archetypePath);
-                    if (archive.GetEntry(entryName) == null)
+                    if (archetypes.Add(archetypeId.Value))
                     {
-                        archive.CreateEntryFromFile(archetypePath, entryName);
+                        string archetypePath = repository.GetArchetypePath(archetypeId.Value);
+                        archive.CreateEntryFromFile(archetypePath, Path.GetFileName(archetypePath));
                     }
                 }
             }

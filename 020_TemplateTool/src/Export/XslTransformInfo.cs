@@ -22,6 +22,13 @@ namespace TemplateTool.Export
         private bool isFile;
 
         /// <summary>
+        /// For the settings, which store the transform as XML.
+        /// </summary>
+        public XslTransformInfo()
+        {
+        }
+
+        /// <summary>
         /// Constructor for XslTransformInfo
         /// </summary>
         /// <param name="xslTransformName">XSLT transform name</param>
@@ -65,6 +72,7 @@ namespace TemplateTool.Export
         public bool IsFile
         {
             get { return this.isFile; }
+            set { this.isFile = value; }
         }
 
         /// <summary>
