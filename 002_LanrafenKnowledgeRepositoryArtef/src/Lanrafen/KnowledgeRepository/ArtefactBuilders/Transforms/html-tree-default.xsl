@@ -46,11 +46,13 @@
           <xsl:if test="o:rm_type_name = 'ELEMENT'">
             <span class="constraint"><xsl:call-template name="constraint"/></span>
           </xsl:if>
-          <ul>
-          <xsl:apply-templates select="o:attributes[o:rm_attribute_name != 'name']/o:children" mode="node">
-            <xsl:with-param name="path" select="$here"/>
-          </xsl:apply-templates>
-          </ul>
+          <xsl:if test="o:rm_type_name != 'ELEMENT'">
+            <ul>
+              <xsl:apply-templates select="o:attributes[o:rm_attribute_name != 'name']/o:children" mode="node">
+                <xsl:with-param name="path" select="$here"/>
+              </xsl:apply-templates>
+            </ul>
+          </xsl:if>
         </li>
       </xsl:when>
       <xsl:otherwise>
