@@ -56,7 +56,7 @@ namespace TemplateTool.Query
             {
                 TreeEhrNode node = nodes[i] as TreeEhrNode;
                 if (node == null) continue;
-                if (!(node is QueryTreeEhrNode) && node.EhrNodeType == TreeEhrNode.EhrType.Locatable && node.EhrObject != null)
+                if (node.GetType() == typeof(TreeEhrNode) && node.EhrNodeType == TreeEhrNode.EhrType.Locatable && node.EhrObject != null)
                 {
                     QueryTreeEhrNode queryNode = new QueryTreeEhrNode(node.EhrObject);
                     while (node.Nodes.Count > 0)
