@@ -21,6 +21,7 @@ namespace TemplateTool.Tests
 
         static WindowsManager Manager()
         {
+            openEHRTerminologySupport.openEhrTerminology.TerminologyDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Terminology");
             var repository = new TemplateRepository();
             repository.SetArchetypePaths(RepositoryFolder, null);
             repository.TemplatePath = RepositoryFolder;
