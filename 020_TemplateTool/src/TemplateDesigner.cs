@@ -784,7 +784,7 @@ namespace TemplateTool
 		/// <param name="e"></param>
 		private void exportAsHtmlTable_Click(object sender, EventArgs e)
 		{
-			DockContent dc = dockPanelTemplate.ActiveContent as DockContent;
+			DockContent dc = dockPanelTemplate.ActiveDocument as DockContent;
 
 			if (dc != null && ((ITemplateToolWindow)dc).WindowType == dockedFormType.TemplateDisplay)
 			{
@@ -801,7 +801,7 @@ namespace TemplateTool
 		/// <param name="e"></param>
 		private void exportAsHtmlTree_Click(object sender, EventArgs e)
 		{
-			DockContent dc = dockPanelTemplate.ActiveContent as DockContent;
+			DockContent dc = dockPanelTemplate.ActiveDocument as DockContent;
 			if (dc != null && ((ITemplateToolWindow)dc).WindowType == dockedFormType.TemplateDisplay)
 			{
 				DockedTemplateDisplay ttw = (DockedTemplateDisplay)dc;
@@ -812,7 +812,7 @@ namespace TemplateTool
 
 		private void exportAsCsv_Click(object sender, EventArgs e)
 		{
-			DockContent dc = dockPanelTemplate.ActiveContent as DockContent;
+			DockContent dc = dockPanelTemplate.ActiveDocument as DockContent;
 
 			if (dc != null && ((ITemplateToolWindow)dc).WindowType == dockedFormType.TemplateDisplay)
 			{
@@ -876,7 +876,7 @@ namespace TemplateTool
 		/// <param name="e"></param>
 		private void exportAsTds_Click(object sender, EventArgs e)
 		{
-			var dc = dockPanelTemplate.ActiveContent as DockContent;
+			var dc = dockPanelTemplate.ActiveDocument as DockContent;
 			if (dc != null && ((ITemplateToolWindow)dc).WindowType == dockedFormType.TemplateDisplay)
 			{
 				((DockedTemplateDisplay)dc).TemplateDisplay.SaveTemplateArtefact(ExportType.ExportTds);
@@ -885,7 +885,7 @@ namespace TemplateTool
 
 		private void exportAsOptOnly_Click(object sender, EventArgs e)
 		{
-			DockContent dc = dockPanelTemplate.ActiveContent as DockContent;
+			DockContent dc = dockPanelTemplate.ActiveDocument as DockContent;
 			if (dc != null && ((ITemplateToolWindow)dc).WindowType == dockedFormType.TemplateDisplay)
 			{
 				((DockedTemplateDisplay)dc).TemplateDisplay.SaveTemplateArtefact(ExportType.ExportOptOnly);
@@ -894,7 +894,7 @@ namespace TemplateTool
 
 		private void exportAsTdo_Click(object sender, EventArgs e)
 		{
-			DockContent dc = dockPanelTemplate.ActiveContent as DockContent;
+			DockContent dc = dockPanelTemplate.ActiveDocument as DockContent;
 			if (dc != null && ((ITemplateToolWindow)dc).WindowType == dockedFormType.TemplateDisplay)
 			{
 				((DockedTemplateDisplay)dc).TemplateDisplay.SaveTemplateArtefact(ExportType.ExportTdo);
@@ -903,7 +903,7 @@ namespace TemplateTool
 
 		private void exportAsOfm_Click(object sender, EventArgs e)
 		{
-			DockContent dc = dockPanelTemplate.ActiveContent as DockContent;
+			DockContent dc = dockPanelTemplate.ActiveDocument as DockContent;
 			if (dc != null && ((ITemplateToolWindow)dc).WindowType == dockedFormType.TemplateDisplay)
 			{
 				((DockedTemplateDisplay)dc).TemplateDisplay.SaveTemplateArtefact(ExportType.ExportOfm);
@@ -1157,7 +1157,7 @@ namespace TemplateTool
 
 		private void asTemplateFileSetToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			var dc = dockPanelTemplate.ActiveContent as DockContent;
+			var dc = dockPanelTemplate.ActiveDocument as DockContent;
 			if (dc != null && ((ITemplateToolWindow)dc).WindowType == dockedFormType.TemplateDisplay)
 			{
 				((DockedTemplateDisplay)dc).TemplateDisplay.SaveTemplateArtefact(ExportType.ExportTemplateFileSet);
