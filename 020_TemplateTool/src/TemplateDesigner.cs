@@ -1141,7 +1141,7 @@ namespace TemplateTool
 	
 		private void mappingToolStripButton_Click(object sender, EventArgs e)
 		{
-			var activeDocument = dockPanelTemplate.ActiveContent;
+			var activeDocument = dockPanelTemplate.ActiveDocument;
 			var activeDocumentAsTemplateToolWindow = activeDocument as ITemplateToolWindow;
 			if (activeDocumentAsTemplateToolWindow != null
 			    && activeDocumentAsTemplateToolWindow.WindowType == dockedFormType.TemplateDisplay)
