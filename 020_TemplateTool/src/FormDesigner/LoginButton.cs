@@ -13,16 +13,16 @@ namespace TemplateTool.FormDesigner
         public LogInButtomState State
         {
             get { return state; }
-            // The caption shows the action now available, so a logged-out state shows the LogOut
-            // text and any other state the LogIn text.
+            // The caption shows the action now available, so a logged-out state shows the LogIn
+            // text and any other state the LogOut text.
             set { state = value;
                 if (value == LogInButtomState.loggedOut)
                 {
-                    this.Text = InternationalisationText.LogOut;
+                    this.Text = InternationalisationText.LogIn;
                 }
                 else
                 {
-                    this.Text = InternationalisationText.LogIn;
+                    this.Text = InternationalisationText.LogOut;
                 }
             }
         }
