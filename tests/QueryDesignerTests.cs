@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using Path = System.IO.Path;
 using System.Linq;
 using System.Windows.Forms;
 using EhrClasses.openEHR.Common.Generic;
