@@ -78,6 +78,8 @@ namespace TemplateTool.Export
                 switch (settings.ExportType)
                 {
                     case ExportType.ExportOptOnly:
+                        OperationalTemplateBuilder.CallingSoftwareVersion =
+                            string.Format("Contoso Template Designer {0}", ApplicatonVersion.LongValue);
                         XmlWriterSettings xmlSettings = new XmlWriterSettings { Indent = true, Encoding = Encoding.UTF8 };
                         using (XmlWriter writer = XmlWriter.Create(path, xmlSettings))
                         {
