@@ -27,7 +27,10 @@ namespace TemplateTool.Tests
             var repository = new TemplateRepository();
             repository.SetArchetypePaths(folder, null);
             repository.TemplatePath = folder;
-            manager = new WindowsManager(new DockPanel(), new ToolStrip(), new MenuStrip());
+            // the main window, as Program.Main makes it; the template windows report to its status bar
+            var designer = new TemplateDesigner();
+            typeof(TemplateDesigner).Assembly.GetType("TemplateTool.Program").GetField("templateDesigner").SetValue(null, designer);
+            manager = designer.windowsManager;
             manager.Repository = repository;
         }
 
@@ -72,6 +75,40 @@ namespace TemplateTool.Tests
             TypeDescriptor.GetProperties(shown)[property].SetValue(shown, value);
         }
 
+        /// <summary>Drops an archetype of the repository window onto a node of the shown tree (onto its empty part when null).</summary>
+        static void Drop(templateDisplay display, string archetypeId, TreeEhrNode target)
+        {
+            var tree = display.tvTemplate;
+            var where = target == null ? new System.Drawing.Point(2, tree.Height - 2) : new System.Drawing.Point(target.Bounds.X + 2, target.Bounds.Y + 2);
+            where = tree.PointToScreen(where);
+            var data = new DataObject();
+            data.SetData(typeof(RepositoryArchetypeID), new RepositoryArchetypeID(Path.Combine(RepositoryFolder, archetypeId + ".adl"), true) { });
+            typeof(Control).GetMethod("OnDragDrop", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(tree, new object[] { new DragEventArgs(data, 0, where.X, where.Y, DragDropEffects.Copy, DragDropEffects.Copy) });
+            Application.DoEvents();
+        }
+
+        [Fact]
+        public void ANewTemplateTakesItsRootAndFillsASlotFromTheRepository()
+        {
+            templateDisplay display = NewWindow();
+            var form = (Form)display.Parent;
+            form.Show();
+            Application.DoEvents();
+            Drop(display, "openEHR-EHR-COMPOSITION.encounter.v1", null);
+            var root = (TreeEhrNode)display.tvTemplate.Nodes[1];
+            root.Expand();
+            Application.DoEvents();
+            Drop(display, "openEHR-EHR-OBSERVATION.blood_pressure.v1", Find(root.Nodes, "Findings"));
+            form.Hide();
+
+            Assert.Equal("", errors);
+            Assert.Equal("openEHR-EHR-OBSERVATION.blood_pressure.v1", Find(root.Nodes, "Findings").Nodes.Cast<TreeEhrNode>().Single().EhrObject.ArchetypeID.Value);
+            var content = ((EhrReaders.Template.COMPOSITION)display.Template.definition).Content.Single();
+            Assert.Equal("openEHR-EHR-OBSERVATION.blood_pressure.v1", content.archetype_id);
+            Assert.Equal("/content[at0003]", content.path);
+        }
+
         [Fact]
         public void OpensATemplateAsTheTreeOfItsArchetypes()
         {
@@ -107,6 +144,15 @@ namespace TemplateTool.Tests
             Assert.Equal(1, Find(reopened.tvTemplate.Nodes, "Cuff count").MinOccurs);
             Assert.Equal(3, Find(reopened.tvTemplate.Nodes, "any event").MaxOccurs);
             Assert.Equal(new[] { "Left arm", "Right arm" }, Find(reopened.tvTemplate.Nodes, "Device label").TemplateListValues.Select(v => v.ToString()));
+        }
+
+        [Fact]
+        public void OpeningAFileThatIsNoTemplateReportsIt()
+        {
+            var parser = new TemplateParser();
+            parser.OpenFile(Path.Combine(folder, "openEHR-EHR-CLUSTER.device.v1.adl"));
+            Assert.False(parser.TemplateAvailable());
+            Assert.StartsWith("Unable to read template", parser.Status());
         }
     }
 }

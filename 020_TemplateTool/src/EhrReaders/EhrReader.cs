@@ -58,7 +58,7 @@ namespace EhrReaders
 			_language = Language();
 			_termBindings = ReadBindings();
 			EHR_OBJECT root = Make(_archetype.definition);
-			root.ArchetypeID = a_archetypeId;
+			root.ArchetypeID = new ARCHETYPE_ID(_archetype.archetype_id.value);
 			return root;
 		}
 
