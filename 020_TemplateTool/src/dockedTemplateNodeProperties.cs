@@ -28,8 +28,8 @@ namespace TemplateTool
 		}
 
 		/// <summary>
-		/// Shows the properties of a template node through NodeProperties, of anything else as
-		/// they are.
+		/// Shows the properties of a template node through NodeProperties, the template's own
+		/// (name, purpose, description …) for its metadata nodes, of anything else as they are.
 		/// </summary>
 		public void DisplayObjectProperties(object propertyObject)
 		{
@@ -40,6 +40,10 @@ namespace TemplateTool
 				nodeProperties.NodePropertyGrid = this;
 				nodeProperties.CurrentNode = node;
 				propertyGrid.SelectedObject = new npCustomTypeDescriptor(nodeProperties, NodePropertiesFor(node, nodeProperties));
+			}
+			else if (node != null && node.EhrNodeType == TreeEhrNode.EhrType.MetaData)
+			{
+				propertyGrid.SelectedObject = new TemplateMetaData(((templateDisplay)node.TreeView.Parent).Template, node);
 			}
 			else
 			{
