@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using EhrReaders.Template;
 using Lanrafen.KnowledgeTools.ArchetypeBuilder;
-using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
 
 namespace TemplateTool.Tests
@@ -82,7 +81,7 @@ namespace TemplateTool.Tests
             var where = target == null ? new System.Drawing.Point(2, tree.Height - 2) : new System.Drawing.Point(target.Bounds.X + 2, target.Bounds.Y + 2);
             where = tree.PointToScreen(where);
             var data = new DataObject();
-            data.SetData(typeof(RepositoryArchetypeID), new RepositoryArchetypeID(Path.Combine(RepositoryFolder, archetypeId + ".adl"), true) { });
+            data.SetData(typeof(RepositoryArchetypeID), new RepositoryArchetypeID(Path.Combine(RepositoryFolder, archetypeId + ".adl"), true));
             typeof(Control).GetMethod("OnDragDrop", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
                 .Invoke(tree, new object[] { new DragEventArgs(data, 0, where.X, where.Y, DragDropEffects.Copy, DragDropEffects.Copy) });
             Application.DoEvents();
@@ -124,6 +123,28 @@ namespace TemplateTool.Tests
             Assert.Equal(0, Find(observation.Nodes, "Comment").MaxOccurs);
             Assert.Equal("openEHR-EHR-CLUSTER.device.v1", Find(observation.Nodes, "Cuff").EhrObject.ArchetypeID.Value);
             Assert.Equal(new[] { "Routine check", "Follow-up" }, Find(root.Nodes, "Reason").TemplateListValues.Select(v => v.ToString()));
+        }
+
+        [Fact]
+        public void SlotsAdmitWhatTheirIncludesNameAndArchetypesKeepTheirTermBindings()
+        {
+            templateDisplay display = Open("encounter_blood_pressure.oet");
+
+            // include the blood pressure observation: none other; a slot of one place, filled: none more
+            TreeEhrNode findings = Find(display.tvTemplate.Nodes, "Findings");
+            Assert.True(findings.HasSlotForArchetype("openEHR-EHR-OBSERVATION.blood_pressure.v1"));
+            Assert.False(findings.HasSlotForArchetype("openEHR-EHR-OBSERVATION.pulse.v1"));
+            Assert.False(Find(display.tvTemplate.Nodes, "Device").HasSlotForArchetype("openEHR-EHR-CLUSTER.device.v1"));
+            // include the device cluster and its specialisations, exclude any other
+            templateDisplay empty = NewWindow();
+            empty.AddArchetype(new EhrClasses.openEHR.Common.Generic.ARCHETYPE_ID("openEHR-EHR-OBSERVATION.blood_pressure.v1"), empty.tvTemplate.Nodes, -1, null, "", false);
+            TreeEhrNode device = Find(empty.tvTemplate.Nodes, "Device");
+            Assert.True(device.HasSlotForArchetype("openEHR-EHR-CLUSTER.device-cuff.v1"));
+            Assert.False(device.HasSlotForArchetype("openEHR-EHR-CLUSTER.battery.v1"));
+
+            EhrReaders.Bindings bindings = display.TermBindings["openEHR-EHR-OBSERVATION.blood_pressure.v1"];
+            Assert.Equal("163020007", bindings.TerminologyPhraseForCode("at0000").Code);
+            Assert.False(bindings.HasBinding("at0004"));
         }
 
         [Fact]
