@@ -83,11 +83,11 @@ namespace TemplateTool.Tests
         {
             using (DockedQueryDisplay window = QueryWindow(BloodPressure))
             {
-                Assert.Equal("SELECT c FROM EHR e CONTAINS COMPOSITION c CONTAINS OBSERVATION a1 [" + BloodPressure + "]", QueryText(window));
+                Assert.Equal("SELECT c FROM EHR e [ehr_id/value = $ehrUid] CONTAINS COMPOSITION c CONTAINS OBSERVATION a1 [" + BloodPressure + "]", QueryText(window));
 
                 Node(window.QueryTreeDisplay.tvTemplate.Nodes, "at0004").Value = "> 100";
 
-                Assert.Equal("SELECT c FROM EHR e CONTAINS COMPOSITION c CONTAINS OBSERVATION a1 [" + BloodPressure + "]"
+                Assert.Equal("SELECT c FROM EHR e [ehr_id/value = $ehrUid] CONTAINS COMPOSITION c CONTAINS OBSERVATION a1 [" + BloodPressure + "]"
                     + " WHERE a1/data[at0001]/events[at0002]/data[at0003]/items[at0004]/value/magnitude > 100", QueryText(window));
             }
         }

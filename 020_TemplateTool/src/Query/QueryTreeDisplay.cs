@@ -76,14 +76,15 @@ namespace TemplateTool.Query
         }
 
         /// <summary>
-        /// SELECT c FROM EHR e CONTAINS COMPOSITION c, containing each archetype that holds a
-        /// criterion, WHERE all the criteria hold.
+        /// SELECT c FROM the current EHR ($ehrUid, which the query window binds) CONTAINS
+        /// COMPOSITION c, containing each archetype that holds a criterion, WHERE all the criteria
+        /// hold.
         /// </summary>
         private string QueryStatement(QueryTreeEhrNode root)
         {
             List<string> criteria = new List<string>();
             Dictionary<QueryTreeEhrNode, string> identifiers = new Dictionary<QueryTreeEhrNode, string>();
-            StringBuilder statement = new StringBuilder("SELECT c FROM EHR e CONTAINS ");
+            StringBuilder statement = new StringBuilder("SELECT c FROM EHR e[ehr_id/value=$ehrUid] CONTAINS ");
             if (root.EhrObject is COMPOSITION)
             {
                 identifiers[root] = "c";
