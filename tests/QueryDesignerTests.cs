@@ -149,9 +149,12 @@ namespace TemplateTool.Tests
                 manager.Repository = Manager().Repository;
 
                 var session = (DockedEhrGateSession)manager.OpenWindow(dockedFormType.EhrGate);
-                All(session).OfType<Button>().Single(b => b.GetType().Name == "LoginButton").PerformClick();
+                Button logIn = All(session).OfType<Button>().Single(b => b.GetType().Name == "LoginButton");
+                logIn.PerformClick();
                 Wait(() => session.LoggedIn);
                 Assert.True(session.LoggedIn, session.TabText);
+                try
+                {
 
                 var query = (DockedQueryDisplay)manager.OpenWindow(dockedFormType.QueryDisplay);
                 QueryTreeDisplay tree = query.QueryTreeDisplay;
@@ -164,7 +167,11 @@ namespace TemplateTool.Tests
                 DockedQueryResults results = (DockedQueryResults)manager.FindWindow(dockedFormType.QueryResults).Single();
                 DataTable rows = (DataTable)All(results).OfType<DataGridView>().Single().DataSource;
                 Assert.Equal("Encounter", rows.Rows.Cast<DataRow>().Single()[0]);
-                All(session).OfType<Button>().Single(b => b.GetType().Name == "LoginButton").PerformClick();
+                }
+                finally
+                {
+                    logIn.PerformClick();
+                }
                 Assert.False(session.LoggedIn);
             }
         }
