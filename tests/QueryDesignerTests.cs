@@ -170,6 +170,7 @@ namespace TemplateTool.Tests
                 }
                 finally
                 {
+                    session.Activate();
                     logIn.PerformClick();
                 }
                 Assert.False(session.LoggedIn);
