@@ -83,11 +83,11 @@ namespace TemplateTool.Tests
         {
             using (DockedQueryDisplay window = QueryWindow(BloodPressure))
             {
-                Assert.Equal("SELECT c FROM EHR e CONTAINS COMPOSITION c CONTAINS OBSERVATION a1 [" + BloodPressure + "]", QueryText(window));
+                Assert.Equal("SELECT c FROM EHR e [ehr_id/value = $ehrUid] CONTAINS COMPOSITION c CONTAINS OBSERVATION a1 [" + BloodPressure + "]", QueryText(window));
 
                 Node(window.QueryTreeDisplay.tvTemplate.Nodes, "at0004").Value = "> 100";
 
-                Assert.Equal("SELECT c FROM EHR e CONTAINS COMPOSITION c CONTAINS OBSERVATION a1 [" + BloodPressure + "]"
+                Assert.Equal("SELECT c FROM EHR e [ehr_id/value = $ehrUid] CONTAINS COMPOSITION c CONTAINS OBSERVATION a1 [" + BloodPressure + "]"
                     + " WHERE a1/data[at0001]/events[at0002]/data[at0003]/items[at0004]/value/magnitude > 100", QueryText(window));
             }
         }
@@ -149,9 +149,12 @@ namespace TemplateTool.Tests
                 manager.Repository = Manager().Repository;
 
                 var session = (DockedEhrGateSession)manager.OpenWindow(dockedFormType.EhrGate);
-                All(session).OfType<Button>().Single(b => b.GetType().Name == "LoginButton").PerformClick();
+                Button logIn = All(session).OfType<Button>().Single(b => b.GetType().Name == "LoginButton");
+                logIn.PerformClick();
                 Wait(() => session.LoggedIn);
                 Assert.True(session.LoggedIn, session.TabText);
+                try
+                {
 
                 var query = (DockedQueryDisplay)manager.OpenWindow(dockedFormType.QueryDisplay);
                 QueryTreeDisplay tree = query.QueryTreeDisplay;
@@ -164,7 +167,12 @@ namespace TemplateTool.Tests
                 DockedQueryResults results = (DockedQueryResults)manager.FindWindow(dockedFormType.QueryResults).Single();
                 DataTable rows = (DataTable)All(results).OfType<DataGridView>().Single().DataSource;
                 Assert.Equal("Encounter", rows.Rows.Cast<DataRow>().Single()[0]);
-                All(session).OfType<Button>().Single(b => b.GetType().Name == "LoginButton").PerformClick();
+                }
+                finally
+                {
+                    session.Activate();
+                    logIn.PerformClick();
+                }
                 Assert.False(session.LoggedIn);
             }
         }
