@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.IO.Compression;
@@ -77,6 +78,8 @@ namespace TemplateTool.Export
                 switch (settings.ExportType)
                 {
                     case ExportType.ExportOptOnly:
+                        OperationalTemplateBuilder.CallingSoftwareVersion =
+                            string.Format("Contoso Template Designer {0}", ApplicatonVersion.LongValue);
                         XmlWriterSettings xmlSettings = new XmlWriterSettings { Indent = true, Encoding = Encoding.UTF8 };
                         using (XmlWriter writer = XmlWriter.Create(path, xmlSettings))
                         {
@@ -151,13 +154,13 @@ namespace TemplateTool.Export
             using (ZipArchive archive = ZipFile.Open(path, ZipArchiveMode.Create))
             {
                 archive.CreateEntryFromFile(repository.GetTemplatePathByUniqueId(settings.Template.id), settings.TemplateFileId + ".oet");
+                HashSet<string> archetypes = new HashSet<string>();
                 foreach (XPathNavigator archetypeId in operationalTemplate.Select("//*[local-name()='archetype_id']/*[local-name()='value']"))
                 {
-                    string archetypePath = repository.GetArchetypePath(archetypeId.Value);
-                    string entryName = Path.GetFileName(archetypePath);
-                    if (archive.GetEntry(entryName) == null)
+                    if (archetypes.Add(archetypeId.Value))
                     {
-                        archive.CreateEntryFromFile(archetypePath, entryName);
+                        string archetypePath = repository.GetArchetypePath(archetypeId.Value);
+                        archive.CreateEntryFromFile(archetypePath, Path.GetFileName(archetypePath));
                     }
                 }
             }
