@@ -160,7 +160,34 @@ namespace TemplateTool.FormDesigner
 					}
 				}
 			}
+			string fixedName = FixedName(element);
+			if (fixedName != null)
+			{
+				node.Label = fixedName;
+			}
 			return node;
+		}
+
+		/// <summary>
+		/// The name a template gives a node: the one string its name's value is constrained to.
+		/// </summary>
+		private static string FixedName(C_COMPLEX_OBJECT element)
+		{
+			foreach (C_ATTRIBUTE attribute in element.attributes ?? new C_ATTRIBUTE[0])
+			{
+				C_COMPLEX_OBJECT name = attribute.rm_attribute_name == "name" && attribute.children != null && attribute.children.Length == 1
+					? attribute.children[0] as C_COMPLEX_OBJECT : null;
+				foreach (C_ATTRIBUTE value in name != null && name.attributes != null ? name.attributes : new C_ATTRIBUTE[0])
+				{
+					C_PRIMITIVE_OBJECT primitive = value.children != null && value.children.Length == 1 ? value.children[0] as C_PRIMITIVE_OBJECT : null;
+					C_STRING text = primitive != null ? primitive.item as C_STRING : null;
+					if (value.rm_attribute_name == "value" && text != null && text.list != null && text.list.Length == 1)
+					{
+						return text.list[0];
+					}
+				}
+			}
+			return null;
 		}
 
 		/// <summary>

@@ -1,0 +1,95 @@
+using System;
+using System.CodeDom.Compiler;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Xml;
+using System.Xml.Linq;
+using Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate;
+using OpenEhr.V1.Its.Xml.AM;
+using System.Windows.Forms;
+using Lanrafen.KnowledgeTools.ArchetypeBuilder;
+using TalroTor.ComposEhr.WinControls;
+using TemplateTool.FormDesigner;
+using Xunit;
+
+namespace TemplateTool.Tests
+{
+    public class FormDesignerTests
+    {
+        static readonly string RepositoryFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "repository");
+
+        static TemplateRepository Repository()
+        {
+            var repository = new TemplateRepository();
+            repository.SetArchetypePaths(RepositoryFolder, null);
+            repository.TemplatePath = RepositoryFolder;
+            return repository;
+        }
+
+        static DockedFormdesigner Designer(string file)
+        {
+            var designer = new DockedFormdesigner { WindowsManager = new WindowsManager(null, null, null) { Repository = Repository() } };
+            Assert.True(designer.OpenFile(file));
+            return designer;
+        }
+
+        static Form Compile(string code, string typeName)
+        {
+            var parameters = new CompilerParameters(new[] { "System.dll", "System.Drawing.dll", "System.Windows.Forms.dll", typeof(DockedFormdesigner).Assembly.Location });
+            parameters.GenerateInMemory = true;
+            CompilerResults results = CodeDomProvider.CreateProvider("CSharp").CompileAssemblyFromSource(parameters, code);
+            Assert.False(results.Errors.HasErrors, string.Join("\n", results.Errors.Cast<CompilerError>()));
+            return (Form)results.CompiledAssembly.CreateInstance(typeName);
+        }
+
+        /// <summary>The ELEMENT nodes of the test template's operational template.</summary>
+        static int ElementCount()
+        {
+            var xml = new StringBuilder();
+            using (XmlWriter writer = XmlWriter.Create(xml))
+            {
+                OperationalTemplateBuilder.BuildXml(Repository(), new TEMPLATE_ID { value = "0f6d3c52-8b7e-4a41-9c2d-5e1a7b3f9d20" }, writer);
+            }
+            return XDocument.Parse(xml.ToString()).Descendants().Count(e => e.Name.LocalName == "rm_type_name" && e.Value == "ELEMENT");
+        }
+
+        [Fact]
+        public void GeneratedFormCompilesWithOneBoundControlPerDataNode()
+        {
+            DockedFormdesigner designer = Designer(Path.Combine(RepositoryFolder, "encounter_blood_pressure.oet"));
+
+            Form form = Compile(designer.GetCode(CodeLanguage.CSharp), "TemplateForms.encounter_blood_pressure");
+            var controls = form.Controls.OfType<IDV_Bindable>().ToList();
+
+            Assert.Equal(ElementCount(), controls.Count);
+            Assert.Equal(controls.Count, controls.Select(c => c.ElementPath).Distinct().Count());
+            Assert.Equal("Reason", controls[0].ElementName);
+            Assert.Equal("/context/other_context[at0001]/items[at0002]", controls[0].ElementPath);
+            Assert.IsType<DV_Duration>(controls.Single(c => c.ElementName == "Service interval"));
+            var systolic = (DV_Quantity)controls.Single(c => c.ElementName == "Systolic pressure");
+            Assert.Equal(300m, systolic.QuantityMaximum);
+            Assert.Equal("mm[Hg]", systolic.SelectedUnit);
+            Assert.All(controls, c => Assert.Equal("BindingValue", ((Control)c).DataBindings[0].PropertyName));
+            Assert.Contains("Inherits System.Windows.Forms.Form", designer.GetCode(CodeLanguage.VB));
+        }
+
+        [Fact]
+        public void SavedCodeHoldsTheNamespaceGivenAndASavedDesignReopensItsTemplate()
+        {
+            DockedFormdesigner designer = Designer(Path.Combine(RepositoryFolder, "encounter_blood_pressure.oet"));
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(folder);
+
+            string codeFile = Path.Combine(folder, "Form.cs");
+            designer.SaveCSharpCode(codeFile, "Clinic.Forms");
+            string code = File.ReadAllText(codeFile);
+            Assert.Contains("namespace Clinic.Forms", code);
+            Compile(code, "Clinic.Forms.encounter_blood_pressure");
+
+            string design = Path.Combine(folder, "encounter_blood_pressure.ofd");
+            File.WriteAllText(design, designer.GetXmlAsString());
+            Assert.Equal(designer.GetCode(CodeLanguage.CSharp), Designer(design).GetCode(CodeLanguage.CSharp));
+        }
+    }
+}
