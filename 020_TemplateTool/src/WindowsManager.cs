@@ -352,10 +352,11 @@ namespace TemplateTool
                     dForm = new DockedFormdesigner();
                     ((DockedFormdesigner)dForm).TabText = string.Format("[{0}]", ((DockedFormdesigner)dForm).FileName);
                     // A form designer is linked to an open properties window; if several are open,
-                    // the last one in Contents wins, and if none is open the link is left unset.
+                    // the last one in Contents wins, and if none is open the link is left unset. While a
+                    // layout loads, Contents also holds the dock panel's placeholders for windows not rebuilt.
                     foreach (DockContent dCont in dockPanelTemplateTool.Contents)
                     {
-                        if (((ITemplateToolWindow)dCont).WindowType == dockedFormType.Properties)
+                        if ((dCont as ITemplateToolWindow)?.WindowType == dockedFormType.Properties)
                         {
                             ((DockedFormdesigner)dForm).NodeProperties = (dockedTemplateNodeProperties)dCont;
                         }
