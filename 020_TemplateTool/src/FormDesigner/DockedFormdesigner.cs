@@ -284,6 +284,8 @@ namespace TemplateTool.FormDesigner
 				constructor.Statements.Add(new CodeMethodInvokeExpression(new CodePropertyReferenceExpression(me, "Controls"), "Add", control));
 				top += 32;
 			}
+			constructor.Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(me, "ClientSize"),
+				new CodeObjectCreateExpression(typeof(System.Drawing.Size), new CodePrimitiveExpression(560), new CodePrimitiveExpression(Math.Min(top + 8, 700)))));
 			form.Members.Add(constructor);
 			CodeNamespace space = new CodeNamespace(codeNamespace);
 			space.Types.Add(form);
