@@ -63,11 +63,9 @@ namespace TalroTor.EhrGateApi.EhrContext
             {
                 // for currently only the first (main) branch is used.
                 // Later change it into CommmittedVersions if needed.
-                Version<TalroTor.OpenEhrV1.Composition.Composition> version = versionedComposition.LatestTrunkVersion();
-                if (version != null)
-                    return version.Data;
-                else
-                    return null;
+                // A composition builder being edited counts as the data itself, so bound controls
+                // write through it.
+                return versionedComposition.LatestComposition();
             }
         }
 
