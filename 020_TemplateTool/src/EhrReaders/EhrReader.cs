@@ -427,8 +427,10 @@ namespace EhrReaders
 			CONSTRAINT_QUANTITY constraint = new CONSTRAINT_QUANTITY();
 			if (a_quantity.property != null)
 			{
-				// the openEHR property codes are named in the designer's property and unit table
-				DataRow[] property = openEHRTerminologySupport.openEhrTerminology.Instance.PhysicalPropertiesTable.Select(string.Format("openEHR = {0}", a_quantity.property.code_string));
+				// the openEHR property codes are named in the designer's property and unit table, where
+				// the designer has set its terminology folder (a record's composer has none)
+				DataRow[] property = openEHRTerminologySupport.openEhrTerminology.TerminologyDirectory == null ? new DataRow[0] :
+					openEHRTerminologySupport.openEhrTerminology.Instance.PhysicalPropertiesTable.Select(string.Format("openEHR = {0}", a_quantity.property.code_string));
 				constraint.PhysicalProperty = new DV_CODED_TEXT(property.Length > 0 ? (string)property[0]["Text"] : a_quantity.property.code_string,
 					new CODE_PHRASE(a_quantity.property.code_string, a_quantity.property.terminology_id.value));
 			}
