@@ -130,6 +130,7 @@ namespace TemplateTool.Tests
         {
             // the subject's EHR, as the session window finds it
             EhrGateConfiguration settings = new EhrGateConfiguration();
+            settings.Password = "secret";
             EhrGate gate = new EhrGate();
             gate.OpenSession(settings.UserName, gate.AuthenticateUser(settings.UserName, settings.Password));
             string ehrUid = gate.FindEhr(settings.SubjectId, settings.SubjectNamespace) ?? gate.CreateEhr(settings.SubjectId, settings.SubjectNamespace, "test");
