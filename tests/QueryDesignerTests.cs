@@ -196,12 +196,13 @@ namespace TemplateTool.Tests
             {
                 File.WriteAllText(file, map.GetXml());
                 Assert.True(map.OpenFile(file));
-                var rows = (BindingSource)map.DataGrid.DataSource;
-                DataRowView row = (DataRowView)rows.AddNew();
+                // a row as a node dropped on the map adds it
+                DataTable table = ((DataView)((BindingSource)map.DataGrid.DataSource).List).Table;
+                DataRow row = table.NewRow();
                 row["TemplatePath"] = "/data[at0001]/events[at0002]/data[at0003]/items[at0004]";
                 row["Attribute"] = "magnitude";
                 row["Input"] = "SYSTOLIC";
-                rows.EndEdit();
+                table.Rows.Add(row);
                 Assert.True(map.IsDirty);
                 Assert.True(map.SaveFile());
             }
