@@ -14,6 +14,7 @@ using TalroTor.OpenEhrV1.DataStructures.History;
 using TalroTor.OpenEhrV1.DataStructures.ItemStructure;
 using TalroTor.OpenEhrV1.DataStructures.ItemStructure.Representation;
 using TalroTor.OpenEhrV1.DataTypes.Quantity;
+using TalroTor.OpenEhrV1.DataTypes.Quantity.DateTime;
 using TalroTor.OpenEhrV1.DataTypes.Text;
 using TalroTor.OpenEhrV1.Support.Identification;
 using TalroTor.OpenEhrV1.Terminology;
@@ -83,6 +84,8 @@ namespace TemplateTool.Tests
         [Fact]
         public void RecordIsKeptQueriedAndSentThroughTheGate()
         {
+            // the designer points the openEHR terminology support at its folder when it starts
+            openEHRTerminologySupport.openEhrTerminology.TerminologyDirectory = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Terminology");
             using (EhrGate gate = new EhrGate())
             {
                 string ticket = gate.OpenSession("clinician", gate.AuthenticateUser("clinician", "secret"));
@@ -101,6 +104,13 @@ namespace TemplateTool.Tests
                 encounter.Language = new CodePhrase("en", "ISO_639-1");
                 encounter.Territory = new CodePhrase("GB", "ISO_3166-1");
                 encounter.Composer = new PartyIdentified("Dr Ada Clinician");
+                Observation reading = (Observation)encounter.Content[0];
+                reading.Language = encounter.Language;
+                reading.Encoding = new CodePhrase("UTF-8", "IANA_character-sets");
+                reading.Subject = new PartySelf();
+                History<ItemStructure> history = (History<ItemStructure>)reading.Data;
+                history.Origin = new DvDateTime("2026-12-14T09:30:00");
+                history.Events[0].Time = history.Origin;
                 ICompositionBuilder builder = gate.CreateComposition(TemplateName, encounter);
                 string versionUid = builder.Version.Uid.Value;
                 gate.CommitContribution(new PartySelf(), "first reading", OpenEhrFactory.Instance.DvCodedText(AuditChangeType.Creation));
@@ -116,7 +126,12 @@ namespace TemplateTool.Tests
                     "category/defining_code/code_string='433'");
                 Assert.Equal("Encounter", events[0][0]);
 
+                string drop = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ExtractDrop");
+                System.IO.Directory.CreateDirectory(drop);
+                DateTime sent = DateTime.Now.AddSeconds(-1);
                 gate.SendExtract("patients", versionUid);
+                Assert.Contains(System.IO.Directory.GetFiles(drop, "*.xml"),
+                    file => System.IO.File.GetLastWriteTime(file) >= sent && System.IO.File.ReadAllText(file).Contains(versionUid));
 
                 gate.CloseSession();
                 Assert.False(EhrGate.IsValidSession(ticket));

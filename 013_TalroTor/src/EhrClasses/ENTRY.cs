@@ -6,13 +6,14 @@ namespace EhrClasses
 {
 	/// <summary>
 	/// A clinical statement of a composition: its language and character set, subject, provider,
-	/// other participations and the workflow it belongs to.
+	/// other participations and the workflow it belongs to. The subject is the record's own
+	/// (PARTY_SELF) unless set.
 	/// </summary>
 	public abstract class ENTRY : CONTENT_ITEM
 	{
 		public CODE_PHRASE Language { get; set; }
 		public CODE_PHRASE Encoding { get; set; }
-		public PARTY_PROXY Subject { get; set; }
+		public PARTY_PROXY Subject { get; set; } = new PARTY_SELF();
 		public PARTY_PROXY Provider { get; set; }
 		public List<PARTICIPATION> OtherParticipations { get; set; }
 		public OBJECT_REF WorkflowID { get; set; }

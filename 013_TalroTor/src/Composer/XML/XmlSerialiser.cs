@@ -5,6 +5,7 @@ using EhrClasses;
 using EhrClasses.openEHR;
 using EhrClasses.openEHR.ChangeControl;
 using EhrClasses.openEHR.Common.Generic;
+using EhrClasses.openEHR.Data_structures;
 using EhrClasses.openEHR.Data_types;
 using EhrReaders;
 
@@ -47,7 +48,9 @@ namespace Composer.XML
 				writer.WriteStartElement("committer", Namespace);
 				writer.WriteAttributeString("type", XsiNamespace, "PARTY_SELF");
 				writer.WriteEndElement();
-				writer.WriteElementString("time_committed", Namespace, DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss"));
+				writer.WriteStartElement("time_committed", Namespace);
+				writer.WriteElementString("value", Namespace, DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss"));
+				writer.WriteEndElement();
 				WriteCodedText(writer, "change_type", a_version.CommitAudit.ChangeType);
 				writer.WriteEndElement();
 				WriteId(writer, "uid", "OBJECT_VERSION_ID", a_version.UID);
@@ -101,6 +104,23 @@ namespace Composer.XML
 				}
 			}
 
+			ENTRY entry = a_object as ENTRY;
+			if (entry != null)
+			{
+				WriteCodePhrase(a_writer, "language", entry.Language);
+				WriteCodePhrase(a_writer, "encoding", entry.Encoding);
+				a_writer.WriteStartElement("subject", Namespace);
+				PARTY_IDENTIFIED subject = entry.Subject as PARTY_IDENTIFIED;
+				a_writer.WriteAttributeString("type", XsiNamespace, subject != null ? "PARTY_IDENTIFIED" : "PARTY_SELF");
+				if (subject != null)
+					a_writer.WriteElementString("name", Namespace, subject.Name);
+				a_writer.WriteEndElement();
+			}
+			if (a_object is HISTORY)
+				WriteDataValue(a_writer, "origin", ((HISTORY)a_object).Origin);
+			if (a_object is EVENT)
+				WriteDataValue(a_writer, "time", ((EVENT)a_object).Time);
+
 			foreach (EHR_OBJECT contained in a_object.ContainedObjects())
 			{
 				if (contained != null && contained.Status != EHR_OBJECT.ObjectStatus.Prototype && !(contained is EVENT_CONTEXT))
@@ -131,6 +151,17 @@ namespace Composer.XML
 				a_writer.WriteElementString("value", Namespace, ((DV_DATE_TIME)a_value).Value);
 				a_writer.WriteEndElement();
 			}
+			else if (a_value is DV_QUANTITY || a_value is DV_COUNT)
+			{
+				// the text form of a quantity is its magnitude, a space and its units
+				string[] parts = a_value.ToString().Split(new char[] { ' ' }, 2);
+				a_writer.WriteStartElement(a_attribute, Namespace);
+				a_writer.WriteAttributeString("type", XsiNamespace, a_value.GetType().Name);
+				a_writer.WriteElementString("magnitude", Namespace, parts[0]);
+				if (a_value is DV_QUANTITY)
+					a_writer.WriteElementString("units", Namespace, parts.Length > 1 ? parts[1] : "");
+				a_writer.WriteEndElement();
+			}
 			else
 				throw new NotSupportedException(a_value.GetType().Name + " values are not written as XML.");
 		}
@@ -149,10 +180,15 @@ namespace Composer.XML
 			a_writer.WriteEndElement();
 		}
 
-		/// <summary>A coded text; an openEHR code without its text takes the terminology's rubric.</summary>
+		/// <summary>
+		/// A coded text; one not yet coded whose constraint allows a single value stands for that
+		/// value, and an openEHR code without its text takes the terminology's rubric.
+		/// </summary>
 		private void WriteCodedText(XmlWriter a_writer, string a_attribute, DV_CODED_TEXT a_text)
 		{
-			if (a_text == null)
+			if (a_text != null && a_text.DefiningCode == null && a_text.AllowedValues.Count == 1)
+				a_text = (DV_CODED_TEXT)a_text.AllowedValues[0];
+			if (a_text == null || a_text.DefiningCode == null)
 				return;
 			string text = a_text.Text;
 			if (string.IsNullOrEmpty(text) && a_text.DefiningCode.TerminologyID.Value == "openehr")

@@ -17,13 +17,15 @@ namespace OpenEhr.V1.Its.Xml
 		private const string Namespace = "http://schemas.openehr.org/v1";
 		private const string XsiNamespace = "http://www.w3.org/2001/XMLSchema-instance";
 
-		// A version document: a "version" element of the openEHR namespace; the attributes of
-		// its RM type are read as they stand.
+		// A version document: a "version" element of the openEHR namespace, of type VERSION or
+		// ORIGINAL_VERSION; the attributes of its RM type are taken as they stand.
 		private const string versionSchemaText =
-			"<xs:schema xmlns:xs='http://www.w3.org/2001/XMLSchema' targetNamespace='" + Namespace + "' elementFormDefault='qualified'>" +
-			"<xs:element name='version'><xs:complexType><xs:sequence>" +
-			"<xs:any namespace='##any' processContents='lax' minOccurs='0' maxOccurs='unbounded'/>" +
-			"</xs:sequence><xs:anyAttribute namespace='##any' processContents='lax'/></xs:complexType></xs:element>" +
+			"<xs:schema xmlns:xs='http://www.w3.org/2001/XMLSchema' xmlns:oe='" + Namespace + "' targetNamespace='" + Namespace + "' elementFormDefault='qualified'>" +
+			"<xs:complexType name='VERSION'><xs:sequence>" +
+			"<xs:any namespace='##any' processContents='skip' minOccurs='0' maxOccurs='unbounded'/>" +
+			"</xs:sequence><xs:anyAttribute namespace='##any' processContents='skip'/></xs:complexType>" +
+			"<xs:complexType name='ORIGINAL_VERSION'><xs:complexContent><xs:extension base='oe:VERSION'/></xs:complexContent></xs:complexType>" +
+			"<xs:element name='version' type='oe:VERSION'/>" +
 			"</xs:schema>";
 
 		private static XmlSchema versionSchema;
