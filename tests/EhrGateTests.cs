@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using DesignByContract;
 using Lanrafen.KnowledgeRepositoryClient;
 using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using TalroTor.EhrGate.ArchetypedBuilder;
 using TalroTor.EhrGateApi;
+using TemplateTool.FormDesigner;
 using TalroTor.OpenEhrV1;
 using TalroTor.OpenEhrV1.Common.Archetyped;
 using TalroTor.OpenEhrV1.Common.Generic;
@@ -136,6 +138,29 @@ namespace TemplateTool.Tests
                 gate.CloseSession();
                 Assert.False(EhrGate.IsValidSession(ticket));
             }
+        }
+
+        [Fact]
+        public void WrongPasswordIsRefusedWithTheProvidersReason()
+        {
+            ApplicationException refused = Assert.Throws<ApplicationException>(() => EhrGateConfigurationPresenter.Login("clinician", "wrong"));
+            Assert.Equal("Invalid key", refused.Message);
+            Assert.True(string.IsNullOrEmpty(EhrGateConfigurationPresenter.SessionTicket));
+        }
+
+        [Fact]
+        public void UnknownOrClosedSessionTicketIsRefused()
+        {
+            Assert.Contains("session ticket must be valid",
+                Assert.Throws<PreconditionException>(() => new EhrGate("no-such-ticket")).Message);
+
+            string ticket;
+            using (EhrGate gate = new EhrGate())
+            {
+                ticket = gate.OpenSession("clinician", gate.AuthenticateUser("clinician", "secret"));
+                gate.CloseSession();
+            }
+            Assert.Throws<PreconditionException>(() => new EhrGate(ticket));
         }
     }
 }
