@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using EhrReaders.Template;
 using Lanrafen.KnowledgeTools.ArchetypeBuilder;
-using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
 
 namespace TemplateTool.Tests
@@ -27,7 +26,10 @@ namespace TemplateTool.Tests
             var repository = new TemplateRepository();
             repository.SetArchetypePaths(folder, null);
             repository.TemplatePath = folder;
-            manager = new WindowsManager(new DockPanel(), new ToolStrip(), new MenuStrip());
+            // the main window, as Program.Main makes it; the template windows report to its status bar
+            var designer = new TemplateDesigner();
+            typeof(TemplateDesigner).Assembly.GetType("TemplateTool.Program").GetField("templateDesigner").SetValue(null, designer);
+            manager = designer.windowsManager;
             manager.Repository = repository;
         }
 
@@ -72,6 +74,40 @@ namespace TemplateTool.Tests
             TypeDescriptor.GetProperties(shown)[property].SetValue(shown, value);
         }
 
+        /// <summary>Drops an archetype of the repository window onto a node of the shown tree (onto its empty part when null).</summary>
+        static void Drop(templateDisplay display, string archetypeId, TreeEhrNode target)
+        {
+            var tree = display.tvTemplate;
+            var where = target == null ? new System.Drawing.Point(2, tree.Height - 2) : new System.Drawing.Point(target.Bounds.X + 2, target.Bounds.Y + 2);
+            where = tree.PointToScreen(where);
+            var data = new DataObject();
+            data.SetData(typeof(RepositoryArchetypeID), new RepositoryArchetypeID(Path.Combine(RepositoryFolder, archetypeId + ".adl"), true));
+            typeof(Control).GetMethod("OnDragDrop", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(tree, new object[] { new DragEventArgs(data, 0, where.X, where.Y, DragDropEffects.Copy, DragDropEffects.Copy) });
+            Application.DoEvents();
+        }
+
+        [Fact]
+        public void ANewTemplateTakesItsRootAndFillsASlotFromTheRepository()
+        {
+            templateDisplay display = NewWindow();
+            var form = (Form)display.Parent;
+            form.Show();
+            Application.DoEvents();
+            Drop(display, "openEHR-EHR-COMPOSITION.encounter.v1", null);
+            var root = (TreeEhrNode)display.tvTemplate.Nodes[1];
+            root.Expand();
+            Application.DoEvents();
+            Drop(display, "openEHR-EHR-OBSERVATION.blood_pressure.v1", Find(root.Nodes, "Findings"));
+            form.Hide();
+
+            Assert.Equal("", errors);
+            Assert.Equal("openEHR-EHR-OBSERVATION.blood_pressure.v1", Find(root.Nodes, "Findings").Nodes.Cast<TreeEhrNode>().Single().EhrObject.ArchetypeID.Value);
+            var content = ((EhrReaders.Template.COMPOSITION)display.Template.definition).Content.Single();
+            Assert.Equal("openEHR-EHR-OBSERVATION.blood_pressure.v1", content.archetype_id);
+            Assert.Equal("/content[at0003]", content.path);
+        }
+
         [Fact]
         public void OpensATemplateAsTheTreeOfItsArchetypes()
         {
@@ -87,6 +123,28 @@ namespace TemplateTool.Tests
             Assert.Equal(0, Find(observation.Nodes, "Comment").MaxOccurs);
             Assert.Equal("openEHR-EHR-CLUSTER.device.v1", Find(observation.Nodes, "Cuff").EhrObject.ArchetypeID.Value);
             Assert.Equal(new[] { "Routine check", "Follow-up" }, Find(root.Nodes, "Reason").TemplateListValues.Select(v => v.ToString()));
+        }
+
+        [Fact]
+        public void SlotsAdmitWhatTheirIncludesNameAndArchetypesKeepTheirTermBindings()
+        {
+            templateDisplay display = Open("encounter_blood_pressure.oet");
+
+            // include the blood pressure observation: none other; a slot of one place, filled: none more
+            TreeEhrNode findings = Find(display.tvTemplate.Nodes, "Findings");
+            Assert.True(findings.HasSlotForArchetype("openEHR-EHR-OBSERVATION.blood_pressure.v1"));
+            Assert.False(findings.HasSlotForArchetype("openEHR-EHR-OBSERVATION.pulse.v1"));
+            Assert.False(Find(display.tvTemplate.Nodes, "Device").HasSlotForArchetype("openEHR-EHR-CLUSTER.device.v1"));
+            // include the device cluster and its specialisations, exclude any other
+            templateDisplay empty = NewWindow();
+            empty.AddArchetype(new EhrClasses.openEHR.Common.Generic.ARCHETYPE_ID("openEHR-EHR-OBSERVATION.blood_pressure.v1"), empty.tvTemplate.Nodes, -1, null, "", false);
+            TreeEhrNode device = Find(empty.tvTemplate.Nodes, "Device");
+            Assert.True(device.HasSlotForArchetype("openEHR-EHR-CLUSTER.device-cuff.v1"));
+            Assert.False(device.HasSlotForArchetype("openEHR-EHR-CLUSTER.battery.v1"));
+
+            EhrReaders.Bindings bindings = display.TermBindings["openEHR-EHR-OBSERVATION.blood_pressure.v1"];
+            Assert.Equal("163020007", bindings.TerminologyPhraseForCode("at0000").Code);
+            Assert.False(bindings.HasBinding("at0004"));
         }
 
         [Fact]
@@ -107,6 +165,15 @@ namespace TemplateTool.Tests
             Assert.Equal(1, Find(reopened.tvTemplate.Nodes, "Cuff count").MinOccurs);
             Assert.Equal(3, Find(reopened.tvTemplate.Nodes, "any event").MaxOccurs);
             Assert.Equal(new[] { "Left arm", "Right arm" }, Find(reopened.tvTemplate.Nodes, "Device label").TemplateListValues.Select(v => v.ToString()));
+        }
+
+        [Fact]
+        public void OpeningAFileThatIsNoTemplateReportsIt()
+        {
+            var parser = new TemplateParser();
+            parser.OpenFile(Path.Combine(folder, "openEHR-EHR-CLUSTER.device.v1.adl"));
+            Assert.False(parser.TemplateAvailable());
+            Assert.StartsWith("Unable to read template", parser.Status());
         }
     }
 }
