@@ -31,6 +31,7 @@ namespace TemplateTool.ExplorerComponent
 			Controls.Add(searchTypeComboBox);
 			Height = searchTextBox.PreferredHeight;
 			Width = 260;
+			MinimumSize = Size;
 
 			searchTextBox.TextChanged += delegate
 			{
