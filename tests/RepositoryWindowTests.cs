@@ -83,5 +83,24 @@ namespace TemplateTool.Tests
                 Assert.Equal(new[] { "0f6d3c52-8b7e-4a41-9c2d-5e1a7b3f9d20" }, Leaves(window.SearchExplorer));
             }
         }
+
+        [Fact]
+        public void EditRepositoryListSelectsTheRepositoryItsCurrentRowNames()
+        {
+            using (var dialog = new TemplateTool.KnowledgeRepository.RepositoriesDialog())
+            {
+                dialog.Show();
+                var grid = dialog.Controls.OfType<DataGridView>().Single();
+                grid.Rows.Clear();
+                int row = grid.Rows.Add("Test", RepositoryFolder, RepositoryFolder);
+                grid.CurrentCell = grid.Rows[row].Cells[0];
+                dialog.Controls.OfType<Button>().Single().PerformClick();
+            }
+
+            var selected = TemplateToolSettings.SelectedRepositoryData;
+            Assert.Equal("Test", selected.RepositoryName);
+            Assert.Equal(RepositoryFolder, selected.ArchetypesPath);
+            Assert.Equal(RepositoryFolder, selected.TemplatesPath);
+        }
     }
 }
