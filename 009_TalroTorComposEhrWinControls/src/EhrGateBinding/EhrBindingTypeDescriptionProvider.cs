@@ -24,9 +24,21 @@ namespace TalroTor.ComposEhr.WinControls.EhrGateBinding
         public override ICustomTypeDescriptor GetTypeDescriptor(Type objectType, object instance)
         {
             ICustomTypeDescriptor descriptor = base.GetTypeDescriptor(objectType, instance);
-            if (instance != null && bindingSource.List.Contains(instance))
+            if (instance != null && IsItemOfList(instance))
                 return new EhrBindingTypeDescriptor(descriptor, (ITypedList)bindingSource);
             return descriptor;
+        }
+
+        /// <summary>
+        /// By reference: the EHR context's list looks its items up by their uid, which a
+        /// composition not yet committed doesn't have.
+        /// </summary>
+        private bool IsItemOfList(object instance)
+        {
+            foreach (object item in bindingSource.List)
+                if (ReferenceEquals(item, instance))
+                    return true;
+            return false;
         }
 
         private class EhrBindingTypeDescriptor : CustomTypeDescriptor
