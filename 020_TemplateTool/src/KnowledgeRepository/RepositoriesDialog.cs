@@ -1,28 +1,27 @@
+using System.ComponentModel;
 using System.Windows.Forms;
 
 namespace TemplateTool.KnowledgeRepository
 {
 	/// <summary>
-	/// The settings' list of repositories with the folders of each.
+	/// Edits the settings' list of repositories with the folders of each; OK saves the list.
 	/// </summary>
 	public class RepositoriesDialog : Form
 	{
 		public RepositoriesDialog()
 		{
 			Text = InternationalisationText.ArchetypeRepository;
-			ListView list = new ListView();
-			list.View = View.Details;
-			list.Dock = DockStyle.Fill;
-			list.Columns.Add(InternationalisationText.Name, 150);
-			list.Columns.Add(InternationalisationText.Archetype, 250);
-			list.Columns.Add(InternationalisationText.Template, 250);
+			BindingList<RepositoryData> repositories = new BindingList<RepositoryData>();
 			if (Properties.Settings.Default.RepositoryList != null)
 			{
 				foreach (RepositoryData data in Properties.Settings.Default.RepositoryList)
 				{
-					list.Items.Add(new ListViewItem(new string[] { data.RepositoryName, data.ArchetypesPath, data.TemplatesPath }));
+					repositories.Add(data);
 				}
 			}
+			DataGridView list = new DataGridView();
+			list.Dock = DockStyle.Fill;
+			list.DataSource = repositories;
 			Button ok = new Button();
 			ok.Text = "OK";
 			ok.DialogResult = DialogResult.OK;
@@ -32,6 +31,22 @@ namespace TemplateTool.KnowledgeRepository
 			AcceptButton = ok;
 			Width = 680;
 			Height = 300;
+			FormClosing += delegate
+			{
+				if (DialogResult == DialogResult.OK)
+				{
+					Repositories saved = new Repositories();
+					foreach (RepositoryData data in repositories)
+					{
+						if (!string.IsNullOrEmpty(data.RepositoryName))
+						{
+							saved.Add(data);
+						}
+					}
+					Properties.Settings.Default.RepositoryList = saved;
+					Properties.Settings.Default.Save();
+				}
+			};
 		}
 	}
 }
