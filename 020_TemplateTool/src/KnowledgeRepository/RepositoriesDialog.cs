@@ -21,12 +21,18 @@ namespace TemplateTool.KnowledgeRepository
 			}
 			DataGridView list = new DataGridView();
 			list.Dock = DockStyle.Fill;
+			list.AllowUserToAddRows = false;
 			list.DataSource = repositories;
+			Button add = new Button();
+			add.Text = InternationalisationText.Add;
+			add.Dock = DockStyle.Bottom;
+			add.Click += delegate { repositories.Add(new RepositoryData(string.Empty)); };
 			Button ok = new Button();
 			ok.Text = "OK";
 			ok.DialogResult = DialogResult.OK;
 			ok.Dock = DockStyle.Bottom;
 			Controls.Add(list);
+			Controls.Add(add);
 			Controls.Add(ok);
 			AcceptButton = ok;
 			Width = 680;
