@@ -42,6 +42,10 @@ namespace TemplateTool.Metadata
 			{
 				if (DialogResult == DialogResult.OK)
 				{
+					foreach (DataRow row in properties.Select("Key IS NULL OR Key = ''"))
+					{
+						row.Delete();
+					}
 					properties.WriteXml(SetFile(setName.Text));
 				}
 			};
