@@ -6,9 +6,11 @@ using System.Windows.Forms;
 using Lanrafen.KnowledgeTools.ArchetypeBuilder;
 using TemplateTool.ExplorerComponent;
 using TemplateTool.KnowledgeRepository;
-using System.ComponentModel;
 using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
+
+// the repository window and dialog tests share the user settings
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace TemplateTool.Tests
 {
@@ -25,17 +27,19 @@ namespace TemplateTool.Tests
             }
         }
 
-        /// <summary>Edits the settings' list in the repositories dialog, starting from an empty list, and closes it with OK.</summary>
-        static void EditList(Action<BindingList<RepositoryData>> edit)
+        /// <summary>Fills the settings' list in the repositories dialog with the rows given and closes it with OK.</summary>
+        static void EditList(params string[][] rows)
         {
             using (var dialog = new RepositoriesDialog())
             {
-                var list = (BindingList<RepositoryData>)dialog.Controls.OfType<DataGridView>().Single().DataSource;
-                list.Clear();
-                edit(list);
                 dialog.Show();
-                dialog.DialogResult = DialogResult.OK;
-                dialog.Close();
+                var grid = dialog.Controls.OfType<DataGridView>().Single();
+                grid.Rows.Clear();
+                foreach (var row in rows)
+                {
+                    grid.Rows.Add(row);
+                }
+                dialog.Controls.OfType<Button>().Single().PerformClick();
             }
         }
 
@@ -47,11 +51,7 @@ namespace TemplateTool.Tests
             File.Copy(Path.Combine(RepositoryFolder, "openEHR-EHR-CLUSTER.device.v1.adl"), Path.Combine(second, "openEHR-EHR-CLUSTER.device.v1.adl"));
             try
             {
-                EditList(list =>
-                {
-                    list.Add(new RepositoryData("test") { ArchetypesPath = RepositoryFolder, TemplatesPath = RepositoryFolder });
-                    list.Add(new RepositoryData("devices") { ArchetypesPath = second, TemplatesPath = second });
-                });
+                EditList(new[] { "test", RepositoryFolder, RepositoryFolder }, new[] { "devices", second, second });
                 var repository = new TemplateRepository();
                 repository.SetArchetypePaths(RepositoryFolder, null);
                 repository.TemplatePath = RepositoryFolder;
@@ -75,7 +75,7 @@ namespace TemplateTool.Tests
             }
             finally
             {
-                EditList(list => { });
+                EditList();
                 Directory.Delete(second, true);
             }
         }
