@@ -22,10 +22,13 @@ namespace TemplateTool.Annotations
 			DataGridView setGrid = new DataGridView();
 			setGrid.Dock = DockStyle.Top;
 			setGrid.Height = 160;
+			// rows are added with the buttons below: the grid's own new row fails on a bound list under Mono
+			setGrid.AllowUserToAddRows = false;
 			setGrid.DataSource = sets;
 
 			DataGridView nameGrid = new DataGridView();
 			nameGrid.Dock = DockStyle.Fill;
+			nameGrid.AllowUserToAddRows = false;
 			setGrid.SelectionChanged += delegate
 			{
 				AnnotationSet set = setGrid.CurrentRow == null ? null : setGrid.CurrentRow.DataBoundItem as AnnotationSet;
@@ -37,8 +40,21 @@ namespace TemplateTool.Annotations
 			buttons.Height = 34;
 			Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK };
 			Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
+			Button addSet = new Button { Text = FindResource.GetString("Add") };
+			addSet.Click += delegate { sets.AddNew(); };
+			Button addName = new Button { Text = FindResource.GetString("Add") + " " + FindResource.GetString("Name") };
+			addName.Click += delegate
+			{
+				AnnotationSet set = setGrid.CurrentRow == null ? null : setGrid.CurrentRow.DataBoundItem as AnnotationSet;
+				if (set != null)
+				{
+					set.AnnotationNames.Add(new AnnotationName { Name = "" });
+				}
+			};
 			buttons.Controls.Add(ok);
 			buttons.Controls.Add(cancel);
+			buttons.Controls.Add(addSet);
+			buttons.Controls.Add(addName);
 			AcceptButton = ok;
 			CancelButton = cancel;
 
