@@ -89,6 +89,9 @@ namespace EhrClasses
 					continue;
 				seen.Add(key, child);
 				int count = a_object.CountOfItems(child.PathId);
+				// an absent object of a single-valued attribute (e.g. protocol) leaves the attribute out
+				if (count == 0 && !(a_object.AttributeValue(child.PathPrefix) is IEhrList))
+					continue;
 				if (count < child.Occurrences.MinVal || (child.Occurrences.HasMaxVal && count > child.Occurrences.MaxVal))
 					a_message.AppendLine(string.Format("{0} occurs {1} times, allowed {2}", child.Path, count, child.Occurrences));
 				if (child.Status != ObjectStatus.Prototype)

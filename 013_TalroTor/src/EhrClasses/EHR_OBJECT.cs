@@ -227,8 +227,8 @@ namespace EhrClasses
 		/// <summary>
 		/// A new object made from the pattern at a path below this one, named (by text, or by
 		/// code in terminology::code form) when a name is given, and put in the pattern's list
-		/// after the objects with its node id. Null when there is no pattern there or it does not
-		/// stand in a list.
+		/// after the objects with its node id, its parts still patterns; patterns holding it are put in use with it. Null when
+		/// there is no pattern there or it does not stand in a list.
 		/// </summary>
 		public EHR_OBJECT GetPrototypeAtPath(string a_path, string a_name)
 		{
@@ -240,6 +240,9 @@ namespace EhrClasses
 				return null;
 			EHR_OBJECT copy = pattern.Clone(pattern.Parent, pattern.PathPrefix);
 			copy.Status = ObjectStatus.Normal;
+			KeepPatterns(pattern, copy);
+			for (EHR_OBJECT container = copy.Parent; container != null && container.Status == ObjectStatus.Prototype; container = container.Parent)
+				container.Status = ObjectStatus.Normal;
 			if (!string.IsNullOrEmpty(a_name))
 			{
 				if (copy.Name is DV_CODED_TEXT && DV_CODED_TEXT.ValidStringFormat(a_name))
@@ -249,6 +252,20 @@ namespace EhrClasses
 			}
 			list.AddItem(copy, pattern.PathId);
 			return copy;
+		}
+
+		/// <summary>What the copy holds stays a pattern where the pattern's part is one, so only what is given is in use.</summary>
+		private static void KeepPatterns(EHR_OBJECT a_pattern, EHR_OBJECT a_copy)
+		{
+			EHR_OBJECT[] patterns = a_pattern.ContainedObjects(), copies = a_copy.ContainedObjects();
+			for (int i = 0; i < patterns.Length && i < copies.Length; i++)
+			{
+				if (patterns[i] == null || copies[i] == null)
+					continue;
+				if (patterns[i].Status == ObjectStatus.Prototype)
+					copies[i].Status = ObjectStatus.Prototype;
+				KeepPatterns(patterns[i], copies[i]);
+			}
 		}
 
 		/// <summary>A copy of this object and all it holds, placed under a parent at an attribute.</summary>

@@ -67,7 +67,8 @@ namespace Composer.XML
 		private void WriteObject(XmlWriter a_writer, string a_attribute, EHR_OBJECT a_object)
 		{
 			a_writer.WriteStartElement(a_attribute, Namespace);
-			a_writer.WriteAttributeString("type", XsiNamespace, a_object.GetType().Name);
+			// an event of the archetype's abstract EVENT not made an interval event is a point event
+			a_writer.WriteAttributeString("type", XsiNamespace, a_object.GetType() == typeof(EVENT) ? "POINT_EVENT" : a_object.GetType().Name);
 			a_writer.WriteAttributeString("archetype_node_id", a_object.IsArchetyped ? a_object.ArchetypeID.Value : a_object.NodeID);
 			WriteText(a_writer, "name", a_object.Name ?? new DV_TEXT(a_object.Meaning));
 			if (a_object.Uid != null)

@@ -50,6 +50,12 @@ namespace EhrClasses.openEHR.Data_types
 			OnValueChanged();
 		}
 
+		/// <summary>Whether no quantity has been given: units are set with every magnitude.</summary>
+		public override bool isNull()
+		{
+			return _units == null;
+		}
+
 		public override string ToString()
 		{
 			return _magnitude.ToString("R", CultureInfo.InvariantCulture) + " " + _units;
