@@ -218,7 +218,7 @@ namespace TemplateTool
 		{
 			// This cast assumes every dock content implements ITemplateToolWindow. ActiveContent
 			// is null when nothing is active, which the else branch handles.
-			ITemplateToolWindow ttw = (ITemplateToolWindow)dockPanelTemplate.ActiveContent;
+			ITemplateToolWindow ttw = (ITemplateToolWindow)(dockPanelTemplate.ActiveContent ?? dockPanelTemplate.ActiveDocument);
 
 			if (ttw != null)
 			{
@@ -491,7 +491,7 @@ namespace TemplateTool
 			     (ttw.WindowType == dockedFormType.Map) ||
 			     (ttw.WindowType == dockedFormType.FormDesign))						
 			{
-				return (ITemplateToolWindow)dockPanelTemplate.ActiveContent;
+				return (ITemplateToolWindow)(dockPanelTemplate.ActiveContent ?? dockPanelTemplate.ActiveDocument);
 			}
 			else
 			{
@@ -573,7 +573,7 @@ namespace TemplateTool
 
 		private void menuViewXml_Click(object sender, EventArgs e)
 		{
-			DockContent dc = dockPanelTemplate.ActiveContent as DockContent;
+			DockContent dc = (dockPanelTemplate.ActiveContent ?? dockPanelTemplate.ActiveDocument) as DockContent;
 			// When the active window cannot show XML (for example the viewer itself), the first
 			// content in dock order that can is used. If there is none, dc stays the active
 			// content: tool windows return early, and unlisted types such as queries do nothing.
@@ -655,7 +655,7 @@ namespace TemplateTool
 
 		private void ViewCodeToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			DockContent dc = dockPanelTemplate.ActiveContent as DockContent;
+			DockContent dc = (dockPanelTemplate.ActiveContent ?? dockPanelTemplate.ActiveDocument) as DockContent;
 			if (dc != null && ((ITemplateToolWindow)dc).WindowType == dockedFormType.FormDesign)
 			{
 				DockedViewer viewer = (DockedViewer) windowsManager.OpenWindow(dockedFormType.Viewer);
@@ -675,7 +675,7 @@ namespace TemplateTool
 
 		private void compileRunToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			DockContent dc = dockPanelTemplate.ActiveContent as DockContent;
+			DockContent dc = (dockPanelTemplate.ActiveContent ?? dockPanelTemplate.ActiveDocument) as DockContent;
 			if (dc != null)
 			{
 				// Reset first, then decided by the first EhrGate window in dock order. The flag
@@ -923,7 +923,7 @@ namespace TemplateTool
 
 		private void compileAndSaveFormToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			DockContent dc = dockPanelTemplate.ActiveContent as DockContent;
+			DockContent dc = (dockPanelTemplate.ActiveContent ?? dockPanelTemplate.ActiveDocument) as DockContent;
 			if (dc != null)
 			{
 				if (((ITemplateToolWindow)dc).WindowType == dockedFormType.FormDesign)
@@ -974,7 +974,7 @@ namespace TemplateTool
 
 		private void reloadToolStripButton_Click(object sender, EventArgs e)
 		{
-			DockContent dc = dockPanelTemplate.ActiveContent as DockContent;
+			DockContent dc = (dockPanelTemplate.ActiveContent ?? dockPanelTemplate.ActiveDocument) as DockContent;
 
 			if (dc != null && ((ITemplateToolWindow)dc).WindowType == dockedFormType.TemplateDisplay)
 			{
@@ -996,7 +996,7 @@ namespace TemplateTool
 		/// <param name="viewType">type of View Opting to render as (table or tree</param>
 		private void ViewAsHTML(ViewType viewType)
 		{
-			DockContent dc = dockPanelTemplate.ActiveContent as DockContent;
+			DockContent dc = (dockPanelTemplate.ActiveContent ?? dockPanelTemplate.ActiveDocument) as DockContent;
 			// Same fallback as menuViewXml: if the active content is not a template display, the
 			// first template display in dock order is used instead.
 			if (dockPanelTemplate.Contents.Count > 0 && !ViewableAsHTML(dc))

@@ -84,9 +84,13 @@ namespace TemplateTool
             set { dockPanelTemplateTool = value; }
         }
         
+        /// <summary>
+        /// Under Mono the dock panel tracks no focus and its ActiveContent stays null; the active
+        /// document stands in for it there.
+        /// </summary>
         public WeifenLuo.WinFormsUI.Docking.DockContent ActiveWindow
         {
-            get { return (WeifenLuo.WinFormsUI.Docking.DockContent)dockPanelTemplateTool.ActiveContent; }   
+            get { return (WeifenLuo.WinFormsUI.Docking.DockContent)(dockPanelTemplateTool.ActiveContent ?? dockPanelTemplateTool.ActiveDocument); }   
         }
      
         public WindowsManager(WeifenLuo.WinFormsUI.Docking.DockPanel docPanel, ToolStrip toolBar, MenuStrip mainMenu)
