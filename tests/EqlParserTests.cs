@@ -47,6 +47,19 @@ namespace TemplateTool.Tests
         }
 
         [Fact]
+        public void VersionClassKeepsItsIdentifierAndTakesAUidPredicate()
+        {
+            Query byUid = Parse("SELECT v FROM EHR[UID='7d44b88c'] CONTAINS Version v[uid='8e1f::sys::1'] CONTAINS COMPOSITION c");
+            var version = (PrimitiveClassExpr)byUid.From.Contains.ClassExpr;
+            Assert.Equal("v", version.Identifier);
+            Assert.Equal("8e1f::sys::1", ((ValuePredicateOperand)((ComparablePredicateExpr)version.Predicate).RightExpr).DataValue);
+            Assert.Equal("c", ((PrimitiveClassExpr)version.Contains.ClassExpr).Identifier);
+
+            Query all = Parse("SELECT v/uid/value FROM EHR[uid='7d44b88c'] CONTAINS VERSION v CONTAINS COMPOSITION c");
+            Assert.Equal("FROM EHR [uid = '7d44b88c'] CONTAINS VERSION v CONTAINS COMPOSITION c", Text(all).Split('\n')[1]);
+        }
+
+        [Fact]
         public void TopAndOrderByAreReadWithoutEnteringTheSelectOrWhere()
         {
             Query query = Parse("select top 10 forward c/name/value from EHR e contains COMPOSITION c[openEHR-EHR-COMPOSITION.encounter.v1] " +

@@ -348,7 +348,7 @@ namespace EhrServer
         /// <summary>
         /// Answers a query from the latest trunk compositions: the FROM chain binds each class
         /// (EHR, VERSION, COMPOSITION, and classes contained in a composition) to the stored
-        /// objects of its archetype, the WHERE clause's comparisons filter the bindings, and the
+        /// objects of its archetype (a VERSION to the one its uid predicate names), the WHERE clause's comparisons filter the bindings, and the
         /// SELECT paths are read from them.
         /// </summary>
         ResultSet Run(string name, string queryStatement)
@@ -396,7 +396,9 @@ namespace EhrServer
                     candidates.Add(ehr);
                     break;
                 case "VERSION":
-                    candidates.Add(version);
+                    ComparablePredicateExpr uid = c.Predicate as ComparablePredicateExpr;
+                    if (uid == null || version.Uid.Value == ((ValuePredicateOperand)uid.RightExpr).DataValue)
+                        candidates.Add(version);
                     break;
                 case "COMPOSITION":
                     Composition composition = (Composition)version.Data;
