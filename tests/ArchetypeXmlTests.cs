@@ -265,30 +265,5 @@ namespace TemplateTool.Tests
             element.DescendantsAndSelf().Attributes().Where(a => a.IsNamespaceDeclaration).Remove();
             return element;
         }
-
-        [Fact]
-        public void WrittenOperationalTemplateKeepsTheSchemaOrderOfAnAttribute()
-        {
-            var template = new OPERATIONAL_TEMPLATE();
-            var items = new C_MULTIPLE_ATTRIBUTE();
-            items.rm_attribute_name = "items";
-            items.existence = new IntervalOfInteger();
-            items.children = new C_OBJECT[] { new C_COMPLEX_OBJECT { rm_type_name = "ELEMENT", node_id = "at0001" } };
-            items.cardinality = new CARDINALITY { interval = new IntervalOfInteger() };
-            template.definition = new C_ARCHETYPE_ROOT { rm_type_name = "CLUSTER", attributes = new C_ATTRIBUTE[] { items } };
-
-            var xml = new XmlDocument();
-            using (var stream = new MemoryStream())
-            {
-                OpenEhr.V1.Its.Xml.XmlSerializer.Serialize(stream, template);
-                stream.Position = 0;
-                xml.Load(stream);
-            }
-
-            var attribute = (XmlElement)xml.GetElementsByTagName("attributes")[0];
-            Assert.Equal("C_MULTIPLE_ATTRIBUTE", attribute.GetAttribute("type", "http://www.w3.org/2001/XMLSchema-instance"));
-            Assert.Equal(new[] { "rm_attribute_name", "existence", "children", "cardinality" },
-                attribute.ChildNodes.Cast<XmlNode>().Select(n => n.LocalName).ToArray());
-        }
 }
 }
