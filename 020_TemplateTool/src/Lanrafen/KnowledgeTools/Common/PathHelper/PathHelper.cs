@@ -13,6 +13,8 @@ namespace Lanrafen.KnowledgeTools.Common.PathHelper
 		/// </summary>
 		public static string AbsolutePath(string path)
 		{
+			// The settings write paths with backslashes; they are taken as this system's separator.
+			path = path == null ? null : path.Replace('\\', Path.DirectorySeparatorChar);
 			if (string.IsNullOrEmpty(path) || Path.IsPathRooted(path))
 			{
 				return path;
