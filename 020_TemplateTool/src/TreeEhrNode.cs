@@ -1951,7 +1951,23 @@ namespace TemplateTool
 		
 		public List<ListValueItem> DataSubjects
 		{
-			get { return _listSubjects; }
+			get
+			{
+				// The subjects an entry may be about are the openEHR subject relationships; they
+				// carry no state until the template checks them.
+				if (_listSubjects == null)
+				{
+					_listSubjects = new List<ListValueItem>();
+					foreach (CodePhrase cp in OpenEhrTerminologyAccess.CodesForGroupId("subject relationship"))
+					{
+						ListValueItem lvi = new ListValueItem();
+						string str = OpenEhrTerminologyAccess.RubricForCode(cp.CodeString, CultureInfo.CurrentCulture.TwoLetterISOLanguageName);
+						lvi.Value = new DV_CODED_TEXT(str, cp.CodeString, cp.TerminologyId.Value, "");
+						_listSubjects.Add(lvi);
+					}
+				}
+				return _listSubjects;
+			}
 			set
 			{
 				_listSubjects = value; 
