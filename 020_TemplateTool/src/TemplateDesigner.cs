@@ -826,7 +826,7 @@ namespace TemplateTool
 		{
 			try
 			{
-				System.Diagnostics.Process.Start(Application.StartupPath + "\\Help\\TemplateDesignerHome.html");
+				System.Diagnostics.Process.Start(Lanrafen.KnowledgeTools.Common.PathHelper.PathHelper.AbsolutePath("Help\\TemplateDesignerHome.html"));
 			}
 			catch (Exception ex)
 			{
