@@ -221,13 +221,13 @@ namespace TemplateTool.RMAttributes
             }
             string label = l1.Cells[LabelColumn].Value as string;
             // An empty label falls back to the attribute name. It is written back so the grid and
-            // node.Text agree.
+            // the node's label (which the view constraint keeps) agree.
             if (string.IsNullOrEmpty(label))
             {
                 label = node.RMAttribute.Name;
                 l1.Cells[LabelColumn].Value = label;
             }
-            node.Text = label;
+            node.Label = label;
         }
 
         private void rmAttributesGrid_CellContentClick(object sender,
