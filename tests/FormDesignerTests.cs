@@ -1,7 +1,9 @@
 using System;
 using System.CodeDom.Compiler;
 using System.IO;
+using System.Data;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Xml;
 using System.Xml.Linq;
@@ -11,10 +13,13 @@ using System.Windows.Forms;
 using Lanrafen.KnowledgeTools.ArchetypeBuilder;
 using TalroTor.ComposEhr.WinControls;
 using TemplateTool.FormDesigner;
+using TalroTor.EhrGateApi;
+using TalroTor.OpenEhrV1.DataStructures.ItemStructure.Representation;
 using Xunit;
 
 namespace TemplateTool.Tests
 {
+    [Collection("EHR server")]
     public class FormDesignerTests
     {
         static readonly string RepositoryFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "repository");
@@ -90,6 +95,46 @@ namespace TemplateTool.Tests
             string design = Path.Combine(folder, "encounter_blood_pressure.ofd");
             File.WriteAllText(design, designer.GetXmlAsString());
             Assert.Equal(designer.GetCode(CodeLanguage.CSharp), Designer(design).GetCode(CodeLanguage.CSharp));
+        }
+    
+        [Fact]
+        public void RunFormSavedWithTheEhrSessionLoggedInCommitsACompositionThatTheSessionsQueryFinds()
+        {
+            const string templateId = "0f6d3c52-8b7e-4a41-9c2d-5e1a7b3f9d20";
+            // the EHR gate's operational templates are files named by template id
+            using (XmlWriter writer = XmlWriter.Create(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "opt", templateId + ".opt")))
+            {
+                OperationalTemplateBuilder.BuildXml(Repository(), new TEMPLATE_ID { value = templateId }, writer);
+            }
+            openEHRTerminologySupport.openEhrTerminology.TerminologyDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Terminology");
+            var login = new EhrGateConfiguration { UserName = "clinician", Password = "secret", SubjectId = Guid.NewGuid().ToString() };
+            using (EhrGate gate = new EhrGate())
+            {
+                gate.OpenSession("clinician", gate.AuthenticateUser("clinician", "secret"));
+                gate.CreateEhr(login.SubjectId, login.SubjectNamespace, "Template Designer");
+                gate.CloseSession();
+            }
+            DockedEhrGateSession session = new DockedEhrGateSession();
+            typeof(DockedEhrGateSession).GetMethod("ehrGateLoginButton_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(session, new object[] { null, EventArgs.Empty });
+            for (DateTime end = DateTime.Now.AddSeconds(30); !session.LoggedIn && DateTime.Now < end; )
+                Application.DoEvents();
+            Assert.True(session.LoggedIn);
+
+            new TemplateToolSettings().UseEhrGate = true;
+            DockedFormdesigner designer = Designer(Path.Combine(RepositoryFolder, "encounter_blood_pressure.oet"));
+            designer.Run();
+            Form form = designer.OwnedForms.Single();
+            var systolic = form.Controls.OfType<DV_Quantity>().First(c => c.ElementName == "Systolic pressure");
+            systolic.ElementValue = "120";
+            form.Controls.OfType<Button>().Single().PerformClick();
+
+            DataTable compositions = EhrDataTable.GetEhrData(new EhrGate(EhrGateConfigurationPresenter.SessionTicket));
+            Assert.Equal(templateId, compositions.Rows.Cast<DataRow>().Single()["Template"]);
+            Assert.Equal(session.CurrentVersionOwnerId.Value, compositions.Rows[0]["UID"].ToString().Split(':')[0]);
+            var reading = (Element)new EhrGate(EhrGateConfigurationPresenter.SessionTicket).GetComposition(compositions.Rows[0]["UID"].ToString())
+                .ItemAtPath("/content[openEHR-EHR-OBSERVATION.blood_pressure.v1]/data[at0001]/events[at0002]/data[at0003]/items[at0004]");
+            Assert.Equal("120 mm[Hg]", reading.Value.ToString());
+            session.Presenter.LogOut();
         }
     }
 }

@@ -186,6 +186,9 @@ namespace TalroTor.ComposEhr.WinControls.EhrGateBinding
                 throw new InvalidOperationException("Unexpected component type: " + component.GetType().ToString());
 
             ICompositionBuilder builder = kp.Data as ICompositionBuilder;
+            // an empty control's value reaches the data source as DBNull under Mono
+            if (value == DBNull.Value)
+                value = null;
 
             // if value is not null and builder is available, compose
             if (builder != null && value != null)

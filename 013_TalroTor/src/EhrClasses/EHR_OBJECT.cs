@@ -227,8 +227,8 @@ namespace EhrClasses
 		/// <summary>
 		/// A new object made from the pattern at a path below this one, named (by text, or by
 		/// code in terminology::code form) when a name is given, and put in the pattern's list
-		/// after the objects with its node id, its parts still patterns; patterns holding it are put in use with it. Null when
-		/// there is no pattern there or it does not stand in a list.
+		/// after the objects with its node id, its parts still patterns; patterns holding it are put in use with it. A pattern
+		/// standing as the single value of an attribute is itself put in use. Null when there is no pattern there.
 		/// </summary>
 		public EHR_OBJECT GetPrototypeAtPath(string a_path, string a_name)
 		{
@@ -236,11 +236,10 @@ namespace EhrClasses
 			if (pattern == null || pattern.Parent == null)
 				return null;
 			IEhrList list = pattern.Parent.AttributeValue(pattern.PathPrefix) as IEhrList;
-			if (list == null)
-				return null;
-			EHR_OBJECT copy = pattern.Clone(pattern.Parent, pattern.PathPrefix);
+			EHR_OBJECT copy = list == null ? pattern : pattern.Clone(pattern.Parent, pattern.PathPrefix);
 			copy.Status = ObjectStatus.Normal;
-			KeepPatterns(pattern, copy);
+			if (list != null)
+				KeepPatterns(pattern, copy);
 			for (EHR_OBJECT container = copy.Parent; container != null && container.Status == ObjectStatus.Prototype; container = container.Parent)
 				container.Status = ObjectStatus.Normal;
 			if (!string.IsNullOrEmpty(a_name))
@@ -250,7 +249,8 @@ namespace EhrClasses
 				else
 					copy.Name = DV_TEXT.ConvertText(copy.Name, a_name);
 			}
-			list.AddItem(copy, pattern.PathId);
+			if (list != null)
+				list.AddItem(copy, pattern.PathId);
 			return copy;
 		}
 

@@ -9,6 +9,12 @@ using System.CodeDom.Compiler;
 using System.IO;
 using System.Windows.Forms;
 using TemplateTool.Properties;
+using TalroTor.ComposEhr.WinControls;
+using TalroTor.EhrGateApi;
+using OpenEhrFactory = TalroTor.OpenEhrV1.OpenEhrFactory;
+using TalroTor.OpenEhrV1.Common.Generic;
+using TalroTor.OpenEhrV1.Composition;
+using TalroTor.OpenEhrV1.Terminology;
 using WeifenLuo.WinFormsUI.Docking;
 
 namespace TemplateTool.FormDesigner
@@ -340,7 +346,35 @@ namespace TemplateTool.FormDesigner
 				return;
 			}
 			Form form = (Form)results.CompiledAssembly.CreateInstance(formNamespace + "." + FormClassName);
+			if (Settings.Default.useEhrGate)
+			{
+				ConnectToEhrGate(form);
+			}
 			form.Show(this);
+		}
+
+		/// <summary>
+		/// Binds the run form to a new composition of the template in the EHR session's current EHR
+		/// and gives it a Save button that commits the composition and selects it in the session window.
+		/// </summary>
+		private void ConnectToEhrGate(Form form)
+		{
+			EhrGate ehrGate = new EhrGate(EhrGateConfigurationPresenter.SessionTicket);
+			ehrGate.CreateContribution();
+			ICompositionBuilder composition = ehrGate.CreateComposition(templateId);
+			EhrBindingSource bindingSource = (EhrBindingSource)form.GetType().GetField("ehrBindingSource").GetValue(form);
+			bindingSource.DataSource = ehrGate.ContextCompositions;
+			bindingSource.MoveLast();
+			Button save = new Button { Text = InternationalisationText.Save, Dock = DockStyle.Bottom };
+			save.Click += delegate
+			{
+				form.ValidateChildren();
+				ehrGate.CommitContribution(new PartySelf(), FormClassName, OpenEhrFactory.Instance.DvCodedText(AuditChangeType.Creation));
+				EhrGateConfigurationPresenter.GotoNewComposition(composition.Version.OwnerId);
+				form.Close();
+			};
+			form.Controls.Add(save);
+			form.Height += save.Height;
 		}
 
 		public void SaveCSharpCode(string file, string codeNamespace)

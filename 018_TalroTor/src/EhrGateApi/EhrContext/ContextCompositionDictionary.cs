@@ -163,13 +163,14 @@ namespace TalroTor.EhrGateApi.EhrContext
         #region ITypedList interface
 
         /// <summary>
-        /// With no accessors the columns are those of ContextComposition. Otherwise only the first
-        /// accessor is used, giving the item properties of its property type.
+        /// With no accessors the columns are those of ContextComposition (read from its type
+        /// descriptor: Mono's ListBindingHelper describes a Type given to it as System.Type).
+        /// Otherwise only the first accessor is used, giving the item properties of its property type.
         /// </summary>
         PropertyDescriptorCollection ITypedList.GetItemProperties(PropertyDescriptor[] listAccessors)
         {
             if (listAccessors == null)
-                return ListBindingHelper.GetListItemProperties(typeof(ContextComposition));
+                return TypeDescriptor.GetProperties(typeof(ContextComposition));
             else
                 return ListBindingHelper.GetListItemProperties(listAccessors[0].PropertyType);
         }
