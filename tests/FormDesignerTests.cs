@@ -32,9 +32,9 @@ namespace TemplateTool.Tests
             return repository;
         }
 
-        static DockedFormdesigner Designer(string file)
+        static DockedFormdesigner Designer(string file, bool paged = false)
         {
-            var designer = new DockedFormdesigner { WindowsManager = new WindowsManager(null, null, null) { Repository = Repository() } };
+            var designer = new DockedFormdesigner(paged) { WindowsManager = new WindowsManager(null, null, null) { Repository = Repository() } };
             Assert.True(designer.OpenFile(file));
             return designer;
         }
@@ -77,6 +77,19 @@ namespace TemplateTool.Tests
             Assert.Equal("mm[Hg]", systolic.SelectedUnit);
             Assert.All(controls, c => Assert.Equal("BindingValue", ((Control)c).DataBindings[0].PropertyName));
             Assert.Contains("Inherits System.Windows.Forms.Form", designer.GetCode(CodeLanguage.VB));
+        }
+
+        [Fact]
+        public void TabbedDesignLaysItsControlsOutOnAPageForTheCompositionAndEachEntry()
+        {
+            DockedFormdesigner designer = Designer(Path.Combine(RepositoryFolder, "encounter_blood_pressure.oet"), true);
+
+            Form form = Compile(designer.GetCode(CodeLanguage.CSharp), "TemplateForms.encounter_blood_pressure");
+            TabPage[] pages = form.Controls.OfType<TabControl>().Single().TabPages.Cast<TabPage>().ToArray();
+
+            Assert.Equal(new[] { "Encounter", "Clinic blood pressure" }, pages.Select(p => p.Text));
+            Assert.Equal("Reason", pages[0].Controls.OfType<IDV_Bindable>().Single().ElementName);
+            Assert.Equal(ElementCount(), pages.Sum(p => p.Controls.OfType<IDV_Bindable>().Count()));
         }
 
         [Fact]

@@ -353,7 +353,8 @@ namespace TemplateTool
                     ((MappingInputForm)dForm).BeginDrag += new MappingInputForm.BeginDragHandler(ComponentBeginDrag);
                     break;
                 case dockedFormType.FormDesign:
-                    dForm = new DockedFormdesigner();
+                case dockedFormType.PagedFormDesign:
+                    dForm = new DockedFormdesigner(windowType == dockedFormType.PagedFormDesign);
                     ((DockedFormdesigner)dForm).TabText = string.Format("[{0}]", ((DockedFormdesigner)dForm).FileName);
                     // A form designer is linked to an open properties window; if several are open,
                     // the last one in Contents wins, and if none is open the link is left unset. While a

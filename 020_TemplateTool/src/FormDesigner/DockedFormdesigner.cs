@@ -30,12 +30,23 @@ namespace TemplateTool.FormDesigner
 		private string fileName = string.Empty;
 		private string templateId = string.Empty;
 		private readonly List<DataNode> dataNodes = new List<DataNode>();
+		private readonly bool paged;
 
 		public DockedFormdesigner()
 		{
 			designSurface.Dock = DockStyle.Fill;
 			designSurface.AutoScroll = true;
 			Controls.Add(designSurface);
+		}
+
+		/// <summary>
+		/// A tabbed form design lays its controls out on tab pages, one for the composition's own
+		/// data and one for each entry the template puts in its content.
+		/// </summary>
+		public DockedFormdesigner(bool paged)
+			: this()
+		{
+			this.paged = paged;
 		}
 
 		/// <summary>
@@ -53,6 +64,7 @@ namespace TemplateTool.FormDesigner
 			public string Label;
 			public string RmType;
 			public C_QUANTITY_ITEM[] Units;
+			public string Page;
 		}
 
 		/// <summary>
@@ -99,11 +111,11 @@ namespace TemplateTool.FormDesigner
 				opt = OpenEhr.V1.Its.Xml.XmlSerializer.DeserializeOperationalTemplate(stream);
 			}
 			dataNodes.Clear();
-			AddDataNodes(opt.definition, string.Empty, opt.definition);
+			AddDataNodes(opt.definition, string.Empty, opt.definition, NameOf(opt.definition, opt.definition));
 			LayOut();
 		}
 
-		private void AddDataNodes(C_COMPLEX_OBJECT node, string path, C_ARCHETYPE_ROOT archetype)
+		private void AddDataNodes(C_COMPLEX_OBJECT node, string path, C_ARCHETYPE_ROOT archetype, string page)
 		{
 			if (node.attributes == null)
 			{
@@ -127,11 +139,14 @@ namespace TemplateTool.FormDesigner
 						+ (root != null ? "[" + root.archetype_id.value + "]" : string.IsNullOrEmpty(child.node_id) ? string.Empty : "[" + child.node_id + "]");
 					if (child.rm_type_name == "ELEMENT")
 					{
-						dataNodes.Add(DataNodeOf(complex, childPath, root ?? archetype));
+						DataNode dataNode = DataNodeOf(complex, childPath, root ?? archetype);
+						dataNode.Page = page;
+						dataNodes.Add(dataNode);
 					}
 					else
 					{
-						AddDataNodes(complex, childPath, root ?? archetype);
+						AddDataNodes(complex, childPath, root ?? archetype,
+							root != null && path.Length == 0 && attribute.rm_attribute_name == "content" ? NameOf(root, root) : page);
 					}
 				}
 			}
@@ -139,7 +154,7 @@ namespace TemplateTool.FormDesigner
 
 		private static DataNode DataNodeOf(C_COMPLEX_OBJECT element, string path, C_ARCHETYPE_ROOT archetype)
 		{
-			DataNode node = new DataNode { Path = path, Label = element.node_id, RmType = "DV_TEXT" };
+			DataNode node = new DataNode { Path = path, Label = NameOf(element, archetype), RmType = "DV_TEXT" };
 			foreach (C_ATTRIBUTE attribute in element.attributes ?? new C_ATTRIBUTE[0])
 			{
 				C_OBJECT first = attribute.children != null && attribute.children.Length > 0 ? attribute.children[0] : null;
@@ -153,25 +168,29 @@ namespace TemplateTool.FormDesigner
 					}
 				}
 			}
+			return node;
+		}
+
+		/// <summary>
+		/// A node's name: the one its template gives it, else its term's text in its archetype, else its node id.
+		/// </summary>
+		private static string NameOf(C_COMPLEX_OBJECT node, C_ARCHETYPE_ROOT archetype)
+		{
+			string name = FixedName(node);
 			foreach (ARCHETYPE_TERM term in archetype.term_definitions ?? new ARCHETYPE_TERM[0])
 			{
-				if (term.code == element.node_id)
+				if (term.code == node.node_id)
 				{
 					foreach (StringDictionaryItem item in term.items)
 					{
 						if (item.id == "text")
 						{
-							node.Label = item.Value;
+							name = name ?? item.Value;
 						}
 					}
 				}
 			}
-			string fixedName = FixedName(element);
-			if (fixedName != null)
-			{
-				node.Label = fixedName;
-			}
-			return node;
+			return name ?? node.node_id;
 		}
 
 		/// <summary>
@@ -202,12 +221,22 @@ namespace TemplateTool.FormDesigner
 		private void LayOut()
 		{
 			designSurface.Controls.Clear();
-			int top = 8;
+			TabControl pages = new TabControl { Dock = DockStyle.Fill };
+			if (paged)
+			{
+				designSurface.Controls.Add(pages);
+			}
 			foreach (DataNode node in dataNodes)
 			{
-				designSurface.Controls.Add(new Label { Text = node.Label, Left = 8, Top = top, Width = 200 });
-				designSurface.Controls.Add(new Label { Text = ControlType(node) + " (" + node.RmType + ")", Left = 216, Top = top, Width = 300 });
-				top += 28;
+				if (paged && !pages.TabPages.ContainsKey(node.Page))
+				{
+					pages.TabPages.Add(node.Page, node.Page);
+					pages.TabPages[node.Page].AutoScroll = true;
+				}
+				Control container = paged ? pages.TabPages[node.Page] : (Control)designSurface;
+				int top = 8 + 14 * container.Controls.Count;
+				container.Controls.Add(new Label { Text = node.Label, Left = 8, Top = top, Width = 200 });
+				container.Controls.Add(new Label { Text = ControlType(node) + " (" + node.RmType + ")", Left = 216, Top = top, Width = 300 });
 			}
 		}
 
@@ -241,10 +270,36 @@ namespace TemplateTool.FormDesigner
 			constructor.Statements.Add(new CodeAssignStatement(bindingSource, new CodeObjectCreateExpression(bindingSourceType)));
 			CodePropertyReferenceExpression ehrBindings = new CodePropertyReferenceExpression(bindingSource, "EhrBindings");
 
+			CodeFieldReferenceExpression tabs = new CodeFieldReferenceExpression(me, "pages");
+			CodePropertyReferenceExpression tabPages = new CodePropertyReferenceExpression(tabs, "TabPages");
+			if (paged)
+			{
+				form.Members.Add(new CodeMemberField(typeof(TabControl), "pages") { Attributes = MemberAttributes.Public });
+				constructor.Statements.Add(new CodeAssignStatement(tabs, new CodeObjectCreateExpression(typeof(TabControl))));
+				constructor.Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(tabs, "Dock"),
+					new CodeFieldReferenceExpression(new CodeTypeReferenceExpression(typeof(DockStyle)), "Fill")));
+				constructor.Statements.Add(new CodeMethodInvokeExpression(new CodePropertyReferenceExpression(me, "Controls"), "Add", tabs));
+			}
+			Dictionary<string, int> pageTops = new Dictionary<string, int>();
 			int top = 8;
+			int height = 8;
 			for (int i = 0; i < dataNodes.Count; i++)
 			{
 				DataNode node = dataNodes[i];
+				CodeExpression container = me;
+				if (paged)
+				{
+					CodePrimitiveExpression page = new CodePrimitiveExpression(node.Page);
+					container = new CodeIndexerExpression(tabPages, page);
+					if (!pageTops.ContainsKey(node.Page))
+					{
+						constructor.Statements.Add(new CodeMethodInvokeExpression(tabPages, "Add", page, page));
+						constructor.Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(container, "AutoScroll"), new CodePrimitiveExpression(true)));
+						pageTops[node.Page] = 8;
+					}
+					top = pageTops[node.Page];
+				}
+				CodePropertyReferenceExpression controls = new CodePropertyReferenceExpression(container, "Controls");
 				string name = "element" + i;
 				form.Members.Add(new CodeMemberField("TalroTor.ComposEhr.WinControls." + ControlType(node), name) { Attributes = MemberAttributes.Public });
 				CodeFieldReferenceExpression control = new CodeFieldReferenceExpression(me, name);
@@ -278,20 +333,22 @@ namespace TemplateTool.FormDesigner
 					new CodePrimitiveExpression(node.Path), new CodeTypeOfExpression(ValueType(node))));
 				constructor.Statements.Add(new CodeMethodInvokeExpression(new CodePropertyReferenceExpression(control, "DataBindings"), "Add",
 					new CodePrimitiveExpression("BindingValue"), bindingSource, new CodePrimitiveExpression(name)));
-				constructor.Statements.Add(new CodeMethodInvokeExpression(new CodePropertyReferenceExpression(me, "Controls"), "Add",
+				constructor.Statements.Add(new CodeMethodInvokeExpression(controls, "Add",
 					new CodeObjectCreateExpression(typeof(Label), new CodeExpression[0])));
-				CodeExpression label = new CodeIndexerExpression(new CodePropertyReferenceExpression(me, "Controls"),
-					new CodeBinaryOperatorExpression(new CodePropertyReferenceExpression(new CodePropertyReferenceExpression(me, "Controls"), "Count"),
+				CodeExpression label = new CodeIndexerExpression(controls,
+					new CodeBinaryOperatorExpression(new CodePropertyReferenceExpression(controls, "Count"),
 						CodeBinaryOperatorType.Subtract, new CodePrimitiveExpression(1)));
 				constructor.Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(label, "Text"), new CodePrimitiveExpression(node.Label)));
 				constructor.Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(label, "Bounds"),
 					new CodeObjectCreateExpression(typeof(System.Drawing.Rectangle), new CodePrimitiveExpression(8), new CodePrimitiveExpression(top),
 						new CodePrimitiveExpression(200), new CodePrimitiveExpression(24))));
-				constructor.Statements.Add(new CodeMethodInvokeExpression(new CodePropertyReferenceExpression(me, "Controls"), "Add", control));
+				constructor.Statements.Add(new CodeMethodInvokeExpression(controls, "Add", control));
 				top += 32;
+				pageTops[node.Page ?? string.Empty] = top;
+				height = Math.Max(height, top);
 			}
 			constructor.Statements.Add(new CodeAssignStatement(new CodePropertyReferenceExpression(me, "ClientSize"),
-				new CodeObjectCreateExpression(typeof(System.Drawing.Size), new CodePrimitiveExpression(560), new CodePrimitiveExpression(Math.Min(top + 8, 700)))));
+				new CodeObjectCreateExpression(typeof(System.Drawing.Size), new CodePrimitiveExpression(560), new CodePrimitiveExpression(Math.Min(height + (paged ? 36 : 8), 700)))));
 			form.Members.Add(constructor);
 			CodeNamespace space = new CodeNamespace(codeNamespace);
 			space.Types.Add(form);
