@@ -422,7 +422,7 @@ namespace TemplateTool.FormDesigner
 			EhrBindingSource bindingSource = (EhrBindingSource)form.GetType().GetField("ehrBindingSource").GetValue(form);
 			bindingSource.DataSource = ehrGate.ContextCompositions;
 			bindingSource.MoveLast();
-			Button save = new Button { Text = InternationalisationText.Save, Dock = DockStyle.Bottom };
+			Button save = new Button { Text = string.Format(InternationalisationText.Save, string.Empty).Trim(), Dock = DockStyle.Bottom };
 			save.Click += delegate
 			{
 				form.ValidateChildren();
