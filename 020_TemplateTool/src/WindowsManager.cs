@@ -454,7 +454,7 @@ namespace TemplateTool
         {
             // The single Save button follows only the active window; changes reported by
             // background windows affect only Save All.
-            if (sender == dockPanelTemplateTool.ActiveContent)
+            if (sender == ActiveWindow)
             {
                 parentToolBar.Items["saveToolStripButton"].Enabled = e.State;
             }
