@@ -175,5 +175,42 @@ namespace TemplateTool.Tests
             Assert.False(parser.TemplateAvailable());
             Assert.StartsWith("Unable to read template", parser.Status());
         }
+
+        [Fact]
+        public void TheTemplateBroughtForwardIsTheMainWindowsActiveOneAndIsRememberedForTheNextStart()
+        {
+            var designer = (TemplateDesigner)typeof(TemplateDesigner).Assembly.GetType("TemplateTool.Program").GetField("templateDesigner").GetValue(null);
+            object settings = typeof(TemplateDesigner).Assembly.GetType("TemplateTool.Properties.Settings").GetProperty("Default").GetValue(null, null);
+            var reload = settings.GetType().GetProperty("ReloadLastTemplateFile");
+            var last = settings.GetType().GetProperty("LastTemplateFile");
+            object reloadBefore = reload.GetValue(settings, null), lastBefore = last.GetValue(settings, null);
+            try
+            {
+                TemplateRepository repository = manager.Repository;
+                designer.Show();
+                Application.DoEvents();
+                manager.Repository = repository;
+                manager.FindWindow(dockedFormType.TemplateDisplay).ForEach(window => window.Close());
+                reload.SetValue(settings, true, null);
+                File.Copy(Path.Combine(folder, "encounter_blood_pressure.oet"), Path.Combine(folder, "second.oet"));
+                var first = manager.OpenWindow(dockedFormType.TemplateDisplay, Path.Combine(folder, "encounter_blood_pressure.oet"));
+                var second = manager.OpenWindow(dockedFormType.TemplateDisplay, Path.Combine(folder, "second.oet"));
+                Application.DoEvents();
+
+                // as a click on its tab does
+                first.DockHandler.Pane.ActiveContent = first;
+                Application.DoEvents();
+                Assert.Same(first, manager.ActiveWindow);
+                Assert.Equal(Path.Combine(folder, "encounter_blood_pressure.oet"), last.GetValue(settings, null));
+                second.DockHandler.Pane.ActiveContent = second;
+                Assert.Equal(Path.Combine(folder, "second.oet"), last.GetValue(settings, null));
+            }
+            finally
+            {
+                reload.SetValue(settings, reloadBefore, null);
+                last.SetValue(settings, lastBefore, null);
+                designer.Hide();
+            }
+        }
     }
 }

@@ -61,6 +61,13 @@ namespace TemplateTool
 			protected override void OnRefreshChanges()
 			{
 				Invalidate();
+				// Under Mono the panel tracks no focus, so its active document would stay the first
+				// one shown; resuming its layout makes it take the document this pane now shows.
+				if (DockPane.DockState == DockState.Document && DockPane.DockPanel.ActiveDocument != DockPane.ActiveContent)
+				{
+					DockPane.DockPanel.SuspendLayout(true);
+					DockPane.DockPanel.ResumeLayout(true, true);
+				}
 			}
 
 			protected override Rectangle GetTabBounds(Tab tab)

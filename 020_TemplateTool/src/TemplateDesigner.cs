@@ -130,6 +130,8 @@ namespace TemplateTool
 
 			// Watch for when the active document changes
 			dockPanelTemplate.ActiveContentChanged += new EventHandler(dockPanelTemplate_ActiveContentChanged);
+			// Under Mono the dock panel tracks no focus and raises only this one
+			dockPanelTemplate.ActiveDocumentChanged += new EventHandler(dockPanelTemplate_ActiveContentChanged);
 
 			// Load dock contents configuration
 			LoadDockContents();
@@ -521,7 +523,7 @@ namespace TemplateTool
 
 		private static string PathShortener(string path, int length)
 		{
-			StringBuilder sb = new StringBuilder();
+			StringBuilder sb = new StringBuilder(length);
 			PathCompactPathEx(sb, path, length, 0);
 			return sb.ToString();
 		}
