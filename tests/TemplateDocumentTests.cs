@@ -210,6 +210,7 @@ namespace TemplateTool.Tests
                 reload.SetValue(settings, reloadBefore, null);
                 last.SetValue(settings, lastBefore, null);
                 designer.Hide();
+                designer.Dispose();
             }
         }
     }

@@ -46,7 +46,7 @@ namespace TemplateTool
 		{
 			public TabStrip(DockPane pane) : base(pane)
 			{
-				SetStyle(ControlStyles.ResizeRedraw | ControlStyles.OptimizedDoubleBuffer, true);
+				SetStyle(ControlStyles.ResizeRedraw, true);
 			}
 
 			protected override int MeasureHeight()
