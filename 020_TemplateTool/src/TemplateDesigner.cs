@@ -322,8 +322,8 @@ namespace TemplateTool
 		private static void SaveLastActiveTemplateFile(ITemplateToolWindow ttw)
 		{
 			// Settings are written only when the path actually changes, not on every activation of
-			// the same template.
-			if (Settings.Default.ReloadLastTemplateFile && ttw.FileName != "" && Settings.Default.LastTemplateFile != ttw.FileName)
+			// the same template. A new window's FileName is the "New template" text, not a path.
+			if (Settings.Default.ReloadLastTemplateFile && !ttw.IsNew && Settings.Default.LastTemplateFile != ttw.FileName)
 			{
 				Settings.Default.LastTemplateFile = ttw.FileName;
 				Settings.Default.Save();
