@@ -9,7 +9,7 @@ namespace TemplateTool
 	{
 		public ApplicationSettings()
 		{
-			Text = InternationalisationText.TemplateProperties;
+			Text = "Options";
 			Width = 520;
 			Height = 560;
 			PropertyGrid grid = new PropertyGrid();
