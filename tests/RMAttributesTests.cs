@@ -18,6 +18,8 @@ namespace TemplateTool.Tests
             Assert.Contains("ELEMENT.value", element);
             Assert.Contains("LOCATABLE.name", element);
             Assert.DoesNotContain("LOCATABLE.archetype_node_id", element);
+            // ELEMENT's ancestor ITEM, not ITEM_SINGLE, whose attribute is named "item"
+            Assert.DoesNotContain("ITEM_SINGLE.item", element);
             Assert.True(new ExcludeList().Contains(new RMAttribute { ClassName = "LOCATABLE", Name = "archetype_details" }));
             Assert.False(new ExcludeList().Contains(new RMAttribute { ClassName = "LOCATABLE", Name = "name" }));
         }

@@ -165,6 +165,35 @@ namespace TemplateTool.Tests
             Assert.Equal(1, Find(reopened.tvTemplate.Nodes, "Cuff count").MinOccurs);
             Assert.Equal(3, Find(reopened.tvTemplate.Nodes, "any event").MaxOccurs);
             Assert.Equal(new[] { "Left arm", "Right arm" }, Find(reopened.tvTemplate.Nodes, "Device label").TemplateListValues.Select(v => v.ToString()));
+            // the occurrences the template sets on the observation, as its archetype's root, stay
+            var content = ((EhrReaders.Template.COMPOSITION)reopened.Template.definition).Content.Single();
+            Assert.Equal(new[] { "1", "1" }, new[] { content.min, content.max });
+        }
+
+        /// <summary>The rows the properties window's grid shows for a node.</summary>
+        static System.Collections.Generic.List<GridItem> Rows(TreeEhrNode node)
+        {
+            var properties = new dockedTemplateNodeProperties();
+            properties.DisplayObjectProperties(node);
+            GridItem root = properties.PropertyGrid.SelectedGridItem;
+            while (root.Parent != null) root = root.Parent;
+            return root.GridItems.Cast<GridItem>().SelectMany(category => category.GridItems.Cast<GridItem>()).ToList();
+        }
+
+        [Fact]
+        public void ThePropertiesWindowShowsANodesNameClassAndPathAndAQuantitysRangeWithItsUnit()
+        {
+            templateDisplay display = Open("encounter_blood_pressure.oet");
+            var rows = Rows(Find(display.tvTemplate.Nodes, "Clinic blood pressure"));
+            Assert.Equal("Clinic blood pressure", rows.Single(row => row.Label == "ItemName").Value);
+            Assert.Equal("Observation", rows.Single(row => row.Label == "Class").Value);
+            Assert.Equal("[openEHR-EHR-OBSERVATION.blood_pressure.v1]", rows.Single(row => row.Label == "Path").Value);
+
+            // a range is a unit's: the units row holds it, no row of a range without its unit
+            rows = Rows(Find(display.tvTemplate.Nodes, "Systolic pressure"));
+            Assert.DoesNotContain(rows, row => row.Label == "Numeric range");
+            var units = (ListValueItem[])rows.Single(row => row.Label == "Units").Value;
+            Assert.Equal("0..<300", ((NumberConstraint<double>)units[0].Value).TemplateRange.ToString());
         }
 
         [Fact]

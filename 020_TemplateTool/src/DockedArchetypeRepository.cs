@@ -166,18 +166,18 @@ namespace TemplateTool {
         }
 
         private ToolStripItem contextItem;
+        // The folder the menu was opened on; the item clicked lies over another row.
+        private TreeNode contextNode;
 
         private void contextMenuExplorer_ItemClicked( object sender, ToolStripItemClickedEventArgs e ) {
             // The menu is hidden before the folder dialog opens so it does not stay over the modal
             // dialog.
             exploreTemplates.contextMenuExplorer.Hide();
             if ( e.ClickedItem == contextItem ) {
-                TreeNode node = exploreTemplates.tvDirectory.GetNodeAt( exploreTemplates.MousePosition );
-                if ( node == null ) return;
                 var destinationDirectory = DestinationDirectory();
                 // An empty path means the folder dialog was cancelled, so no export starts.
                 if ( !string.IsNullOrEmpty( destinationDirectory ) ) {
-                    exportMultipleFilesWorker.Run( TemplatesToExport( node ), destinationDirectory, this );
+                    exportMultipleFilesWorker.Run( TemplatesToExport( contextNode ), destinationDirectory, this );
                 }
             }
         }
@@ -199,6 +199,7 @@ namespace TemplateTool {
                         contextItem.Text = String.Format( TemplateTool.InternationalisationText.ExportMultipleOpt, node.Text );
                     }
                     // Returning here keeps the item in the menu for this opening.
+                    contextNode = node;
                     return;
                 }
             }

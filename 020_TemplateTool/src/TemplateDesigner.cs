@@ -419,11 +419,16 @@ namespace TemplateTool
 
 		private void menuFileExit_Click(object sender, EventArgs e)
 		{
-			if (windowsManager.CloseAll())
+			// The layout is saved while the tool windows are still open; CloseAll closes them.
+			SaveDockContents();
+			layoutSaved = windowsManager.CloseAll();
+			if (layoutSaved)
 			{
 				Close();
 			}
 		}
+
+		private bool layoutSaved;
 
 		/// <summary>
 		/// Maps a persisted window type name to a window opened through windowsManager. Unknown
@@ -1389,8 +1394,9 @@ namespace TemplateTool
 		private void TemplateDesigner_FormClosed(object sender, FormClosedEventArgs e)
 		{
 			// The layout is written after the form has closed, so it reflects the final state of
-			// every window.
-			SaveDockContents();
+			// every window; File > Exit has written it before closing them.
+			if (!layoutSaved)
+				SaveDockContents();
 		}
 
 		private void rmAttributesStripButton_Click(object sender, EventArgs e)

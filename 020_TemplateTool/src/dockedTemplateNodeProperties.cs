@@ -39,6 +39,9 @@ namespace TemplateTool
 				NodeProperties nodeProperties = new NodeProperties();
 				nodeProperties.NodePropertyGrid = this;
 				nodeProperties.CurrentNode = node;
+				nodeProperties.Node_Class = openEhrClass.GetClassType(node.EhrTypeAsString()).ToString();
+				// An archetype's root shows its archetype id, any other node its path.
+				nodeProperties.Path = node.EhrObject.IsArchetyped ? "[" + node.EhrObject.ArchetypeID + "]" : node.ArchetypePath();
 				propertyGrid.SelectedObject = new npCustomTypeDescriptor(nodeProperties, NodePropertiesFor(node, nodeProperties));
 			}
 			else if (node != null && node.EhrNodeType == TreeEhrNode.EhrType.MetaData)
@@ -70,12 +73,13 @@ namespace TemplateTool
 					case CONSTRAINT.ConstraintType.ORDINAL:
 						names.AddRange(new[] { "ListValueSet", "ValueFromList" });
 						break;
+					// a quantity's or duration's range is its unit's, edited with the units
 					case CONSTRAINT.ConstraintType.QUANTITY:
-						names.AddRange(new[] { "ValueUnits", "NumericRange" });
+					case CONSTRAINT.ConstraintType.DURATION:
+						names.Add("ValueUnits");
 						break;
 					case CONSTRAINT.ConstraintType.COUNT:
 					case CONSTRAINT.ConstraintType.PROPORTION:
-					case CONSTRAINT.ConstraintType.DURATION:
 						names.Add("NumericRange");
 						break;
 					case CONSTRAINT.ConstraintType.PARSABLE:
@@ -97,7 +101,12 @@ namespace TemplateTool
 			PropertyDescriptorCollection all = TypeDescriptor.GetProperties(nodeProperties);
 			PropertyDescriptorCollection shown = new PropertyDescriptorCollection(null);
 			foreach (string name in names)
-				shown.Add(all[name]);
+			{
+				// Mono's grid files a row under any row labelled as its category (the name of a
+				// node under "Name"), losing both: such a row is labelled by its property's name.
+				PropertyDescriptor property = all[name];
+				shown.Add(property.DisplayName == property.Category ? TypeDescriptor.CreateProperty(typeof(NodeProperties), property, new DisplayNameAttribute(property.Name)) : property);
+			}
 			return shown;
 		}
 

@@ -534,7 +534,7 @@ namespace TemplateTool
                 switch (exportType)
                 {
                     case ExportType.ExportOptOnly:
-                        caption = InternationalisationText.ExportOPTFailed;
+                        caption = string.Format(InternationalisationText.ExportOPTFailed, exception.Message);
                         break;
                     case ExportType.ExportTdo:
                         caption = InternationalisationText.ExportTdoFailed;

@@ -71,12 +71,14 @@ namespace TemplateTool
                 a_template_node.annotation = a_node.Annotation;
             a_template_node.Rule = GetRules(a_node);
 
+            // Occurrences that differ from the root's are written whole.
             string min = null;
             string max = null;
-            if (a_node.MinOccurs != a_node.EhrObject.Occurrences.MinVal)
+            if (a_node.UpdatedOccurrences())
+            {
                 min = a_node.MinOccurs.ToString();
-            if (a_node.HasMaxOccurs != a_node.EhrObject.Occurrences.HasMaxVal || (a_node.HasMaxOccurs && a_node.MaxOccurs != a_node.EhrObject.Occurrences.MaxVal))
                 max = a_node.MaxOccurs.ToString();
+            }
             condition conditional = a_node.HasCondition() ? a_node.Condition : null;
 
             if (a_template_node is content_item)

@@ -58,6 +58,9 @@ namespace EhrReaders
 			_language = Language();
 			_termBindings = ReadBindings();
 			EHR_OBJECT root = Make(_archetype.definition);
+			// An archetype's root stands once in the slot it fills, optional as the operational
+			// template makes it in a slot that needs none; a template's own occurrences differ.
+			root.Occurrences = new Occurrences("0..1");
 			root.ArchetypeID = new ARCHETYPE_ID(_archetype.archetype_id.value);
 			return root;
 		}

@@ -12,11 +12,12 @@ namespace TemplateTool.FormDesigner
 
 		public CompileAndSaveDialog(string folder)
 		{
-			Text = InternationalisationText.SaveAs;
 			FormBorderStyle = FormBorderStyle.FixedDialog;
 			Width = 460;
 			Height = 160;
 			filenameTextBox.Text = System.IO.Path.Combine(folder ?? string.Empty, "TemplateForm.cs");
+			// the menu text's access key marker is no part of a title
+			Text = string.Format(InternationalisationText.SaveAs, System.IO.Path.GetFileName(filenameTextBox.Text)).Replace("&", "");
 			namespaceTextBox.Text = "TemplateForms";
 			TableLayoutPanel layout = new TableLayoutPanel();
 			layout.Dock = DockStyle.Fill;

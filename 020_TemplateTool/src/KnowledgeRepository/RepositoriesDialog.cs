@@ -27,7 +27,9 @@ namespace TemplateTool.KnowledgeRepository
 					list.Rows[row].Tag = data;
 					if (data.RepositoryName == Properties.Settings.Default.SelectedRepository)
 					{
-						list.CurrentCell = list.Rows[row].Cells[0];
+						// Mono's grid goes back to the first row when shown, so the row is made current then.
+						DataGridViewCell selected = list.Rows[row].Cells[0];
+						Shown += delegate { list.CurrentCell = selected; };
 					}
 				}
 			}

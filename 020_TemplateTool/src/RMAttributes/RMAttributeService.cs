@@ -199,7 +199,7 @@ namespace TemplateTool.RMAttributes
             XElement classDef = null;
 
             var classDefinitions = RMDocument.Descendants(ns + "class_definitions")
-                .Where(d => d.Descendants(ns + "name").Any(n => n.Value.ToLower() == classType.ToLower()));
+                .Where(d => d.Element(ns + "name").Value.ToLower() == classType.ToLower());
 
             if (classDefinitions != null && classDefinitions.Count() > 0)
             {
