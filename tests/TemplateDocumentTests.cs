@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -14,6 +15,7 @@ namespace TemplateTool.Tests
         static readonly string RepositoryFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "repository");
         readonly string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
         readonly WindowsManager manager;
+        readonly TemplateDesigner designer;
         string errors = "";
 
         /// <summary>The template windows as the main window's windows manager makes them, on a copy of the test repository.</summary>
@@ -27,7 +29,7 @@ namespace TemplateTool.Tests
             repository.SetArchetypePaths(folder, null);
             repository.TemplatePath = folder;
             // the main window, as Program.Main makes it; the template windows report to its status bar
-            var designer = new TemplateDesigner();
+            designer = new TemplateDesigner();
             typeof(TemplateDesigner).Assembly.GetType("TemplateTool.Program").GetField("templateDesigner").SetValue(null, designer);
             manager = designer.windowsManager;
             manager.Repository = repository;
@@ -35,7 +37,27 @@ namespace TemplateTool.Tests
 
         public void Dispose()
         {
+            // a main window shown is disposed here (Mono finalises its controls off the UI thread)
+            if (designer.Created)
+            {
+                designer.Dispose();
+            }
             Directory.Delete(folder, true);
+        }
+
+        /// <summary>The main window shown (its Load hooks its menus to the active window) on the test repository, with no template open.</summary>
+        void Show()
+        {
+            TemplateRepository repository = manager.Repository;
+            designer.Show();
+            Application.DoEvents();
+            manager.Repository = repository;
+            manager.FindWindow(dockedFormType.TemplateDisplay).ForEach(window => window.Close());
+        }
+
+        ToolStripMenuItem Menu(string name)
+        {
+            return (ToolStripMenuItem)typeof(TemplateDesigner).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(designer);
         }
 
         templateDisplay NewWindow()
@@ -174,6 +196,58 @@ namespace TemplateTool.Tests
             parser.OpenFile(Path.Combine(folder, "openEHR-EHR-CLUSTER.device.v1.adl"));
             Assert.False(parser.TemplateAvailable());
             Assert.StartsWith("Unable to read template", parser.Status());
+        }
+
+        [Fact]
+        public void ATemplateOpenedIntoTheNewWindowBehindComesForwardAndTheSaveItemNamesIt()
+        {
+            Show();
+            File.Copy(Path.Combine(folder, "encounter_blood_pressure.oet"), Path.Combine(folder, "second.oet"));
+            var first = manager.OpenWindow(dockedFormType.TemplateDisplay, Path.Combine(folder, "encounter_blood_pressure.oet"));
+            var empty = manager.OpenWindow(dockedFormType.TemplateDisplay);
+            first.DockHandler.Pane.ActiveContent = first;
+
+            // as the toolbar's Open does
+            Assert.Same(empty, manager.OpenWindow(dockedFormType.TemplateDisplay, Path.Combine(folder, "second.oet")));
+            Assert.Same(empty, manager.ActiveWindow);
+            Assert.EndsWith("second.oet", Menu("menuFileSave").Text);
+        }
+
+        [Fact]
+        public void AfterADropIntoANewTemplateItsCompositionExportsAreEnabled()
+        {
+            Show();
+            var window = (DockedTemplateDisplay)manager.OpenWindow(dockedFormType.TemplateDisplay);
+            window.TemplateDisplay.CanDisplayMessageBox = false;
+            // the drag starts in the repository window; the drop moves the focus into the template
+            ((DockedArchetypeRepository)manager.FindWindow(dockedFormType.ArchetypeRepository).Single()).ArchetypeExplorer.tvDirectory.Focus();
+            Application.RaiseIdle(EventArgs.Empty);
+            Drop(window.TemplateDisplay, "openEHR-EHR-COMPOSITION.encounter.v1", null);
+            Application.RaiseIdle(EventArgs.Empty);
+
+            Assert.Equal("", errors);
+            Assert.True(Menu("asTMSToolStripMenuItem").Enabled);
+        }
+
+        [Fact]
+        public void AMapClickedIntoIsTheActiveWindowAndFileSaveWritesIt()
+        {
+            Show();
+            var map = (Mapping.dockedMap)manager.OpenWindow(dockedFormType.Map);
+            string file = Path.Combine(folder, "clicked.eam");
+            File.WriteAllText(file, map.GetXml());
+            Assert.True(map.OpenFile(file));
+            manager.OpenWindow(dockedFormType.TemplateDisplay, Path.Combine(folder, "encounter_blood_pressure.oet"));
+
+            map.DataGrid.Focus();
+            Application.RaiseIdle(EventArgs.Empty);
+            Assert.Same(map, manager.ActiveWindow);
+            DataTable table = ((DataView)((BindingSource)map.DataGrid.DataSource).List).Table;
+            DataRow row = table.NewRow();
+            row["Input"] = "SYSTOLIC";
+            table.Rows.Add(row);
+            Menu("menuFileSave").PerformClick();
+            Assert.Contains("SYSTOLIC", File.ReadAllText(file));
         }
 
         [Fact]

@@ -10,7 +10,8 @@ namespace TemplateTool
 	/// The dock panel's look: DockPanelSuite 3.1.1 refuses to show content under the theme a
 	/// new panel starts with, so this theme takes that theme's skin, palette, images, painting
 	/// and window factories as its own and is set on the panel before content is shown. That
-	/// theme's pane strip draws no tabs, so a plain strip of tabs stands in for it.
+	/// theme's pane strip draws no tabs and its pane caption no text, so a plain strip of tabs and
+	/// a caption showing the tool window's TabText stand in for them.
 	/// </summary>
 	public class DockPanelTheme : ThemeBase
 	{
@@ -28,6 +29,43 @@ namespace TemplateTool
 				}
 			}
 			Extender.DockPaneStripFactory = new TabStripFactory();
+			Extender.DockPaneCaptionFactory = new CaptionFactory();
+		}
+
+		private class CaptionFactory : DockPanelExtender.IDockPaneCaptionFactory
+		{
+			public DockPaneCaptionBase CreateDockPaneCaption(DockPane pane)
+			{
+				return new Caption(pane);
+			}
+		}
+
+		/// <summary>
+		/// A tool window pane's caption: the TabText of the window it shows, so a tool window alone
+		/// in its pane, which gets no tab, still shows its text.
+		/// </summary>
+		private class Caption : DockPaneCaptionBase
+		{
+			public Caption(DockPane pane) : base(pane)
+			{
+				SetStyle(ControlStyles.ResizeRedraw, true);
+			}
+
+			protected override int MeasureHeight()
+			{
+				return Font.Height + 8;
+			}
+
+			protected override void OnRefreshChanges()
+			{
+				Invalidate();
+			}
+
+			protected override void OnPaint(PaintEventArgs e)
+			{
+				base.OnPaint(e);
+				TextRenderer.DrawText(e.Graphics, DockPane.CaptionText, Font, ClientRectangle, SystemColors.ControlText, TextFormatFlags.Left | TextFormatFlags.VerticalCenter);
+			}
 		}
 
 		private class TabStripFactory : DockPanelExtender.IDockPaneStripFactory
@@ -40,7 +78,8 @@ namespace TemplateTool
 
 		/// <summary>
 		/// One tab per content, left to right, the active one highlighted; a click on a tab makes
-		/// its content the pane's active content. A tool window pane with one content shows none.
+		/// its content the pane's active content. A tool window pane with one content has no strip
+		/// (the pane leaves it no room); its caption shows the text.
 		/// </summary>
 		private class TabStrip : DockPaneStripBase
 		{
@@ -56,6 +95,18 @@ namespace TemplateTool
 
 			protected override void EnsureTabVisible(IDockContent content)
 			{
+			}
+
+			protected override void OnMouseDown(MouseEventArgs e)
+			{
+				base.OnMouseDown(e);
+				// Under Mono no WM_MOUSEACTIVATE reaches the pane and activating a window moves no
+				// focus, so the click moves the focus into the window the pane shows, as on Windows.
+				Form form = DockPane.ActiveContent.DockHandler.Form;
+				if (!form.ContainsFocus)
+				{
+					form.SelectNextControl(null, true, true, true, true);
+				}
 			}
 
 			protected override void OnRefreshChanges()

@@ -132,6 +132,8 @@ namespace TemplateTool
 			dockPanelTemplate.ActiveContentChanged += new EventHandler(dockPanelTemplate_ActiveContentChanged);
 			// Under Mono the dock panel tracks no focus and raises only this one
 			dockPanelTemplate.ActiveDocumentChanged += new EventHandler(dockPanelTemplate_ActiveContentChanged);
+			// and the windows manager tells of a window clicked into, opened or saved
+			windowsManager.ActiveWindowChanged += new EventHandler(dockPanelTemplate_ActiveContentChanged);
 
 			// Load dock contents configuration
 			LoadDockContents();
@@ -218,9 +220,9 @@ namespace TemplateTool
 
 		private void dockPanelTemplate_ActiveContentChanged(object sender, EventArgs e)
 		{
-			// This cast assumes every dock content implements ITemplateToolWindow. ActiveContent
+			// This cast assumes every dock content implements ITemplateToolWindow. ActiveWindow
 			// is null when nothing is active, which the else branch handles.
-			ITemplateToolWindow ttw = (ITemplateToolWindow)(dockPanelTemplate.ActiveContent ?? dockPanelTemplate.ActiveDocument);
+			ITemplateToolWindow ttw = (ITemplateToolWindow)windowsManager.ActiveWindow;
 
 			if (ttw != null)
 			{
@@ -474,7 +476,12 @@ namespace TemplateTool
 
 		private void menuFileSave_Click(object sender, EventArgs e)
 		{
-			returnActiveFileWindow(windowsManager.ActiveWindow).SaveFile();
+			ITemplateToolWindow ttw = returnActiveFileWindow(windowsManager.ActiveWindow);
+			// The window saved is the active one, and the menus name the file it was saved to
+			if (ttw.SaveFile())
+			{
+				windowsManager.ActivateWindow((DockContent)ttw);
+			}
 		}
 
 		/// <summary>
@@ -493,7 +500,7 @@ namespace TemplateTool
 			     (ttw.WindowType == dockedFormType.Map) ||
 			     (ttw.WindowType == dockedFormType.FormDesign))						
 			{
-				return (ITemplateToolWindow)(dockPanelTemplate.ActiveContent ?? dockPanelTemplate.ActiveDocument);
+				return ttw;
 			}
 			else
 			{
@@ -503,7 +510,11 @@ namespace TemplateTool
 
 		private void menuFileSaveAs_Click(object sender, EventArgs e)
 		{
-			returnActiveFileWindow(windowsManager.ActiveWindow).SaveFileAs();
+			ITemplateToolWindow ttw = returnActiveFileWindow(windowsManager.ActiveWindow);
+			if (ttw.SaveFileAs())
+			{
+				windowsManager.ActivateWindow((DockContent)ttw);
+			}
 		}
 
 		private void mapToolStripMenuItem_Click(object sender, EventArgs e)
@@ -575,7 +586,7 @@ namespace TemplateTool
 
 		private void menuViewXml_Click(object sender, EventArgs e)
 		{
-			DockContent dc = (dockPanelTemplate.ActiveContent ?? dockPanelTemplate.ActiveDocument) as DockContent;
+			DockContent dc = windowsManager.ActiveWindow;
 			// When the active window cannot show XML (for example the viewer itself), the first
 			// content in dock order that can is used. If there is none, dc stays the active
 			// content: tool windows return early, and unlisted types such as queries do nothing.
@@ -657,7 +668,7 @@ namespace TemplateTool
 
 		private void ViewCodeToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			DockContent dc = (dockPanelTemplate.ActiveContent ?? dockPanelTemplate.ActiveDocument) as DockContent;
+			DockContent dc = windowsManager.ActiveWindow;
 			if (dc != null && ((ITemplateToolWindow)dc).WindowType == dockedFormType.FormDesign)
 			{
 				DockedViewer viewer = (DockedViewer) windowsManager.OpenWindow(dockedFormType.Viewer);
@@ -677,7 +688,7 @@ namespace TemplateTool
 
 		private void compileRunToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			DockContent dc = (dockPanelTemplate.ActiveContent ?? dockPanelTemplate.ActiveDocument) as DockContent;
+			DockContent dc = windowsManager.ActiveWindow;
 			if (dc != null)
 			{
 				// Reset first, then decided by the first EhrGate window in dock order. The flag
@@ -925,7 +936,7 @@ namespace TemplateTool
 
 		private void compileAndSaveFormToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			DockContent dc = (dockPanelTemplate.ActiveContent ?? dockPanelTemplate.ActiveDocument) as DockContent;
+			DockContent dc = windowsManager.ActiveWindow;
 			if (dc != null)
 			{
 				if (((ITemplateToolWindow)dc).WindowType == dockedFormType.FormDesign)
@@ -976,7 +987,7 @@ namespace TemplateTool
 
 		private void reloadToolStripButton_Click(object sender, EventArgs e)
 		{
-			DockContent dc = (dockPanelTemplate.ActiveContent ?? dockPanelTemplate.ActiveDocument) as DockContent;
+			DockContent dc = windowsManager.ActiveWindow;
 
 			if (dc != null && ((ITemplateToolWindow)dc).WindowType == dockedFormType.TemplateDisplay)
 			{
@@ -998,7 +1009,7 @@ namespace TemplateTool
 		/// <param name="viewType">type of View Opting to render as (table or tree</param>
 		private void ViewAsHTML(ViewType viewType)
 		{
-			DockContent dc = (dockPanelTemplate.ActiveContent ?? dockPanelTemplate.ActiveDocument) as DockContent;
+			DockContent dc = windowsManager.ActiveWindow;
 			// Same fallback as menuViewXml: if the active content is not a template display, the
 			// first template display in dock order is used instead.
 			if (dockPanelTemplate.Contents.Count > 0 && !ViewableAsHTML(dc))

@@ -85,19 +85,66 @@ namespace TemplateTool
         }
         
         /// <summary>
-        /// Under Mono the dock panel tracks no focus and its ActiveContent stays null; the active
-        /// document stands in for it there.
+        /// Under Mono the dock panel tracks no focus and its ActiveContent stays null; the tool
+        /// window last clicked into, else the active document, stands in for it there.
         /// </summary>
         public WeifenLuo.WinFormsUI.Docking.DockContent ActiveWindow
         {
-            get { return (WeifenLuo.WinFormsUI.Docking.DockContent)(dockPanelTemplateTool.ActiveContent ?? dockPanelTemplateTool.ActiveDocument); }   
+            get { return (WeifenLuo.WinFormsUI.Docking.DockContent)(dockPanelTemplateTool.ActiveContent ?? activeToolWindow ?? dockPanelTemplateTool.ActiveDocument); }   
         }
+
+        private DockContent activeToolWindow;
+        private DockContent focusedWindow;
+
+        /// <summary>
+        /// Raised, with the dock panel as sender, when ActiveWindow changes where the dock panel
+        /// raises no ActiveContentChanged: under Mono, and for a window opened or saved.
+        /// </summary>
+        public event EventHandler ActiveWindowChanged;
      
         public WindowsManager(WeifenLuo.WinFormsUI.Docking.DockPanel docPanel, ToolStrip toolBar, MenuStrip mainMenu)
         {
             dockPanelTemplateTool = docPanel;
             parentToolBar = toolBar;
             parentMenu = mainMenu;
+            // A document brought forward is the active window again
+            dockPanelTemplateTool.ActiveDocumentChanged += delegate { activeToolWindow = null; };
+            Application.Idle += new EventHandler(Application_Idle);
+            dockPanelTemplateTool.Disposed += delegate { Application.Idle -= new EventHandler(Application_Idle); };
+        }
+
+        /// <summary>
+        /// Under Mono the dock panel tracks no focus: the window the focus has moved into, as a
+        /// click into it moves it, becomes the active window; a tool window closed or hidden stops
+        /// being it.
+        /// </summary>
+        private void Application_Idle(object sender, EventArgs e)
+        {
+            foreach (DockContent dCont in dockPanelTemplateTool.Contents)
+            {
+                if (dCont != focusedWindow && dCont.ContainsFocus)
+                {
+                    focusedWindow = dCont;
+                    ActivateWindow(dCont);
+                    return;
+                }
+            }
+            if (activeToolWindow != null && !activeToolWindow.Visible)
+            {
+                activeToolWindow = null;
+                ActiveWindowChanged?.Invoke(dockPanelTemplateTool, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// Brings a window forward as the active one (a document opened or saved, a window clicked
+        /// into) and tells the main window, whose menus follow it.
+        /// </summary>
+        public void ActivateWindow(DockContent window)
+        {
+            activeToolWindow = window.DockState == DockState.Document ? null : window;
+            window.Activate();
+            ActiveWindowChanged?.Invoke(dockPanelTemplateTool, EventArgs.Empty);
         }
 
         /// <summary>
@@ -219,7 +266,10 @@ namespace TemplateTool
                     if (((ITemplateToolWindow)dCont).WindowType == windowType &&
                         ((ITemplateToolWindow)dCont).IsNew && !((ITemplateToolWindow)dCont).IsDirty)
                     {
-                        ((ITemplateToolWindow)dCont).OpenFile();
+                        if (((ITemplateToolWindow)dCont).OpenFile())
+                        {
+                            ActivateWindow(dCont);
+                        }
                         return dCont;
                     }
                 }
@@ -228,6 +278,7 @@ namespace TemplateTool
                 // window created for it is closed and null is returned.
                 if (((ITemplateToolWindow)dForm).OpenFile())
                 {
+                    ActivateWindow(dForm);
                     return dForm;
                 }
                 else
@@ -286,7 +337,10 @@ namespace TemplateTool
                     // when IsNew is false; the result is the same as with &&.
                     if (((ITemplateToolWindow)dCont).WindowType == windowType && ((ITemplateToolWindow)dCont).IsNew & !((ITemplateToolWindow)dCont).IsDirty)
                     {
-                        ((ITemplateToolWindow)dCont).OpenFile(fileName);
+                        if (((ITemplateToolWindow)dCont).OpenFile(fileName))
+                        {
+                            ActivateWindow(dCont);
+                        }
                         return dCont;
                     }
                 }
@@ -294,6 +348,7 @@ namespace TemplateTool
             }
             if (((ITemplateToolWindow)dForm).OpenFile(fileName))
             {
+                ActivateWindow(dForm);
                 return dForm;
             }
             else
@@ -441,7 +496,7 @@ namespace TemplateTool
             {
                 if (((ITemplateToolWindow)dCont).FileName == FileName)
                 {
-                    dCont.Select();
+                    ActivateWindow(dCont);
                     return dCont;
                 }
             }
