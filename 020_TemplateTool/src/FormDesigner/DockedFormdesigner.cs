@@ -99,7 +99,6 @@ namespace TemplateTool.FormDesigner
 		/// </summary>
 		private void LoadTemplate(string templateId)
 		{
-			this.templateId = templateId;
 			OPERATIONAL_TEMPLATE opt;
 			using (MemoryStream stream = new MemoryStream())
 			{
@@ -110,6 +109,7 @@ namespace TemplateTool.FormDesigner
 				stream.Position = 0;
 				opt = OpenEhr.V1.Its.Xml.XmlSerializer.DeserializeOperationalTemplate(stream);
 			}
+			this.templateId = templateId;
 			dataNodes.Clear();
 			AddDataNodes(opt.definition, string.Empty, opt.definition, NameOf(opt.definition, opt.definition));
 			LayOut();
@@ -537,14 +537,23 @@ namespace TemplateTool.FormDesigner
 		/// </summary>
 		public bool OpenFile(string fileName)
 		{
-			XElement file = XElement.Load(fileName);
-			if (file.Name.LocalName == "formDesign")
+			try
 			{
-				LoadTemplate((string)file.Attribute("template"));
+				XElement file = XElement.Load(fileName);
+				if (file.Name.LocalName == "formDesign")
+				{
+					LoadTemplate((string)file.Attribute("template"));
+				}
+				else
+				{
+					LoadTemplate((string)file.Element(file.Name.Namespace + "id"));
+				}
 			}
-			else
+			catch (Exception err)
 			{
-				LoadTemplate((string)file.Element(file.Name.Namespace + "id"));
+				MessageBox.Show(string.Format(InternationalisationText.ErrorLoading, fileName, err.Message),
+					InternationalisationText.OceanTemplateDesigner, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				return false;
 			}
 			this.fileName = fileName;
 			TabText = string.Format("[{0}]", Path.GetFileName(fileName));
