@@ -167,6 +167,50 @@ namespace TemplateTool.Tests
             Assert.Equal(new[] { "Left arm", "Right arm" }, Find(reopened.tvTemplate.Nodes, "Device label").TemplateListValues.Select(v => v.ToString()));
         }
 
+        /// <summary>Drops a dragged tree node on a cell of the map's grid, carried as Mono carries it (one data format).</summary>
+        static void Drop(Mapping.dockedMap map, TreeNode node, int column, int row)
+        {
+            System.Drawing.Rectangle cell = map.DataGrid.GetCellDisplayRectangle(column, row, false);
+            var where = map.DataGrid.PointToScreen(new System.Drawing.Point(cell.X + 2, cell.Y + 2));
+            typeof(Control).GetMethod("OnDragDrop", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(map.DataGrid, new object[] { new DragEventArgs(new DataObject(node), 0, where.X, where.Y, DragDropEffects.Copy, DragDropEffects.Copy) });
+        }
+
+        [Fact]
+        public void TemplateAndInputNodesDroppedOnTheMapFillARowThatItsFileReadsBack()
+        {
+            templateDisplay display = Open("encounter_blood_pressure.oet");
+            TreeEhrNode protocol = Find(display.tvTemplate.Nodes, "protocol");
+            string input = Path.Combine(folder, "input.xml");
+            File.WriteAllText(input, "<visit><systolic/></visit>");
+            var inputWindow = (Mapping.MappingInputForm)manager.CreateWindow(dockedFormType.MapInput);
+            Assert.True(inputWindow.OpenFile(input));
+            TreeNode systolic = ((TreeView)inputWindow.Controls[0]).Nodes[0].Nodes[0];
+            string saved = Path.Combine(folder, "visit.eam");
+            using (var map = (Mapping.dockedMap)manager.CreateWindow(dockedFormType.Map))
+            {
+                map.Show();
+                Application.DoEvents();
+                Drop(map, protocol, 0, map.DataGrid.NewRowIndex);
+                Assert.Equal(protocol.EhrPath(), map.DataGrid.Rows[0].Cells[0].Value);
+                Drop(map, systolic, 5, 0);
+                File.WriteAllText(saved, map.GetXml());
+                map.Hide();
+            }
+            // the map read back shows its row above the new row
+            using (var map = (Mapping.dockedMap)manager.CreateWindow(dockedFormType.Map))
+            {
+                map.Show();
+                Assert.True(map.OpenFile(saved));
+                map.Hide();
+
+                Assert.Equal(2, map.DataGrid.Rows.Count);
+                DataGridViewRow row = map.DataGrid.Rows[0];
+                Assert.Equal("/name", row.Cells[1].Value);
+                Assert.Equal("/visit\\systolic", row.Cells[5].Value);
+            }
+        }
+
         [Fact]
         public void OpeningAFileThatIsNoTemplateReportsIt()
         {

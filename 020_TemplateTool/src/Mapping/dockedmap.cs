@@ -121,8 +121,7 @@ namespace TemplateTool.Mapping
                 // ReadXml merges into existing data, so the old rows are cleared first. On failure
                 // the old rows are already gone while the file name and flags keep their previous
                 // values.
-                this.mapping.Clear();
-                this.mapping.ReadXml(fileName);
+                ReadMap(fileName);
                 _file_name = fileName;
                 // Must come after ReadXml, because loading raises RowChanged with Add for every
                 // row and so sets the flag.
@@ -163,8 +162,7 @@ namespace TemplateTool.Mapping
                 try
                 {
 
-                    this.mapping.Clear();
-                    this.mapping.ReadXml(of.FileName);
+                    ReadMap(of.FileName);
                     _file_name = of.FileName;
                     _is_dirty = false;
                     _is_new = false;
@@ -267,18 +265,61 @@ namespace TemplateTool.Mapping
         #endregion
 
 
+        /// <summary>
+        /// The format of the dragged template node or input file node, named by its type; null
+        /// for any other payload.
+        /// </summary>
+        private static string DraggedNodeFormat(IDataObject data)
+        {
+            if (data.GetDataPresent(typeof(TreeEhrNode)))
+                return typeof(TreeEhrNode).FullName;
+            if (data.GetDataPresent(typeof(TreeXmlNode)))
+                return typeof(TreeXmlNode).FullName;
+            return null;
+        }
+
+        /// <summary>
+        /// Adds a row to the map while the grid shows no new row: under Mono a grid showing its
+        /// new row takes the first row coming into an empty table for that new row, starts another
+        /// one in the list and leaves the added row out.
+        /// </summary>
+        private void AddMappingRow(DataRow row)
+        {
+            mappingsDataGridView.AllowUserToAddRows = false;
+            this.mapping.Tables["dtMappings"].Rows.Add(row);
+            mappingsDataGridView.AllowUserToAddRows = true;
+        }
+
+        /// <summary>
+        /// Reads a map file in place of the current rows while the grid shows no new row (see
+        /// AddMappingRow).
+        /// </summary>
+        private void ReadMap(string fileName)
+        {
+            mappingsDataGridView.AllowUserToAddRows = false;
+            try
+            {
+                this.mapping.Clear();
+                this.mapping.ReadXml(fileName);
+            }
+            finally
+            {
+                mappingsDataGridView.AllowUserToAddRows = true;
+            }
+        }
+
         private void mappingsDataGridView_DragOver(object sender, DragEventArgs e)
         {
 
             Point p = this.mappingsDataGridView.PointToClient(new Point(e.X, e.Y));
             int c = mappingsDataGridView.HitTest(p.X, p.Y).ColumnIndex;
 
-            String[] formats = e.Data.GetFormats();
-            // Only the second reported data format is checked. Payloads with fewer than two
-            // formats are refused.
-            if (formats.Length > 1)
+            String format = DraggedNodeFormat(e.Data);
+            // Only a dragged template node or input file node is taken, by its type, however many
+            // data formats the payload reports.
+            if (format != null)
             {
-                switch (formats[1].ToLowerInvariant ())
+                switch (format.ToLowerInvariant ())
                 {
                     //dragging a tree node within a template
                     case "templatetool.treeehrnode":
@@ -325,15 +366,15 @@ namespace TemplateTool.Mapping
             //between our upper-left corner and the inherited pointer location.
             Point p = this.mappingsDataGridView.PointToClient(new Point(e.X, e.Y));
             DataGridView.HitTestInfo c = this.mappingsDataGridView.HitTest(p.X, p.Y);
-            String[] formats = e.Data.GetFormats();
-            if (formats.Length > 1)
+            String format = DraggedNodeFormat(e.Data);
+            if (format != null)
             {
 
-                switch (formats[1].ToLowerInvariant ())
+                switch (format.ToLowerInvariant ())
                 {
                     case "templatetool.treeehrnode":
 
-                        TreeEhrNode n = (TreeEhrNode)e.Data.GetData(formats[1]);
+                        TreeEhrNode n = (TreeEhrNode)e.Data.GetData(format);
                         if (n != null)
                         {
                             string  templateFile = n.TemplateFileName();
@@ -391,7 +432,7 @@ namespace TemplateTool.Mapping
                                 dr2["Attribute"] =att;
                                 dr2["DataType"] = datatype.ToString ();
                                 dr2["ClassType"] = openEhrClass.GetClassType (n.EhrTypeAsString()).ToString();
-                                this.mapping.Tables["dtMappings"].Rows.Add(dr2);
+                                AddMappingRow(dr2);
                             }
                             else
                             {
@@ -446,7 +487,7 @@ namespace TemplateTool.Mapping
                                             dr2["Attribute"] =att;
                                             dr2["DataType"] = datatype.ToString ();
                                             dr2["ClassType"] = openEhrClass.GetClassType (n.EhrTypeAsString()).ToString();
-                                            this.mapping.Tables["dtMappings"].Rows.Add(dr2);
+                                            AddMappingRow(dr2);
 
                                             break;
                                         default:
@@ -468,7 +509,7 @@ namespace TemplateTool.Mapping
                                     DataRow dr2 = this.mapping.Tables["dtMappings"].NewRow();
                                     dr2["TemplatePath"] = n.EhrPath();
                                     dr2["Attribute"] = curr_att;
-                                    this.mapping.Tables["dtMappings"].Rows.Add(dr2);
+                                    AddMappingRow(dr2);
                                 }
                             }
 
@@ -476,7 +517,7 @@ namespace TemplateTool.Mapping
                         break;
                     case "templatetool.treexmlnode":
                         //we've dragged a tree Node into any column except the first
-                        TreeXmlNode n1 = (TreeXmlNode)e.Data.GetData(formats[1]);
+                        TreeXmlNode n1 = (TreeXmlNode)e.Data.GetData(format);
                         if (n1 != null)
                         {
                             // txtInput is bound to dtMap.InputFile, so changing its text updates
