@@ -14,6 +14,7 @@ using Lanrafen.KnowledgeTools.ArchetypeBuilder;
 using TalroTor.ComposEhr.WinControls;
 using TemplateTool.FormDesigner;
 using TalroTor.EhrGateApi;
+using TalroTor.OpenEhrV1.Support.Identification;
 using TalroTor.OpenEhrV1.DataStructures.ItemStructure.Representation;
 using Xunit;
 
@@ -110,14 +111,15 @@ namespace TemplateTool.Tests
             Assert.Equal(designer.GetCode(CodeLanguage.CSharp), Designer(design).GetCode(CodeLanguage.CSharp));
         }
     
-        [Fact]
-        public void RunFormSavedWithTheEhrSessionLoggedInCommitsACompositionThatTheSessionsQueryFinds()
+        const string TemplateId = "0f6d3c52-8b7e-4a41-9c2d-5e1a7b3f9d20";
+
+        /// <summary>The EHR session window logged in to a new subject's EHR.</summary>
+        static DockedEhrGateSession LogIn()
         {
-            const string templateId = "0f6d3c52-8b7e-4a41-9c2d-5e1a7b3f9d20";
             // the EHR gate's operational templates are files named by template id
-            using (XmlWriter writer = XmlWriter.Create(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "opt", templateId + ".opt")))
+            using (XmlWriter writer = XmlWriter.Create(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "opt", TemplateId + ".opt")))
             {
-                OperationalTemplateBuilder.BuildXml(Repository(), new TEMPLATE_ID { value = templateId }, writer);
+                OperationalTemplateBuilder.BuildXml(Repository(), new TEMPLATE_ID { value = TemplateId }, writer);
             }
             openEHRTerminologySupport.openEhrTerminology.TerminologyDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Terminology");
             var login = new EhrGateConfiguration { UserName = "clinician", Password = "secret", SubjectId = Guid.NewGuid().ToString() };
@@ -132,22 +134,65 @@ namespace TemplateTool.Tests
             for (DateTime end = DateTime.Now.AddSeconds(30); !session.LoggedIn && DateTime.Now < end; )
                 Application.DoEvents();
             Assert.True(session.LoggedIn);
-
             new TemplateToolSettings().UseEhrGate = true;
-            DockedFormdesigner designer = Designer(Path.Combine(RepositoryFolder, "encounter_blood_pressure.oet"));
+            return session;
+        }
+
+        /// <summary>The form the designer runs, bound to the EHR session.</summary>
+        static Form RunForm(DockedFormdesigner designer)
+        {
             designer.Run();
-            Form form = designer.OwnedForms.Single();
-            var systolic = form.Controls.OfType<DV_Quantity>().First(c => c.ElementName == "Systolic pressure");
-            systolic.ElementValue = "120";
+            return designer.OwnedForms.Last();
+        }
+
+        static DV_Quantity Systolic(Form form)
+        {
+            return form.Controls.OfType<DV_Quantity>().First(c => c.ElementName == "Systolic pressure");
+        }
+
+        static void SaveSystolic(DockedFormdesigner designer, string value)
+        {
+            Form form = RunForm(designer);
+            Systolic(form).ElementValue = value;
             form.Controls.OfType<Button>().Single().PerformClick();
+        }
+
+        [Fact]
+        public void RunFormSavedWithTheEhrSessionLoggedInCommitsACompositionOfTheUserThatTheSessionsQueryFinds()
+        {
+            DockedEhrGateSession session = LogIn();
+            DockedFormdesigner designer = Designer(Path.Combine(RepositoryFolder, "encounter_blood_pressure.oet"));
+            DateTime saved = DateTime.Now;
+            SaveSystolic(designer, "120");
 
             DataTable compositions = EhrDataTable.GetEhrData(new EhrGate(EhrGateConfigurationPresenter.SessionTicket));
-            Assert.Equal(templateId, compositions.Rows.Cast<DataRow>().Single()["Template"]);
+            Assert.Equal(TemplateId, compositions.Rows.Cast<DataRow>().Single()["Template"]);
+            Assert.Equal("clinician", compositions.Rows[0]["Author"]);
+            Assert.InRange(DateTime.Parse(compositions.Rows[0]["Date"].ToString()), saved.AddSeconds(-1), DateTime.Now);
             Assert.Equal(session.CurrentVersionOwnerId.Value, compositions.Rows[0]["UID"].ToString().Split(':')[0]);
             var reading = (Element)new EhrGate(EhrGateConfigurationPresenter.SessionTicket).GetComposition(compositions.Rows[0]["UID"].ToString())
                 .ItemAtPath("/content[openEHR-EHR-OBSERVATION.blood_pressure.v1]/data[at0001]/events[at0002]/data[at0003]/items[at0004]");
             Assert.Equal("120 mm[Hg]", reading.Value.ToString());
             session.Presenter.LogOut();
+        }
+
+        [Fact]
+        public void RunFormShowsTheCompositionOfItsTemplateSelectedInTheSessionWindow()
+        {
+            DockedEhrGateSession session = LogIn();
+            DockedFormdesigner designer = Designer(Path.Combine(RepositoryFolder, "encounter_blood_pressure.oet"));
+            SaveSystolic(designer, "120");
+            HierObjectId first = session.CurrentVersionOwnerId;
+            SaveSystolic(designer, "135");
+            HierObjectId second = session.CurrentVersionOwnerId;
+
+            Form form = RunForm(designer);
+            session.CurrentVersionOwnerId = first;
+            Assert.Equal("120", Systolic(form).ElementValue);
+            session.CurrentVersionOwnerId = second;
+            Assert.Equal("135", Systolic(form).ElementValue);
+            session.Presenter.LogOut();
+            Assert.True(form.IsDisposed);
         }
     }
 }

@@ -14,6 +14,8 @@ using TalroTor.EhrGateApi;
 using OpenEhrFactory = TalroTor.OpenEhrV1.OpenEhrFactory;
 using TalroTor.OpenEhrV1.Common.Generic;
 using TalroTor.OpenEhrV1.Composition;
+using TalroTor.OpenEhrV1.DataTypes.Quantity.DateTime;
+using TalroTor.OpenEhrV1.Support.Identification;
 using TalroTor.OpenEhrV1.Terminology;
 using WeifenLuo.WinFormsUI.Docking;
 
@@ -412,7 +414,10 @@ namespace TemplateTool.FormDesigner
 
 		/// <summary>
 		/// Binds the run form to a new composition of the template in the EHR session's current EHR
-		/// and gives it a Save button that commits the composition and selects it in the session window.
+		/// and gives it a Save button that commits the composition, composed by the logged-in user at
+		/// the time it is saved, and selects it in the session window. A composition of the template
+		/// selected in the session window is shown while the form is open; the form closes with the
+		/// session.
 		/// </summary>
 		private void ConnectToEhrGate(Form form)
 		{
@@ -422,10 +427,27 @@ namespace TemplateTool.FormDesigner
 			EhrBindingSource bindingSource = (EhrBindingSource)form.GetType().GetField("ehrBindingSource").GetValue(form);
 			bindingSource.DataSource = ehrGate.ContextCompositions;
 			bindingSource.MoveLast();
+			CompositionChangedEventHandler showComposition = delegate(HierObjectId ownerId)
+			{
+				if (ownerId != null && EhrGateConfigurationPresenter.CurrentTemplateId() == templateId && ehrGate.ContextCompositions.Contains(ownerId))
+				{
+					bindingSource.Position = ehrGate.ContextCompositions.Find(ownerId);
+				}
+			};
+			SessionClosedEventHandler closeForm = delegate { form.Close(); };
+			EhrGateConfigurationPresenter.CompositionChanged += showComposition;
+			EhrGateConfigurationPresenter.SessionClosed += closeForm;
+			form.FormClosed += delegate
+			{
+				EhrGateConfigurationPresenter.CompositionChanged -= showComposition;
+				EhrGateConfigurationPresenter.SessionClosed -= closeForm;
+			};
 			Button save = new Button { Text = string.Format(InternationalisationText.Save, string.Empty).Trim(), Dock = DockStyle.Bottom };
 			save.Click += delegate
 			{
 				form.ValidateChildren();
+				composition.SetComposition(composition.Name.Value, EhrGateConfigurationPresenter.CurrentUserName);
+				composition.SetContext(new DvDateTime(DateTime.Now));
 				ehrGate.CommitContribution(new PartySelf(), FormClassName, OpenEhrFactory.Instance.DvCodedText(AuditChangeType.Creation));
 				EhrGateConfigurationPresenter.GotoNewComposition(composition.Version.OwnerId);
 				form.Close();

@@ -99,7 +99,9 @@ namespace Composer.XML
 				if (composition.Context != null)
 				{
 					a_writer.WriteStartElement("context", Namespace);
-					WriteDataValue(a_writer, "start_time", composition.Context.StartTime);
+					// a start time not yet set is left out
+					if (composition.Context.StartTime.Value != null)
+						WriteDataValue(a_writer, "start_time", composition.Context.StartTime);
 					WriteCodedText(a_writer, "setting", composition.Context.Setting);
 					a_writer.WriteEndElement();
 				}

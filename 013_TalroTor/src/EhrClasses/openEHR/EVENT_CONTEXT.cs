@@ -7,12 +7,12 @@ namespace EhrClasses.openEHR
 {
 	/// <summary>
 	/// The context of a clinical session: its times, setting, place and health care facility,
-	/// participations and other context structure. The setting is mandatory in openEHR, so a
-	/// context starts with an empty one to be set.
+	/// participations and other context structure. The start time and setting are mandatory in
+	/// openEHR, so a context starts with empty ones to be set.
 	/// </summary>
 	public class EVENT_CONTEXT : PathedObject
 	{
-		public DV_DATE_TIME StartTime { get; set; }
+		public DV_DATE_TIME StartTime { get; set; } = new DV_DATE_TIME();
 		public DV_DATE_TIME EndTime { get; set; }
 		public DV_CODED_TEXT Setting { get; set; } = new DV_CODED_TEXT();
 		public string Location { get; set; }
