@@ -178,6 +178,35 @@ namespace TemplateTool.Tests
             }
         }
 
+        [Fact]
+        public void QueryResultsExportedAsCsvGiveAHeaderAndALinePerRow()
+        {
+            DataTable table = new DataTable();
+            table.Columns.Add("Composition");
+            table.Columns.Add("Comment");
+            table.Rows.Add("Encounter", "left arm, \"sitting\"");
+            table.Rows.Add("Encounter", "right arm");
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            using (DockedQueryResults results = new DockedQueryResults())
+            using (Timer accept = new Timer { Interval = 200 })
+            {
+                typeof(DockedQueryResults).GetMethod("DisplayResults", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(results, new object[] { table });
+                // the file name typed into the save dialog, then its Save button
+                accept.Tick += delegate
+                {
+                    Form dialog = Application.OpenForms.Cast<Form>().SingleOrDefault(f => f.Text == "Export as CSV");
+                    if (dialog == null) return;
+                    accept.Stop();
+                    All(dialog).OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                    dialog.AcceptButton.PerformClick();
+                };
+                accept.Start();
+                All(results).OfType<DataGridView>().Single().ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "Export as CSV").PerformClick();
+            }
+            Assert.Equal(new[] { "Composition,Comment", "Encounter,\"left arm, \"\"sitting\"\"\"", "Encounter,right arm" }, File.ReadAllLines(file + ".csv"));
+            File.Delete(file + ".csv");
+        }
+
         static IEnumerable<Control> All(Control control)
         {
             foreach (Control child in control.Controls)

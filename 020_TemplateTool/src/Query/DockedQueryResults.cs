@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
 
@@ -161,9 +163,42 @@ namespace TemplateTool.Query
             dt.WriteXml(saveFileDialog1.FileName, XmlWriteMode.WriteSchema, false);
         }
 
+        /// <summary>
+        /// A line of column names, then a line per row; a value holding a comma, a quote or a line
+        /// break is quoted, its quotes doubled.
+        /// </summary>
         private void exportAsCSVToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            saveFileDialog1.DefaultExt = ".csv";
+            saveFileDialog1.Title = "Export as CSV";
+            if (saveFileDialog1.ShowDialog() != DialogResult.OK)
+                return;
 
+            using (StreamWriter writer = new StreamWriter(saveFileDialog1.FileName))
+            {
+                List<string> names = new List<string>();
+                foreach (DataColumn dc in result.Columns)
+                {
+                    names.Add(CsvValue(dc.ColumnName));
+                }
+                writer.WriteLine(string.Join(",", names.ToArray()));
+                foreach (DataRow dr in result.Rows)
+                {
+                    List<string> values = new List<string>();
+                    foreach (object value in dr.ItemArray)
+                    {
+                        values.Add(CsvValue(value.ToString()));
+                    }
+                    writer.WriteLine(string.Join(",", values.ToArray()));
+                }
+            }
+        }
+
+        private static string CsvValue(string value)
+        {
+            if (value.IndexOfAny(new char[] { ',', '"', '\r', '\n' }) < 0)
+                return value;
+            return "\"" + value.Replace("\"", "\"\"") + "\"";
         }
     }
 }
