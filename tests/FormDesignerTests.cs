@@ -35,7 +35,7 @@ namespace TemplateTool.Tests
 
         static DockedFormdesigner Designer(string file, bool paged = false)
         {
-            var designer = new DockedFormdesigner(paged) { WindowsManager = new WindowsManager(null, null, null) { Repository = Repository() } };
+            var designer = new DockedFormdesigner(paged) { WindowsManager = new WindowsManager(new WeifenLuo.WinFormsUI.Docking.DockPanel(), null, null) { Repository = Repository() } };
             Assert.True(designer.OpenFile(file));
             return designer;
         }
