@@ -191,6 +191,8 @@ namespace TemplateTool.Tests
             using (Timer accept = new Timer { Interval = 200 })
             {
                 typeof(DockedQueryResults).GetMethod("DisplayResults", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(results, new object[] { table });
+                // the dialog opens in a folder that is there (Mono's opens in the last one used)
+                ((FileDialog)typeof(DockedQueryResults).GetField("saveFileDialog1", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(results)).InitialDirectory = Path.GetTempPath();
                 // the file name typed into the save dialog, then its Save button
                 accept.Tick += delegate
                 {
