@@ -215,7 +215,7 @@ namespace TemplateTool.Tests
             rows = Rows(Find(display.tvTemplate.Nodes, "Systolic pressure"));
             Assert.DoesNotContain(rows, row => row.Label == "Numeric range");
             var units = (ListValueItem[])rows.Single(row => row.Label == "Units").Value;
-            Assert.Equal("0..<300", ((NumberConstraint<double>)units[0].Value).TemplateRange.ToString());
+            Assert.Equal("0..<300", ((NumberConstraint<double>)Assert.Single(units).Value).TemplateRange.ToString());
         }
 
         /// <summary>Drops a dragged tree node on a cell of the map's grid, carried as Mono carries it (one data format).</summary>
@@ -263,6 +263,19 @@ namespace TemplateTool.Tests
         }
 
         [Fact]
+        public void ARuleOnAPathTheArchetypeLacksIsReportedWithItsPathAndTheRulesAfterItStillApply()
+        {
+            string template = File.ReadAllText(Path.Combine(folder, "encounter_blood_pressure.oet"));
+            File.WriteAllText(Path.Combine(folder, "missing.oet"), template.Replace("<Rule path=\"/data[at0001]/events[at0002]\" min=\"1\" max=\"3\" />",
+                "<Rule path=\"/data[at0001]/events[at0002]/data[at0003]/items[at0999]\" max=\"0\" />"));
+            templateDisplay display = NewWindow();
+            Assert.True(((DockedTemplateDisplay)display.Parent).OpenFile(Path.Combine(folder, "missing.oet")));
+
+            Assert.StartsWith("Unable to find the path /data[at0001]/events[at0002]/data[at0003]/items[at0999] under Clinic blood pressure (openEHR-EHR-OBSERVATION.blood_pressure.v1)", errors);
+            Assert.NotNull(Find(display.tvTemplate.Nodes, "Systolic pressure"));
+        }
+
+        [Fact]
         public void OpeningAFileThatIsNoTemplateReportsIt()
         {
             var parser = new TemplateParser();
@@ -300,6 +313,28 @@ namespace TemplateTool.Tests
 
             Assert.Equal("", errors);
             Assert.True(Menu("asTMSToolStripMenuItem").Enabled);
+        }
+
+        [Fact]
+        public void AfterATabSwitchThePropertiesWindowShowsAndEditsTheShownTemplatesSelectedNode()
+        {
+            Show();
+            File.Copy(Path.Combine(folder, "encounter_blood_pressure.oet"), Path.Combine(folder, "second.oet"));
+            var first = (DockedTemplateDisplay)manager.OpenWindow(dockedFormType.TemplateDisplay, Path.Combine(folder, "encounter_blood_pressure.oet"));
+            var second = (DockedTemplateDisplay)manager.OpenWindow(dockedFormType.TemplateDisplay, Path.Combine(folder, "second.oet"));
+            second.TemplateDisplay.tvTemplate.SelectedNode = Find(second.TemplateDisplay.tvTemplate.Nodes, "Device label");
+            first.DockHandler.Pane.ActiveContent = first;
+            first.TemplateDisplay.tvTemplate.SelectedNode = Find(first.TemplateDisplay.tvTemplate.Nodes, "Cuff count");
+            Application.DoEvents();
+
+            // as a click on its tab does
+            second.DockHandler.Pane.ActiveContent = second;
+            Application.DoEvents();
+            var properties = (dockedTemplateNodeProperties)manager.FindWindow(dockedFormType.Properties).Single();
+            object shown = properties.PropertyGrid.SelectedObject;
+            TypeDescriptor.GetProperties(shown)["ItemName"].SetValue(shown, "Cuff label");
+            Assert.NotNull(Find(second.TemplateDisplay.tvTemplate.Nodes, "Cuff label"));
+            Assert.NotNull(Find(first.TemplateDisplay.tvTemplate.Nodes, "Cuff count"));
         }
 
         [Fact]

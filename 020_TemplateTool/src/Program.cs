@@ -42,6 +42,15 @@ namespace TemplateTool
 
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(false);
+			// As on Windows, an exception a window's handler leaves uncaught is shown and the
+			// program goes on (Mono would end Application.Run); Quit ends it.
+			Application.ThreadException += delegate(object sender, ThreadExceptionEventArgs e)
+			{
+				if (new ThreadExceptionDialog(e.Exception).ShowDialog() == DialogResult.Abort)
+				{
+					Application.Exit();
+				}
+			};
 			templateDesigner = new TemplateDesigner();
 			Application.Run(templateDesigner);
 		}

@@ -188,11 +188,11 @@ namespace TemplateTool
         {
             // Does nothing while the same window stays active, so the save button and property
             // panel are refreshed only when the active content changes.
-            if (templateToolWindow != ((DockPanel)sender).ActiveContent)
+            if (templateToolWindow != ActiveWindow)
             {
                 // Every docked content is cast to ITemplateToolWindow, so each window added to
                 // this panel has to implement that interface.
-                templateToolWindow = (ITemplateToolWindow)((WeifenLuo.WinFormsUI.Docking.DockPanel)sender).ActiveContent;
+                templateToolWindow = (ITemplateToolWindow)ActiveWindow;
                 if (templateToolWindow != null)
                 {
                     if (templateToolWindow.IsDirty)

@@ -78,8 +78,8 @@ namespace TemplateTool
 					case CONSTRAINT.ConstraintType.DURATION:
 						names.Add("ValueUnits");
 						break;
+					// NumericRange builds a range for a count, not for a proportion
 					case CONSTRAINT.ConstraintType.COUNT:
-					case CONSTRAINT.ConstraintType.PROPORTION:
 						names.Add("NumericRange");
 						break;
 					case CONSTRAINT.ConstraintType.PARSABLE:
