@@ -228,27 +228,29 @@ namespace TemplateTool.Tests
         }
 
         [Fact]
-        public void TemplateAndInputNodesDroppedOnTheMapFillARowThatItsFileReadsBack()
+        public void TemplateAndInputNodesDroppedOnTheMapFillARowThatTheMapSavesAndReadsBackWithItsFiles()
         {
             templateDisplay display = Open("encounter_blood_pressure.oet");
             TreeEhrNode protocol = Find(display.tvTemplate.Nodes, "protocol");
             string input = Path.Combine(folder, "input.xml");
-            File.WriteAllText(input, "<visit><systolic/></visit>");
+            File.WriteAllText(input, "<visit><systolic>120</systolic></visit>");
             var inputWindow = (Mapping.MappingInputForm)manager.CreateWindow(dockedFormType.MapInput);
             Assert.True(inputWindow.OpenFile(input));
             TreeNode systolic = ((TreeView)inputWindow.Controls[0]).Nodes[0].Nodes[0];
             string saved = Path.Combine(folder, "visit.eam");
+            File.WriteAllText(saved, "<mapping />");
             using (var map = (Mapping.dockedMap)manager.CreateWindow(dockedFormType.Map))
             {
                 map.Show();
+                Assert.True(map.OpenFile(saved));
                 Application.DoEvents();
                 Drop(map, protocol, 0, map.DataGrid.NewRowIndex);
                 Assert.Equal(protocol.EhrPath(), map.DataGrid.Rows[0].Cells[0].Value);
-                Drop(map, systolic, 5, 0);
-                File.WriteAllText(saved, map.GetXml());
+                Drop(map, systolic, 3, 0);
+                Assert.True(map.SaveFile());
                 map.Hide();
             }
-            // the map read back shows its row above the new row
+            // the map read back shows its row above the new row, its template and its input
             using (var map = (Mapping.dockedMap)manager.CreateWindow(dockedFormType.Map))
             {
                 map.Show();
@@ -258,7 +260,9 @@ namespace TemplateTool.Tests
                 Assert.Equal(2, map.DataGrid.Rows.Count);
                 DataGridViewRow row = map.DataGrid.Rows[0];
                 Assert.Equal("/name", row.Cells[1].Value);
-                Assert.Equal("/visit\\systolic", row.Cells[5].Value);
+                Assert.Equal(new object[] { "/visit/systolic", "Xpath" }, new[] { row.Cells[3].Value, row.Cells[4].Value });
+                Assert.Equal(display.FileName, map.Controls.Find("txtTemplate", true)[0].Text);
+                Assert.Equal(input, map.Controls.Find("txtInput", true)[0].Text);
             }
         }
 

@@ -18,6 +18,8 @@ namespace TemplateTool.Mapping
 		public MappingInputForm()
 		{
 			tvInput.Dock = System.Windows.Forms.DockStyle.Fill;
+			// a dropped node's full path is its XPath
+			tvInput.PathSeparator = "/";
 			tvInput.ItemDrag += delegate(object sender, System.Windows.Forms.ItemDragEventArgs e)
 			{
 				if (BeginDrag != null)
@@ -90,7 +92,7 @@ namespace TemplateTool.Mapping
 		}
 
 		/// <summary>
-		/// Shows the elements of the input file as a tree, whose nodes are dragged onto a map.
+		/// Shows the elements and attributes of the input file as a tree, whose nodes are dragged onto a map.
 		/// </summary>
 		public bool OpenFile(string fileName)
 		{
@@ -104,10 +106,19 @@ namespace TemplateTool.Mapping
 			return true;
 		}
 
+		/// <summary>
+		/// A node holding a value (an element's text, an attribute) reads "name = value": a drop
+		/// onto the map's Input column keeps its path up to the " =".
+		/// </summary>
 		private static void AddElement(System.Windows.Forms.TreeNodeCollection nodes, System.Xml.XmlElement element, string fileName)
 		{
-			TreeXmlNode node = new TreeXmlNode(element.LocalName, fileName);
+			bool holdsValue = element.SelectSingleNode("*") == null && element.InnerText.Length > 0;
+			TreeXmlNode node = new TreeXmlNode(holdsValue ? string.Format("{0} = {1}", element.LocalName, element.InnerText) : element.LocalName, fileName);
 			nodes.Add(node);
+			foreach (System.Xml.XmlAttribute attribute in element.Attributes)
+			{
+				node.Nodes.Add(new TreeXmlNode(string.Format("@{0} = {1}", attribute.LocalName, attribute.Value), fileName));
+			}
 			foreach (System.Xml.XmlNode child in element.ChildNodes)
 			{
 				System.Xml.XmlElement childElement = child as System.Xml.XmlElement;

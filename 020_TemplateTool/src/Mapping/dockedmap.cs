@@ -22,6 +22,10 @@ namespace TemplateTool.Mapping
             // Only dtMappings is watched, so edits to dtMap (the template and input file boxes)
             // never mark the window dirty.
             this.mapping.dtMappings.RowChanged += new DataRowChangeEventHandler(MappingsRowChanged);
+            // the map's one dtMap row, which the template and input file boxes are bound to
+            this.mapping.dtMap.Rows.Add(this.mapping.dtMap.NewRow());
+            // a click into the grid makes the map the active window (under Mono it may move no focus)
+            mappingsDataGridView.MouseDown += delegate { windowsManager.ActivateWindow(this); };
         }
 
         #endregion
@@ -301,6 +305,10 @@ namespace TemplateTool.Mapping
             {
                 this.mapping.Clear();
                 this.mapping.ReadXml(fileName);
+                if (this.mapping.dtMap.Rows.Count == 0)
+                {
+                    this.mapping.dtMap.Rows.Add(this.mapping.dtMap.NewRow());
+                }
             }
             finally
             {
