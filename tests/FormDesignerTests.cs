@@ -194,5 +194,33 @@ namespace TemplateTool.Tests
             session.Presenter.LogOut();
             Assert.True(form.IsDisposed);
         }
+
+        [Fact]
+        public void StoredCompositionEditedInTheRunFormIsSavedAsItsNextVersionCommittedByTheUser()
+        {
+            DockedEhrGateSession session = LogIn();
+            DockedFormdesigner designer = Designer(Path.Combine(RepositoryFolder, "encounter_blood_pressure.oet"));
+            SaveSystolic(designer, "120");
+            HierObjectId first = session.CurrentVersionOwnerId;
+            SaveSystolic(designer, "150");
+
+            Form form = RunForm(designer);
+            session.CurrentVersionOwnerId = first;
+            Systolic(form).ElementValue = "125";
+            form.Controls.OfType<Button>().Single().PerformClick();
+
+            var gate = new EhrGate(EhrGateConfigurationPresenter.SessionTicket);
+            gate.CreateQuery("versions");
+            gate.SetQueryStatement("versions", "SELECT v/uid/value, v/commit_audit/change_type/value, v/commit_audit/committer/name, " +
+                "o/data[at0001]/events[at0002]/data[at0003]/items[at0004]/value/magnitude FROM EHR e[ehr_id/value='" + gate.CurrentEhr + "'] " +
+                "CONTAINS VERSION v CONTAINS COMPOSITION c CONTAINS OBSERVATION o[openEHR-EHR-OBSERVATION.blood_pressure.v1]");
+            IResultSet versions = gate.ExecuteAndRetrieveQuery("versions");
+            Assert.Equal(2, versions.TotalResults);
+            Assert.Equal(first.Value + "::ehrserver.local::2", versions[0][0]);
+            Assert.Equal("modification", versions[0][1]);
+            Assert.Equal(125.0, versions[0][3]);
+            Assert.Equal(new object[] { "clinician", "clinician" }, new[] { versions[0][2], versions[1][2] });
+            session.Presenter.LogOut();
+        }
     }
 }

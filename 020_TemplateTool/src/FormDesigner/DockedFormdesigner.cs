@@ -7,6 +7,7 @@ using Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate;
 using OpenEhr.V1.Its.Xml.AM;
 using System.CodeDom.Compiler;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using TemplateTool.Properties;
 using TalroTor.ComposEhr.WinControls;
@@ -415,15 +416,17 @@ namespace TemplateTool.FormDesigner
 		/// <summary>
 		/// Binds the run form to a new composition of the template in the EHR session's current EHR
 		/// and gives it a Save button that commits the composition, composed by the logged-in user at
-		/// the time it is saved, and selects it in the session window. A composition of the template
-		/// selected in the session window is shown while the form is open; the form closes with the
-		/// session.
+		/// the time it is saved (its events too), and selects it in the session window. A composition of
+		/// the template selected in the session window is shown while the form is open, to be edited as
+		/// its next version, which Save then commits instead; the logged-in user commits. The form
+		/// closes with the session.
 		/// </summary>
 		private void ConnectToEhrGate(Form form)
 		{
 			EhrGate ehrGate = new EhrGate(EhrGateConfigurationPresenter.SessionTicket);
 			ehrGate.CreateContribution();
 			ICompositionBuilder composition = ehrGate.CreateComposition(templateId);
+			ICompositionBuilder edited = null;
 			EhrBindingSource bindingSource = (EhrBindingSource)form.GetType().GetField("ehrBindingSource").GetValue(form);
 			bindingSource.DataSource = ehrGate.ContextCompositions;
 			bindingSource.MoveLast();
@@ -431,6 +434,14 @@ namespace TemplateTool.FormDesigner
 			{
 				if (ownerId != null && EhrGateConfigurationPresenter.CurrentTemplateId() == templateId && ehrGate.ContextCompositions.Contains(ownerId))
 				{
+					if (!(ehrGate.ContextCompositions[ownerId.Value] is ICompositionBuilder))
+					{
+						if (edited != null)
+						{
+							ehrGate.RevertComposition(edited.Version.OwnerId);
+						}
+						edited = ehrGate.ModifyComposition(EhrGateConfigurationPresenter.CurrentVersionOwnerId().Value, EhrGateConfigurationPresenter.CurrentTemplateId());
+					}
 					bindingSource.Position = ehrGate.ContextCompositions.Find(ownerId);
 				}
 			};
@@ -446,11 +457,28 @@ namespace TemplateTool.FormDesigner
 			save.Click += delegate
 			{
 				form.ValidateChildren();
-				composition.SetComposition(composition.Name.Value, EhrGateConfigurationPresenter.CurrentUserName);
-				composition.SetContext(new DvDateTime(DateTime.Now));
-				ehrGate.CommitContribution(new PartySelf(), FormClassName, OpenEhrFactory.Instance.DvCodedText(AuditChangeType.Creation));
-				EhrGateConfigurationPresenter.GotoNewComposition(composition.Version.OwnerId);
+				if (edited == null)
+				{
+					composition.SetComposition(composition.Name.Value, EhrGateConfigurationPresenter.CurrentUserName);
+					DvDateTime saved = new DvDateTime(DateTime.Now);
+					composition.SetContext(saved);
+					foreach (DataNode node in dataNodes)
+					{
+						Match events = Regex.Match(node.Path, @"^(.*)/events\[[^\]]*\]");
+						if (events.Success && composition.PathExists(events.Value))
+						{
+							composition.SetAttribute(events.Value + "/time", saved);
+							composition.SetAttribute(events.Groups[1].Value + "/origin", saved);
+						}
+					}
+				}
+				else
+				{
+					ehrGate.RevertComposition(composition.Version.OwnerId);
+				}
+				ehrGate.CommitContribution(new PartyIdentified(EhrGateConfigurationPresenter.CurrentUserName), FormClassName, OpenEhrFactory.Instance.DvCodedText(edited == null ? AuditChangeType.Creation : AuditChangeType.Modification));
 				form.Close();
+				EhrGateConfigurationPresenter.GotoNewComposition((edited ?? composition).Version.OwnerId);
 			};
 			form.Controls.Add(save);
 			form.Height += save.Height;

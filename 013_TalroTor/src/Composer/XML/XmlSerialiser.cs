@@ -46,7 +46,10 @@ namespace Composer.XML
 				writer.WriteStartElement("commit_audit", Namespace);
 				writer.WriteElementString("system_id", Namespace, a_version.CommitAudit.SystemID);
 				writer.WriteStartElement("committer", Namespace);
-				writer.WriteAttributeString("type", XsiNamespace, "PARTY_SELF");
+				PARTY_IDENTIFIED committer = a_version.CommitAudit.Committer as PARTY_IDENTIFIED;
+				writer.WriteAttributeString("type", XsiNamespace, committer != null ? "PARTY_IDENTIFIED" : "PARTY_SELF");
+				if (committer != null)
+					writer.WriteElementString("name", Namespace, committer.Name);
 				writer.WriteEndElement();
 				writer.WriteStartElement("time_committed", Namespace);
 				writer.WriteElementString("value", Namespace, DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss"));
