@@ -43,7 +43,7 @@ namespace TemplateTool
 			Application.EnableVisualStyles();
 			Application.SetCompatibleTextRenderingDefault(false);
 			// As on Windows, an exception a window's handler leaves uncaught is shown and the
-			// program goes on (Mono would end Application.Run); Quit ends it.
+			// program goes on (Mono would end Application.Run); Abort (Quit on Windows) ends it.
 			Application.ThreadException += delegate(object sender, ThreadExceptionEventArgs e)
 			{
 				if (new ThreadExceptionDialog(e.Exception).ShowDialog() == DialogResult.Abort)
