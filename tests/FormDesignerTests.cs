@@ -196,6 +196,22 @@ namespace TemplateTool.Tests
         }
 
         [Fact]
+        public void RunFormClosedUncommittedLeavesTheSessionToTheNextRunForm()
+        {
+            DockedEhrGateSession session = LogIn();
+            DockedFormdesigner designer = Designer(Path.Combine(RepositoryFolder, "encounter_blood_pressure.oet"));
+            RunForm(designer).Close();
+            Form refused = RunForm(designer);
+            Assert.ThrowsAny<Exception>(() => refused.Controls.OfType<Button>().Single().PerformClick());
+            refused.Close();
+
+            SaveSystolic(designer, "120");
+            DataTable compositions = EhrDataTable.GetEhrData(new EhrGate(EhrGateConfigurationPresenter.SessionTicket));
+            Assert.Equal(session.CurrentVersionOwnerId.Value, compositions.Rows.Cast<DataRow>().Single()["UID"].ToString().Split(':')[0]);
+            session.Presenter.LogOut();
+        }
+
+        [Fact]
         public void StoredCompositionEditedInTheRunFormIsSavedAsItsNextVersionCommittedByTheUser()
         {
             DockedEhrGateSession session = LogIn();

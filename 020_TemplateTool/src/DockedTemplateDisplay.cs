@@ -33,6 +33,8 @@ namespace TemplateTool
             this.HideOnClose = false;
             templateDisplayMain.IsDirtyChanged += new WindowEdited(templateDisplayMain_IsDirtyChanged);
             templateDisplayMain.DisplayErrors += new ErrorsToDisplay(templateDisplayMain_DisplayErrors);
+            // a click into the tree makes the template the active window (under Mono it may move no focus)
+            templateDisplayMain.tvTemplate.MouseDown += delegate { windowsManager.ActivateWindow(this); };
         }
 
         #region properties

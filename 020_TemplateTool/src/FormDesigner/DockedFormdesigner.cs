@@ -419,7 +419,7 @@ namespace TemplateTool.FormDesigner
 		/// the time it is saved (its events too), and selects it in the session window. A composition of
 		/// the template selected in the session window is shown while the form is open, to be edited as
 		/// its next version, which Save then commits instead; the logged-in user commits. The form
-		/// closes with the session.
+		/// closes with the session; closed uncommitted, it rolls its contribution back.
 		/// </summary>
 		private void ConnectToEhrGate(Form form)
 		{
@@ -452,6 +452,11 @@ namespace TemplateTool.FormDesigner
 			{
 				EhrGateConfigurationPresenter.CompositionChanged -= showComposition;
 				EhrGateConfigurationPresenter.SessionClosed -= closeForm;
+				// a form closed without committing rolls its contribution back, unless the session is closed
+				if (EhrGate.IsValidSession(ehrGate.SessionTicket) && ehrGate.HasContribution)
+				{
+					ehrGate.RollbackContribution();
+				}
 			};
 			Button save = new Button { Text = string.Format(InternationalisationText.Save, string.Empty).Trim(), Dock = DockStyle.Bottom };
 			save.Click += delegate
