@@ -275,7 +275,7 @@ namespace TemplateTool.Tests
             templateDisplay display = NewWindow();
             Assert.True(((DockedTemplateDisplay)display.Parent).OpenFile(Path.Combine(folder, "missing.oet")));
 
-            Assert.Equal("Unable to find the path /data[at0001]/events[at0002]/data[at0003]/items[at0999] under Clinic blood pressure (openEHR-EHR-OBSERVATION.blood_pressure.v1)", errors.Trim());
+            Assert.Equal("Unable to find under Clinic blood pressure (openEHR-EHR-OBSERVATION.blood_pressure.v1) the path /data[at0001]/events[at0002]/data[at0003]/items[at0999]", errors.Trim());
             Assert.NotNull(Find(display.tvTemplate.Nodes, "Systolic pressure"));
         }
 
