@@ -196,6 +196,32 @@ namespace TemplateTool.Tests
         }
 
         [Fact]
+        public void RunFormCommitsATypedDurationThatShowsAgainWhenItsCompositionIsSelectedAndNoClusterForAnEmptiedOne()
+        {
+            DockedEhrGateSession session = LogIn();
+            DockedFormdesigner designer = Designer(Path.Combine(RepositoryFolder, "encounter_blood_pressure.oet"));
+            var stored = new System.Collections.Generic.Dictionary<string, HierObjectId>();
+            foreach (string interval in new[] { "P2Y", "" })
+            {
+                Form typed = RunForm(designer);
+                Systolic(typed).ElementValue = "120";
+                typed.Controls.OfType<DV_Duration>().Single().Text = "P1M";
+                typed.ValidateChildren();
+                typed.Controls.OfType<DV_Duration>().Single().Text = interval;
+                typed.Controls.OfType<Button>().Single().PerformClick();
+                stored[interval] = session.CurrentVersionOwnerId;
+            }
+
+            Form form = RunForm(designer);
+            session.CurrentVersionOwnerId = stored["P2Y"];
+            Assert.Equal("P2Y", form.Controls.OfType<DV_Duration>().Single().Text);
+            session.CurrentVersionOwnerId = stored[""];
+            Assert.Equal("", form.Controls.OfType<DV_Duration>().Single().Text);
+            Assert.Equal("120", Systolic(form).ElementValue);
+            session.Presenter.LogOut();
+        }
+
+        [Fact]
         public void RunFormClosedUncommittedLeavesTheSessionToTheNextRunForm()
         {
             DockedEhrGateSession session = LogIn();
@@ -236,6 +262,32 @@ namespace TemplateTool.Tests
             Assert.Equal("modification", versions[0][1]);
             Assert.Equal(125.0, versions[0][3]);
             Assert.Equal(new object[] { "clinician", "clinician" }, new[] { versions[0][2], versions[1][2] });
+            session.Presenter.LogOut();
+        }
+
+        [Fact]
+        public void RefusedSaveOfAStoredCompositionIsCorrectedAndSavedAgainInTheSameForm()
+        {
+            DockedEhrGateSession session = LogIn();
+            DockedFormdesigner designer = Designer(Path.Combine(RepositoryFolder, "encounter_blood_pressure.oet"));
+            SaveSystolic(designer, "120");
+            SaveSystolic(designer, "150");
+            HierObjectId second = session.CurrentVersionOwnerId;
+
+            Form form = RunForm(designer);
+            session.CurrentVersionOwnerId = second;
+            Systolic(form).ElementValue = "";
+            Button save = form.Controls.OfType<Button>().Single();
+            Assert.ThrowsAny<Exception>(() => save.PerformClick());
+            Assert.Equal("", Systolic(form).ElementValue);
+            Systolic(form).ElementValue = "125";
+            save.PerformClick();
+
+            Assert.True(form.IsDisposed);
+            Assert.Equal(second, session.CurrentVersionOwnerId);
+            var reading = (Element)new EhrGate(EhrGateConfigurationPresenter.SessionTicket).GetComposition(second.Value + "::ehrserver.local::2")
+                .ItemAtPath("/content[openEHR-EHR-OBSERVATION.blood_pressure.v1]/data[at0001]/events[at0002]/data[at0003]/items[at0004]");
+            Assert.Equal("125 mm[Hg]", reading.Value.ToString());
             session.Presenter.LogOut();
         }
     }

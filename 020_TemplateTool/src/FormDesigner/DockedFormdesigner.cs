@@ -477,9 +477,10 @@ namespace TemplateTool.FormDesigner
 						}
 					}
 				}
-				else
+				else if (composition.Version != null)
 				{
 					ehrGate.RevertComposition(composition.Version.OwnerId);
+					bindingSource.Position = ehrGate.ContextCompositions.Find(edited.Version.OwnerId);
 				}
 				ehrGate.CommitContribution(new PartyIdentified(EhrGateConfigurationPresenter.CurrentUserName), FormClassName, OpenEhrFactory.Instance.DvCodedText(edited == null ? AuditChangeType.Creation : AuditChangeType.Modification));
 				form.Close();

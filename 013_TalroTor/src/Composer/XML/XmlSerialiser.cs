@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Xml;
 using EhrClasses;
@@ -166,6 +167,25 @@ namespace Composer.XML
 				a_writer.WriteElementString("magnitude", Namespace, parts[0]);
 				if (a_value is DV_QUANTITY)
 					a_writer.WriteElementString("units", Namespace, parts.Length > 1 ? parts[1] : "");
+				a_writer.WriteEndElement();
+			}
+			else if (a_value is DV_DURATION)
+			{
+				a_writer.WriteStartElement(a_attribute, Namespace);
+				a_writer.WriteAttributeString("type", XsiNamespace, "DV_DURATION");
+				a_writer.WriteElementString("value", Namespace, a_value.ToString());
+				a_writer.WriteEndElement();
+			}
+			else if (a_value is DV_PROPORTION)
+			{
+				DV_PROPORTION proportion = (DV_PROPORTION)a_value;
+				a_writer.WriteStartElement(a_attribute, Namespace);
+				a_writer.WriteAttributeString("type", XsiNamespace, "DV_PROPORTION");
+				a_writer.WriteElementString("numerator", Namespace, proportion.Numerator.ToString("R", CultureInfo.InvariantCulture));
+				a_writer.WriteElementString("denominator", Namespace, proportion.Denominator.ToString("R", CultureInfo.InvariantCulture));
+				a_writer.WriteElementString("type", Namespace, ((int)proportion.Type).ToString(CultureInfo.InvariantCulture));
+				if (proportion.Precision > -1)
+					a_writer.WriteElementString("precision", Namespace, proportion.Precision.ToString(CultureInfo.InvariantCulture));
 				a_writer.WriteEndElement();
 			}
 			else

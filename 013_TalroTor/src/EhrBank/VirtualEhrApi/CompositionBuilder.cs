@@ -2905,6 +2905,12 @@ namespace TalroTor.EhrBank.VirtualEhrApi
             {
                 throw new NotDeletableItemException( "The item to be deleted must be either mandatory or optional" );
             }
+            // The holders put in use with the item and left with no item in use are patterns again.
+            for( EHR_OBJECT holder = parent; holder != null && holder.Parent != null
+                && Array.TrueForAll( holder.ContainedObjects(), o => o == null || o.Status == EHR_OBJECT.ObjectStatus.Prototype ); holder = holder.Parent )
+            {
+                holder.Status = EHR_OBJECT.ObjectStatus.Prototype;
+            }
 
             OnCompositionChanged();
         }

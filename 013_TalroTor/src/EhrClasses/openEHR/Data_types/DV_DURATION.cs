@@ -49,6 +49,11 @@ namespace EhrClasses.openEHR.Data_types
 			OnValueChanged();
 		}
 
+		public override bool isNull()
+		{
+			return !HasValue;
+		}
+
 		public override string ToString()
 		{
 			return _isoDuration;

@@ -14,6 +14,7 @@ namespace EhrClasses.openEHR.Data_types
 		private double _denominator = 1;
 		private ProportionKind _type = ProportionKind.RATIO;
 		private int _precision = -1;
+		private bool _hasValue;
 
 		public DV_PROPORTION() : this(new CONSTRAINT_PROPORTION())
 		{
@@ -58,7 +59,14 @@ namespace EhrClasses.openEHR.Data_types
 			}
 			_numerator = numerator;
 			_denominator = denominator;
+			_hasValue = true;
 			OnValueChanged();
+		}
+
+		/// <summary>Whether no proportion has been given.</summary>
+		public override bool isNull()
+		{
+			return !_hasValue;
 		}
 	}
 }
