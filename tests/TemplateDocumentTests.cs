@@ -192,6 +192,59 @@ namespace TemplateTool.Tests
             Assert.Equal(new[] { "1", "1" }, new[] { content.min, content.max });
         }
 
+        [Fact]
+        public void ARenamedEventKeepsItsNameAndIsSavedAndReadBackUnderIt()
+        {
+            templateDisplay display = Open("encounter_blood_pressure.oet");
+            TreeEhrNode anyEvent = Find(display.tvTemplate.Nodes, "any event");
+            Edit(anyEvent, "ItemName", "Reading");
+            Assert.Equal("Reading", anyEvent.Text);
+            Assert.True(display.SaveFile());
+
+            Assert.NotNull(Find(Open("encounter_blood_pressure.oet").tvTemplate.Nodes, "Reading"));
+        }
+
+        /// <summary>The drop-down of the properties window's grid, in which an edit is made.</summary>
+        class DropDown : IServiceProvider, System.Windows.Forms.Design.IWindowsFormsEditorService
+        {
+            readonly Action<Control> edit;
+            public DropDown(Action<Control> edit) { this.edit = edit; }
+            public object GetService(Type serviceType) { return this; }
+            public void DropDownControl(Control control) { edit(control); }
+            public void CloseDropDown() { }
+            public DialogResult ShowDialog(Form dialog) { return DialogResult.None; }
+        }
+
+        /// <summary>Unticks values in the drop-down list editor of a node's list row, as clicks on them do; the values left ticked.</summary>
+        static string[] Untick(TreeEhrNode node, string property, params string[] values)
+        {
+            var properties = new dockedTemplateNodeProperties();
+            properties.DisplayObjectProperties(node);
+            object shown = properties.PropertyGrid.SelectedObject;
+            PropertyDescriptor row = TypeDescriptor.GetProperties(shown)[property];
+            string[] ticked = null;
+            object edited = ((System.Drawing.Design.UITypeEditor)row.GetEditor(typeof(System.Drawing.Design.UITypeEditor))).EditValue(null, new DropDown(control =>
+            {
+                var list = (CheckedListBox)control.Controls.Find("chkListValues", true).Single();
+                foreach (string value in values)
+                    list.SetItemChecked(list.Items.Cast<object>().Select(item => item.ToString()).ToList().IndexOf(value), false);
+                ticked = list.CheckedItems.Cast<object>().Select(item => item.ToString()).ToArray();
+            }), row.GetValue(shown));
+            row.SetValue(shown, edited);
+            return ticked;
+        }
+
+        [Fact]
+        public void AValueUntickedInTheListEditorIsSavedAsExcludedAndTheLastTickedOneStays()
+        {
+            templateDisplay display = Open("encounter_blood_pressure.oet");
+            Assert.Equal(new[] { "Sitting" }, Untick(Find(display.tvTemplate.Nodes, "Position"), "ListValueSet", "Standing", "Sitting"));
+            Assert.True(display.SaveFile());
+
+            TreeEhrNode position = Find(Open("encounter_blood_pressure.oet").tvTemplate.Nodes, "Position");
+            Assert.Equal(new[] { "Sitting" }, Untick(position, "ListValueSet"));
+        }
+
         /// <summary>The rows the properties window's grid shows for a node.</summary>
         static System.Collections.Generic.List<GridItem> Rows(TreeEhrNode node)
         {

@@ -98,8 +98,8 @@ namespace TemplateTool
 					for (int count = 0; count < chkListValues.Items.Count; count++)
 					{
 						ListValueItem listItem = chkListValues.Items[count] as ListValueItem;
-						// Only Original and Added items start ticked.
-						bool isChecked = (listItem.StateOfValue == ListValueItem.ValueState.Original ||
+						// Only Checked and Added items start ticked.
+						bool isChecked = (listItem.StateOfValue == ListValueItem.ValueState.Checked ||
 										  listItem.StateOfValue == ListValueItem.ValueState.Added) &&
 										  listItem.StateOfValue != ListValueItem.ValueState.UnChecked;
 
@@ -212,7 +212,7 @@ namespace TemplateTool
 					// is checked or zero selection is allowed. Otherwise keep it checked.
 					if (chkListValues.CheckedItems.Count > 1 | _zero_selection_allowed)
                     {
-                        if (state == ListValueItem.ValueState.Original)
+                        if (state == ListValueItem.ValueState.Checked)
 							state = ListValueItem.ValueState.UnChecked;
 						else if (state == ListValueItem.ValueState.Added)
 							state = ListValueItem.ValueState.Removed;

@@ -107,6 +107,12 @@ namespace TemplateTool
 				{
 					form.SelectNextControl(null, true, true, true, true);
 				}
+				// nor does the tab already in front raise ActiveDocumentChanged, so the click on a
+				// document's tab makes it the active window itself
+				if (DockPane.DockState == DockState.Document)
+				{
+					((ITemplateToolWindow)form).WindowsManager.ActivateWindow((DockContent)form);
+				}
 			}
 
 			protected override void OnRefreshChanges()

@@ -3296,6 +3296,7 @@ namespace TemplateTool
 						}
 						break;
 					
+					case "EVENT":
 					case "POINT_EVENT":
 					case "INTERVAL_EVENT":
 						EhrList<EVENT> eventList = ((HISTORY)((PathedObject)EhrObject).Parent).Events;
