@@ -107,8 +107,8 @@ namespace TemplateTool
 				{
 					form.SelectNextControl(null, true, true, true, true);
 				}
-				// nor does the tab already in front raise ActiveDocumentChanged, so the click on a
-				// document's tab makes it the active window itself
+				// Nor does the tab already in front raise ActiveDocumentChanged, so a click on a
+				// document's tab makes it the active window itself.
 				if (DockPane.DockState == DockState.Document)
 				{
 					((ITemplateToolWindow)form).WindowsManager.ActivateWindow((DockContent)form);
