@@ -215,8 +215,8 @@ namespace TemplateTool.Tests
             public DialogResult ShowDialog(Form dialog) { return DialogResult.None; }
         }
 
-        /// <summary>Unticks values in the drop-down list editor of a node's list row, as clicks on them do; the values left ticked.</summary>
-        static string[] Untick(TreeEhrNode node, string property, params string[] values)
+        /// <summary>Clicks values in the drop-down list editor of a node's list row, each click toggling its tick; the values left ticked.</summary>
+        static string[] Click(TreeEhrNode node, string property, params string[] values)
         {
             var properties = new dockedTemplateNodeProperties();
             properties.DisplayObjectProperties(node);
@@ -226,8 +226,8 @@ namespace TemplateTool.Tests
             object edited = ((System.Drawing.Design.UITypeEditor)row.GetEditor(typeof(System.Drawing.Design.UITypeEditor))).EditValue(null, new DropDown(control =>
             {
                 var list = (CheckedListBox)control.Controls.Find("chkListValues", true).Single();
-                foreach (string value in values)
-                    list.SetItemChecked(list.Items.Cast<object>().Select(item => item.ToString()).ToList().IndexOf(value), false);
+                foreach (int index in values.Select(value => list.Items.Cast<object>().Select(item => item.ToString()).ToList().IndexOf(value)))
+                    list.SetItemChecked(index, !list.GetItemChecked(index));
                 ticked = list.CheckedItems.Cast<object>().Select(item => item.ToString()).ToArray();
             }), row.GetValue(shown));
             row.SetValue(shown, edited);
@@ -238,11 +238,50 @@ namespace TemplateTool.Tests
         public void AValueUntickedInTheListEditorIsSavedAsExcludedAndTheLastTickedOneStays()
         {
             templateDisplay display = Open("encounter_blood_pressure.oet");
-            Assert.Equal(new[] { "Sitting" }, Untick(Find(display.tvTemplate.Nodes, "Position"), "ListValueSet", "Standing", "Sitting"));
+            Assert.Equal(new[] { "Sitting" }, Click(Find(display.tvTemplate.Nodes, "Position"), "ListValueSet", "Standing", "Sitting"));
             Assert.True(display.SaveFile());
 
             TreeEhrNode position = Find(Open("encounter_blood_pressure.oet").tvTemplate.Nodes, "Position");
-            Assert.Equal(new[] { "Sitting" }, Untick(position, "ListValueSet"));
+            Assert.Equal(new[] { "Sitting" }, Click(position, "ListValueSet"));
+        }
+
+        [Fact]
+        public void ANullFlavourUntickedIsSavedAsExcludedAndReadBackUnticked()
+        {
+            templateDisplay display = Open("encounter_blood_pressure.oet");
+            string[] others = { "no information", "unknown", "not applicable" };
+            Assert.Equal(others, Click(Find(display.tvTemplate.Nodes, "Systolic pressure"), "NullFlavor", "masked"));
+            Assert.True(display.SaveFile());
+
+            Assert.Equal(others, Click(Find(Open("encounter_blood_pressure.oet").tvTemplate.Nodes, "Systolic pressure"), "NullFlavor"));
+        }
+
+        [Fact]
+        public void DataSubjectsTickedAreSavedWithTheEntryAndOneUntickedIsNoLongerSaved()
+        {
+            templateDisplay display = Open("encounter_blood_pressure.oet");
+            Assert.Equal(new[] { "mother", "father" }, Click(Find(display.tvTemplate.Nodes, "Clinic blood pressure"), "DataSubjects", "mother", "father"));
+            Assert.True(display.SaveFile());
+
+            display = Open("encounter_blood_pressure.oet");
+            Assert.Equal(new[] { "father" }, Click(Find(display.tvTemplate.Nodes, "Clinic blood pressure"), "DataSubjects", "mother"));
+            Assert.True(display.SaveFile());
+            Assert.Equal(new[] { "father" }, Click(Find(Open("encounter_blood_pressure.oet").tvTemplate.Nodes, "Clinic blood pressure"), "DataSubjects"));
+        }
+
+        [Fact]
+        public void RulesOnTheItemsOfAnEventsStateAreSavedAtTheirPathsAndReadBack()
+        {
+            templateDisplay display = Open("encounter_blood_pressure.oet");
+            Edit(Find(display.tvTemplate.Nodes, "Exertion level"), "Cardinality", "[0..1],[1..1]");
+            Find(display.tvTemplate.Nodes, "Tilt").HideOnForm = true;
+            Assert.True(display.SaveFile());
+
+            templateDisplay reopened = Open("encounter_blood_pressure.oet");
+            TreeEhrNode state = Find(reopened.tvTemplate.Nodes, "state");
+            Assert.Equal("any event", state.Parent.Text);
+            Assert.Equal(1, Find(state.Nodes, "Exertion level").MinOccurs);
+            Assert.True(Find(state.Nodes, "Tilt").HideOnForm);
         }
 
         /// <summary>The rows the properties window's grid shows for a node.</summary>

@@ -1505,8 +1505,8 @@ namespace TemplateTool
 			{
 				foreach(ListValueItem lvi in _listNullFlavours)
 				{
-					// Only unchecked null flavours count as a change, since items loaded from the
-					// terminology carry no state until unchecked.
+					// Only unchecked null flavours count as a change, since every item starts
+					// checked.
 					if(lvi.StateOfValue == ListValueItem.ValueState.UnChecked)
 						return true;
 				}
@@ -1907,27 +1907,28 @@ namespace TemplateTool
 				if(_listNullFlavours == null)
 				{
 					_listNullFlavours = new List<ListValueItem>();
-					if(((DV_TEXT)((ELEMENT)EhrObject).NullFlavor).AllowedValues.Count > 0)
+					DV_TEXT nullFlavor = (DV_TEXT)((ELEMENT)EhrObject).NullFlavor;
+					if(nullFlavor != null && nullFlavor.AllowedValues.Count > 0)
 					{
 						ListValueItem lvi;
 						string str;
-                        foreach (DV_CODED_TEXT value in ((DV_TEXT)((ELEMENT)EhrObject).NullFlavor).AllowedValues)
+                        foreach (DV_CODED_TEXT value in nullFlavor.AllowedValues)
                         {
                             lvi = new ListValueItem();
                             // The rubric-based coded text is replaced at once by the archetype
-                            // value, so archetype null flavours keep their original text and carry
-                            // no state.
+                            // value, so archetype null flavours keep their original text; each
+                            // starts ticked.
                             str = OpenEhrTerminologyAccess.RubricForCode(value.DefiningCode.CodeString, CultureInfo.CurrentCulture.TwoLetterISOLanguageName);
                             lvi.Value = new DV_CODED_TEXT(str, value.DefiningCode.CodeString, value.DefiningCode.TerminologyID.Value, "");
                             lvi.Value = value;
+                            lvi.StateOfValue = ListValueItem.ValueState.Checked;
                             _listNullFlavours.Add(lvi);
                         }
                     }
                     else
 					{
-						// Without archetype null flavours, the full terminology group is offered.
-						// These items carry no state, so only an explicit uncheck marks them as
-						// changed.
+						// Without archetype null flavours, the full terminology group is offered,
+						// each ticked, so only an explicit uncheck marks one as changed.
 						var l = OpenEhrTerminologyAccess.CodesForGroupId("null flavours");
 						
 						ListValueItem lvi;
@@ -1937,6 +1938,7 @@ namespace TemplateTool
                             lvi = new ListValueItem();
                             str = OpenEhrTerminologyAccess.RubricForCode(cp.CodeString, CultureInfo.CurrentCulture.TwoLetterISOLanguageName);
                             lvi.Value = new DV_CODED_TEXT(str, cp.CodeString, cp.TerminologyId.Value, "");
+                            lvi.StateOfValue = ListValueItem.ValueState.Checked;
                             _listNullFlavours.Add(lvi);
                         }
                     }
@@ -1954,7 +1956,7 @@ namespace TemplateTool
 			get
 			{
 				// The subjects an entry may be about are the openEHR subject relationships; they
-				// carry no state until the template checks them.
+				// stay unchecked until the template checks them.
 				if (_listSubjects == null)
 				{
 					_listSubjects = new List<ListValueItem>();
@@ -1963,6 +1965,7 @@ namespace TemplateTool
 						ListValueItem lvi = new ListValueItem();
 						string str = OpenEhrTerminologyAccess.RubricForCode(cp.CodeString, CultureInfo.CurrentCulture.TwoLetterISOLanguageName);
 						lvi.Value = new DV_CODED_TEXT(str, cp.CodeString, cp.TerminologyId.Value, "");
+						lvi.StateOfValue = ListValueItem.ValueState.UnChecked;
 						_listSubjects.Add(lvi);
 					}
 				}

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Linq;
 using EhrClasses.openEHR.Common.Generic;
 using EhrReaders.Template;
+using DV_CODED_TEXT = EhrClasses.openEHR.Data_types.DV_CODED_TEXT;
 
 namespace TemplateTool
 {
@@ -152,6 +153,10 @@ namespace TemplateTool
             T entry = new T();
             SetAttributes(entry, a_node);
             entry.Items = GetSlotContents(a_node).OfType<ITEM>().ToArray();
+            if (a_node.HasTemplateDataSubjects())
+                entry.SubjectOfCare = new textConstraint { includedValues = a_node.DataSubjects
+                    .Where(s => s.StateOfValue == ListValueItem.ValueState.Checked)
+                    .Select(s => ((DV_CODED_TEXT)s.Value).DefiningCode.ToString()).ToArray() };
             return entry;
         }
 

@@ -267,6 +267,7 @@ namespace EhrReaders
 					else ((ACTIVITY)a_object).Description = (ITEM_STRUCTURE)a_part;
 					break;
 				case "summary": ((HISTORY)a_object).Summary = (ITEM_STRUCTURE)a_part; break;
+				case "state": ((EVENT)a_object).State = (ITEM_STRUCTURE)a_part; break;
 				case "data":
 					if (a_object is OBSERVATION) ((OBSERVATION)a_object).Data = (HISTORY)a_part;
 					else if (a_object is EVALUATION) ((EVALUATION)a_object).Data = (ITEM_STRUCTURE)a_part;
