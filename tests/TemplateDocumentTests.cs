@@ -455,6 +455,36 @@ namespace TemplateTool.Tests
         }
 
         [Fact]
+        public void AQueryInASecondPaneClickedIntoIsTheActiveWindowAndFileSaveWritesItsFileUntilItCloses()
+        {
+            Show();
+            string template = Path.Combine(folder, "encounter_blood_pressure.oet"), query = Path.Combine(folder, "query.oet");
+            File.WriteAllText(query, "<template xmlns:xsi='http://www.w3.org/2001/XMLSchema-instance' xmlns='openEHR/v1/Template'><id>b1</id><name>query</name>"
+                + "<definition xsi:type='OBSERVATION' archetype_id='openEHR-EHR-OBSERVATION.blood_pressure.v1' concept_name='Blood pressure' /></template>");
+            var templateWindow = manager.OpenWindow(dockedFormType.TemplateDisplay, template);
+            ((ToolStripButton)typeof(TemplateDesigner).GetField("newQueryToolStripButton", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(designer)).PerformClick();
+            var queryWindow = (Query.DockedQueryDisplay)manager.FindWindow(dockedFormType.QueryDisplay).Single();
+            Assert.True(queryWindow.OpenFile(query));
+            Assert.NotSame(templateWindow.Pane, queryWindow.Pane);
+            manager.ActivateWindow(templateWindow);
+
+            var tree = ((templateDisplay)queryWindow.Controls.Find("queryTreeDisplay1", true).Single()).tvTemplate;
+            typeof(Control).GetMethod("OnMouseDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(tree, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+            Assert.Same(queryWindow, manager.ActiveWindow);
+            Assert.Contains("query.oet", Menu("menuFileSave").Text);
+            string templateText = File.ReadAllText(template);
+            File.WriteAllText(query, "");
+            Menu("menuFileSave").PerformClick();
+            Assert.NotEqual("", File.ReadAllText(query));
+            Assert.Equal(templateText, File.ReadAllText(template));
+
+            queryWindow.Close();
+            Application.RaiseIdle(EventArgs.Empty);
+            Assert.Contains("encounter", Menu("menuFileSave").Text);
+        }
+
+        [Fact]
         public void TheTemplateBroughtForwardIsTheMainWindowsActiveOneAndIsRememberedForTheNextStart()
         {
             var designer = (TemplateDesigner)typeof(TemplateDesigner).Assembly.GetType("TemplateTool.Program").GetField("templateDesigner").GetValue(null);

@@ -509,7 +509,9 @@ namespace TemplateTool
 			}
 			else
 			{
-				return (ITemplateToolWindow)dockPanelTemplate.ActiveDocument;
+				// A document in a pane of its own (a query beside a template) is its own document:
+				// under Mono the dock panel's active document stays in the main pane.
+				return (ITemplateToolWindow)(dc.DockState == DockState.Document ? dc : dockPanelTemplate.ActiveDocument);
 			}
 		}
 

@@ -85,15 +85,16 @@ namespace TemplateTool
         }
         
         /// <summary>
-        /// Under Mono the dock panel tracks no focus and its ActiveContent stays null; the tool
-        /// window last clicked into, else the active document, stands in for it there.
+        /// Under Mono the dock panel tracks no focus and its ActiveContent stays null; the window
+        /// last made active (clicked into, its tab clicked, opened or saved), else the active
+        /// document, stands in for it there.
         /// </summary>
         public WeifenLuo.WinFormsUI.Docking.DockContent ActiveWindow
         {
-            get { return (WeifenLuo.WinFormsUI.Docking.DockContent)(dockPanelTemplateTool.ActiveContent ?? activeToolWindow ?? dockPanelTemplateTool.ActiveDocument); }   
+            get { return (WeifenLuo.WinFormsUI.Docking.DockContent)(dockPanelTemplateTool.ActiveContent ?? activatedWindow ?? dockPanelTemplateTool.ActiveDocument); }   
         }
 
-        private DockContent activeToolWindow;
+        private DockContent activatedWindow;
         private DockContent focusedWindow;
 
         /// <summary>
@@ -108,14 +109,14 @@ namespace TemplateTool
             parentToolBar = toolBar;
             parentMenu = mainMenu;
             // A document brought forward is the active window again
-            dockPanelTemplateTool.ActiveDocumentChanged += delegate { activeToolWindow = null; };
+            dockPanelTemplateTool.ActiveDocumentChanged += delegate { activatedWindow = null; };
             Application.Idle += new EventHandler(Application_Idle);
             dockPanelTemplateTool.Disposed += delegate { Application.Idle -= new EventHandler(Application_Idle); };
         }
 
         /// <summary>
         /// Under Mono the dock panel tracks no focus: the window the focus has moved into, as a
-        /// click into it moves it, becomes the active window; a tool window closed or hidden stops
+        /// click into it moves it, becomes the active window; a window closed or hidden stops
         /// being it.
         /// </summary>
         private void Application_Idle(object sender, EventArgs e)
@@ -129,9 +130,9 @@ namespace TemplateTool
                     return;
                 }
             }
-            if (activeToolWindow != null && !activeToolWindow.Visible)
+            if (activatedWindow != null && !activatedWindow.Visible)
             {
-                activeToolWindow = null;
+                activatedWindow = null;
                 ActiveWindowChanged?.Invoke(dockPanelTemplateTool, EventArgs.Empty);
             }
         }
@@ -142,8 +143,10 @@ namespace TemplateTool
         /// </summary>
         public void ActivateWindow(DockContent window)
         {
-            activeToolWindow = window.DockState == DockState.Document ? null : window;
             window.Activate();
+            // Under Mono the active document stays in the main document pane, so a document in
+            // another pane is remembered too.
+            activatedWindow = window;
             ActiveWindowChanged?.Invoke(dockPanelTemplateTool, EventArgs.Empty);
         }
 

@@ -224,6 +224,8 @@ namespace TemplateTool.Query
 
             queryTreeDisplay1.IsDirtyChanged += queryTreeDisplay1_IsDirtyChanged;
             queryTreeDisplay1.QueryChanged += QueryTreeDisplay_QueryChanged;
+            // a click into the tree makes the query the active window (under Mono it may move no focus)
+            queryTreeDisplay1.tvTemplate.MouseDown += delegate { windowsManager.ActivateWindow(this); };
         }
 
         public bool SaveFileAs()
