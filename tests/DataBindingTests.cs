@@ -81,5 +81,19 @@ namespace TemplateTool.Tests
                 gate.CloseSession();
             }
         }
+
+        [Fact]
+        public void AProportionBoxShowsEachKindAsTextItReadsBackAsTheSameProportion()
+        {
+            DV_Proportion box = new DV_Proportion();
+            foreach (DvProportion value in new[] { new DvProportion(1, 128, ProportionKind.Ratio), new DvProportion(0.7f, 1, ProportionKind.Unitary),
+                new DvProportion(3, 4, ProportionKind.Fraction), new DvProportion(75, 100, ProportionKind.Percent) })
+            {
+                box.BindingValue = value;
+                DvProportion back = (DvProportion)box.BindingValue;
+                Assert.Equal(new object[] { value.Numerator, value.Denominator, value.Type }, new object[] { back.Numerator, back.Denominator, back.Type });
+            }
+            Assert.Equal("75%", box.Text);
+        }
     }
 }

@@ -81,11 +81,19 @@ namespace TalroTor.OpenEhrV1.DataTypes.Quantity
         }
 
         /// <summary>
-        /// "numerator/denominator", e.g. "3/4".
+        /// The text DV_PROPORTION reads back as the same kind: a percent "75%", a unitary
+        /// proportion its numerator "0.7", a ratio "1:128", a fraction "3/4".
         /// </summary>
         public override string ToString()
         {
-            return this.numerator.ToString(CultureInfo.InvariantCulture) + "/" + this.denominator.ToString(CultureInfo.InvariantCulture);
+            string text = this.numerator.ToString(CultureInfo.InvariantCulture);
+            switch (this.type)
+            {
+                case ProportionKind.Percent: return text + "%";
+                case ProportionKind.Unitary: return text;
+                case ProportionKind.Ratio: return text + ":" + this.denominator.ToString(CultureInfo.InvariantCulture);
+                default: return text + "/" + this.denominator.ToString(CultureInfo.InvariantCulture);
+            }
         }
     }
 }

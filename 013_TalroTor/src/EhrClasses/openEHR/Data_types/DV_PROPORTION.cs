@@ -5,8 +5,9 @@ using EhrClasses.openEHR.Data_types.Constraints;
 namespace EhrClasses.openEHR.Data_types
 {
 	/// <summary>
-	/// A proportion: numerator, denominator and kind. Its text form is numerator/denominator, or
-	/// numerator% for a percentage.
+	/// A proportion: numerator, denominator and kind. Its text form gives the kind: numerator% for
+	/// a percentage, the numerator alone for a unitary proportion, numerator:denominator for a
+	/// ratio and numerator/denominator for a fraction.
 	/// </summary>
 	public class DV_PROPORTION : DV_QUANTIFIED
 	{
@@ -44,19 +45,17 @@ namespace EhrClasses.openEHR.Data_types
 			Check.Require(!string.IsNullOrEmpty(a_value), "proportion must not be empty.");
 			string s = TakeMagnitudeStatus(a_value);
 			double numerator, denominator = 1;
+			string[] parts = s.TrimEnd('%').Split('/', ':');
+			Check.Require(double.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out numerator), "'" + a_value + "' is not a proportion.");
+			if (parts.Length > 1)
+				Check.Require(double.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out denominator), "'" + a_value + "' is not a proportion.");
 			if (s.EndsWith("%"))
 			{
-				Check.Require(double.TryParse(s.TrimEnd('%'), NumberStyles.Float, CultureInfo.InvariantCulture, out numerator), "'" + a_value + "' is not a proportion.");
 				denominator = 100;
 				_type = ProportionKind.PERCENT;
 			}
 			else
-			{
-				string[] parts = s.Split('/', ':');
-				Check.Require(double.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out numerator), "'" + a_value + "' is not a proportion.");
-				if (parts.Length > 1)
-					Check.Require(double.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out denominator), "'" + a_value + "' is not a proportion.");
-			}
+				_type = parts.Length == 1 ? ProportionKind.UNITARY : s.Contains(":") ? ProportionKind.RATIO : ProportionKind.FRACTION;
 			_numerator = numerator;
 			_denominator = denominator;
 			_hasValue = true;
