@@ -10,17 +10,22 @@ using Xunit;
 
 namespace TemplateTool.Tests
 {
-    public class TemplateDocumentTests : IDisposable
+    public class TemplateDocumentTests : IDisposable, IClassFixture<OtsServerFixture>
     {
         static readonly string RepositoryFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "repository");
         readonly string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
         readonly WindowsManager manager;
         readonly TemplateDesigner designer;
         string errors = "";
+        readonly TemplateToolSettings settings = new TemplateToolSettings();
+        readonly string terminologyService;
 
         /// <summary>The template windows as the main window's windows manager makes them, on a copy of the test repository.</summary>
-        public TemplateDocumentTests()
+        public TemplateDocumentTests(OtsServerFixture ots)
         {
+            // a coded list's editor looks up the terminology service's terminologies
+            terminologyService = settings.OTSWebServiceURL;
+            settings.OTSWebServiceURL = ots.Url;
             Directory.CreateDirectory(folder);
             foreach (string file in Directory.GetFiles(RepositoryFolder))
                 File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
@@ -43,6 +48,7 @@ namespace TemplateTool.Tests
                 designer.Dispose();
             }
             Directory.Delete(folder, true);
+            settings.OTSWebServiceURL = terminologyService;
         }
 
         /// <summary>The main window shown (its Load hooks its menus to the active window) on the test repository, with no template open.</summary>
@@ -226,6 +232,13 @@ namespace TemplateTool.Tests
             object edited = ((System.Drawing.Design.UITypeEditor)row.GetEditor(typeof(System.Drawing.Design.UITypeEditor))).EditValue(null, new DropDown(control =>
             {
                 var list = (CheckedListBox)control.Controls.Find("chkListValues", true).Single();
+                // the terminologies of a coded list come back through the message loop
+                for (int wait = 0; wait < 200 && ((CheckBox)control.Controls.Find("chkCoded", true).Single()).Checked
+                    && ((ComboBox)control.Controls.Find("comboTerminologies", true).Single()).Items.Count == 0; wait++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(50);
+                }
                 foreach (int index in values.Select(value => list.Items.Cast<object>().Select(item => item.ToString()).ToList().IndexOf(value)))
                     list.SetItemChecked(index, !list.GetItemChecked(index));
                 ticked = list.CheckedItems.Cast<object>().Select(item => item.ToString()).ToArray();
