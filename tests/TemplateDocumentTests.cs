@@ -23,9 +23,6 @@ namespace TemplateTool.Tests
         /// <summary>The template windows as the main window's windows manager makes them, on a copy of the test repository.</summary>
         public TemplateDocumentTests(OtsServerFixture ots)
         {
-            // a coded list's editor looks up the terminology service's terminologies
-            terminologyService = settings.OTSWebServiceURL;
-            settings.OTSWebServiceURL = ots.Url;
             Directory.CreateDirectory(folder);
             foreach (string file in Directory.GetFiles(RepositoryFolder))
                 File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
@@ -35,6 +32,10 @@ namespace TemplateTool.Tests
             repository.TemplatePath = folder;
             // the main window, as Program.Main makes it; the template windows report to its status bar
             designer = new TemplateDesigner();
+            // a coded list's editor looks up the terminology service's terminologies (set after the
+            // main window, whose first start of a build reloads the settings)
+            terminologyService = settings.OTSWebServiceURL;
+            settings.OTSWebServiceURL = ots.Url;
             typeof(TemplateDesigner).Assembly.GetType("TemplateTool.Program").GetField("templateDesigner").SetValue(null, designer);
             manager = designer.windowsManager;
             manager.Repository = repository;
@@ -210,11 +211,16 @@ namespace TemplateTool.Tests
             Assert.NotNull(Find(Open("encounter_blood_pressure.oet").tvTemplate.Nodes, "Reading"));
         }
 
-        /// <summary>The drop-down of the properties window's grid, in which an edit is made.</summary>
-        class DropDown : IServiceProvider, System.Windows.Forms.Design.IWindowsFormsEditorService
+        /// <summary>The drop-down of the properties window's grid, in which an edit of a row is made.</summary>
+        class DropDown : IServiceProvider, System.Windows.Forms.Design.IWindowsFormsEditorService, ITypeDescriptorContext
         {
             readonly Action<Control> edit;
-            public DropDown(Action<Control> edit) { this.edit = edit; }
+            public DropDown(PropertyDescriptor row, Action<Control> edit) { PropertyDescriptor = row; this.edit = edit; }
+            public PropertyDescriptor PropertyDescriptor { get; private set; }
+            public IContainer Container { get { return null; } }
+            public object Instance { get { return null; } }
+            public void OnComponentChanged() { }
+            public bool OnComponentChanging() { return true; }
             public object GetService(Type serviceType) { return this; }
             public void DropDownControl(Control control) { edit(control); }
             public void CloseDropDown() { }
@@ -229,7 +235,7 @@ namespace TemplateTool.Tests
             object shown = properties.PropertyGrid.SelectedObject;
             PropertyDescriptor row = TypeDescriptor.GetProperties(shown)[property];
             string[] ticked = null;
-            object edited = ((System.Drawing.Design.UITypeEditor)row.GetEditor(typeof(System.Drawing.Design.UITypeEditor))).EditValue(null, new DropDown(control =>
+            var dropDown = new DropDown(row, control =>
             {
                 var list = (CheckedListBox)control.Controls.Find("chkListValues", true).Single();
                 // the terminologies of a coded list come back through the message loop
@@ -242,7 +248,8 @@ namespace TemplateTool.Tests
                 foreach (int index in values.Select(value => list.Items.Cast<object>().Select(item => item.ToString()).ToList().IndexOf(value)))
                     list.SetItemChecked(index, !list.GetItemChecked(index));
                 ticked = list.CheckedItems.Cast<object>().Select(item => item.ToString()).ToArray();
-            }), row.GetValue(shown));
+            });
+            object edited = ((System.Drawing.Design.UITypeEditor)row.GetEditor(typeof(System.Drawing.Design.UITypeEditor))).EditValue(dropDown, dropDown, row.GetValue(shown));
             row.SetValue(shown, edited);
             return ticked;
         }
@@ -258,15 +265,48 @@ namespace TemplateTool.Tests
             Assert.Equal(new[] { "Sitting" }, Click(position, "ListValueSet"));
         }
 
+        /// <summary>The operational template of the shown template, as its Export menu builds it, as XML.</summary>
+        System.Xml.Linq.XElement OperationalTemplate(templateDisplay display)
+        {
+            string path = Path.Combine(folder, "export.opt");
+            new TemplateTool.Export.ArtefactBuilderWorker(new TemplateTool.Export.ArtefactBuilderWorkerSettings(path, display.Template,
+                "encounter_blood_pressure", folder, folder, null, TemplateTool.Export.ExportType.ExportOptOnly)).Run();
+            return System.Xml.Linq.XElement.Load(path);
+        }
+
+        /// <summary>The texts of the lists (string lists, code lists) under the attribute of the operational template's node.</summary>
+        static string[] Lists(System.Xml.Linq.XElement opt, string nodeId, string attribute)
+        {
+            return opt.Descendants().Where(e => e.Name.LocalName == "node_id" && e.Value == nodeId).Select(e => e.Parent)
+                .SelectMany(node => node.Elements().Where(e => e.Name.LocalName == "attributes" && e.Elements().Any(a => a.Name.LocalName == "rm_attribute_name" && a.Value == attribute)))
+                .SelectMany(a => a.Descendants().Where(e => e.Name.LocalName == "list" || e.Name.LocalName == "code_list")).Select(e => e.Value).ToArray();
+        }
+
         [Fact]
-        public void ANullFlavourUntickedIsSavedAsExcludedAndReadBackUnticked()
+        public void ANullFlavourUntickedIsSavedAsExcludedReadBackUntickedAndLeftOutOfTheOperationalTemplate()
         {
             templateDisplay display = Open("encounter_blood_pressure.oet");
             string[] others = { "no information", "unknown", "not applicable" };
             Assert.Equal(others, Click(Find(display.tvTemplate.Nodes, "Systolic pressure"), "NullFlavor", "masked"));
             Assert.True(display.SaveFile());
 
-            Assert.Equal(others, Click(Find(Open("encounter_blood_pressure.oet").tvTemplate.Nodes, "Systolic pressure"), "NullFlavor"));
+            display = Open("encounter_blood_pressure.oet");
+            Assert.Equal(others, Click(Find(display.tvTemplate.Nodes, "Systolic pressure"), "NullFlavor"));
+            var opt = OperationalTemplate(display);
+            Assert.Equal(new[] { "271", "253", "273" }, Lists(opt, "at0004", "null_flavour"));
+            Assert.Empty(Lists(opt, "at0005", "null_flavour"));
+        }
+
+        [Fact]
+        public void AnArchetypesTextUntickedIsSavedAsExcludedReadBackUntickedAndLeftOutOfTheOperationalTemplate()
+        {
+            templateDisplay display = Open("encounter_blood_pressure.oet");
+            Assert.Equal(new[] { "rest", "light" }, Click(Find(display.tvTemplate.Nodes, "Exertion level"), "ListValueSet", "heavy"));
+            Assert.True(display.SaveFile());
+
+            display = Open("encounter_blood_pressure.oet");
+            Assert.Equal(new[] { "rest", "light" }, Click(Find(display.tvTemplate.Nodes, "Exertion level"), "ListValueSet"));
+            Assert.Equal(new[] { "rest", "light" }, Lists(OperationalTemplate(display), "at0015", "value"));
         }
 
         [Fact]
@@ -279,7 +319,10 @@ namespace TemplateTool.Tests
             display = Open("encounter_blood_pressure.oet");
             Assert.Equal(new[] { "father" }, Click(Find(display.tvTemplate.Nodes, "Clinic blood pressure"), "DataSubjects", "mother"));
             Assert.True(display.SaveFile());
-            Assert.Equal(new[] { "father" }, Click(Find(Open("encounter_blood_pressure.oet").tvTemplate.Nodes, "Clinic blood pressure"), "DataSubjects"));
+            display = Open("encounter_blood_pressure.oet");
+            Assert.Empty(Click(Find(display.tvTemplate.Nodes, "Clinic blood pressure"), "DataSubjects", "father"));
+            Assert.True(display.SaveFile());
+            Assert.DoesNotContain("SubjectOfCare", File.ReadAllText(Path.Combine(folder, "encounter_blood_pressure.oet")));
         }
 
         [Fact]

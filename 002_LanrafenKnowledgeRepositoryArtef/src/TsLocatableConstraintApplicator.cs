@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
+using Microsoft.Practices.EnterpriseLibrary.Common.Configuration;
 using OpenEhr.V1.Its.Xml.AM;
+using TalroTor.OpenEhrV1.DataTypes.Text;
+using TalroTor.OpenEhrV1.Support.Terminology;
+using TalroTor.Terminology;
 
 namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
 {
@@ -39,11 +43,16 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
 
         /// <summary>
         /// The included values ("openehr::271") less the excluded ones become the codes the
-        /// element's null_flavour allows.
+        /// element's null_flavour allows; without included values, the null flavours the element
+        /// allows (its archetype's, else the openEHR "null flavours" group) less the excluded ones.
         /// </summary>
         public static void ApplyNullFlavourConstraint(XmlNode constraint, C_COMPLEX_OBJECT templateNode)
         {
             List<string> codes = ChildTexts(constraint, "includedValues");
+            if (codes.Count == 0)
+            {
+                codes = AllowedNullFlavours(templateNode);
+            }
             foreach (string excluded in ChildTexts(constraint, "excludedValues"))
             {
                 codes.Remove(excluded);
@@ -52,6 +61,33 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
             {
                 ApplyCodeList(templateNode, "null_flavour", false, codes, "openehr");
             }
+        }
+
+        /// <summary>The null flavours ("openehr::271") the element's archetype allows, else those of the openEHR terminology.</summary>
+        private static List<string> AllowedNullFlavours(C_COMPLEX_OBJECT element)
+        {
+            List<string> codes = new List<string>();
+            C_ATTRIBUTE nullFlavour = element.attributes == null ? null
+                : OperationalTemplateUtilities.AttributeInListNamed(new List<C_ATTRIBUTE>(element.attributes), "null_flavour");
+            C_COMPLEX_OBJECT codedText = nullFlavour == null || nullFlavour.children == null ? null
+                : OperationalTemplateUtilities.ChildWithRmTypeAndName<C_COMPLEX_OBJECT>(new List<C_OBJECT>(nullFlavour.children), "DV_CODED_TEXT");
+            C_ATTRIBUTE definingCode = codedText == null || codedText.attributes == null ? null
+                : OperationalTemplateUtilities.AttributeInListNamed(new List<C_ATTRIBUTE>(codedText.attributes), "defining_code");
+            C_CODE_PHRASE archetypeCodes = definingCode == null || definingCode.children == null ? null
+                : OperationalTemplateUtilities.ChildWithRmTypeAndName<C_CODE_PHRASE>(new List<C_OBJECT>(definingCode.children), "CODE_PHRASE");
+            if (archetypeCodes != null && archetypeCodes.code_list != null && archetypeCodes.code_list.Length > 0)
+            {
+                foreach (string code in archetypeCodes.code_list)
+                {
+                    codes.Add(archetypeCodes.terminology_id.value + "::" + code);
+                }
+                return codes;
+            }
+            foreach (CodePhrase code in TerminologyServiceFactory.Create(ConfigurationSourceFactory.Create()).Terminology("openehr").CodesForGroupId("null flavours"))
+            {
+                codes.Add(code.ToString());
+            }
+            return codes;
         }
 
         /// <summary>

@@ -25,6 +25,8 @@ namespace TemplateTool
           if (edSvc != null )
           {
             CheckListConstraint3 form = new CheckListConstraint3 ();
+            // an entry may be about no data subject, as it is before one is ticked
+            form.ZeroSelectionAllowed = context != null && context.PropertyDescriptor != null && context.PropertyDescriptor.Name == "DataSubjects";
             form.ListValueSet  = (ListValueItem[]) value;
             edSvc.DropDownControl ((Control) form);
             value = form.ListValueSet;

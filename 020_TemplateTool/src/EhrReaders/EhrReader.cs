@@ -346,7 +346,13 @@ namespace EhrReaders
 			switch (a_constraint.rm_type_name)
 			{
 				case "DV_TEXT":
-					return new DV_TEXT(new CONSTRAINT_TEXT(CONSTRAINT_TEXT.TextConstraintType.Text));
+					// the texts an archetype limits the value to are its allowed values
+					CONSTRAINT_TEXT text = new CONSTRAINT_TEXT(CONSTRAINT_TEXT.TextConstraintType.Text);
+					AM.C_PRIMITIVE_OBJECT value = Child(a_constraint, "value") as AM.C_PRIMITIVE_OBJECT;
+					AM.C_STRING strings = value == null ? null : value.item as AM.C_STRING;
+					foreach (string allowed in strings == null || strings.list == null ? new string[0] : strings.list)
+						text.AllowedValues.Add(new DV_TEXT(allowed));
+					return new DV_TEXT(text);
 				case "DV_CODED_TEXT":
 					AM.C_CODE_PHRASE definingCode = Child(a_constraint, "defining_code") as AM.C_CODE_PHRASE;
 					return definingCode == null ? new DV_CODED_TEXT() : MakeCodedText(definingCode);
