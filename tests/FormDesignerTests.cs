@@ -33,9 +33,9 @@ namespace TemplateTool.Tests
             return repository;
         }
 
-        static DockedFormdesigner Designer(string file, bool paged = false)
+        static DockedFormdesigner Designer(string file, bool paged = false, TemplateRepository repository = null)
         {
-            var designer = new DockedFormdesigner(paged) { WindowsManager = new WindowsManager(new WeifenLuo.WinFormsUI.Docking.DockPanel(), null, null) { Repository = Repository() } };
+            var designer = new DockedFormdesigner(paged) { WindowsManager = new WindowsManager(new WeifenLuo.WinFormsUI.Docking.DockPanel(), null, null) { Repository = repository ?? Repository() } };
             Assert.True(designer.OpenFile(file));
             return designer;
         }
@@ -130,12 +130,18 @@ namespace TemplateTool.Tests
                 gate.CloseSession();
             }
             DockedEhrGateSession session = new DockedEhrGateSession();
+            ClickLogIn(session);
+            new TemplateToolSettings().UseEhrGate = true;
+            return session;
+        }
+
+        /// <summary>The session window's log-in button clicked, logged out, and the log-in waited for.</summary>
+        static void ClickLogIn(DockedEhrGateSession session)
+        {
             typeof(DockedEhrGateSession).GetMethod("ehrGateLoginButton_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(session, new object[] { null, EventArgs.Empty });
             for (DateTime end = DateTime.Now.AddSeconds(30); !session.LoggedIn && DateTime.Now < end; )
                 Application.DoEvents();
             Assert.True(session.LoggedIn);
-            new TemplateToolSettings().UseEhrGate = true;
-            return session;
         }
 
         /// <summary>The form the designer runs, bound to the EHR session.</summary>
@@ -193,6 +199,49 @@ namespace TemplateTool.Tests
             Assert.Equal("135", Systolic(form).ElementValue);
             session.Presenter.LogOut();
             Assert.True(form.IsDisposed);
+        }
+
+        [Fact]
+        public void RunFormStaysOnItsOwnCompositionWhenACompositionOfAnotherTemplateIsLoadedIntoTheSession()
+        {
+            DockedEhrGateSession session = LogIn();
+            // another template: the test template under another id, with its operational template
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(folder);
+            string otherId = Guid.NewGuid().ToString();
+            string other = Path.Combine(folder, "other.oet");
+            File.WriteAllText(other, File.ReadAllText(Path.Combine(RepositoryFolder, "encounter_blood_pressure.oet")).Replace(TemplateId, otherId));
+            TemplateRepository repository = Repository();
+            repository.TemplatePath = folder;
+            using (XmlWriter writer = XmlWriter.Create(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "opt", otherId + ".opt")))
+            {
+                OperationalTemplateBuilder.BuildXml(repository, new TEMPLATE_ID { value = otherId }, writer);
+            }
+            DockedFormdesigner otherDesigner = Designer(other, false, repository);
+            SaveSystolic(otherDesigner, "110");
+            HierObjectId first = session.CurrentVersionOwnerId;
+            SaveSystolic(otherDesigner, "115");
+            HierObjectId second = session.CurrentVersionOwnerId;
+            // a new session, which loads the one it selects at first only
+            session.Presenter.LogOut();
+            ClickLogIn(session);
+
+            Form form = RunForm(Designer(Path.Combine(RepositoryFolder, "encounter_blood_pressure.oet")));
+            Systolic(form).ElementValue = "120";
+            // the box left, as a click into the session window leaves it
+            form.ValidateChildren();
+            session.CurrentVersionOwnerId = first;
+            session.CurrentVersionOwnerId = second;
+            Assert.Equal("120", Systolic(form).ElementValue);
+            form.Controls.OfType<Button>().Single().PerformClick();
+
+            DataTable compositions = EhrDataTable.GetEhrData(new EhrGate(EhrGateConfigurationPresenter.SessionTicket));
+            DataRow saved = compositions.Rows.Cast<DataRow>().Single(row => (string)row["Template"] == TemplateId);
+            var reading = (Element)new EhrGate(EhrGateConfigurationPresenter.SessionTicket).GetComposition(saved["UID"].ToString())
+                .ItemAtPath("/content[openEHR-EHR-OBSERVATION.blood_pressure.v1]/data[at0001]/events[at0002]/data[at0003]/items[at0004]");
+            Assert.Equal("120 mm[Hg]", reading.Value.ToString());
+            session.Presenter.LogOut();
+            Directory.Delete(folder, true);
         }
 
         [Fact]

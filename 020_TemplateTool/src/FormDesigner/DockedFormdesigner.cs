@@ -418,8 +418,8 @@ namespace TemplateTool.FormDesigner
 		/// and gives it a Save button that commits the composition, composed by the logged-in user at
 		/// the time it is saved (its events too), and selects it in the session window. A composition of
 		/// the template selected in the session window is shown while the form is open, to be edited as
-		/// its next version, which Save then commits instead; the logged-in user commits. The form
-		/// closes with the session; closed uncommitted, it rolls its contribution back.
+		/// its next version, which Save then commits instead; the logged-in user commits. One of another
+		/// template selected leaves the form on the composition it shows. The form closes with the session; closed uncommitted, it rolls its contribution back.
 		/// </summary>
 		private void ConnectToEhrGate(Form form)
 		{
@@ -443,6 +443,12 @@ namespace TemplateTool.FormDesigner
 						edited = ehrGate.ModifyComposition(EhrGateConfigurationPresenter.CurrentVersionOwnerId().Value, EhrGateConfigurationPresenter.CurrentTemplateId());
 					}
 					bindingSource.Position = ehrGate.ContextCompositions.Find(ownerId);
+				}
+				else
+				{
+					// the session's compositions, rebuilt when another template's is loaded, leave
+					// the form on its own composition
+					bindingSource.Position = ehrGate.ContextCompositions.Find((edited ?? composition).Version.OwnerId);
 				}
 			};
 			SessionClosedEventHandler closeForm = delegate { form.Close(); };
