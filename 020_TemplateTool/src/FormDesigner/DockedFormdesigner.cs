@@ -419,7 +419,8 @@ namespace TemplateTool.FormDesigner
 		/// the time it is saved (its events too), and selects it in the session window. A composition of
 		/// the template selected in the session window is shown while the form is open, to be edited as
 		/// its next version, which Save then commits instead; the logged-in user commits. One of another
-		/// template selected leaves the form on the composition it shows. The form closes with the session; closed uncommitted, it rolls its contribution back.
+		/// template selected leaves the form on the composition it shows. The form closes with the
+		/// session; closed uncommitted, it rolls its contribution back.
 		/// </summary>
 		private void ConnectToEhrGate(Form form)
 		{
@@ -446,8 +447,8 @@ namespace TemplateTool.FormDesigner
 				}
 				else
 				{
-					// the session's compositions, rebuilt when another template's is loaded, leave
-					// the form on its own composition
+					// loading another template's composition rebuilds the session's compositions, so
+					// the form goes back to its own
 					bindingSource.Position = ehrGate.ContextCompositions.Find((edited ?? composition).Version.OwnerId);
 				}
 			};
