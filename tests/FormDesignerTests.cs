@@ -135,7 +135,7 @@ namespace TemplateTool.Tests
             return session;
         }
 
-        /// <summary>The session window's log-in button clicked, logged out, and the log-in waited for.</summary>
+        /// <summary>The session window's log-in button clicked while logged out, and the log-in waited for.</summary>
         static void ClickLogIn(DockedEhrGateSession session)
         {
             typeof(DockedEhrGateSession).GetMethod("ehrGateLoginButton_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(session, new object[] { null, EventArgs.Empty });

@@ -67,12 +67,10 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
         private static List<string> AllowedNullFlavours(C_COMPLEX_OBJECT element)
         {
             List<string> codes = new List<string>();
-            C_ATTRIBUTE nullFlavour = element.attributes == null ? null
-                : OperationalTemplateUtilities.AttributeInListNamed(new List<C_ATTRIBUTE>(element.attributes), "null_flavour");
+            C_ATTRIBUTE nullFlavour = OperationalTemplateUtilities.AttributeNamed(element, "null_flavour");
             C_COMPLEX_OBJECT codedText = nullFlavour == null || nullFlavour.children == null ? null
                 : OperationalTemplateUtilities.ChildWithRmTypeAndName<C_COMPLEX_OBJECT>(new List<C_OBJECT>(nullFlavour.children), "DV_CODED_TEXT");
-            C_ATTRIBUTE definingCode = codedText == null || codedText.attributes == null ? null
-                : OperationalTemplateUtilities.AttributeInListNamed(new List<C_ATTRIBUTE>(codedText.attributes), "defining_code");
+            C_ATTRIBUTE definingCode = codedText == null ? null : OperationalTemplateUtilities.AttributeNamed(codedText, "defining_code");
             C_CODE_PHRASE archetypeCodes = definingCode == null || definingCode.children == null ? null
                 : OperationalTemplateUtilities.ChildWithRmTypeAndName<C_CODE_PHRASE>(new List<C_OBJECT>(definingCode.children), "CODE_PHRASE");
             if (archetypeCodes != null && archetypeCodes.code_list != null && archetypeCodes.code_list.Length > 0)
