@@ -107,7 +107,7 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
 
 
 			// Replaces the first existing child with the same primitive rm_type_name; if no child
-			// has that type, the attribute is left unchanged.
+			// has that type, the constraint is appended to the children.
 			int primitiveObjectIndex = -1;
 			for (int i = 0; i < primitiveConstraintAttribute.children.Length; i++)
 			{
@@ -122,6 +122,12 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
 			if (primitiveObjectIndex > -1)
 			{
                 primitiveConstraintAttribute.children[primitiveObjectIndex] = primitiveObjectConstraint;
+			}
+			else
+			{
+				List<C_OBJECT> primitiveChildren = new List<C_OBJECT>(primitiveConstraintAttribute.children);
+				primitiveChildren.Add(primitiveObjectConstraint);
+				primitiveConstraintAttribute.children = primitiveChildren.ToArray();
 			}
 		}
 	}
