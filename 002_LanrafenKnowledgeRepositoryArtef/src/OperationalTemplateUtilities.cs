@@ -33,7 +33,7 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
 	    /// Matches a whole path of steps such as "/items[at0001 and name/value='Pulse']", each
 	    /// optionally followed by a four-digit "#nnnn" slot filler index.
 	    /// </summary>
-	    private static Regex TemplatePathRegex = new Regex(@"^(?<node>/(?<attribute>[a-z_0-9]*)(?<predicate>\[at[0-9\.]*(?<node_name>\ and\ name/value='.*')?\])?(?<slotfillerindex>#[0-9][0-9][0-9][0-9])?)+$");
+	    private static Regex TemplatePathRegex = new Regex(@"^(?<node>/(?<attribute>[a-z_0-9]*)(?<predicate>\[at[0-9\.]*(?<node_name>\ and\ name/value='.*?')?\])?(?<slotfillerindex>#[0-9][0-9][0-9][0-9])?)+$");
 
 		/// <summary>
     /// Creates a deep clone of a given object
@@ -167,7 +167,7 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
 				else
 				{
 					// Test the "name/at0000".	
-					string nameCode = GetConstrainedName(child, termDefsToUse);
+					string nameCode = GetConstrainedNameOrCode(child, termDefsToUse);
 					if (nameCode != pathStep.NameCode)
 					{
 						continue;
