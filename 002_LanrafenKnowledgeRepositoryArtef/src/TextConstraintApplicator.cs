@@ -101,7 +101,7 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
 					// Updating an included item's text on the template will update the archetype ARCHETYPE_TERMs as well; but not vice versa.
 					List<ARCHETYPE_TERM> terms = null;
 					// SA-CR-444
-					bool hasExtraErmTerms = includedList[0].Split(new[] { ':' }, System.StringSplitOptions.RemoveEmptyEntries).Length > 2;
+					bool hasExtraErmTerms = includedList.Exists(s => s.Split(new[] { ':' }, System.StringSplitOptions.RemoveEmptyEntries).Length > 2);
 					
 					// Build out copy of current term definitions list (if extra terms defined TMP included items)
 					if (hasExtraErmTerms)
@@ -132,9 +132,8 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
 									}
 								}
 							};
-							// terms is non-null here only because the first included item had a
-							// third token; a later item with a term text when the first had none
-							// would reach this line with terms still null.
+							// terms is non-null here because at least one included item has a
+							// third token.
 							terms.Add(newArchetypeTerm);
 						}
                     }
@@ -177,10 +176,10 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
                 {
                     foreach (string excludedCode in excludedList)
                     {
-                        // Removal compares whole strings against the bare codes collected above,
-                        // so an excluded value still in "terminology::code" form matches nothing
-                        // here.
-                        internalCodesSoFar.Remove(excludedCode);
+                        // Excluded values in "terminology::code" form are reduced to the bare
+                        // code before removal, to match the codes collected above.
+                        string[] excludedTokens = excludedCode.Split(new[] { ':' }, System.StringSplitOptions.RemoveEmptyEntries);
+                        internalCodesSoFar.Remove(excludedTokens.Length > 1 ? excludedTokens[1] : excludedCode);
                     }
 
                     // we only need to set the internal code list if we have any
@@ -224,12 +223,16 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
 				else if (!string.IsNullOrEmpty(valueType))
 				{
 					cco = OperationalTemplateUtilities.EnsureChildWithName<C_COMPLEX_OBJECT>(valueAttr, valueType);
+					if (!valueAttrChildren.Contains(cco))
+						valueAttrChildren.Add(cco);
 				}
 				// If value type of text constraint is not set and there is no constraint ref
 				// then we are constraining by a closed list of DV_TEXT items in the archetype
 				else
 				{
 					cco = OperationalTemplateUtilities.EnsureChildWithName<C_COMPLEX_OBJECT>(valueAttr, "DV_TEXT");
+					if (!valueAttrChildren.Contains(cco))
+						valueAttrChildren.Add(cco);
 				}
 
 				// A value attribute must not hold both DV_TEXT and DV_CODED_TEXT; whichever type
