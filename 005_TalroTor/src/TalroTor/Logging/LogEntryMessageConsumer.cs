@@ -96,14 +96,16 @@ namespace TalroTor.Logging
                 message.Formatter = new XmlMessageFormatter(new Type[] { typeof(LogEntry) });
                 // A body that is not a LogEntry arrives as a null entry.
                 OnMessageReceived(message.SentTime, message.Body as LogEntry);
-                // Receiving is re-armed only after a message is handled without error; after any
-                // exception no further receive is started.
+                // Receiving is re-armed after the message is handled; after an exception it is
+                // re-armed in the catch block while the queue is not disposed.
                 source.BeginReceive();
             }
             catch (Exception ex)
             {
                 // Exceptions thrown by MessageReceived handlers also end up here.
                 this.OnIncidentOccurred(ex.ToString());
+                if (this.queue != null)
+                    this.queue.BeginReceive();
             }
         }
         
