@@ -191,6 +191,7 @@ namespace TalroTor.Authentication
             ConfigurationElement[] elements = new ConfigurationElement[array.Length];
             array.CopyTo(elements, 0);
             this.CopyTo(elements, index);
+            elements.CopyTo(array, 0);
         }
 
         int ICollection.Count
