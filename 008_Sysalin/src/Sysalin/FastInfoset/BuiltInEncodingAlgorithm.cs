@@ -137,8 +137,8 @@ namespace Sysalin.FastInfoset
             // temp marks where the current non-whitespace run began. Each whitespace character
             // flushes the run before it, so "a b" becomes "ab".
             StringBuilder s = new StringBuilder();
-            int temp = 0;
-            for (int i = 0; i < length; i++) {
+            int temp = start;
+            for (int i = start; i < start + length; i++) {
                 if (Char.IsWhiteSpace(ch[i])) {
                     if (temp < i) {
                         s.Append(ch, temp, i - temp);
@@ -148,8 +148,8 @@ namespace Sysalin.FastInfoset
             }
             // Appends the run after the last whitespace character. Nothing is appended if the
             // input ended on whitespace.
-            if (temp < length) {
-                s.Append(ch, temp, length - temp);
+            if (temp < start + length) {
+                s.Append(ch, temp, start + length - temp);
             }
             return s;
         }
