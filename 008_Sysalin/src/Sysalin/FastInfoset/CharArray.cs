@@ -31,7 +31,7 @@ namespace Sysalin.FastInfoset
 				start = 0;
 				length_Renamed_Field = _length;
 				// BlockCopy counts bytes, so the char count is doubled (two bytes per char).
-				Buffer.BlockCopy(_ch, _start, ch, 0, _length * 2);
+				Buffer.BlockCopy(_ch, _start * 2, ch, 0, _length * 2);
 			}
 			else
 			{
@@ -46,7 +46,7 @@ namespace Sysalin.FastInfoset
 		public void  cloneArray()
 		{
 			char[] newch = new char[length_Renamed_Field];
-			Buffer.BlockCopy(ch, start, newch, 0, length_Renamed_Field * 2);
+			Buffer.BlockCopy(ch, start * 2, newch, 0, length_Renamed_Field * 2);
 			ch = newch;
 			start = 0;
 		}
