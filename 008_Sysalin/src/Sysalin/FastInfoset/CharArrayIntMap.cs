@@ -94,7 +94,7 @@ namespace Sysalin.FastInfoset
 			if (clone)
 			{
 				char[] newch = new char[length];
-				Buffer.BlockCopy(ch, start, newch, 0, length * 2);
+				Buffer.BlockCopy(ch, start * 2, newch, 0, length * 2);
 				
 				ch = newch;
 				start = 0;
