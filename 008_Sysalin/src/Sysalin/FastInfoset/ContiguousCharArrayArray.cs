@@ -91,6 +91,7 @@ namespace Sysalin.FastInfoset
 				_length = getCompleteLengthArray();
 				
 				_size = _readOnlyArraySize;
+				_arrayIndex = _readOnlyArrayIndex;
 			}
 		}
 		
