@@ -1056,7 +1056,7 @@ namespace Sysalin.FastInfoset
 						break;
 
 					case BuiltInEncodingAlgorithmFactory.LONG_ALGORITHM_ID: 
-						length = ((int[]) data).Length;
+						length = ((long[]) data).Length;
 						break;
 
 					case BuiltInEncodingAlgorithmFactory.BOOLEAN_ALGORITHM_ID: 
@@ -1072,7 +1072,7 @@ namespace Sysalin.FastInfoset
 						break;
 
 					case BuiltInEncodingAlgorithmFactory.UUID_ALGORITHM_ID: 
-						length = ((int[]) data).Length;
+						length = ((long[]) data).Length;
 						break;
 
 					case BuiltInEncodingAlgorithmFactory.CDATA_ALGORITHM_ID: 
