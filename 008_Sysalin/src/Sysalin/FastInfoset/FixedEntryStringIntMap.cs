@@ -38,6 +38,7 @@ namespace Sysalin.FastInfoset
 			{
 				_table[i] = null;
 			}
+			_size = 0;
 			
 			if (_fixedEntry != null)
 			{
