@@ -40,6 +40,8 @@ namespace Sysalin.FastInfoset {
             if (settings == null) {
                 settings = new XmlReaderSettings();
             }
+            settings = settings.Clone();
+            settings.CloseInput = true;
             FileStream stream = new FileStream(inputFileName, FileMode.Open);
             try {
                 return Create(stream, settings);
@@ -56,7 +58,7 @@ namespace Sysalin.FastInfoset {
             }
             FileStream stream = new FileStream(inputFileName, FileMode.Open);
             try {
-                return Create(stream);
+                return new XmlFastInfosetReader(stream, true);
             }
             catch {
                 stream.Close();
@@ -171,7 +173,7 @@ namespace Sysalin.FastInfoset {
                     if (_nodeType == XmlNodeType.Attribute) {
                         ReadAttributeValue();
                     }
-                    return _data;
+                    return _data ?? _dataAsString;
                 }
                 else {
                     if (_internalParser.getTextAlgorithmBytes() != null) {
@@ -452,6 +454,7 @@ namespace Sysalin.FastInfoset {
             if (_internalParser.getEventType() != StAXDocumentParser.START_ELEMENT) {
                 return false;
             }
+            _currentAttributeIndex = -1;
             _depthIncrement = 0;
             RefreshReaderState();
             return true;
@@ -579,11 +582,14 @@ namespace Sysalin.FastInfoset {
                 return null;
             }
             byte[] ret = null;
-            // Already-decoded bytes are returned straight away, before the Read at the end, so in
-            // that case the reader is not advanced past the text.
+            // Already-decoded bytes are returned straight away, and element content is still
+            // advanced past the text.
             if (this.Data is byte[]) {
                 ret = (byte[])this.Data;
                 if (ret != null) {
+                    if (_currentAttributeIndex < 0) {
+                        this.Read();
+                    }
                     return ret;
                 }
             }
@@ -1158,12 +1164,12 @@ namespace Sysalin.FastInfoset {
         }
 
         public override int ReadElementContentAsBinHex(byte[] buffer, int index, int count) {
-            if (MoveToContent() == XmlNodeType.EndElement) {
+            if (MoveToContent() == XmlNodeType.EndElement && _base64Block == null) {
                 Read();
                 return 0;
             }
             int size = ReadContentAsBinHex(buffer, index, count);
-            if (this.MoveToContent() == XmlNodeType.EndElement) {
+            if (_base64Block == null && this.MoveToContent() == XmlNodeType.EndElement) {
                 this.Read();
             }
             return size;
