@@ -159,10 +159,9 @@ namespace TalroTor.ComposEhr.WinControls
             bool found = IsRowCached(rowIndex, out pageNum);
             if (found)
             {
-                // The offset within a page is rowIndex modulo RowsPerPage. For example, row 137
-                // with 50 rows per page is row 37 of the page starting at 100. This holds only
-                // because pages always start on a multiple of RowsPerPage.
-                row = cachePages[pageNum].table.Rows[rowIndex % RowsPerPage];
+                // The offset within a page is rowIndex minus the page's lowest index. For example,
+                // row 137 is row 37 of the page starting at 100.
+                row = cachePages[pageNum].table.Rows[rowIndex - cachePages[pageNum].LowestIndex];
             }
             return found;
         }
@@ -186,12 +185,12 @@ namespace TalroTor.ComposEhr.WinControls
         }
         private string SetElement(int rowIndex, int columnIndex, string element, int pageNum)
         {
-            element = cachePages[pageNum].table.Rows[rowIndex % RowsPerPage][columnIndex].ToString();
+            element = cachePages[pageNum].table.Rows[rowIndex - cachePages[pageNum].LowestIndex][columnIndex].ToString();
             return element;
         }
 
         /// <summary>
-        /// The page is keyed by its lower boundary, not by rowIndex, so the modulo offset used when
+        /// The page is keyed by its lower boundary, not by rowIndex, so the offset used when
         /// reading stays valid.
         /// </summary>
         private void RetrieveData(int rowIndex)
