@@ -193,17 +193,15 @@ namespace TalroTor.ComposEhr.WinControls.EhrGateBinding
             // if value is not null and builder is available, compose
             if (builder != null && value != null)
             {
-                try
-                {
-                    // The path is created first so that the handler always has a node to write to.
-                    if (!builder.PathExists(ehrPath)) builder.BuildPath(ehrPath);
-                    // A type with no registered handler builds the path but writes no value.
-                    if (SetValueHandlers.ContainsKey(this.ehrType))
-                        SetValueHandlers[this.ehrType].Handle(builder, base.Name, value, ehrPath);
-                }
-                catch (Exception)
-                {
-                }
+                // The path is created first so that the handler always has a node to write to.
+                if (!builder.PathExists(ehrPath)) builder.BuildPath(ehrPath);
+                // The handler of the type or of its nearest registered base type writes the value;
+                // a type with none builds the path but writes no value.
+                Type handlerType = this.ehrType;
+                while (handlerType != null && !SetValueHandlers.ContainsKey(handlerType))
+                    handlerType = handlerType.BaseType;
+                if (handlerType != null)
+                    SetValueHandlers[handlerType].Handle(builder, base.Name, value, ehrPath);
             }
 
             // if value is null and builder is available, delete
