@@ -19,7 +19,7 @@ namespace TalroTor.ComposEhr.WinControls.EhrGateBinding
 
             if (val != null)
             {
-                builder.SetMultimediaValue(ehrPath, "image/jpm", Utility.ImageAsString(val));
+                builder.SetMultimediaValue(ehrPath, "image/bmp", Utility.ImageAsString(val));
             }
         }
 
