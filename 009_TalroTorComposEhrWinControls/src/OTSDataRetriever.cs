@@ -190,6 +190,7 @@ using System.Threading;
             }
             else
             {
+                this.AsyncOpCompleted = true;
                 throw new Exception(e.Error.Message);
             }
         }
@@ -217,6 +218,7 @@ using System.Threading;
             else
 
             {
+                this.AsyncOpCompleted = true;
                 throw new Exception(e.Error.Message);
             }
 
