@@ -106,9 +106,8 @@ namespace TalroTor.ComposEhr.WinControls
             if (e.KeyChar != (char)8)
             {
                 // For example, with DecimalPlaces 2, "-12.34" is accepted and "12.345" is
-                // rejected. The pattern checks for "." even when the culture's separator is
-                // different.
-                var pattern = "^\\-{0,1}\\d*(?:\\.\\d{0," +
+                // rejected. The pattern checks for the culture's decimal separator.
+                var pattern = "^\\-{0,1}\\d*(?:" + Regex.Escape(dc) + "\\d{0," +
                     this.decimalPlaces.ToString() + "})?$";
 
                 if (!Regex.Match(Text + key, pattern).Success)
@@ -123,7 +122,7 @@ namespace TalroTor.ComposEhr.WinControls
                     {
                         // Only the text with the key appended is checked, so a value can still
                         // fall out of range through later edits or pasted text.
-                        if (d < this.minValue || d > this.maxValue)
+                        if ((Text + key).StartsWith(ns) ? d < this.minValue : d > this.maxValue)
                             e.Handled = true;
                     }
                 }
