@@ -316,7 +316,7 @@ namespace TalroTor.ComposEhr.WinControls {
                     DataGridView.HitTestInfo hitInfo = termsDataGridView.HitTest(e.X, e.Y);
                     // only a click that lands on the current row counts; a hit on the header or
                     // the empty area gives RowIndex -1 and never matches.
-                    if (termsDataGridView.CurrentRow.Index == hitInfo.RowIndex) {
+                    if (termsDataGridView.CurrentRow != null && termsDataGridView.CurrentRow.Index == hitInfo.RowIndex) {
                         if (TermList_Click != null) {
                             TermList_Click(this, status);
                         }
