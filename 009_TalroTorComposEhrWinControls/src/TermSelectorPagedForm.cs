@@ -552,11 +552,11 @@ namespace TalroTor.ComposEhr.WinControls
 		private void TermList_Click_EventHandler
 		(object sender, TermListStatus e)
 		{
-			// The current list only switches when the click is in a different column. A term with
+			// The display only scrolls when the click is in a different column. A term with
 			// children expands once per list.
+			this.SwitchCurrentTermList(e);
 			if (DisplayIndex != e.ControlIndex-1)
 			{
-				this.SwitchCurrentTermList(e);
 				SetDisplayIndex(e.ControlIndex - 1);
 			}
 			if ((bool)e.DataRow["HasChildren"] && !e.ChildrenShown)
