@@ -76,9 +76,9 @@ namespace TalroTor.ComposEhr.WinControls
       /// </summary>
       public static Image BytesAsImage(byte[] bytes)
       {
-         // The stream is disposed on return, while GDI+ may still need it for the returned image.
-         using (MemoryStream ms = new MemoryStream(bytes))
-            return Image.FromStream(ms);
+         // The stream is left open, as GDI+ may still need it for the returned image.
+         MemoryStream ms = new MemoryStream(bytes);
+         return Image.FromStream(ms);
       }
       #endregion
 
