@@ -202,9 +202,9 @@ namespace TalroTor.EhrBank
                     else if (item is double)
                     {
                         writer.WriteAttributeString(xsiPrefix, "type", ResultSet.xsiNamespace, xsPrefix + ":double");
-                        // ToString uses the current culture, so with a comma decimal separator 1.5
-                        // is written as "1,5", which ReadContentAsDouble rejects.
-                        writer.WriteValue(item.ToString());
+                        // WriteValue(double) uses the XML Schema lexical form, so 1.5 is written
+                        // as "1.5" in any culture and ReadContentAsDouble reads it back.
+                        writer.WriteValue((double)item);
                     }
                     else if (item is int)
                     {
