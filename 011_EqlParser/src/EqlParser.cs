@@ -968,8 +968,8 @@ namespace EqlParser
 		protected override Reduction CreateRule_Versionpredicateoptions_All_versions(List<Token> Tokens)
 		{
             ComplexContext result = new ComplexContext("Predicate", VERSION_PREDICATE);
-            // The child here is named lowercase value, while the latest-version rule uses Value.
-            BaseContext value = new SimpleContext("value", Tokens[0].Data.ToString());
+            // The child here is named Value, as in the latest-version rule.
+            BaseContext value = new SimpleContext("Value", Tokens[0].Data.ToString());
             result.Reductions.Add(value);
 			return result;
 		}
@@ -1802,14 +1802,11 @@ namespace EqlParser
 				throw new Exception("leftPredicateOperand.Reductions.Count must not be zero.");
 			}
 			{
-				ComplexContext rightExpr = Tokens[2].Data as ComplexContext;
-				rightExpr.Name = "RightExpr";
-				// A regex node predicate accepts only a primitive-constraint operand on the right;
-				// anything else throws here instead of emitting an invalid expression.
-				if (rightExpr.Type != "CPrimitiveOperand")
-				{
-					throw new Exception("rightPredicateOperand.Type must be CPrimitiveOperand.");
-				}
+				// The regex pattern token becomes a value operand whose Pattern holds the text
+				// without its delimiters, as in the archetype node id predicate.
+				ComplexContext rightExpr = new ComplexContext("RightExpr", "ValuePredicateOperand");
+				rightExpr.Reductions.Add(new SimpleContext(OPERAND_DATA_TYPE, "string"));
+				rightExpr.Reductions.Add(new SimpleContext("Pattern", GetPatternValue(Tokens[2].Data.ToString())));
 				result.Reductions.Add(rightExpr);
 				return result;
 			}
