@@ -57,14 +57,13 @@ namespace EhrBankQueryObjectModel
 
         public override string ToEhrPath()
         {
-            // Type.ToString() inserts the enum member name (e.g. op_and) between the two paths,
-            // not the query symbol.
-            return leftExpr.ToEhrPath()+ Type.ToString()+ rightExpr.ToEhrPath();
+            // The operator's query symbol is inserted between the two paths, separated by spaces.
+            return leftExpr.ToEhrPath() + " " + OperatorKind.StringValue(Type) + " " + rightExpr.ToEhrPath();
         }
 
         public override string ToXPath()
         {
-            return leftExpr.ToXPath() + Type.ToString() + rightExpr.ToXPath();
+            return leftExpr.ToXPath() + " " + OperatorKind.StringValue(Type).ToLower() + " " + rightExpr.ToXPath();
         }
 
         #region IEvaluatable Members
