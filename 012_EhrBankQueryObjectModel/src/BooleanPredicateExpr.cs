@@ -51,7 +51,7 @@ namespace EhrBankQueryObjectModel
             
             // The two bracketed predicates are merged into one. Example: [a] and [b] give "[a and
             // b]".
-            string leftPath = leftEhrPath.TrimEnd(']');
+            string leftPath = leftEhrPath.EndsWith("]") ? leftEhrPath.Substring(0, leftEhrPath.Length - 1) : leftEhrPath;
             
             string rightEhrPath = rightExpr.ToEhrPath();
             
