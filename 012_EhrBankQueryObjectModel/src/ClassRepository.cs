@@ -148,7 +148,7 @@ namespace EhrBankQueryObjectModel
         /// </summary>
         public static String GetTypeString(OperatorKind.Operator type)
         {
-            // Gives the query symbol for an operator. op_lt, op_ne and others throw here although
+            // Gives the query symbol for an operator. Some operators throw here although
             // StringValue covers them.
             switch (type)
             {
@@ -179,6 +179,14 @@ namespace EhrBankQueryObjectModel
                 case OperatorKind.Operator.op_le:
                     {
                         return "<=";
+                    }
+                case OperatorKind.Operator.op_lt:
+                    {
+                        return "<";
+                    }
+                case OperatorKind.Operator.op_ne:
+                    {
+                        return "!=";
                     }
                 case OperatorKind.Operator.op_minus:
                     {
