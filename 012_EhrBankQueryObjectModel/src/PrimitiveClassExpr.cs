@@ -195,14 +195,17 @@ namespace EhrBankQueryObjectModel
 
         public override bool HasProcessed()
         {
-            // The ehr class is a container only: its own flag is ignored, and it expects a
-            // Contains to be set.
+            // The ehr class is a container only: when a Contains is set, its own flag is ignored.
             if (String.Compare(className, "ehr", true) != 0)
             {
                 if (containsExpr != null)
                 {
                     return Processed && containsExpr.ClassExpr.HasProcessed();
                 }
+                return Processed;
+            }
+            if (containsExpr == null)
+            {
                 return Processed;
             }
             return containsExpr.ClassExpr.HasProcessed();
