@@ -180,15 +180,14 @@ namespace EhrBankQueryObjectModel
         {
             var leftClassExpr = booleanExpr.LeftExpr;
             RefactorFromClause(ref container, ref leftClassExpr);
-            // The recursive call may have replaced the child under container, so the possibly
-            // wrapped node is read back from there rather than kept from before the call.
-            leftClassExpr = container.Contains.ClassExpr;
+            // The recursive call hands back the possibly wrapped node through its reference
+            // argument rather than keeping the one from before the call.
             var rightClassExpr = booleanExpr.RightExpr;
             RefactorFromClause(ref container, ref rightClassExpr);
-            rightClassExpr = container.Contains.ClassExpr;
             // This rebuilds the boolean node from both refactored sides with the original
             // operator, replacing the node under container.
-            container.Contains.ClassExpr = new BooleanClassExpr(leftClassExpr, booleanExpr.Type, rightClassExpr);
+            booleanExpr = new BooleanClassExpr(leftClassExpr, booleanExpr.Type, rightClassExpr);
+            container.Contains.ClassExpr = booleanExpr;
         }
 
         private void RefactorFromClause(ref PrimitiveClassExpr container, ref ClassExpr classExpr)
@@ -197,11 +196,13 @@ namespace EhrBankQueryObjectModel
             if (primitiveClass != null)
             {
                 RefactorFromClause(ref container, ref primitiveClass);
+                classExpr = primitiveClass;
             }
             else
             {
                 var booleanExpr = classExpr as BooleanClassExpr;
                 RefactorFromClause(ref container, ref booleanExpr);
+                classExpr = booleanExpr;
             }
         }
         
@@ -318,6 +319,7 @@ namespace EhrBankQueryObjectModel
                 // The casts assume the EHR predicate compares against a literal value operand,
                 // whose text is taken as the id.
                 var comparablePredicateExpr = (ComparablePredicateExpr)primitiveClassExpr.Predicate;
+                if (comparablePredicateExpr == null) return ehrUid;
                 var operand = (ValuePredicateOperand)comparablePredicateExpr.RightExpr;
                 ehrUid = operand.DataValue;
             }
