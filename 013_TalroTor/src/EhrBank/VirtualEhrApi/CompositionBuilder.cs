@@ -797,9 +797,14 @@ namespace TalroTor.EhrBank.VirtualEhrApi
 
         private void SetComposer( string composerName, PartyRef externalRef )
         {
+            if( EhrClassesComposition.Composer == null )
+            {
+                EhrClassesComposition.Composer = new PARTY_IDENTIFIED( composerName );
+            }
             PARTY_IDENTIFIED identifiedComposer = EhrClassesComposition.Composer as PARTY_IDENTIFIED;
             identifiedComposer.Name = composerName;
-            EhrClassesBuilder.BuildEhrClassesObject( identifiedComposer.ExternalRef, externalRef );
+            identifiedComposer.ExternalRef =
+                EhrClassesBuilder.BuildEhrClassesObject( identifiedComposer.ExternalRef, externalRef ) as PARTY_REF;
         }
 
         private void SetCompositionName( string compositionNameCodeString, string compositionNameValue,
@@ -868,7 +873,7 @@ namespace TalroTor.EhrBank.VirtualEhrApi
         {
             Check.Require( name != null, "name must not be null" );
             // (3)
-            if( name != null )
+            if( !( name is DvCodedText ) )
             {
                 EhrClassesComposition.Name.Text = name.Value;
             }
@@ -1065,6 +1070,7 @@ namespace TalroTor.EhrBank.VirtualEhrApi
                         throw new ApplicationException( "dataValue must not be null." );
                     }
                     ElementSetter.SetValue( composerElem, dataValue );
+                    OnCompositionChanged();
                     return;
 
                 case "name":
@@ -1118,6 +1124,7 @@ namespace TalroTor.EhrBank.VirtualEhrApi
                         // A null value clears the null flavour on the element.
                         element.NullFlavor = null;
                     }
+                    OnCompositionChanged();
                     return;
             }
 
