@@ -51,14 +51,24 @@ namespace TalroTor.EhrBank.VirtualEhrApi
                 m = GetType().GetMethod("ConvertResult", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.ExactBinding, System.Type.DefaultBinder, new System.Type[]{result.GetType()}, new System.Reflection.ParameterModifier[]{});
 				if (m != null)
 				{
-					// Repeating the same overload on the same object is not invoked again and
-					// falls through to the exception, which keeps a self-dispatching overload from
-					// recursing.
+					// A nested call repeating the running overload on the same object is not
+					// invoked again and falls through to the exception, which keeps a
+					// self-dispatching overload from recursing.
 					if (m!=lastMethod || result!=lastResult) 
 					{
+						System.Reflection.MethodInfo prevMethod = lastMethod;
+						object prevResult = lastResult;
 						lastMethod=m;
 						lastResult= result;
-						return m.Invoke(this, new object[] { result });
+						try
+						{
+							return m.Invoke(this, new object[] { result });
+						}
+						finally
+						{
+							lastMethod = prevMethod;
+							lastResult = prevResult;
+						}
 					}
 				}
 			} 
