@@ -516,15 +516,15 @@ namespace TalroTor.EhrBank.VirtualEhrApi
 
                 if (setValueMethod != null)
                 {
-                    // This guard compares only the method and the value object, not the element.
-                    // Reusing one interval object for two different elements in consecutive calls
-                    // is rejected as looping. SetValue<T> always passes a fresh copy from
-                    // GetDvInterval, so calls that come through SetValue always get past this
-                    // check.
-                    if (setValueMethod != lastSetIntervalMethod || dataValue != lastIntervalValue)
+                    // This guard compares the method, the value object and the element. Reusing
+                    // one interval object for two different elements in consecutive calls is
+                    // accepted. SetValue<T> always passes a fresh copy from GetDvInterval, so
+                    // calls that come through SetValue always get past this check.
+                    if (setValueMethod != lastSetIntervalMethod || dataValue != lastIntervalValue || lastIntervalElement != element)
                     {
                         lastSetIntervalMethod = setValueMethod;
                         lastIntervalValue = dataValue;
+                        lastIntervalElement = element;
                         setValueMethod.Invoke(this, new object[] { element, dataValue });
                         return;
                     }
@@ -983,6 +983,7 @@ namespace TalroTor.EhrBank.VirtualEhrApi
         /// </summary>
         private MethodInfo lastSetIntervalMethod;
         private DataValue lastIntervalValue;
+        private ELEMENT lastIntervalElement;
         private MethodInfo lastMethod;
         private DataValue lastDataValue;
         private ELEMENT lastElement;
