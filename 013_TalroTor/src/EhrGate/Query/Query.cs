@@ -162,11 +162,10 @@ namespace TalroTor.EhrGate.Query
                                             if (classNameNav.MoveToChild("Name", queryXmlDefaultNamespace))
                                             {
                                                 string parameterName = classNameNav.Value;
-                                                // This adds to the list directly instead of going
-                                                // through AddParameter, so a parameter of the same
-                                                // name can end up listed twice.
+                                                // This goes through AddParameter, so a parameter of
+                                                // the same name only takes the new value.
                                                 QueryParameter param = new QueryParameter(parameterName, value);
-                                                this.queryParameters.Add(param);
+                                                this.AddParameter(param);
                                                 ehrValueIsInserted = true;
                                             }
                                             else
@@ -258,6 +257,7 @@ namespace TalroTor.EhrGate.Query
                         if (ehrValueIsInserted)
                         {
                             queryStatementXml = queryXmlDocument.OuterXml;
+                            originalQueryStatement = Query.GetAqlQuery(queryStatementXml);
                             return;
                         }
                         else if (!ehrValueIsInserted)
@@ -701,7 +701,7 @@ namespace TalroTor.EhrGate.Query
                             string tmp = GetComparableIdentifiedEqlExpr(booleanIdentifiedCopy);
                             resultString = tmp + " " + operatorString + " ";
                         }
-                        else if (booleanIdentifiedCopy.Name == "LeftExpr" && booleanIdentifiedCopy.GetAttribute("type", queryXmlXsiNamespace) == "BooleanIdentifiedExpr")
+                        else if (booleanIdentifiedCopy.Name == "LeftExpr" && booleanIdentifiedCopy.GetAttribute("type", queryXmlXsiNamespace).Contains("BooleanIdentifiedExpr"))
                         {
                             string tmp = GetBooleanIdentifiedEqlExpr(booleanIdentifiedCopy);
                             resultString = tmp + " " + operatorString + " ";
@@ -711,7 +711,7 @@ namespace TalroTor.EhrGate.Query
                             string tmp = GetComparableIdentifiedEqlExpr(booleanIdentifiedCopy);
                             resultString += tmp;
                         }
-                        else if (booleanIdentifiedCopy.Name == "RightExpr" && booleanIdentifiedCopy.GetAttribute("type", queryXmlXsiNamespace) == "BooleanIdentifiedExpr")
+                        else if (booleanIdentifiedCopy.Name == "RightExpr" && booleanIdentifiedCopy.GetAttribute("type", queryXmlXsiNamespace).Contains("BooleanIdentifiedExpr"))
                         {
                             string tmp = GetBooleanIdentifiedEqlExpr(booleanIdentifiedCopy);
                             resultString += tmp;
