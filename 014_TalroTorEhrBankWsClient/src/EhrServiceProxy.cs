@@ -209,7 +209,7 @@ namespace TalroTor.EhrBank.WsClient {
                         sessionId,
                         ehrId,
                         audit,
-                        versions}, callback, asyncState);
+                        ToOriginalVersions(versions)}, callback, asyncState);
         }
 
         public TalroTor.EhrBank.CommitStatus EndCommitContribution(System.IAsyncResult asyncResult) {
@@ -229,7 +229,19 @@ namespace TalroTor.EhrBank.WsClient {
                         sessionId,
                         ehrId,
                         audit,
-                        versions}, this.CommitContributionOperationCompleted, userState);
+                        ToOriginalVersions(versions)}, this.CommitContributionOperationCompleted, userState);
+        }
+
+        private static XmlSerializableOriginalVersion[] ToOriginalVersions(XmlSerializableVersion[] versions) {
+            if ((versions == null)) {
+                return null;
+            }
+            XmlSerializableOriginalVersion[] result = versions as XmlSerializableOriginalVersion[];
+            if ((result == null)) {
+                result = new XmlSerializableOriginalVersion[versions.Length];
+                System.Array.Copy(versions, result, versions.Length);
+            }
+            return result;
         }
 
         private void OnCommitContributionOperationCompleted(object arg) {
