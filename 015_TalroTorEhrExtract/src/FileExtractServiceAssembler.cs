@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
 using DesignByContract;
@@ -32,6 +33,22 @@ namespace TalroTor.EhrExtract
     public class FileExtractService : IExtractService
     {
         private Uri fileDropUri;
+
+        private static readonly Dictionary<Type, XmlSerializer> serializerCache = new Dictionary<Type, XmlSerializer>();
+
+        internal static XmlSerializer GetSerializer(Type type)
+        {
+            lock (serializerCache)
+            {
+                XmlSerializer serializer;
+                if (!serializerCache.TryGetValue(type, out serializer))
+                {
+                    serializer = new XmlSerializer(type, new XmlAttributeOverrides(), new Type[] { }, new XmlRootAttribute("extract"), "http://schemas.openehr.org/v1");
+                    serializerCache.Add(type, serializer);
+                }
+                return serializer;
+            }
+        }
 
         public FileExtractService()
             : this(AppDomain.CurrentDomain.BaseDirectory)
@@ -67,7 +84,7 @@ namespace TalroTor.EhrExtract
             {
                 // The root element is named "extract" in the openEHR v1 namespace whatever the
                 // runtime extract type is.
-                XmlSerializer xmlSerializer = new XmlSerializer(extract.GetType(), new XmlAttributeOverrides(), new Type[] { }, new XmlRootAttribute("extract"), "http://schemas.openehr.org/v1");
+                XmlSerializer xmlSerializer = GetSerializer(extract.GetType());
                 xmlSerializer.Serialize(stream, extract);
             }
         }
