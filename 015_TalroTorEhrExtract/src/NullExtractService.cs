@@ -18,9 +18,7 @@ namespace TalroTor.EhrExtract
         {
             // Uses the same serializer settings as the file service, so serialization failures
             // surface here as well.
-            XmlSerializer xmlSerializer = new XmlSerializer(extract.GetType(), new XmlAttributeOverrides(), new Type[] { }, 
-                new XmlRootAttribute("extract"), 
-                "http://schemas.openehr.org/v1");
+            XmlSerializer xmlSerializer = FileExtractService.GetSerializer(extract.GetType());
             // The serialized text is kept only in memory and is discarded when the method returns.
             StringBuilder stringBuilder = new StringBuilder();
             TextWriter stringWriter = new StringWriter(stringBuilder);
