@@ -365,6 +365,7 @@ namespace TalroTor.EhrGate.ArchetypedBuilder
             TalroTor.OpenEhrV1.AM.Archetype.ConstraintModel.CComplexObject constraint = RmType.Constraint as TalroTor.OpenEhrV1.AM.Archetype.ConstraintModel.CComplexObject;
             TalroTor.OpenEhrV1.AM.Archetype.ConstraintModel.CComplexObject folderConstraint = constraint.ConstraintAtPath(folderPath) as TalroTor.OpenEhrV1.AM.Archetype.ConstraintModel.CComplexObject;
             Folder newFolder = folderConstraint.DefaultValue as Folder;
+            newFolder.Name = name;
 
             if (parentFolder.Folders == null)
                 parentFolder.Folders = OpenEhrFactory.List<Folder>(parentFolder);
