@@ -120,8 +120,8 @@ namespace TalroTor.EhrGate.Resultset
 			if (iifIndex >= 0)
 			{
 				// Only one iif is supported; it runs from the first "iif" to the first comma after
-				// the last ")" in the clause.
-				int lastIndexOfParen = selectClause.LastIndexOf(")");
+				// its closing ")".
+				int lastIndexOfParen = MatchingParenIndex(selectClause, iifIndex);
 				int indexOfComma = selectClause.IndexOf(',', lastIndexOfParen);
 				if (indexOfComma < 0)
 					indexOfComma = selectClause.Length;
@@ -148,6 +148,19 @@ namespace TalroTor.EhrGate.Resultset
 				}
 			}
 			return tableViewSelect;
+		}
+		
+		private static int MatchingParenIndex(string text, int start)
+		{
+			int depth = 0;
+			for (int i = text.IndexOf('(', start); i >= 0 && i < text.Length; i++)
+			{
+				if (text[i] == '(')
+					depth++;
+				else if (text[i] == ')' && --depth == 0)
+					return i;
+			}
+			return text.LastIndexOf(")");
 		}
 		#endregion
 	}
