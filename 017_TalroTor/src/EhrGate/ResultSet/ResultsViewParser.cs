@@ -105,7 +105,11 @@ namespace TalroTor.EhrGate.ResultSet
 			if (!String.IsNullOrEmpty(maps))
 				templateMaps = maps.Split(new string[] { ", " }, StringSplitOptions.RemoveEmptyEntries);
 
-			ResultsViewParser parser = new ResultsViewParser(configSource, aqlQuery, viewName, select, keyAttr, null, templateMaps);
+			string[] whereAttr = null;
+			if (!String.IsNullOrEmpty(viewWhere))
+				whereAttr = new string[] { viewWhere };
+
+			ResultsViewParser parser = new ResultsViewParser(configSource, aqlQuery, viewName, select, keyAttr, whereAttr, templateMaps);
 
 			return parser;
 		}
@@ -378,7 +382,7 @@ namespace TalroTor.EhrGate.ResultSet
 			// for select expression such as "Substring (Entry Review/Author/Unit_Specific_Medical_Record_Number/identifier/id/value, 0, 6) as Center",
 			// identifier = Entry Review/Author/Unit_Specific_Medical_Record_Number/identifier/id/value, 0, 6
 			// alias = Center
-			string[] items = item.Split(new string[] { " as " }, StringSplitOptions.RemoveEmptyEntries);
+			string[] items = item.Split(new string[] { " as ", " AS ", " As " }, StringSplitOptions.RemoveEmptyEntries);
 			string identifier = items[0];
 			string alias = identifier;
 			if (items.Length == 2)
