@@ -67,9 +67,8 @@ namespace TalroTor.EhrGate.ResultSet
 			Check.Require(!string.IsNullOrEmpty(entryPath), "entryPath must not be null or empty.");
 			Check.Require(pathableObject != null, "pathableObject must not be null.");
 			string identifierNodePath = string.Format("{0}/{1}", identifier, entryPath);
-			// A path already found to exist returns early; a path already found absent is checked
-			// again, and the second Add then throws on the duplicate key.
-			if (existingEntryPaths.ContainsKey(identifierNodePath))
+			// A path already found to exist or to be absent returns early.
+			if (existingEntryPaths.ContainsKey(identifierNodePath) || nonExistingEntryPaths.ContainsKey(identifierNodePath))
 			{
 				return;
 			}
