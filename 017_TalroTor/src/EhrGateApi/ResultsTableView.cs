@@ -519,7 +519,7 @@ namespace TalroTor.EhrGateApi
 
 	    int IResultSet.TotalResults
 		{
-			get { return totalResults; }
+			get { return Rows.Count; }
 		}
 		
 		/// <summary>
