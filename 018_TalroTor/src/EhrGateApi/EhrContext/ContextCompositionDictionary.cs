@@ -59,6 +59,7 @@ namespace TalroTor.EhrGateApi.EhrContext
             this.versionedCompositionList = versionedCompositionList;
             this.versionedCompositionList.ListChanged += listChangedEventhandler;
 
+            this.Clear();
             PopulateContextCompositions();
         }
         #endregion
@@ -148,12 +149,16 @@ namespace TalroTor.EhrGateApi.EhrContext
         #region IList interface
 
         /// <summary>
-        /// A value that is not a HierObjectId becomes null and then fails the uid precondition in
-        /// Find.
+        /// A ContextComposition item is looked up directly. Any other value that is not a
+        /// HierObjectId becomes null and then fails the uid precondition in Find.
         /// </summary>
         bool IList.Contains(object value)
         {
             Check.Require(value != null, "value must not be null");
+
+            ContextComposition composition = value as ContextComposition;
+            if (composition != null)
+                return base.Contains(composition);
 
             HierObjectId objectId = value as HierObjectId;
             return Contains(objectId);
