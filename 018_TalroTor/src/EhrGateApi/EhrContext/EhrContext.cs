@@ -789,7 +789,7 @@ namespace TalroTor.EhrGateApi.EhrContext {
 
 					versionedComposition.InsertVersion(version);
 
-					if (versionedComposition.HasCompositionBuilder && versionedComposition.CompositionBuilder.Version.PrecedingVersionUid == versionedComposition.LatestTrunkVersion().Uid) {
+					if (versionedComposition.HasCompositionBuilder && versionedComposition.CompositionBuilder.Version.PrecedingVersionUid != versionedComposition.LatestTrunkVersion().Uid) {
 						throw new ApplicationException("The current EHR's CompositionBuilder contains an in-memory composition version not derived from the latest version. This is an invalid state.");
 					}
 				}
@@ -833,7 +833,7 @@ namespace TalroTor.EhrGateApi.EhrContext {
 			foreach (OriginalVersion<Composition> compositionVersion in versionedComposition.Versions) {
 				versionedCompositionContext.InsertVersion(compositionVersion);
 
-				if (versionedCompositionContext.HasCompositionBuilder && versionedCompositionContext.CompositionBuilder.Version.PrecedingVersionUid == versionedCompositionContext.LatestTrunkVersion().Uid) {
+				if (versionedCompositionContext.HasCompositionBuilder && versionedCompositionContext.CompositionBuilder.Version.PrecedingVersionUid != versionedCompositionContext.LatestTrunkVersion().Uid) {
 					throw new InvalidOperationException("The current EHR's CompositionBuilder contains an in-memory composition version not derived from the latest version. This is an invalid state.");
 				}
 
