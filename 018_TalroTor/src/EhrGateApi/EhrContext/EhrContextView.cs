@@ -138,8 +138,8 @@ namespace TalroTor.EhrGateApi.EhrContext
                     }
                     break;
                 case ListChangedType.ItemDeleted:
-                    // Only the first entry whose name is no longer in ResultSets is cleared, and
-                    // the entry itself stays in the view with an empty proxy.
+                    // Only the first entry whose name is no longer in ResultSets is cleared and
+                    // removed from the view.
                     for (int i = 2; i < Count; i++)
                     {
                         KeyValuePair<string, IBindingList> kvp = this[i];
@@ -147,6 +147,7 @@ namespace TalroTor.EhrGateApi.EhrContext
                         {
                             BindingListProxy proxy = kvp.Value as BindingListProxy;
                             proxy.Clear();
+                            RemoveAt(i);
                             break;
                         }
                     }
