@@ -210,16 +210,16 @@ namespace TalroTor.EhrGateApi
                         System.Configuration.ConfigurationSection configSection = configSource.GetSection("ehrGateConfiguration");
                         // The "as" cast yields null both for a missing section and for a section
                         // of another type, and both cases produce the same exception.
-                        ehrGateSettings = configSection as EhrGateSettings;
+                        EhrGateSettings settings = configSection as EhrGateSettings;
 
-                        if (ehrGateSettings == null)
+                        if (settings == null)
                         {
                             throw new ApplicationException("Configuration section 'ehrGateConfiguration' not found");
                         }
-                        string defaultEhrClient = ehrGateSettings.DefaultEhrClient;
+                        string defaultEhrClient = settings.DefaultEhrClient;
                         // The default client name has to match one of the configured providers,
                         // otherwise there are no virtual EHR settings to open sessions with.
-                        if (!ehrGateSettings.EhrClientProviders.Contains(defaultEhrClient))
+                        if (!settings.EhrClientProviders.Contains(defaultEhrClient))
                         {
                             throw new ApplicationException(
                                 "ehrGateConfiguration must contain ehrClientProviders item with name '" +
@@ -228,7 +228,8 @@ namespace TalroTor.EhrGateApi
                         // Both static settings are filled within the same locked block, so once
                         // ehrGateSettings is non-null virtualEhrSettings has been assigned as
                         // well.
-                        virtualEhrSettings = ehrGateSettings.EhrClientProviders.Get(defaultEhrClient);
+                        virtualEhrSettings = settings.EhrClientProviders.Get(defaultEhrClient);
+                        ehrGateSettings = settings;
                     }
                 }
             }
@@ -888,11 +889,15 @@ namespace TalroTor.EhrGateApi
 
             // After the close the session may pick another open EHR as current, or none.
             this.CurrentSession.CloseEhr(ehrUid);
-            // The view is reset to an empty context only once no EHR is left open; otherwise the
-            // view keeps whatever context it was already showing.
+            // The view is reset to an empty context once no EHR is left open; otherwise the
+            // view is pointed at the session's current context if it differs.
             if (!DataBindingEnabled && (CurrentEhrContext == null))
             {
                 contextView.SetEhrContext(new EhrContext.EhrContext(this.configSource));
+            }
+            else if (!DataBindingEnabled && this.contextView.Context != CurrentEhrContext)
+            {
+                contextView.SetEhrContext(CurrentEhrContext);
             }
         }
         void IEhrGate.CloseEhr(HierObjectId ehrId)
@@ -1087,14 +1092,9 @@ namespace TalroTor.EhrGateApi
             // query statement must not be null or empty
             Check.Require(!string.IsNullOrEmpty(queryStatement),
                           "Query statement must not be null or empty when registering a query");
-            // Registration happens only when an EHR is open; with no EHR open this returns
-            // silently without registering anything.
-            if (this.HasCurrentEhr)
-            {
-                // The query is registered in the process-wide QueryManager, so HasRegisteredQuery
-                // in every gate can see it.
-                TalroTor.EhrGate.Query.QueryManager.Instance.RegisterQuery(queryId, queryStatement);
-            }
+            // The query is registered in the process-wide QueryManager, so HasRegisteredQuery
+            // in every gate can see it.
+            TalroTor.EhrGate.Query.QueryManager.Instance.RegisterQuery(queryId, queryStatement);
 
         }
 
