@@ -171,6 +171,7 @@ namespace TalroTor.EhrGateApi {
             }
 
             EndLoadData();
+            totalResults = Rows.Count;
         }
 
         /// <summary>
@@ -712,15 +713,14 @@ namespace TalroTor.EhrGateApi {
             Check.Require(!string.IsNullOrEmpty(path), "path must not be null or empty.");
             this.alias = alias;
 
-            // When the path equals the alias, the cell is read from the source column of that
-            // name, not by path.
-            if (path == alias) {
+            // When the path equals the alias or holds no "/", the cell is read from the source
+            // column named by the path, not by path navigation.
+            if (path == alias || path.IndexOf("/") < 0) {
                 this.path = path;
                 return;
             }
 
-            // Splits "var/rest" into identifier "var" and path "/rest". A path with no "/" makes
-            // IndexOf return -1, and Substring then throws.
+            // Splits "var/rest" into identifier "var" and path "/rest".
             identifier = path.Substring(0, path.IndexOf("/"));
             this.path = path.Substring(identifier.Length);
 
@@ -768,8 +768,8 @@ namespace TalroTor.EhrGateApi {
             object returnValue = DBNull.Value;
 
 
-            if (path == alias) {
-                returnValue = row[alias];
+            if (identifier == null) {
+                returnValue = row[path];
             } else {
                 // Skips a whole entry already known to be missing in this row.
                 if (row.SkipEntry(identifier, entryPath)) {
@@ -798,12 +798,16 @@ namespace TalroTor.EhrGateApi {
                     }
 
 
-                    // This assumes the item at elementPath is an Element. Any other type gives
-                    // null here and fails on the next line.
+                    // Any item at elementPath that is not an Element gives null here, and the
+                    // value is then read at the exact path.
                     Element element = pathable.ItemAtPath(elementPath) as Element;
 
 
-                    if (element.Value == null) {
+                    if (element == null) {
+                        if (pathable.PathExists(path)) {
+                            returnValue = pathable.ItemAtPath(path);
+                        }
+                    } else if (element.Value == null) {
                         returnValue = element.NullFlavour;
                     } else {
                         returnValue = element.Value;
