@@ -205,6 +205,18 @@ namespace TalroTor.EhrGateApi
     bool IList.Contains(object value)
     {
       Check.Require(value != null, "value must not be null");
+      VersionedComposition versionTree = value as VersionedComposition;
+      if (versionTree != null)
+      {
+        for (int i = 0; i < Count; i++)
+        {
+          if (this[i] == versionTree)
+          {
+            return true;
+          }
+        }
+        return false;
+      }
       // A value that is not a HierObjectId becomes null, which fails the check in Find.
       HierObjectId uid = value as HierObjectId;
       return Contains(uid);
