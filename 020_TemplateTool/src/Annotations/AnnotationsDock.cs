@@ -395,8 +395,8 @@ namespace TemplateTool.Annotations
 				editButton.Enabled = false;
 			}
 
-			buttonNext.Enabled = node.HasNextNode();
-			buttonPrevious.Enabled = node.HasPreviousNode();
+			buttonNext.Enabled = node != null && node.HasNextNode();
+			buttonPrevious.Enabled = node != null && node.HasPreviousNode();
 		}
 
 		private void buttonPrevious_Click(object sender, EventArgs e)
@@ -554,6 +554,13 @@ namespace TemplateTool.Annotations
 				value = clone.Value as string;
 			}
 			annotationsGrid.CurrentRow.Cells[ValueColumn].Value = value;
+
+			// Marks the owning template display dirty, as CellEndEdit does.
+			templateDisplay templateDisplay = node.TreeView.Parent as templateDisplay;
+			if (templateDisplay != null)
+			{
+				templateDisplay.IsDirty = true;
+			}
 		}
 
 		private void annotationsGrid_RowEnter(object sender, DataGridViewCellEventArgs e)
