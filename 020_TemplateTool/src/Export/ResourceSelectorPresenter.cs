@@ -36,15 +36,21 @@ namespace TemplateTool.Export
             string resourceFilePattern = GetResourceFilePattern(context.Instance.GetType());
             
             List<XslTransformInfo> resourceNames = XslTransformInfo.GetXslResources(resourceFilePattern);
+            if (resourceNames.Count == 0)
+                {
+                return value;
+                }
             ResourceSelectorView selectorView = new ResourceSelectorView( resourceNames, this);
             selectorView.EditorService = editorService;
-            // The first resource found is preselected, so the list must not be empty.
-            selectorView.CurrentResource = resourceNames[0];
+            // The existing transform is preselected; the first resource found is used when there is none.
+            XslTransformInfo currentTransform = value as XslTransformInfo;
+            selectorView.CurrentResource = currentTransform ?? resourceNames[0];
             
             editorService.DropDownControl(selectorView);
 
-            // Whatever the view holds once the dropdown closes becomes the new value.
-            return selectorView.CurrentResource;
+            // Whatever the view holds once the dropdown closes becomes the new value; with nothing
+            // selected the existing value stays.
+            return selectorView.CurrentResource ?? value;
             }
 
         /// <summary>
