@@ -143,6 +143,7 @@ namespace TemplateTool.Export
                 // Reached when there is no usable value; an empty result leaves localXsltInfo null
                 // while still returning true.
                 List<XslTransformInfo> transforms = GetXslResources(pattern);
+                localXsltInfo = null;
 
                 //Search for a default transform, otherwise just use the first one.
                 foreach (XslTransformInfo t in transforms)
