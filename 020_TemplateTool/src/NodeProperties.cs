@@ -101,9 +101,9 @@ namespace TemplateTool
                     ((ConstraintTypeWithDescription)(items[0].Value)).ConstraintType == CurrentNode.TemplateDataValueTyped.DataConstraint.DataConstraintType));
 
                 CurrentNode.TemplateAllowedTypes = new List<ListValueItem>(value);
-                // The list values are cleared when the node allows several types, or when it keeps
-                // the same single type.
-                if (!(CurrentNode.SingleDataType()) || changed)
+                // The list values are cleared when the node allows several types, or when its
+                // single type is not the one it held before.
+                if (!(CurrentNode.SingleDataType()) || !changed)
                 {
                     CurrentNode.TemplateListValues = null;
                 }                
