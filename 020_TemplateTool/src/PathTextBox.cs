@@ -44,7 +44,7 @@ namespace TemplateTool
 
             // TextRenderer's PathEllipsis shortens on backslash separators, so the slashes are
             // swapped before measuring and swapped back afterwards.
-            input = Path.Replace('/', '\\');
+            input = new string(Path.ToCharArray()).Replace('/', '\\');
 
             // With ModifyString, MeasureText rewrites input in place to the shortened text.
             TextRenderer.MeasureText(input, Font, new Size(Width, Height),
