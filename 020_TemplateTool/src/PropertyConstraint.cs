@@ -67,6 +67,7 @@ namespace TemplateTool
                 else
                 {
                     cbOption.Items.Add(optionality[1]);
+                    MaxOccurs.Value = Convert.ToInt32(co.ArchetypedMinOccursString);
                     MinOccurs.Value = Convert.ToInt32(co.ArchetypedMinOccursString);
                     // The template cannot lower the minimum below what the archetype requires.
                     MinOccurs.Minimum = MinOccurs.Value;
@@ -144,6 +145,8 @@ namespace TemplateTool
 
         private void cbRepeating_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (cbRepeating.SelectedItem.ToString() != repetitions[1])
+                MinOccurs.Maximum = MaxOccurs.Maximum;
             // Min is zeroed before Max because MaxOccurs_ValueChanged raises Max back up to Min
             // whenever Max is below it.
             if (cbRepeating.SelectedItem.ToString() == repetitions[0] && MaxOccurs.Value > 0)
