@@ -49,7 +49,7 @@ namespace TemplateTool.Query
 
         public ArchetypeMetaData ArchetypeMetaData {
           get {
-            return (ArchetypeMetaData) QueryNodeProperties.SelectedObject;
+            return (ArchetypeMetaData) ((amCustomTypeDescriptor) QueryNodeProperties.SelectedObject).GetPropertyOwner (null);
           }
           set {
             // Create an empty property descriptor collection.
@@ -84,7 +84,7 @@ namespace TemplateTool.Query
 
         public QueryTreeEhrNode CurrentNode {
           get {
-            return (QueryTreeEhrNode) QueryNodeProperties.SelectedObject;
+            return currentNode;
           }
           set {
             // disallow changes to a node that is not enabled..
@@ -247,7 +247,7 @@ namespace TemplateTool.Query
                 }
                 else
                 {
-                  coll.Add (props ["TerminologyValueSet_ReadOnly"]);
+                  coll.Add (props ["ValueSet_ReadOnly"]);
                 }
               }
               else
