@@ -143,6 +143,8 @@ namespace TemplateTool.Query
 
         private void exportDataSetToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            if (result == null)
+                return;
             saveFileDialog1.DefaultExt = ".xml";
             saveFileDialog1.Title = "Export DataSet";
             if (saveFileDialog1.ShowDialog() != DialogResult.OK)
