@@ -93,6 +93,11 @@ namespace TemplateTool.RMAttributes
 			DataGridViewRow row = excludeListGridView.Rows[e.RowIndex];
 			RMAttribute attrib = row.Cells[ObjectColumn].Value as RMAttribute;
 
+			if (attrib == null)
+			{
+				return;
+			}
+
 			// The toggle follows list membership, not the checkbox cell value. The cell's new
 			// value may not be committed yet when this event fires.
 			if (excludeList.Contains(attrib))
