@@ -219,7 +219,10 @@ namespace TemplateTool.RMAttributes
                     // whenever we make it visible
                     // add to annotations as property for the head node
                     var tree = this.TreeView as AnnotatedTemplateTree;
-                    tree.ViewConstraints.AddConstraint(TemplatePath, "VisibleInView", base.Text);
+                    if (tree != null)
+                    {
+                        tree.ViewConstraints.AddConstraint(TemplatePath, "VisibleInView", base.Text);
+                    }
 
                     // sync states
                     State = TreeEhrParent.State;
