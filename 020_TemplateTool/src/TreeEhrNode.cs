@@ -742,9 +742,11 @@ namespace TemplateTool
 				{
 					DV_PARSABLE dvp = dv as DV_PARSABLE;
 					Check.Require(dvp != null, "parsable must not be null");					
-					// Parsable list values are appended to the existing list, so each read of this
-					// property adds them again.
-					foreach(string s in TemplateConstrainedListValues)
+					// Parsable list values replace the existing list on each read of this
+					// property.
+					ArrayList listValues = TemplateConstrainedListValues;
+					dvp.DataConstraint.List.Clear();
+					foreach(string s in listValues)
 					{
 						dvp.DataConstraint.List.Add(s);
 					}
@@ -752,21 +754,20 @@ namespace TemplateTool
 				else if (dv is DV_QUANTITY)
 				{					
 					DV_QUANTITY quantity = (DV_QUANTITY)dv;
-					DV_QUANTITY origQuantity = (DV_QUANTITY)((ELEMENT)EhrObject).DataValue;
+					DV_QUANTITY origQuantity = ((ELEMENT)EhrObject).DataValue as DV_QUANTITY ?? quantity;
 					
 					
-					Hashtable origUnits = origQuantity.DataConstraint.AllowedUnits;
+					ArrayList constrainedUnits = TemplateConstrainedUnits;
 
-					// The template quantity is rebuilt from the archetype's units, so units added
-					// in the template that are not in the archetype are never emitted.
-					quantity.DataConstraint = new CONSTRAINT_QUANTITY();
-					quantity.DataConstraint.PhysicalProperty = origQuantity.DataConstraint.PhysicalProperty;
+					// The template quantity is rebuilt from the units checked or added in the
+					// template.
+					quantity.DataConstraint = new CONSTRAINT_QUANTITY { PhysicalProperty = origQuantity.DataConstraint.PhysicalProperty };
 					
-					foreach(CONSTRAINT_QUANTITY_UNIT unit in origUnits.Values)
+					foreach(string unitName in constrainedUnits)
 					{
                         // The ContainsKey check avoids a duplicate-key exception from
                         // Hashtable.Add when a unit is listed twice.
-                        if (TemplateConstrainedUnits.Contains(unit.Unit) && !quantity.DataConstraint.AllowedUnits.ContainsKey(unit.Unit))
+                        if (!quantity.DataConstraint.AllowedUnits.ContainsKey(unitName))
 						{
 							CONSTRAINT_QUANTITY_UNIT ct = new CONSTRAINT_QUANTITY_UNIT();
 							
@@ -774,7 +775,7 @@ namespace TemplateTool
 							{
 								NumberConstraint<double> nc = (NumberConstraint<double>)lvi.Value;
 
-								if(nc.Unit == unit.Unit)
+								if(nc.Unit == unitName)
 								{									
 									ct.Unit = nc.Unit;
 									
@@ -2649,9 +2650,9 @@ namespace TemplateTool
 				{
 					if(dc.HasMaximum())
 					{
-						// Limits that do not parse as a plain double are silently left off the
+						// Limits whose number does not parse are silently left off the
 						// unit.
-						if(double.TryParse(dc.Maximum, out double d))
+						if(TryParseDurationLimit(dc.Maximum, out double d))
 						{
 							nc.ArchetypeRange.HasUpper	= true;
 							nc.ArchetypeRange.Upper	= d;
@@ -2660,7 +2661,7 @@ namespace TemplateTool
 
 					if(dc.HasMinimum())
 					{
-						if(double.TryParse(dc.Minimum, out double d))
+						if(TryParseDurationLimit(dc.Minimum, out double d))
 						{
 							nc.ArchetypeRange.HasLower	= true;
 							nc.ArchetypeRange.Lower	= d;
@@ -2684,7 +2685,7 @@ namespace TemplateTool
 				{
 					if(dc.HasMaximum())
 					{
-						if(double.TryParse(dc.Maximum, out double d))
+						if(TryParseDurationLimit(dc.Maximum, out double d))
 						{
 							nc.ArchetypeRange.HasUpper	= true;
 							nc.ArchetypeRange.Upper	= d;
@@ -2693,7 +2694,7 @@ namespace TemplateTool
 
 					if(dc.HasMinimum())
 					{
-						if(double.TryParse(dc.Minimum, out double d))
+						if(TryParseDurationLimit(dc.Minimum, out double d))
 						{
 							nc.ArchetypeRange.HasLower	= true;
 							nc.ArchetypeRange.Lower	= d;
@@ -2707,6 +2708,13 @@ namespace TemplateTool
             }
         }
 		
+		private static bool TryParseDurationLimit(string isoDuration, out double value)
+		{
+			// Reads the number of a single-unit ISO 8601 duration, such as 4 from "PT4H".
+			string number = isoDuration.Substring(0, isoDuration.Length - 1).TrimStart('P', 'T');
+			return double.TryParse(number, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+		}
+
 		private void AddLowerDurationConstraint(CONSTRAINT_DURATION dc)
 		{	
 			if(dc.HasRangeConstraint() && dc.HasMinimum())
@@ -2718,7 +2726,7 @@ namespace TemplateTool
 				{
 					var nc = (NumberConstraint<double>)lvi.Value;
 					
-					if(nc.Unit == flag && double.TryParse(dc.Minimum, out var d)) 
+					if(nc.Unit == flag && TryParseDurationLimit(dc.Minimum, out var d)) 
 					{
 						nc.ArchetypeRange.HasLower		= true;
 						nc.ArchetypeRange.Lower			= d;
@@ -2779,6 +2787,9 @@ namespace TemplateTool
 						        switch (numberType)
 						        {
 						            case CONSTRAINT.ConstraintType.QUANTITY:
+                                        if (_listUnits != null)
+                                            break;
+                                        _listUnits = new List<ListValueItem>();
                                         if (ci.Upper != null)
 						                {
                                             AddQuantityConstraints((CONSTRAINT_QUANTITY)ci.Upper);
@@ -2827,9 +2838,9 @@ namespace TemplateTool
 						}
 					}
 					
-					// This runs even for non-numeric elements, so _numericRange must have been set
-					// by then or the subscription fails.
-					_numericRange.AfterUpdate += NumericRangeUpdated;
+					// Only a loaded numeric range is subscribed to. Non-numeric nodes leave it null.
+					if (_numericRange != null)
+						_numericRange.AfterUpdate += NumericRangeUpdated;
 				}
 				
 				return _numericRange;
@@ -3267,7 +3278,7 @@ namespace TemplateTool
 			{
 				if(IsArchetypeRoot())
 				{
-					n = EnsureUniqueNameForArchetypedRoot(name, cloning);
+					n = EnsureUniqueNameForArchetypedRoot(n, cloning);
 				}
 			}
 			else
