@@ -97,10 +97,9 @@ namespace TemplateTool
             }
 
             // The previous sibling, or the parent, is only a starting point. If it has children
-            // and is not node's own parent, move to its last child. This reaches only one level
-            // down, so a sibling with an expanded grandchild lands on its last child and not on
-            // the deepest last descendant.
-            if (prevNode != null &&
+            // and is not node's own parent, keep moving to the last child until the deepest last
+            // descendant is reached.
+            while (prevNode != null &&
                 prevNode.Nodes != null && prevNode.Nodes.Count > 0 &&
                 !prevNode.Nodes.Contains(node))
             {
