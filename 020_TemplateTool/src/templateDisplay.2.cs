@@ -45,7 +45,9 @@ namespace TemplateTool {
                     }
                 }
 
-                catch {
+                catch (Exception ex) {
+                    result = DialogResult.No;
+                    DocumentErrors.AddError(ex.Message);
                 }
                 // The saved cursor is restored only after the loop, so the wait cursor covers
                 // every repository lookup.
@@ -179,12 +181,10 @@ namespace TemplateTool {
             TreeEhrNode tmpNode = nodeToClone;
             TreeEhrNode retVal = nodeToClone;
             do {
+                // The node before the first non-cloned sibling, or before the end of the list,
+                // is the last member of the run.
+                retVal = tmpNode;
                 tmpNode = tmpNode.NextNode as TreeEhrNode;
-                if (tmpNode != null) {
-                    // The node before the first non-cloned sibling, or before the end of the list,
-                    // is the last member of the run.
-                    retVal = tmpNode.PrevNode as TreeEhrNode;
-                }
             } while (tmpNode != null && tmpNode.IsCloned());
             return retVal;
         }
