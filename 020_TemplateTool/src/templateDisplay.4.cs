@@ -523,6 +523,10 @@ namespace TemplateTool
                                 lvi.StateOfValue = ListValueItem.ValueState.Added;
                                 lvi.Value = included;
                             }
+                            else
+                            {
+                                included = null;
+                            }
                         }
                         else if (s != string.Empty)
                         {
