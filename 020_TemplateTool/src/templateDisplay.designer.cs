@@ -343,6 +343,8 @@ namespace TemplateTool
             {
                 //Drag from HubTab
                 string val = e.Data.GetData(typeof(string)) as string;
+                if (val == null)
+                    return;
                 if (val.EndsWith(".adl") | val.EndsWith(".xml"))
                     val = val.Substring(0, val.LastIndexOf("."));
 
