@@ -44,6 +44,7 @@ namespace TemplateTool.Tests
 
             Assert.Equal("SELECT c" + from + "c/name/value matches { 'a', 'b' }", Text(Parse("SELECT c" + from + "c/name/value matches {'a', 'b'}")));
             Assert.Equal("SELECT c" + from + "c/name/value matches {/enc.*/}", Text(Parse("SELECT c" + from + "c/name/value matches {/enc.*/}")));
+            Assert.Equal("SELECT o/data[name/value matches {/any.*/}]", Text(Parse("SELECT o/data[name/value matches {/any.*/}] FROM EHR e CONTAINS OBSERVATION o")).Split('\n')[0]);
         }
 
         [Fact]
@@ -57,6 +58,7 @@ namespace TemplateTool.Tests
 
             Query all = Parse("SELECT v/uid/value FROM EHR[uid='7d44b88c'] CONTAINS VERSION v CONTAINS COMPOSITION c");
             Assert.Equal("FROM EHR [uid = '7d44b88c'] CONTAINS VERSION v CONTAINS COMPOSITION c", Text(all).Split('\n')[1]);
+            Assert.Equal("FROM EHR e CONTAINS VERSION v [all_versions]", Text(Parse("SELECT v FROM EHR e CONTAINS VERSION v[all_versions]")).Split('\n')[1]);
         }
 
         [Fact]
