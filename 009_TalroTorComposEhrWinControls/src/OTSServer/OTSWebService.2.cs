@@ -9,66 +9,66 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         public event TerminologyGetPreferredTermsCompletedEventHandler TerminologyGetPreferredTermsCompleted {
             // Adding the same handler twice puts it in the list twice, so it runs twice for one
             // completion notice.
-            add { ax += value; }
+            add { terminologyGetPreferredTermsCompleted += value; }
             // Removal takes out only the most recently added copy of a handler. Removing a handler
             // that was never added leaves the list as it was, and removing the last one leaves the
             // field null.
-            remove { ax -= value; }
+            remove { terminologyGetPreferredTermsCompleted -= value; }
         }
 
         public event QueryGetAllTermsCompletedEventHandler QueryGetAllTermsCompleted {
-            add { ay += value; }
-            remove { ay -= value; }
+            add { queryGetAllTermsCompleted += value; }
+            remove { queryGetAllTermsCompleted -= value; }
         }
 
         public event QueryGetAllConceptsCompletedEventHandler QueryGetAllConceptsCompleted {
-            add { az += value; }
-            remove { az -= value; }
+            add { queryGetAllConceptsCompleted += value; }
+            remove { queryGetAllConceptsCompleted -= value; }
         }
 
         public event QueryGetTreeCompletedEventHandler QueryGetTreeCompleted {
-            add { ba += value; }
-            remove { ba -= value; }
+            add { queryGetTreeCompleted += value; }
+            remove { queryGetTreeCompleted -= value; }
         }
 
         public event QueryExportLatestResultSubsetCompletedEventHandler QueryExportLatestResultSubsetCompleted {
-            add { bb += value; }
-            remove { bb -= value; }
+            add { queryExportLatestResultSubsetCompleted += value; }
+            remove { queryExportLatestResultSubsetCompleted -= value; }
         }
 
         public event QueryImportLatestResultSubsetCompletedEventHandler QueryImportLatestResultSubsetCompleted {
-            add { bc += value; }
-            remove { bc -= value; }
+            add { queryImportLatestResultSubsetCompleted += value; }
+            remove { queryImportLatestResultSubsetCompleted -= value; }
         }
 
         public event QueryGetVersionsCompletedEventHandler QueryGetVersionsCompleted {
-            add { bd += value; }
-            remove { bd -= value; }
+            add { queryGetVersionsCompleted += value; }
+            remove { queryGetVersionsCompleted -= value; }
         }
 
         public event QueryGetSourceCompletedEventHandler QueryGetSourceCompleted {
-            add { be += value; }
-            remove { be -= value; }
+            add { queryGetSourceCompleted += value; }
+            remove { queryGetSourceCompleted -= value; }
         }
 
         public event QueryContainsTermCompletedEventHandler QueryContainsTermCompleted {
-            add { bf += value; }
-            remove { bf -= value; }
+            add { queryContainsTermCompleted += value; }
+            remove { queryContainsTermCompleted -= value; }
         }
 
         public event TerminologyIsTermDescendantOfTermCompletedEventHandler TerminologyIsTermDescendantOfTermCompleted {
-            add { bg += value; }
-            remove { bg -= value; }
+            add { terminologyIsTermDescendantOfTermCompleted += value; }
+            remove { terminologyIsTermDescendantOfTermCompleted -= value; }
         }
 
         public event TerminologyIsTermDescendantOfConceptCompletedEventHandler TerminologyIsTermDescendantOfConceptCompleted {
-            add { bh += value; }
-            remove { bh -= value; }
+            add { terminologyIsTermDescendantOfConceptCompleted += value; }
+            remove { terminologyIsTermDescendantOfConceptCompleted -= value; }
         }
 
         public event QueryIsRegisteredCompletedEventHandler QueryIsRegisteredCompleted {
-            add { bi += value; }
-            remove { bi -= value; }
+            add { queryIsRegisteredCompleted += value; }
+            remove { queryIsRegisteredCompleted -= value; }
         }
 
         /// <summary>
@@ -77,43 +77,43 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         /// completes.
         /// </summary>
         public event UnRegisterQueryCompletedEventHandler UnRegisterQueryCompleted {
-            add { bj += value; }
-            remove { bj -= value; }
+            add { unRegisterQueryCompleted += value; }
+            remove { unRegisterQueryCompleted -= value; }
         }
 
         public event UnRegisterAllQueriesCompletedEventHandler UnRegisterAllQueriesCompleted {
-            add { bk += value; }
-            remove { bk -= value; }
+            add { unRegisterAllQueriesCompleted += value; }
+            remove { unRegisterAllQueriesCompleted -= value; }
         }
 
         public event UnRegisterQueryVersionCompletedEventHandler UnRegisterQueryVersionCompleted {
-            add { bl += value; }
-            remove { bl -= value; }
+            add { unRegisterQueryVersionCompleted += value; }
+            remove { unRegisterQueryVersionCompleted -= value; }
         }
 
         public event UnRegisterResultSubsetCompletedEventHandler UnRegisterResultSubsetCompleted {
-            add { bm += value; }
-            remove { bm -= value; }
+            add { unRegisterResultSubsetCompleted += value; }
+            remove { unRegisterResultSubsetCompleted -= value; }
         }
 
         public event GetRegisteredQueriesCompletedEventHandler GetRegisteredQueriesCompleted {
-            add { bn += value; }
-            remove { bn -= value; }
+            add { getRegisteredQueriesCompleted += value; }
+            remove { getRegisteredQueriesCompleted -= value; }
         }
 
         public event RegisterQueryVersionCompletedEventHandler RegisterQueryVersionCompleted {
-            add { bo += value; }
-            remove { bo -= value; }
+            add { registerQueryVersionCompleted += value; }
+            remove { registerQueryVersionCompleted -= value; }
         }
 
         public event RegisterQueryVersionSourceCompletedEventHandler RegisterQueryVersionSourceCompleted {
-            add { bp += value; }
-            remove { bp -= value; }
+            add { registerQueryVersionSourceCompleted += value; }
+            remove { registerQueryVersionSourceCompleted -= value; }
         }
 
         public event CancelEvaluationCompletedEventHandler CancelEvaluationCompleted {
-            add { bq += value; }
-            remove { bq -= value; }
+            add { cancelEvaluationCompleted += value; }
+            remove { cancelEvaluationCompleted -= value; }
         }
 
         /// <summary>
@@ -121,28 +121,28 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         /// separate field. A caller browsing pages must subscribe to each direction it uses.
         /// </summary>
         public event ResultSubsetGoDownPagedCompletedEventHandler ResultSubsetGoDownPagedCompleted {
-            add { br += value; }
-            remove { br -= value; }
+            add { resultSubsetGoDownPagedCompleted += value; }
+            remove { resultSubsetGoDownPagedCompleted -= value; }
         }
 
         public event ResultSubsetGoUpPagedCompletedEventHandler ResultSubsetGoUpPagedCompleted {
-            add { bs += value; }
-            remove { bs -= value; }
+            add { resultSubsetGoUpPagedCompleted += value; }
+            remove { resultSubsetGoUpPagedCompleted -= value; }
         }
 
         public event ResultSubsetTextSearchPagedCompletedEventHandler ResultSubsetTextSearchPagedCompleted {
-            add { bt += value; }
-            remove { bt -= value; }
+            add { resultSubsetTextSearchPagedCompleted += value; }
+            remove { resultSubsetTextSearchPagedCompleted -= value; }
         }
 
         public event ResultSubsetOpenPagedCompletedEventHandler ResultSubsetOpenPagedCompleted {
-            add { bu += value; }
-            remove { bu -= value; }
+            add { resultSubsetOpenPagedCompleted += value; }
+            remove { resultSubsetOpenPagedCompleted -= value; }
         }
 
         public event ResultSubsetTermSearchCompletedEventHandler ResultSubsetTermSearchCompleted {
-            add { bv += value; }
-            remove { bv -= value; }
+            add { resultSubsetTermSearchCompleted += value; }
+            remove { resultSubsetTermSearchCompleted -= value; }
         }
 
         /// <summary>
@@ -150,8 +150,8 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         /// handlers in a different field.
         /// </summary>
         public event TextSearchResultSubsetPagedCompletedEventHandler TextSearchResultSubsetPagedCompleted {
-            add { bw += value; }
-            remove { bw -= value; }
+            add { textSearchResultSubsetPagedCompleted += value; }
+            remove { textSearchResultSubsetPagedCompleted -= value; }
         }
     }
 }

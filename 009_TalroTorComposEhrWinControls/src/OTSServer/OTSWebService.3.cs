@@ -11,26 +11,26 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         
         /// <remarks/>
         public event GetAllTerminologyProvidersCompletedEventHandler GetAllTerminologyProvidersCompleted {
-            add { this.cx += value; }
-            remove { this.cx -= value; }
+            add { this.getAllTerminologyProvidersCompleted += value; }
+            remove { this.getAllTerminologyProvidersCompleted -= value; }
         }
         
         /// <remarks/>
         public event GetDefaultTerminologyProviderNameCompletedEventHandler GetDefaultTerminologyProviderNameCompleted {
-            add { this.cy += value; }
-            remove { this.cy -= value; }
+            add { this.getDefaultTerminologyProviderNameCompleted += value; }
+            remove { this.getDefaultTerminologyProviderNameCompleted -= value; }
         }
         
         /// <remarks/>
         public event dummyQueryNavigationNodeCompletedEventHandler dummyQueryNavigationNodeCompleted {
-            add { this.cz += value; }
-            remove { this.cz -= value; }
+            add { this.dummyQueryNavigationNodeCompletedHandler += value; }
+            remove { this.dummyQueryNavigationNodeCompletedHandler -= value; }
         }
 
         /// <remarks/>
         public event IsAvailableCompletedEventHandler IsAvailableCompleted {
-            add { this.da += value; }
-            remove { this.da -= value; }
+            add { this.isAvailableCompleted += value; }
+            remove { this.isAvailableCompleted -= value; }
         }
         
         /// <remarks/>
@@ -57,9 +57,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnRegisterQueryOperationCompleted(object arg) {
-            if ((this.j != null)) {
+            if ((this.registerQueryCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.j(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.registerQueryCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -87,9 +87,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnRegisterQuerySourceOperationCompleted(object arg) {
-            if ((this.k != null)) {
+            if ((this.registerQuerySourceCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.k(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.registerQuerySourceCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -119,9 +119,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnCancelRegistrationOperationCompleted(object arg) {
-            if ((this.l != null)) {
+            if ((this.cancelRegistrationCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.l(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.cancelRegistrationCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -152,9 +152,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnOpenQueryOperationCompleted(object arg) {
-            if ((this.n != null)) {
+            if ((this.openQueryCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.n(this, new OpenQueryCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.openQueryCompleted(this, new OpenQueryCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -192,9 +192,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnOpenQueryPagedOperationCompleted(object arg) {
-            if ((this.o != null)) {
+            if ((this.openQueryPagedCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.o(this, new OpenQueryPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.openQueryPagedCompleted(this, new OpenQueryPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -227,9 +227,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTermSearchOperationCompleted(object arg) {
-            if ((this.p != null)) {
+            if ((this.termSearchCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.p(this, new TermSearchCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.termSearchCompleted(this, new TermSearchCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -262,9 +262,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTextSearchOperationCompleted(object arg) {
-            if ((this.q != null)) {
+            if ((this.textSearchCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.q(this, new TextSearchCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.textSearchCompleted(this, new TextSearchCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -304,9 +304,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTextSearchPagedOperationCompleted(object arg) {
-            if ((this.r != null)) {
+            if ((this.textSearchPagedCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.r(this, new TextSearchPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.textSearchPagedCompleted(this, new TextSearchPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -337,9 +337,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyBrowserGoDownOperationCompleted(object arg) {
-            if ((this.s != null)) {
+            if ((this.terminologyBrowserGoDownCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.s(this, new TerminologyBrowserGoDownCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.terminologyBrowserGoDownCompleted(this, new TerminologyBrowserGoDownCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -377,9 +377,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyBrowserGoDownPagedOperationCompleted(object arg) {
-            if ((this.t != null)) {
+            if ((this.terminologyBrowserGoDownPagedCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.t(this, new TerminologyBrowserGoDownPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.terminologyBrowserGoDownPagedCompleted(this, new TerminologyBrowserGoDownPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -410,9 +410,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyBrowserGoUpOperationCompleted(object arg) {
-            if ((this.u != null)) {
+            if ((this.terminologyBrowserGoUpCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.u(this, new TerminologyBrowserGoUpCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.terminologyBrowserGoUpCompleted(this, new TerminologyBrowserGoUpCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -450,9 +450,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyBrowserGoUpPagedOperationCompleted(object arg) {
-            if ((this.v != null)) {
+            if ((this.terminologyBrowserGoUpPagedCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.v(this, new TerminologyBrowserGoUpPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.terminologyBrowserGoUpPagedCompleted(this, new TerminologyBrowserGoUpPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -485,9 +485,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyRelationshipGoDownOperationCompleted(object arg) {
-            if ((this.w != null)) {
+            if ((this.terminologyRelationshipGoDownCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.w(this, new TerminologyRelationshipGoDownCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.terminologyRelationshipGoDownCompleted(this, new TerminologyRelationshipGoDownCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
     }

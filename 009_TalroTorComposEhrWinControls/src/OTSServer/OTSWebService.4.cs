@@ -51,9 +51,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyRelationshipGoDownPagedOperationCompleted(object arg) {
-            if ((this.x != null)) {
+            if ((this.terminologyRelationshipGoDownPagedCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.x(this, new TerminologyRelationshipGoDownPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.terminologyRelationshipGoDownPagedCompleted(this, new TerminologyRelationshipGoDownPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -83,9 +83,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyRelationshipGoUpOperationCompleted(object arg) {
-            if ((this.y != null)) {
+            if ((this.terminologyRelationshipGoUpCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.y(this, new TerminologyRelationshipGoUpCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.terminologyRelationshipGoUpCompleted(this, new TerminologyRelationshipGoUpCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -122,9 +122,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyRelationshipGoUpPagedOperationCompleted(object arg) {
-            if ((this.z != null)) {
+            if ((this.terminologyRelationshipGoUpPagedCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.z(this, new TerminologyRelationshipGoUpPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.terminologyRelationshipGoUpPagedCompleted(this, new TerminologyRelationshipGoUpPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -150,9 +150,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyBrowserOpenOperationCompleted(object arg) {
-            if ((this.aa != null)) {
+            if ((this.terminologyBrowserOpenCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.aa(this, new TerminologyBrowserOpenCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.terminologyBrowserOpenCompleted(this, new TerminologyBrowserOpenCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -185,9 +185,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyBrowserOpenPagedOperationCompleted(object arg) {
-            if ((this.ab != null)) {
+            if ((this.terminologyBrowserOpenPagedCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ab(this, new TerminologyBrowserOpenPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.terminologyBrowserOpenPagedCompleted(this, new TerminologyBrowserOpenPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -213,9 +213,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyGetTraversalDirectionOperationCompleted(object arg) {
-            if ((this.ac != null)) {
+            if ((this.terminologyGetTraversalDirectionCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ac(this, new TerminologyGetTraversalDirectionCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.terminologyGetTraversalDirectionCompleted(this, new TerminologyGetTraversalDirectionCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -241,9 +241,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyGetRelationshipsOperationCompleted(object arg) {
-            if ((this.ad != null)) {
+            if ((this.terminologyGetRelationshipsCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ad(this, new TerminologyGetRelationshipsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.terminologyGetRelationshipsCompleted(this, new TerminologyGetRelationshipsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -267,9 +267,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyGetConceptRegExpMaskOperationCompleted(object arg) {
-            if ((this.ae != null)) {
+            if ((this.terminologyGetConceptRegExpMaskCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ae(this, new TerminologyGetConceptRegExpMaskCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.terminologyGetConceptRegExpMaskCompleted(this, new TerminologyGetConceptRegExpMaskCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -295,9 +295,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyGetPropertiesOperationCompleted(object arg) {
-            if ((this.af != null)) {
+            if ((this.terminologyGetPropertiesCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.af(this, new TerminologyGetPropertiesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.terminologyGetPropertiesCompleted(this, new TerminologyGetPropertiesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -321,9 +321,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyGetLanguagesOperationCompleted(object arg) {
-            if ((this.ag != null)) {
+            if ((this.terminologyGetLanguagesCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ag(this, new TerminologyGetLanguagesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.terminologyGetLanguagesCompleted(this, new TerminologyGetLanguagesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -347,9 +347,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyGetTerminologyProvidersOperationCompleted(object arg) {
-            if ((this.ah != null)) {
+            if ((this.terminologyGetTerminologyProvidersCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ah(this, new TerminologyGetTerminologyProvidersCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.terminologyGetTerminologyProvidersCompleted(this, new TerminologyGetTerminologyProvidersCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -377,9 +377,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyProviderGetTermsForConceptOperationCompleted(object arg) {
-            if ((this.ai != null)) {
+            if ((this.terminologyProviderGetTermsForConceptCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ai(this, new TerminologyProviderGetTermsForConceptCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.terminologyProviderGetTermsForConceptCompleted(this, new TerminologyProviderGetTermsForConceptCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -405,9 +405,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyProviderGetRelationshipsOperationCompleted(object arg) {
-            if ((this.aj != null)) {
+            if ((this.terminologyProviderGetRelationshipsCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.aj(this, new TerminologyProviderGetRelationshipsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.terminologyProviderGetRelationshipsCompleted(this, new TerminologyProviderGetRelationshipsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -433,9 +433,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyProviderGetPropertiesOperationCompleted(object arg) {
-            if ((this.ak != null)) {
+            if ((this.terminologyProviderGetPropertiesCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ak(this, new TerminologyProviderGetPropertiesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.terminologyProviderGetPropertiesCompleted(this, new TerminologyProviderGetPropertiesCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -463,9 +463,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyBrowserTextSearchOperationCompleted(object arg) {
-            if ((this.al != null)) {
+            if ((this.terminologyBrowserTextSearchCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.al(this, new TerminologyBrowserTextSearchCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.terminologyBrowserTextSearchCompleted(this, new TerminologyBrowserTextSearchCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         

@@ -31,9 +31,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyBrowserTextSearchPagedOperationCompleted(object arg) {
-            if ((this.am != null)) {
+            if ((this.terminologyBrowserTextSearchPagedCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.am(this, new TerminologyBrowserTextSearchPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.terminologyBrowserTextSearchPagedCompleted(this, new TerminologyBrowserTextSearchPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -64,9 +64,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyBrowserGetConceptDetailsOperationCompleted(object arg) {
-            if ((this.an != null)) {
+            if ((this.terminologyBrowserGetConceptDetailsCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.an(this, new TerminologyBrowserGetConceptDetailsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.terminologyBrowserGetConceptDetailsCompleted(this, new TerminologyBrowserGetConceptDetailsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -99,9 +99,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnQueryGoDownOperationCompleted(object arg) {
-            if ((this.ao != null)) {
+            if ((this.queryGoDownCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ao(this, new QueryGoDownCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.queryGoDownCompleted(this, new QueryGoDownCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -141,9 +141,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnQueryGoDownPagedOperationCompleted(object arg) {
-            if ((this.ap != null)) {
+            if ((this.queryGoDownPagedCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ap(this, new QueryGoDownPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.queryGoDownPagedCompleted(this, new QueryGoDownPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -176,9 +176,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnQueryGoUpOperationCompleted(object arg) {
-            if ((this.aq != null)) {
+            if ((this.queryGoUpCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.aq(this, new QueryGoUpCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.queryGoUpCompleted(this, new QueryGoUpCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -218,9 +218,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnQueryGoUpPagedOperationCompleted(object arg) {
-            if ((this.ar != null)) {
+            if ((this.queryGoUpPagedCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ar(this, new QueryGoUpPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.queryGoUpPagedCompleted(this, new QueryGoUpPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -249,9 +249,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyGetConceptForTermOperationCompleted(object arg) {
-            if ((this.at != null)) {
+            if ((this.terminologyGetConceptForTermCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.at(this, new TerminologyGetConceptForTermCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.terminologyGetConceptForTermCompleted(this, new TerminologyGetConceptForTermCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -284,9 +284,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnQueryGetTermsForConceptOperationCompleted(object arg) {
-            if ((this.au != null)) {
+            if ((this.queryGetTermsForConceptCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.au(this, new QueryGetTermsForConceptCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.queryGetTermsForConceptCompleted(this, new QueryGetTermsForConceptCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -315,9 +315,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnResultSubsetGetTermsForConceptOperationCompleted(object arg) {
-            if ((this.av != null)) {
+            if ((this.resultSubsetGetTermsForConceptCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.av(this, new ResultSubsetGetTermsForConceptCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.resultSubsetGetTermsForConceptCompleted(this, new ResultSubsetGetTermsForConceptCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -348,9 +348,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyGetTermsForConceptOperationCompleted(object arg) {
-            if ((this.aw != null)) {
+            if ((this.terminologyGetTermsForConceptCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.aw(this, new TerminologyGetTermsForConceptCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.terminologyGetTermsForConceptCompleted(this, new TerminologyGetTermsForConceptCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -381,9 +381,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnTerminologyGetPreferredTermsOperationCompleted(object arg) {
-            if ((this.ax != null)) {
+            if ((this.terminologyGetPreferredTermsCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ax(this, new TerminologyGetPreferredTermsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.terminologyGetPreferredTermsCompleted(this, new TerminologyGetPreferredTermsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -414,9 +414,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnQueryGetAllTermsOperationCompleted(object arg) {
-            if ((this.ay != null)) {
+            if ((this.queryGetAllTermsCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ay(this, new QueryGetAllTermsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.queryGetAllTermsCompleted(this, new QueryGetAllTermsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -447,9 +447,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnQueryGetAllConceptsOperationCompleted(object arg) {
-            if ((this.az != null)) {
+            if ((this.queryGetAllConceptsCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.az(this, new QueryGetAllConceptsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.queryGetAllConceptsCompleted(this, new QueryGetAllConceptsCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -480,9 +480,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnQueryGetTreeOperationCompleted(object arg) {
-            if ((this.ba != null)) {
+            if ((this.queryGetTreeCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ba(this, new QueryGetTreeCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.queryGetTreeCompleted(this, new QueryGetTreeCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -516,9 +516,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnQueryExportLatestResultSubsetOperationCompleted(object arg) {
-            if ((this.bb != null)) {
+            if ((this.queryExportLatestResultSubsetCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.bb(this, new QueryExportLatestResultSubsetCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.queryExportLatestResultSubsetCompleted(this, new QueryExportLatestResultSubsetCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         

@@ -13,11 +13,11 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         /// It raises nothing when no handler is attached.
         /// </summary>
         private void OnResultSubsetGoUpPagedOperationCompleted(object arg) {
-            if ((this.bs != null)) {
+            if ((this.resultSubsetGoUpPagedCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
                 // The event is raised with this proxy as sender, so a handler shared by several
                 // proxies can tell which proxy finished the call.
-                this.bs(this, new ResultSubsetGoUpPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.resultSubsetGoUpPagedCompleted(this, new ResultSubsetGoUpPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -76,12 +76,12 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
             // If no handler is subscribed when the call completes, the result is dropped. Any
             // server or transport error in it is dropped too, because Error is only passed on
             // through the event args.
-            if ((this.bt != null)) {
+            if ((this.resultSubsetTextSearchPagedCompleted != null)) {
                 // InvokeCompletedEventArgs carries the same results array that Invoke returns. The
                 // typed event args below read the DataSet and totalRows from it by the same
                 // indexes, 0 and 1.
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.bt(this, new ResultSubsetTextSearchPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.resultSubsetTextSearchPagedCompleted(this, new ResultSubsetTextSearchPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -120,9 +120,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         private void OnResultSubsetOpenPagedOperationCompleted(object arg) {
             // The result is silently lost when nothing is subscribed to
             // ResultSubsetOpenPagedCompleted.
-            if ((this.bu != null)) {
+            if ((this.resultSubsetOpenPagedCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.bu(this, new ResultSubsetOpenPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.resultSubsetOpenPagedCompleted(this, new ResultSubsetOpenPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -152,9 +152,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         
         private void OnResultSubsetTermSearchOperationCompleted(object arg) {
             // When nothing is subscribed, errors from ResultSubsetTermSearch go unseen.
-            if ((this.bv != null)) {
+            if ((this.resultSubsetTermSearchCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.bv(this, new ResultSubsetTermSearchCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.resultSubsetTermSearchCompleted(this, new ResultSubsetTermSearchCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -193,9 +193,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         
         private void OnTextSearchResultSubsetPagedOperationCompleted(object arg) {
             // When there is no subscriber, the completion is dropped.
-            if ((this.bw != null)) {
+            if ((this.textSearchResultSubsetPagedCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.bw(this, new TextSearchResultSubsetPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.textSearchResultSubsetPagedCompleted(this, new TextSearchResultSubsetPagedCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         

@@ -148,217 +148,217 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         
         private System.Threading.SendOrPostCallback TextSearchResultSubsetPagedOperationCompleted;
         
-        private System.ComponentModel.AsyncCompletedEventHandler j;
+        private System.ComponentModel.AsyncCompletedEventHandler registerQueryCompleted;
         
-        private System.ComponentModel.AsyncCompletedEventHandler k;
+        private System.ComponentModel.AsyncCompletedEventHandler registerQuerySourceCompleted;
         
-        private System.ComponentModel.AsyncCompletedEventHandler l;
+        private System.ComponentModel.AsyncCompletedEventHandler cancelRegistrationCompleted;
         
-        private OpenQueryCompletedEventHandler n;
+        private OpenQueryCompletedEventHandler openQueryCompleted;
         
-        private OpenQueryPagedCompletedEventHandler o;
+        private OpenQueryPagedCompletedEventHandler openQueryPagedCompleted;
         
-        private TermSearchCompletedEventHandler p;
+        private TermSearchCompletedEventHandler termSearchCompleted;
         
-        private TextSearchCompletedEventHandler q;
+        private TextSearchCompletedEventHandler textSearchCompleted;
         
-        private TextSearchPagedCompletedEventHandler r;
+        private TextSearchPagedCompletedEventHandler textSearchPagedCompleted;
         
-        private TerminologyBrowserGoDownCompletedEventHandler s;
+        private TerminologyBrowserGoDownCompletedEventHandler terminologyBrowserGoDownCompleted;
         
-        private TerminologyBrowserGoDownPagedCompletedEventHandler t;
+        private TerminologyBrowserGoDownPagedCompletedEventHandler terminologyBrowserGoDownPagedCompleted;
         
-        private TerminologyBrowserGoUpCompletedEventHandler u;
+        private TerminologyBrowserGoUpCompletedEventHandler terminologyBrowserGoUpCompleted;
         
-        private TerminologyBrowserGoUpPagedCompletedEventHandler v;
+        private TerminologyBrowserGoUpPagedCompletedEventHandler terminologyBrowserGoUpPagedCompleted;
         
-        private TerminologyRelationshipGoDownCompletedEventHandler w;
+        private TerminologyRelationshipGoDownCompletedEventHandler terminologyRelationshipGoDownCompleted;
         
-        private TerminologyRelationshipGoDownPagedCompletedEventHandler x;
+        private TerminologyRelationshipGoDownPagedCompletedEventHandler terminologyRelationshipGoDownPagedCompleted;
         
-        private TerminologyRelationshipGoUpCompletedEventHandler y;
+        private TerminologyRelationshipGoUpCompletedEventHandler terminologyRelationshipGoUpCompleted;
         
-        private TerminologyRelationshipGoUpPagedCompletedEventHandler z;
+        private TerminologyRelationshipGoUpPagedCompletedEventHandler terminologyRelationshipGoUpPagedCompleted;
         
-        private TerminologyBrowserOpenCompletedEventHandler aa;
+        private TerminologyBrowserOpenCompletedEventHandler terminologyBrowserOpenCompleted;
         
-        private TerminologyBrowserOpenPagedCompletedEventHandler ab;
+        private TerminologyBrowserOpenPagedCompletedEventHandler terminologyBrowserOpenPagedCompleted;
         
-        private TerminologyGetTraversalDirectionCompletedEventHandler ac;
+        private TerminologyGetTraversalDirectionCompletedEventHandler terminologyGetTraversalDirectionCompleted;
         
-        private TerminologyGetRelationshipsCompletedEventHandler ad;
+        private TerminologyGetRelationshipsCompletedEventHandler terminologyGetRelationshipsCompleted;
         
-        private TerminologyGetConceptRegExpMaskCompletedEventHandler ae;
+        private TerminologyGetConceptRegExpMaskCompletedEventHandler terminologyGetConceptRegExpMaskCompleted;
         
-        private TerminologyGetPropertiesCompletedEventHandler af;
+        private TerminologyGetPropertiesCompletedEventHandler terminologyGetPropertiesCompleted;
         
-        private TerminologyGetLanguagesCompletedEventHandler ag;
+        private TerminologyGetLanguagesCompletedEventHandler terminologyGetLanguagesCompleted;
         
-        private TerminologyGetTerminologyProvidersCompletedEventHandler ah;
+        private TerminologyGetTerminologyProvidersCompletedEventHandler terminologyGetTerminologyProvidersCompleted;
         
-        private TerminologyProviderGetTermsForConceptCompletedEventHandler ai;
+        private TerminologyProviderGetTermsForConceptCompletedEventHandler terminologyProviderGetTermsForConceptCompleted;
         
-        private TerminologyProviderGetRelationshipsCompletedEventHandler aj;
+        private TerminologyProviderGetRelationshipsCompletedEventHandler terminologyProviderGetRelationshipsCompleted;
         
-        private TerminologyProviderGetPropertiesCompletedEventHandler ak;
+        private TerminologyProviderGetPropertiesCompletedEventHandler terminologyProviderGetPropertiesCompleted;
         
-        private TerminologyBrowserTextSearchCompletedEventHandler al;
+        private TerminologyBrowserTextSearchCompletedEventHandler terminologyBrowserTextSearchCompleted;
         
-        private TerminologyBrowserTextSearchPagedCompletedEventHandler am;
+        private TerminologyBrowserTextSearchPagedCompletedEventHandler terminologyBrowserTextSearchPagedCompleted;
         
-        private TerminologyBrowserGetConceptDetailsCompletedEventHandler an;
+        private TerminologyBrowserGetConceptDetailsCompletedEventHandler terminologyBrowserGetConceptDetailsCompleted;
         
-        private QueryGoDownCompletedEventHandler ao;
+        private QueryGoDownCompletedEventHandler queryGoDownCompleted;
         
-        private QueryGoDownPagedCompletedEventHandler ap;
+        private QueryGoDownPagedCompletedEventHandler queryGoDownPagedCompleted;
         
-        private QueryGoUpCompletedEventHandler aq;
+        private QueryGoUpCompletedEventHandler queryGoUpCompleted;
         
-        private QueryGoUpPagedCompletedEventHandler ar;
+        private QueryGoUpPagedCompletedEventHandler queryGoUpPagedCompleted;
         
-        private TerminologyGetConceptForTermCompletedEventHandler at;
+        private TerminologyGetConceptForTermCompletedEventHandler terminologyGetConceptForTermCompleted;
         
-        private QueryGetTermsForConceptCompletedEventHandler au;
+        private QueryGetTermsForConceptCompletedEventHandler queryGetTermsForConceptCompleted;
         
-        private ResultSubsetGetTermsForConceptCompletedEventHandler av;
+        private ResultSubsetGetTermsForConceptCompletedEventHandler resultSubsetGetTermsForConceptCompleted;
         
-        private TerminologyGetTermsForConceptCompletedEventHandler aw;
+        private TerminologyGetTermsForConceptCompletedEventHandler terminologyGetTermsForConceptCompleted;
         
-        private TerminologyGetPreferredTermsCompletedEventHandler ax;
+        private TerminologyGetPreferredTermsCompletedEventHandler terminologyGetPreferredTermsCompleted;
         
-        private QueryGetAllTermsCompletedEventHandler ay;
+        private QueryGetAllTermsCompletedEventHandler queryGetAllTermsCompleted;
         
-        private QueryGetAllConceptsCompletedEventHandler az;
+        private QueryGetAllConceptsCompletedEventHandler queryGetAllConceptsCompleted;
         
-        private QueryGetTreeCompletedEventHandler ba;
+        private QueryGetTreeCompletedEventHandler queryGetTreeCompleted;
         
-        private QueryExportLatestResultSubsetCompletedEventHandler bb;
+        private QueryExportLatestResultSubsetCompletedEventHandler queryExportLatestResultSubsetCompleted;
         
-        private QueryImportLatestResultSubsetCompletedEventHandler bc;
+        private QueryImportLatestResultSubsetCompletedEventHandler queryImportLatestResultSubsetCompleted;
         
-        private QueryGetVersionsCompletedEventHandler bd;
+        private QueryGetVersionsCompletedEventHandler queryGetVersionsCompleted;
         
-        private QueryGetSourceCompletedEventHandler be;
+        private QueryGetSourceCompletedEventHandler queryGetSourceCompleted;
         
-        private QueryContainsTermCompletedEventHandler bf;
+        private QueryContainsTermCompletedEventHandler queryContainsTermCompleted;
         
-        private TerminologyIsTermDescendantOfTermCompletedEventHandler bg;
+        private TerminologyIsTermDescendantOfTermCompletedEventHandler terminologyIsTermDescendantOfTermCompleted;
         
-        private TerminologyIsTermDescendantOfConceptCompletedEventHandler bh;
+        private TerminologyIsTermDescendantOfConceptCompletedEventHandler terminologyIsTermDescendantOfConceptCompleted;
         
-        private QueryIsRegisteredCompletedEventHandler bi;
+        private QueryIsRegisteredCompletedEventHandler queryIsRegisteredCompleted;
         
-        private UnRegisterQueryCompletedEventHandler bj;
+        private UnRegisterQueryCompletedEventHandler unRegisterQueryCompleted;
         
-        private UnRegisterAllQueriesCompletedEventHandler bk;
+        private UnRegisterAllQueriesCompletedEventHandler unRegisterAllQueriesCompleted;
         
-        private UnRegisterQueryVersionCompletedEventHandler bl;
+        private UnRegisterQueryVersionCompletedEventHandler unRegisterQueryVersionCompleted;
         
-        private UnRegisterResultSubsetCompletedEventHandler bm;
+        private UnRegisterResultSubsetCompletedEventHandler unRegisterResultSubsetCompleted;
         
-        private GetRegisteredQueriesCompletedEventHandler bn;
+        private GetRegisteredQueriesCompletedEventHandler getRegisteredQueriesCompleted;
         
-        private RegisterQueryVersionCompletedEventHandler bo;
+        private RegisterQueryVersionCompletedEventHandler registerQueryVersionCompleted;
         
-        private RegisterQueryVersionSourceCompletedEventHandler bp;
+        private RegisterQueryVersionSourceCompletedEventHandler registerQueryVersionSourceCompleted;
         
-        private CancelEvaluationCompletedEventHandler bq;
+        private CancelEvaluationCompletedEventHandler cancelEvaluationCompleted;
         
-        private ResultSubsetGoDownPagedCompletedEventHandler br;
+        private ResultSubsetGoDownPagedCompletedEventHandler resultSubsetGoDownPagedCompleted;
         
-        private ResultSubsetGoUpPagedCompletedEventHandler bs;
+        private ResultSubsetGoUpPagedCompletedEventHandler resultSubsetGoUpPagedCompleted;
         
-        private ResultSubsetTextSearchPagedCompletedEventHandler bt;
+        private ResultSubsetTextSearchPagedCompletedEventHandler resultSubsetTextSearchPagedCompleted;
         
-        private ResultSubsetOpenPagedCompletedEventHandler bu;
+        private ResultSubsetOpenPagedCompletedEventHandler resultSubsetOpenPagedCompleted;
         
-        private ResultSubsetTermSearchCompletedEventHandler bv;
+        private ResultSubsetTermSearchCompletedEventHandler resultSubsetTermSearchCompleted;
         
-        private TextSearchResultSubsetPagedCompletedEventHandler bw;
+        private TextSearchResultSubsetPagedCompletedEventHandler textSearchResultSubsetPagedCompleted;
         
-        private GetAllTerminologyProvidersCompletedEventHandler cx;
+        private GetAllTerminologyProvidersCompletedEventHandler getAllTerminologyProvidersCompleted;
         
-        private GetDefaultTerminologyProviderNameCompletedEventHandler cy;
+        private GetDefaultTerminologyProviderNameCompletedEventHandler getDefaultTerminologyProviderNameCompleted;
         
-        private dummyQueryNavigationNodeCompletedEventHandler cz;
+        private dummyQueryNavigationNodeCompletedEventHandler dummyQueryNavigationNodeCompletedHandler;
         
-        private IsAvailableCompletedEventHandler da;
+        private IsAvailableCompletedEventHandler isAvailableCompleted;
                 /// <remarks/>
         public event System.ComponentModel.AsyncCompletedEventHandler CancelRegistrationCompleted {
-            add { this.l += value; }
-            remove { this.l -= value; }
+            add { this.cancelRegistrationCompleted += value; }
+            remove { this.cancelRegistrationCompleted -= value; }
         }
         
         /// <remarks/>
         public event OpenQueryCompletedEventHandler OpenQueryCompleted {
-            add { this.n += value; }
-            remove { this.n -= value; }
+            add { this.openQueryCompleted += value; }
+            remove { this.openQueryCompleted -= value; }
         }
         
         /// <remarks/>
         public event OpenQueryPagedCompletedEventHandler OpenQueryPagedCompleted {
-            add { this.o += value; }
-            remove { this.o -= value; }
+            add { this.openQueryPagedCompleted += value; }
+            remove { this.openQueryPagedCompleted -= value; }
         }
         
         /// <remarks/>
         public event System.ComponentModel.AsyncCompletedEventHandler RegisterQueryCompleted {
-            add { this.j += value; }
-            remove { this.j -= value; }
+            add { this.registerQueryCompleted += value; }
+            remove { this.registerQueryCompleted -= value; }
         }
         
         /// <remarks/>
         public event System.ComponentModel.AsyncCompletedEventHandler RegisterQuerySourceCompleted {
-            add { this.k += value; }
-            remove { this.k -= value; }
+            add { this.registerQuerySourceCompleted += value; }
+            remove { this.registerQuerySourceCompleted -= value; }
         }
         
         /// <remarks/>
         public event TermSearchCompletedEventHandler TermSearchCompleted {
-            add { this.p += value; }
-            remove { this.p -= value; }
+            add { this.termSearchCompleted += value; }
+            remove { this.termSearchCompleted -= value; }
         }
         
         /// <remarks/>
         public event TerminologyBrowserGoDownCompletedEventHandler TerminologyBrowserGoDownCompleted {
-            add { this.s += value; }
-            remove { this.s -= value; }
+            add { this.terminologyBrowserGoDownCompleted += value; }
+            remove { this.terminologyBrowserGoDownCompleted -= value; }
         }
         
         /// <remarks/>
         public event TerminologyBrowserGoDownPagedCompletedEventHandler TerminologyBrowserGoDownPagedCompleted {
-            add { this.t += value; }
-            remove { this.t -= value; }
+            add { this.terminologyBrowserGoDownPagedCompleted += value; }
+            remove { this.terminologyBrowserGoDownPagedCompleted -= value; }
         }
         
         /// <remarks/>
         public event TerminologyBrowserGoUpCompletedEventHandler TerminologyBrowserGoUpCompleted {
-            add { this.u += value; }
-            remove { this.u -= value; }
+            add { this.terminologyBrowserGoUpCompleted += value; }
+            remove { this.terminologyBrowserGoUpCompleted -= value; }
         }
         
         /// <remarks/>
         public event TerminologyBrowserGoUpPagedCompletedEventHandler TerminologyBrowserGoUpPagedCompleted {
-            add { this.v += value; }
-            remove { this.v -= value; }
+            add { this.terminologyBrowserGoUpPagedCompleted += value; }
+            remove { this.terminologyBrowserGoUpPagedCompleted -= value; }
         }
         
         /// <remarks/>
         public event TerminologyRelationshipGoDownCompletedEventHandler TerminologyRelationshipGoDownCompleted {
-            add { this.w += value; }
-            remove { this.w -= value; }
+            add { this.terminologyRelationshipGoDownCompleted += value; }
+            remove { this.terminologyRelationshipGoDownCompleted -= value; }
         }
         
         /// <remarks/>
         public event TextSearchCompletedEventHandler TextSearchCompleted {
-            add { this.q += value; }
-            remove { this.q -= value; }
+            add { this.textSearchCompleted += value; }
+            remove { this.textSearchCompleted -= value; }
         }
         
         /// <remarks/>
         public event TextSearchPagedCompletedEventHandler TextSearchPagedCompleted {
-            add { this.r += value; }
-            remove { this.r -= value; }
+            add { this.textSearchPagedCompleted += value; }
+            remove { this.textSearchPagedCompleted -= value; }
         }
         
         /// <remarks/>
@@ -377,9 +377,9 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer {
         }
         
         private void OnQueryImportLatestResultSubsetOperationCompleted(object arg) {
-            if ((this.bc != null)) {
+            if ((this.queryImportLatestResultSubsetCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.bc(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.queryImportLatestResultSubsetCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
     }

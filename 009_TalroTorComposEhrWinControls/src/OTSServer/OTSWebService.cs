@@ -3,152 +3,152 @@ namespace TalroTor.ComposEhr.WinControls.OTSServer
 	public partial class OTSWebService : System.Web.Services.Protocols.SoapHttpClientProtocol {
 		/// <remarks/>
 		public event TerminologyRelationshipGoDownPagedCompletedEventHandler TerminologyRelationshipGoDownPagedCompleted {
-			add { x += value; }
-			remove { x -= value; }
+			add { terminologyRelationshipGoDownPagedCompleted += value; }
+			remove { terminologyRelationshipGoDownPagedCompleted -= value; }
 		}
 
 		/// <remarks/>
 		public event TerminologyRelationshipGoUpCompletedEventHandler TerminologyRelationshipGoUpCompleted {
-			add { y += value; }
-			remove { y -= value; }
+			add { terminologyRelationshipGoUpCompleted += value; }
+			remove { terminologyRelationshipGoUpCompleted -= value; }
 		}
 
 		/// <remarks/>
 		public event TerminologyRelationshipGoUpPagedCompletedEventHandler TerminologyRelationshipGoUpPagedCompleted {
-			add { z += value; }
-			remove { z -= value; }
+			add { terminologyRelationshipGoUpPagedCompleted += value; }
+			remove { terminologyRelationshipGoUpPagedCompleted -= value; }
 		}
 
 		/// <remarks/>
 		public event TerminologyBrowserOpenCompletedEventHandler TerminologyBrowserOpenCompleted {
-			add { aa += value; }
-			remove { aa -= value; }
+			add { terminologyBrowserOpenCompleted += value; }
+			remove { terminologyBrowserOpenCompleted -= value; }
 		}
 
 		/// <remarks/>
 		public event TerminologyBrowserOpenPagedCompletedEventHandler TerminologyBrowserOpenPagedCompleted {
-			add { ab += value; }
-			remove { ab -= value; }
+			add { terminologyBrowserOpenPagedCompleted += value; }
+			remove { terminologyBrowserOpenPagedCompleted -= value; }
 		}
 
 		/// <remarks/>
 		public event TerminologyGetTraversalDirectionCompletedEventHandler TerminologyGetTraversalDirectionCompleted {
-			add { ac += value; }
-			remove { ac -= value; }
+			add { terminologyGetTraversalDirectionCompleted += value; }
+			remove { terminologyGetTraversalDirectionCompleted -= value; }
 		}
 
 		/// <remarks/>
 		public event TerminologyGetRelationshipsCompletedEventHandler TerminologyGetRelationshipsCompleted {
-			add { ad += value; }
-			remove { ad -= value; }
+			add { terminologyGetRelationshipsCompleted += value; }
+			remove { terminologyGetRelationshipsCompleted -= value; }
 		}
 
 		/// <remarks/>
 		public event TerminologyGetConceptRegExpMaskCompletedEventHandler TerminologyGetConceptRegExpMaskCompleted {
-			add { ae += value; }
-			remove { ae -= value; }
+			add { terminologyGetConceptRegExpMaskCompleted += value; }
+			remove { terminologyGetConceptRegExpMaskCompleted -= value; }
 		}
 
 		/// <remarks/>
 		public event TerminologyGetPropertiesCompletedEventHandler TerminologyGetPropertiesCompleted {
-			add { af += value; }
-			remove { af -= value; }
+			add { terminologyGetPropertiesCompleted += value; }
+			remove { terminologyGetPropertiesCompleted -= value; }
 		}
 
 		/// <remarks/>
 		public event TerminologyGetLanguagesCompletedEventHandler TerminologyGetLanguagesCompleted {
-			add { ag += value; }
-			remove { ag -= value; }
+			add { terminologyGetLanguagesCompleted += value; }
+			remove { terminologyGetLanguagesCompleted -= value; }
 		}
 
 		/// <remarks/>
 		public event TerminologyGetTerminologyProvidersCompletedEventHandler TerminologyGetTerminologyProvidersCompleted {
-			add { ah += value; }
-			remove { ah -= value; }
+			add { terminologyGetTerminologyProvidersCompleted += value; }
+			remove { terminologyGetTerminologyProvidersCompleted -= value; }
 		}
 
 		/// <remarks/>
 		public event TerminologyProviderGetTermsForConceptCompletedEventHandler TerminologyProviderGetTermsForConceptCompleted {
-			add { ai += value; }
-			remove { ai -= value; }
+			add { terminologyProviderGetTermsForConceptCompleted += value; }
+			remove { terminologyProviderGetTermsForConceptCompleted -= value; }
 		}
 
 		/// <remarks/>
 		public event TerminologyProviderGetRelationshipsCompletedEventHandler TerminologyProviderGetRelationshipsCompleted {
-			add { aj += value; }
-			remove { aj -= value; }
+			add { terminologyProviderGetRelationshipsCompleted += value; }
+			remove { terminologyProviderGetRelationshipsCompleted -= value; }
 		}
 
 		/// <remarks/>
 		public event TerminologyProviderGetPropertiesCompletedEventHandler TerminologyProviderGetPropertiesCompleted {
-			add { ak += value; }
-			remove { ak -= value; }
+			add { terminologyProviderGetPropertiesCompleted += value; }
+			remove { terminologyProviderGetPropertiesCompleted -= value; }
 		}
 
 		/// <remarks/>
 		public event TerminologyBrowserTextSearchCompletedEventHandler TerminologyBrowserTextSearchCompleted {
-			add { al += value; }
-			remove { al -= value; }
+			add { terminologyBrowserTextSearchCompleted += value; }
+			remove { terminologyBrowserTextSearchCompleted -= value; }
 		}
 
 		/// <remarks/>
 		public event TerminologyBrowserTextSearchPagedCompletedEventHandler TerminologyBrowserTextSearchPagedCompleted {
-			add { am += value; }
-			remove { am -= value; }
+			add { terminologyBrowserTextSearchPagedCompleted += value; }
+			remove { terminologyBrowserTextSearchPagedCompleted -= value; }
 		}
 
 		/// <remarks/>
 		public event TerminologyBrowserGetConceptDetailsCompletedEventHandler TerminologyBrowserGetConceptDetailsCompleted {
-			add { an += value; }
-			remove { an -= value; }
+			add { terminologyBrowserGetConceptDetailsCompleted += value; }
+			remove { terminologyBrowserGetConceptDetailsCompleted -= value; }
 		}
 
 		/// <remarks/>
 		public event QueryGoDownCompletedEventHandler QueryGoDownCompleted {
-			add { ao += value; }
-			remove { ao -= value; }
+			add { queryGoDownCompleted += value; }
+			remove { queryGoDownCompleted -= value; }
 		}
 
 		/// <remarks/>
 		public event QueryGoDownPagedCompletedEventHandler QueryGoDownPagedCompleted {
-			add { ap += value; }
-			remove { ap -= value; }
+			add { queryGoDownPagedCompleted += value; }
+			remove { queryGoDownPagedCompleted -= value; }
 		}
 
 		/// <remarks/>
 		public event QueryGoUpCompletedEventHandler QueryGoUpCompleted {
-			add { aq += value; }
-			remove { aq -= value; }
+			add { queryGoUpCompleted += value; }
+			remove { queryGoUpCompleted -= value; }
 		}
 
 		/// <remarks/>
 		public event QueryGoUpPagedCompletedEventHandler QueryGoUpPagedCompleted {
-			add { ar += value; }
-			remove { ar -= value; }
+			add { queryGoUpPagedCompleted += value; }
+			remove { queryGoUpPagedCompleted -= value; }
 		}
 
 		/// <remarks/>
 		public event TerminologyGetConceptForTermCompletedEventHandler TerminologyGetConceptForTermCompleted {
-			add { at += value; }
-			remove { at -= value; }
+			add { terminologyGetConceptForTermCompleted += value; }
+			remove { terminologyGetConceptForTermCompleted -= value; }
 		}
 
 		/// <remarks/>
 		public event QueryGetTermsForConceptCompletedEventHandler QueryGetTermsForConceptCompleted {
-			add { au += value; }
-			remove { au -= value; }
+			add { queryGetTermsForConceptCompleted += value; }
+			remove { queryGetTermsForConceptCompleted -= value; }
 		}
 
 		/// <remarks/>
 		public event ResultSubsetGetTermsForConceptCompletedEventHandler ResultSubsetGetTermsForConceptCompleted {
-			add { av += value; }
-			remove { av -= value; }
+			add { resultSubsetGetTermsForConceptCompleted += value; }
+			remove { resultSubsetGetTermsForConceptCompleted -= value; }
 		}
 
 		/// <remarks/>
 		public event TerminologyGetTermsForConceptCompletedEventHandler TerminologyGetTermsForConceptCompleted {
-			add { aw += value; }
-			remove { aw -= value; }
+			add { terminologyGetTermsForConceptCompleted += value; }
+			remove { terminologyGetTermsForConceptCompleted -= value; }
 		}
 	}
 }
