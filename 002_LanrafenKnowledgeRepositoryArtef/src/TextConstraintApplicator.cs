@@ -100,11 +100,10 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
 					// List may have some internal codes with terms (from the ARCHETYPE_TERM list in some order, perhaps - cf. C-PHT-DEJ-SA last couple of date/times)
 					// Updating an included item's text on the template will update the archetype ARCHETYPE_TERMs as well; but not vice versa.
 					List<ARCHETYPE_TERM> terms = null;
-					// SA-CR-444
-					bool hasExtraErmTerms = includedList.Exists(s => s.Split(new[] { ':' }, System.StringSplitOptions.RemoveEmptyEntries).Length > 2);
+					bool hasExtraTerms = includedList.Exists(s => s.Split(new[] { ':' }, System.StringSplitOptions.RemoveEmptyEntries).Length > 2);
 					
 					// Build out copy of current term definitions list (if extra terms defined TMP included items)
-					if (hasExtraErmTerms)
+					if (hasExtraTerms)
 						terms = new List<ARCHETYPE_TERM>(archetypeRootVisitor.TermDefs);
 
                     foreach (string localCodedTerm in includedList)
@@ -117,7 +116,6 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
                         string codeAtCode = tokens[1];
                         internalCodesSoFar.Add(codeAtCode); // TMP archetype items
 						
-						// SA-CR-444
 						if (tokens.Length > 2)
 						{
 							ARCHETYPE_TERM newArchetypeTerm = new ARCHETYPE_TERM()
@@ -138,8 +136,8 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
 						}
                     }
 
-					// SA-CR-444 Update with TMP extra items
-					if (hasExtraErmTerms)
+					// Update with TMP extra items
+					if (hasExtraTerms)
 						archetypeRootVisitor.TermDefs = terms.ToArray();
                 }
                 else  // includedList has no internal items; these are from the archetype
@@ -306,7 +304,7 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
 
                     cs.list = list.ToArray();
                     cs.list_openSpecified = hasListOpenAttributeSpecified;
-					// SA-466 ADL list_open oddly inverted to hasClosedList
+					// ADL list_open oddly inverted to hasClosedList
 					cs.list_open = !hasClosedList;
 
                     constrainedItemAttr.children = valueItemAttrChildren.ToArray();
