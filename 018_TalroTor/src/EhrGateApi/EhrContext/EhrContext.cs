@@ -259,12 +259,12 @@ namespace TalroTor.EhrGateApi.EhrContext {
 						language = new CodePhrase(CultureInfo.CurrentCulture.TwoLetterISOLanguageName, "ISO_639-1");
 					}
 
-					//create CodePhrase charset
-					CodePhrase charset = new CodePhrase("AU", "ISO_3166-1");
+					//create CodePhrase territory
+					CodePhrase territory = new CodePhrase("AU", "ISO_3166-1");
 
 					//create the contribution bridge
 					this.contributionBuilder = new ContributionBuilderBridge(this.configSource, data.EhrServer, this.sessionId, this.systemId, this.ehrId, 
-                        operationalRepository, data.ArchetypeRepository, data.TemplateRepository, data.TerminologyPath, language, charset);
+                        operationalRepository, data.ArchetypeRepository, data.TemplateRepository, data.TerminologyPath, language, territory);
 				}
 
 				return this.contributionBuilder;
