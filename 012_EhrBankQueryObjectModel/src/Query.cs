@@ -72,7 +72,7 @@ namespace EhrBankQueryObjectModel
            // This rewrites this.from in place before FROM is written, so refactoring persists on
            // the object. After a wrap the root is COMPOSITION, and NeedRefactoringFrom then
            // reports false for the FROM part.
-           if (refactor) RefacorFrom();
+           if (refactor) RefactorFrom();
            builder.AppendLine();
            builder.Append("FROM ");
            if (this.from == null) throw new ApplicationException("from clause must not be null");
@@ -129,7 +129,7 @@ namespace EhrBankQueryObjectModel
         
         private const string compositionRmClass = "COMPOSITION";
 
-        private void RefacorFrom()
+        private void RefactorFrom()
         {
             // A content class at the root of FROM is wrapped directly. Otherwise the chain is
             // searched unless the root is already COMPOSITION.
@@ -208,9 +208,9 @@ namespace EhrBankQueryObjectModel
         
         private PrimitiveClassExpr AddCompositionContainer(ClassExpr classExpr)
         {
-            var compositoinClassExpr = new PrimitiveClassExpr(compositionRmClass, null);
-            compositoinClassExpr.Contains = new ContainsExpr(classExpr);
-            return compositoinClassExpr;
+            var compositionClassExpr = new PrimitiveClassExpr(compositionRmClass, null);
+            compositionClassExpr.Contains = new ContainsExpr(classExpr);
+            return compositionClassExpr;
         }
 
         /// <summary>
