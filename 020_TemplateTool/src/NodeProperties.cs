@@ -96,14 +96,14 @@ namespace TemplateTool
                 ListValueItem[] items = GetSelectedItems(value);
                 // This is true only when the node holds a single data type and the sole selected
                 // item has that same constraint type.
-                bool changed = ((CurrentNode.SingleDataType() &&
+                bool sameSingleType = ((CurrentNode.SingleDataType() &&
                     items.Length == 1 &&
                     ((ConstraintTypeWithDescription)(items[0].Value)).ConstraintType == CurrentNode.TemplateDataValueTyped.DataConstraint.DataConstraintType));
 
                 CurrentNode.TemplateAllowedTypes = new List<ListValueItem>(value);
                 // The list values are cleared when the node allows several types, or when its
                 // single type is not the one it held before.
-                if (!(CurrentNode.SingleDataType()) || !changed)
+                if (!(CurrentNode.SingleDataType()) || !sameSingleType)
                 {
                     CurrentNode.TemplateListValues = null;
                 }                
