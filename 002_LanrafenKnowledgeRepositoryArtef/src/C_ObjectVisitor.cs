@@ -541,11 +541,10 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
                 {
                     templateConstraintsObj = pathConstraints[requiredPath];
                     uniqueTemplatePath = requiredPath;
+                    return true;
                 }
-                // This returns true even when no key matches the named path. The caller then
-                // treats the name as already applied and skips ApplyNameConstraint, and the
-                // multiple-node and path-without-name lookups below are never reached.
-                return true;
+                // Without a key for the named path, the multiple-node and path-without-name
+                // lookups below still look for the node's constraints.
             }
             else
             {

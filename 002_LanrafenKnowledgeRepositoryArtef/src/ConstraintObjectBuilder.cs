@@ -47,9 +47,9 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
 
 
 			C_COMPLEX_OBJECT dvConstraintObject;
-			// Only the first child slot is used; an existing first child that is not a
-			// C_COMPLEX_OBJECT yields null here.
-			if (dvConstraintAttribute.children[0] == null)
+			// Only the first child slot is used; an empty slot, or a first child that is not a
+			// C_COMPLEX_OBJECT, gets a new data-value object.
+			if (!(dvConstraintAttribute.children[0] is C_COMPLEX_OBJECT))
 			{
 				dvConstraintObject = new C_COMPLEX_OBJECT();
 				dvConstraintObject.rm_type_name = Constants.RM_TYPE_DV_TEXT;

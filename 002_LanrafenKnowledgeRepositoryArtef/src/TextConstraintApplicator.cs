@@ -20,11 +20,6 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
 			C_COMPLEX_OBJECT archetypeComplexObj, C_ArchetypeRootVisitor archetypeRootVisitor,
 		    bool useConstraintRefForTermSet)
         {
-            // Although the two-argument overload passes null here, this precondition demands a
-            // visitor, so every caller must use this overload with a real visitor.
-            Check.Require(archetypeRootVisitor != null,
-				"ArchetypeRootVisitor must not be null (as per temporary fix for TMP-920)");
-			
 			// First look at the text constraint XML node.
             string valueType = null;
             List<string> includedList = new List<string>();
@@ -104,7 +99,13 @@ namespace Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate
 					
 					// Build out copy of current term definitions list (if extra terms defined TMP included items)
 					if (hasExtraTerms)
+					{
+						// Only included items with their own text need the visitor's term
+						// definitions, so the two-argument overload's null visitor is refused here.
+						Check.Require(archetypeRootVisitor != null,
+							"ArchetypeRootVisitor must not be null (as per temporary fix for TMP-920)");
 						terms = new List<ARCHETYPE_TERM>(archetypeRootVisitor.TermDefs);
+					}
 
                     foreach (string localCodedTerm in includedList)
                     {

@@ -14,7 +14,7 @@ namespace TalroTor.Authentication
     public static string ToHash(string inputString)
     {
       Check.Require(!string.IsNullOrEmpty(inputString)); 
-      byte[] code = Encoding.ASCII.GetBytes(inputString);
+      byte[] code = Encoding.UTF8.GetBytes(inputString);
       SHA1CryptoServiceProvider sha1 = new SHA1CryptoServiceProvider();
        string outString = HexEncoding.ToString(sha1.ComputeHash(code));       
       return outString;

@@ -73,9 +73,13 @@ namespace TalroTor.ComposEhr.WinControls
             }
             set
             { 
-                  // Only an Image or null is accepted. Any other value, DBNull included, throws
-                  // InvalidCastException from the cast.
-                  this.Image = (Image) value;
+                  // A multimedia value, as the bound composition holds it, shows its inline data;
+                  // otherwise only an Image or null is accepted.
+                  DvMultimedia multimedia = value as DvMultimedia;
+                  if (multimedia != null)
+                      this.Image = multimedia.Data != null ? Utility.BytesAsImage(multimedia.Data) : null;
+                  else
+                      this.Image = (Image) value;
             }
         }
 

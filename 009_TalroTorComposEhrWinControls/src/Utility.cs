@@ -15,7 +15,7 @@ namespace TalroTor.ComposEhr.WinControls
       #region Image Methods
 
       /// <summary>
-      /// Converts a Image object to a string using ASCII encoding
+      /// Converts a Image object to a string, the base64 text of its bytes
       /// </summary>
       /// <param name="image">Image to convert</param>
       /// <returns>string</returns>
@@ -23,10 +23,7 @@ namespace TalroTor.ComposEhr.WinControls
       {
          try
          {
-            // ASCII turns every byte above 127 into '?', so bitmap bytes cannot be recovered
-            // exactly from this string.
-            ASCIIEncoding asciiEncoding = new ASCIIEncoding();
-            return asciiEncoding.GetString(ImageAsBytes(image));
+            return Convert.ToBase64String(ImageAsBytes(image));
          }
          catch (Exception)
          {
@@ -61,8 +58,7 @@ namespace TalroTor.ComposEhr.WinControls
       {
          try
          {
-            ASCIIEncoding asciiEncoding = new ASCIIEncoding();
-            return BytesAsImage(asciiEncoding.GetBytes(imageString));
+            return BytesAsImage(Convert.FromBase64String(imageString));
          }
          catch (Exception)
          {

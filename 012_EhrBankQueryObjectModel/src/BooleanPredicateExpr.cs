@@ -55,7 +55,7 @@ namespace EhrBankQueryObjectModel
             
             string rightEhrPath = rightExpr.ToEhrPath();
             
-            string rightPath = rightEhrPath.TrimStart('[');
+            string rightPath = rightEhrPath.StartsWith("[") ? rightEhrPath.Substring(1) : rightEhrPath;
 
             // The operator is lower-cased, so op_and renders as "and"; non-boolean operators yield
             // a symbol.

@@ -230,7 +230,6 @@ namespace EhrBankQueryObjectModel
             }
             List<String> ownPath = new List<string>();
             ownPath.Add(key);
-            // Add throws if a contained class yields the same key as this one.
             identifieredClassPaths.Add(key, ownPath);
             if (Contains != null)
             {
@@ -246,7 +245,9 @@ namespace EhrBankQueryObjectModel
                     // The contained expression's cached lists are changed in place, so its own map
                     // also gains this prefix. Example: ENTRY becomes [COMPOSITION, ENTRY].
                     path.Insert(0, key);
-                    identifieredClassPaths.Add(containedIdentifier, path);
+                    // A contained class of the same type without identifier or predicate (a
+                    // section in a section) has this one's key and takes its place.
+                    identifieredClassPaths[containedIdentifier] = path;
                 }
             }
         }

@@ -1032,7 +1032,7 @@ namespace TemplateTool
 				}
 			}
 
-			if (dc != null)
+			if (ViewableAsHTML(dc))
 			{
 				string relCssPath = viewType == ViewType.TabularHtml ? ArtefactBuilderWorker.GetTabularCssAbsolutePath() : ArtefactBuilderWorker.GetTreeCssAbsolutePath();
 
@@ -1108,7 +1108,7 @@ namespace TemplateTool
 				DockedArchetypeRepository repo = document as DockedArchetypeRepository;
 				if (repo != null)
 				{
-					e.Cancel = repo.CanClose();
+					e.Cancel = e.Cancel || repo.CanClose();
 					break;
 				}
 			}

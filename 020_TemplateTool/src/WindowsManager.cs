@@ -428,10 +428,8 @@ namespace TemplateTool
                 case dockedFormType.EhrGate:
                     dForm = new DockedEhrGateSession();
                     break;
-                // No window is created for QueryDesign, so dForm stays null and the casts below
-                // fail for that type.
+                // The query design window is the query display.
                 case dockedFormType.QueryDesign:
-                    break;
                 case dockedFormType.QueryDisplay:
                     dForm = new DockedQueryDisplay();
                     ((DockedQueryDisplay)dForm).QueryTreeDisplay.Repository = repository;

@@ -374,10 +374,6 @@ namespace TemplateTool
         {
             Check.Require(node != null, "Error, tree node expected.");
 
-            // Annotations are deleted before the confirmation prompt and before the type check.
-            // They are removed even when the user cancels or the node is not deletable.
-            tvTemplate.DeleteAnnotations(node);
-
             // Only archetyped or cloned nodes can be removed. Deleting any other node, such as an
             // RM attribute, leaves the tree as it is.
             if (node.EhrObject != null && (node.EhrObject.IsArchetyped || node.IsCloned()))
@@ -391,6 +387,8 @@ namespace TemplateTool
                         MessageBoxIcon.Question) == DialogResult.OK
                     )
                 {
+                    // The node's annotations go with it, once the removal is confirmed.
+                    tvTemplate.DeleteAnnotations(node);
                     RemoveNode(node);
                     IsDirty = true;
                     // Re-enables drag-drop once a node has been removed.

@@ -529,8 +529,10 @@ namespace TalroTor.EhrGateApi
 		{
 			get 
 			{ 
-				// The columns array is never assigned in the shown code.
-				Columns.CopyTo(columns , 0);
+				// Each table column is given as a result column of the same name.
+				columns = new IResultColumn[Columns.Count];
+				for (int i = 0; i < columns.Length; i++)
+					columns[i] = new ResultDataColumn(Columns[i].ColumnName, Columns[i].ColumnName);
 				return columns;
 			}
 		}

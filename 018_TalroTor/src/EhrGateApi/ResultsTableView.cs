@@ -583,7 +583,10 @@ namespace TalroTor.EhrGateApi {
 
         IResultColumn[] IResultSet.Columns {
             get {
-                this.Columns.CopyTo(this.columns, 0);
+                // Each table column is given as a result column of the same name.
+                this.columns = new IResultColumn[this.Columns.Count];
+                for (int i = 0; i < columns.Length; i++)
+                    columns[i] = new ResultDataColumn(this.Columns[i].ColumnName, this.Columns[i].ColumnName);
                 return columns;
             }
         }

@@ -537,13 +537,12 @@ namespace TemplateTool.Mapping
                             string s = string.Format("{0}{1}","/",n1.FullPath);
 
                             //fix for append attribute to input path column 3 and 6
-                            if (c.ColumnIndex == 3 | c.ColumnIndex == 6)
+                            if ((c.ColumnIndex == 3 | c.ColumnIndex == 6) && s.Contains("="))
                             {
                                 // Keeps everything before the last "=" minus one more character,
                                 // so the character just before "=" is dropped too. Example: "/a/b
-                                // =c" has "=" at index 5, giving Substring(0, 4) = "/a/b". If s
-                                // has no "=", the length is -2 and Substring throws
-                                // ArgumentOutOfRangeException.
+                                // =c" has "=" at index 5, giving Substring(0, 4) = "/a/b". A node
+                                // without a value ("/a/b") is its path as it is.
                                 s = s.Substring(0, s.LastIndexOf("=")- 1);
                             }
                           
@@ -570,11 +569,10 @@ namespace TemplateTool.Mapping
                                     mappingsDataGridView.EditMode = DataGridViewEditMode.EditProgrammatically;
                                     mappingsDataGridView[c.ColumnIndex, c.RowIndex].Value = s;
                                     //allign type
-                                    if (c.ColumnIndex == 3 | c.ColumnIndex == 6)
+                                    if (c.ColumnIndex == 3)
                                     {
-                                        // Sets the column to the right of the drop column. For
-                                        // column 3 (Input) that is Type, whose list holds only
-                                        // "Literal" and "Xpath".
+                                        // Sets the column to the right of the drop column, Type,
+                                        // whose list holds only "Literal" and "Xpath".
                                         mappingsDataGridView[c.ColumnIndex + 1, c.RowIndex].Value = "Xpath";
                                     }
                                     this.mappingsDataGridView.EditMode = DataGridViewEditMode.EditOnKeystroke;

@@ -1987,11 +1987,8 @@ namespace TalroTor.EhrBank.VirtualEhrApi
             byte[] dataBinary = null;
             if( !String.IsNullOrEmpty( data ) )
             {
-                Encoding enc = Encoding.UTF8;
-                // The byte count is computed for the allocation, and GetBytes then returns the
-                // final array.
-                dataBinary = new byte[enc.GetByteCount( data )];
-                dataBinary = enc.GetBytes( data );
+                // data is the base64 text of the content, as the other composition builder reads it.
+                dataBinary = System.Convert.FromBase64String( data );
             }
 
             // Media type codes are taken from the IANA media types terminology.

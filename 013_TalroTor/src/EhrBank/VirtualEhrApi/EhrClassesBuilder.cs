@@ -1631,9 +1631,8 @@ namespace TalroTor.EhrBank.VirtualEhrApi
 
         #region CreatePartyProxy
         /// <summary>
-        /// Order matters: PartyRelated is tested after PartyIdentified, so it takes the first
-        /// branch if it derives from PartyIdentified. Unknown proxy kinds become a plain
-        /// PARTY_PROXY.
+        /// Order matters: PartyRelated derives from PartyIdentified, so it is tested first.
+        /// Unknown proxy kinds become a plain PARTY_PROXY.
         /// </summary>
         protected EhrClasses.openEHR.Common.Generic.PARTY_PROXY CreatePartyProxy(PartyProxy partyProxy)
         {
@@ -1641,17 +1640,17 @@ namespace TalroTor.EhrBank.VirtualEhrApi
 
             
             
-            if (partyProxy is PartyIdentified)
+            if (partyProxy is PartyRelated)
             {
-                ehrClassePartyProxy = new EhrClasses.openEHR.Common.Generic.PARTY_IDENTIFIED();
+                ehrClassePartyProxy = new EhrClasses.openEHR.Common.Generic.PARTY_RELATED();
             }
             else if (partyProxy is PartySelf)
             {
                 ehrClassePartyProxy = new EhrClasses.openEHR.Common.Generic.PARTY_SELF();
             }
-            else if (partyProxy is PartyRelated)
+            else if (partyProxy is PartyIdentified)
             {
-                ehrClassePartyProxy = new EhrClasses.openEHR.Common.Generic.PARTY_RELATED();
+                ehrClassePartyProxy = new EhrClasses.openEHR.Common.Generic.PARTY_IDENTIFIED();
             }
             else
             {

@@ -82,6 +82,14 @@ namespace TalroTor.EhrGateApi.EhrContext
             OnPropertyChanged("Data");
         }
 
+        /// <summary>
+        /// Stops listening to the versioned composition once the wrapper is dropped.
+        /// </summary>
+        internal void Release()
+        {
+            this.versionedComposition.ListChanged -= new ListChangedEventHandler(versionedComposition_ListChanged);
+        }
+
         #endregion
 
         #region INotifyPropertyChanged member

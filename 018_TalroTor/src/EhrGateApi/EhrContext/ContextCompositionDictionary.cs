@@ -89,6 +89,16 @@ namespace TalroTor.EhrGateApi.EhrContext
             }
         }
 
+        /// <summary>
+        /// The wrappers cleared away stop listening to their versioned compositions.
+        /// </summary>
+        protected override void ClearItems()
+        {
+            foreach (ContextComposition contextComposition in this)
+                contextComposition.Release();
+            base.ClearItems();
+        }
+
         #endregion
 
 

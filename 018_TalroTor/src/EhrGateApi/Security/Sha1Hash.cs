@@ -16,9 +16,9 @@ namespace TalroTor.EhrGateApi.Security
       // hash.
       Check.Require(!String.IsNullOrEmpty(inputString));
 
-      // Only ASCII bytes are hashed, so any character outside ASCII becomes the same byte and
-      // different strings can share a hash.
-      byte[] preHash = Encoding.ASCII.GetBytes(inputString);
+      // The UTF-8 bytes are hashed, so ASCII text hashes as before and other characters stay
+      // distinct.
+      byte[] preHash = Encoding.UTF8.GetBytes(inputString);
       SHA1 sha = new SHA1CryptoServiceProvider();
       // The 20-byte SHA1 digest is returned as hex text by HexEncoding.
       string hash = HexEncoding.ToString(sha.ComputeHash(preHash));
