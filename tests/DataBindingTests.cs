@@ -83,6 +83,24 @@ namespace TemplateTool.Tests
         }
 
         [Fact]
+        public void APictureBoundToAMultimediaValueShowsItsImage()
+        {
+            byte[] bitmap;
+            using (var image = new System.Drawing.Bitmap(3, 2))
+            using (var stream = new System.IO.MemoryStream())
+            {
+                image.Save(stream, System.Drawing.Imaging.ImageFormat.Bmp);
+                bitmap = stream.ToArray();
+            }
+            var picture = new DV_Multimedia();
+
+            picture.BindingValue = new TalroTor.OpenEhrV1.DataTypes.Encapsulated.DvMultimedia(null, null, null, null, bitmap,
+                new CodePhrase("image/bmp", "IANA_media-types"), null, null, null, bitmap.Length, null);
+
+            Assert.Equal(new System.Drawing.Size(3, 2), picture.Image.Size);
+        }
+
+        [Fact]
         public void AProportionBoxShowsEachKindAsTextItReadsBackAsTheSameProportion()
         {
             DV_Proportion box = new DV_Proportion();

@@ -11,8 +11,10 @@ using System.Xml.Xsl;
 using System.Windows.Forms;
 using EhrReaders.Template;
 using Lanrafen.KnowledgeRepository.ArtefactBuilders;
+using Lanrafen.KnowledgeRepository.ArtefactBuilders.OperationalTemplate;
 using Lanrafen.KnowledgeTools.ArchetypeBuilder;
 using Microsoft.CSharp;
+using OpenEhr.V1.Its.Xml.AM;
 using TemplateTool.Export;
 using Xunit;
 
@@ -64,6 +66,54 @@ namespace TemplateTool.Tests
             Assert.Equal("Clinic blood pressure", template.Elements().Single(e => e.Name.LocalName == "concept").Value);
             Assert.Contains("<list>Systolic pressure</list>", opt);
             Assert.Contains("<units>mm[Hg]</units>", opt);
+        }
+
+        [Fact]
+        public void ARuleOnANodeTheArchetypeNamesAppliesByItsPathWithoutTheName()
+        {
+            string repository = Path.Combine(folder, "named");
+            Directory.CreateDirectory(repository);
+            foreach (string file in Directory.GetFiles(RepositoryFolder))
+                File.Copy(file, Path.Combine(repository, Path.GetFileName(file)));
+            string adl = Path.Combine(repository, "openEHR-EHR-OBSERVATION.blood_pressure.v1.adl");
+            File.WriteAllText(adl, File.ReadAllText(adl).Replace("ELEMENT[at0004] occurrences matches {0..1} matches {\t-- Systolic",
+                "ELEMENT[at0004] occurrences matches {0..1} matches {\t-- Systolic\n name matches { DV_TEXT matches { value matches {\"Systolic\"} } }"));
+            string path = Path.Combine(folder, "named.opt");
+            new ArtefactBuilderWorker(new ArtefactBuilderWorkerSettings(path, Template(), TemplateFile,
+                repository, repository, null, ExportType.ExportOptOnly)).Run();
+
+            Assert.Contains("<list>Systolic pressure</list>", File.ReadAllText(path));
+        }
+
+        [Fact]
+        public void TheTextApplicatorThroughItsBaseTypeNarrowsAnElementToTheIncludedTexts()
+        {
+            var text = new C_COMPLEX_OBJECT { rm_type_name = "DV_TEXT", node_id = "" };
+            var element = new C_COMPLEX_OBJECT { rm_type_name = "ELEMENT", node_id = "at0002", attributes = new C_ATTRIBUTE[] {
+                new C_SINGLE_ATTRIBUTE { rm_attribute_name = "value", children = new C_OBJECT[] { text } } } };
+            var rule = new XmlDocument();
+            rule.LoadXml("<constraint><includedValues>Routine check</includedValues></constraint>");
+
+            TsConstraintApplicator.ForConstraintType("textConstraint")
+                .ApplyDataValueConstraint(rule.DocumentElement, element);
+
+            var value = (C_PRIMITIVE_OBJECT)Assert.Single(text.attributes).children[0];
+            Assert.Equal(new[] { "Routine check" }, ((C_STRING)value.item).list);
+        }
+
+        [Fact]
+        public void ANameForANodeWhoseNameIsNoComplexObjectTakesItsPlace()
+        {
+            var node = new C_COMPLEX_OBJECT { rm_type_name = "CLUSTER", node_id = "at0001", attributes = new C_ATTRIBUTE[] {
+                new C_SINGLE_ATTRIBUTE { rm_attribute_name = "name", children = new C_OBJECT[] {
+                    new ARCHETYPE_INTERNAL_REF { rm_type_name = "DV_TEXT", target_path = "/items[at0002]/name" } } } } };
+            var name = new C_PRIMITIVE_OBJECT { rm_type_name = "STRING", item = new C_STRING { list = new[] { "Cuff" } } };
+
+            ConstraintObjectBuilder.ApplyDataValuePrimitiveConstraint(node, "name", "value", name);
+
+            var text = (C_COMPLEX_OBJECT)node.attributes[0].children[0];
+            Assert.Equal("DV_TEXT", text.rm_type_name);
+            Assert.Same(name, Assert.Single(text.attributes).children[0]);
         }
 
         [Fact]

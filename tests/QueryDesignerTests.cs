@@ -61,6 +61,13 @@ namespace TemplateTool.Tests
             return window;
         }
 
+        [Fact]
+        public void TheQueryDesignWindowTypeOpensTheQueryWindowOnTheRepository()
+        {
+            using (var window = (DockedQueryDisplay)Manager().CreateWindow(dockedFormType.QueryDesign))
+                Assert.NotNull(window.QueryTreeDisplay.Repository);
+        }
+
         static QueryTreeEhrNode Node(TreeNodeCollection nodes, string nodeId)
         {
             foreach (TreeNode node in nodes)

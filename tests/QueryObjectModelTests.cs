@@ -99,5 +99,15 @@ namespace TemplateTool.Tests
             Assert.Contains("FROM COMPOSITION CONTAINS OBSERVATION o [openEHR-EHR-OBSERVATION.blood_pressure.v1]", text);
             Assert.EndsWith("WHERE (NOT o/" + Systolic + " > 140 OR NOT o/" + Systolic + " > 90)", text);
         }
+
+        [Fact]
+        public void ClassesOfOneTypeNestedWithoutIdentifiersLeadToTheIdentifiedOne()
+        {
+            var observation = new PrimitiveClassExpr("OBSERVATION", "o");
+            var inner = new PrimitiveClassExpr("SECTION", null) { Contains = new ContainsExpr(observation) };
+            var outer = new PrimitiveClassExpr("SECTION", null) { Contains = new ContainsExpr(inner) };
+
+            Assert.Equal(new[] { "SECTION", "SECTION", "o" }, outer.FindTreePathForIdentifier("o"));
+        }
     }
 }

@@ -395,6 +395,12 @@ namespace TemplateTool.Tests
                 Drop(map, protocol, 0, map.DataGrid.NewRowIndex);
                 Assert.Equal(protocol.EhrPath(), map.DataGrid.Rows[0].Cells[0].Value);
                 Drop(map, systolic, 3, 0);
+                // an element without a value dropped on an emptied class type gives its path there; the note stays
+                Drop(map, protocol, 0, map.DataGrid.NewRowIndex);
+                map.DataGrid.Rows[1].Cells[6].Value = DBNull.Value;
+                map.DataGrid.Rows[1].Cells[7].Value = "checked";
+                Drop(map, ((TreeView)inputWindow.Controls[0]).Nodes[0], 6, 1);
+                Assert.Equal(new object[] { "/visit", "checked" }, new[] { map.DataGrid.Rows[1].Cells[6].Value, map.DataGrid.Rows[1].Cells[7].Value });
                 Assert.True(map.SaveFile());
                 map.Hide();
             }
@@ -405,13 +411,38 @@ namespace TemplateTool.Tests
                 Assert.True(map.OpenFile(saved));
                 map.Hide();
 
-                Assert.Equal(2, map.DataGrid.Rows.Count);
+                Assert.Equal(3, map.DataGrid.Rows.Count);
                 DataGridViewRow row = map.DataGrid.Rows[0];
                 Assert.Equal("/name", row.Cells[1].Value);
                 Assert.Equal(new object[] { "/visit/systolic", "Xpath" }, new[] { row.Cells[3].Value, row.Cells[4].Value });
                 Assert.Equal(display.FileName, map.Controls.Find("txtTemplate", true)[0].Text);
                 Assert.Equal(input, map.Controls.Find("txtInput", true)[0].Text);
             }
+        }
+
+        [Fact]
+        public void HtmlViewWithOnlyAMapOpenOpensNoViewer()
+        {
+            Show();
+            manager.ActivateWindow(manager.OpenWindow(dockedFormType.Map));
+            typeof(TemplateDesigner).GetMethod("ViewAsHTML", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(designer, new object[] { TemplateDesigner.ViewType.TreeHtml });
+
+            Assert.Empty(manager.FindWindow(dockedFormType.HTMLViewer));
+        }
+
+        [Fact]
+        public void DeleteOnANodeThatCannotBeRemovedKeepsItsAnnotations()
+        {
+            templateDisplay display = Open("encounter_blood_pressure.oet");
+            TreeEhrNode protocol = Find(display.tvTemplate.Nodes, "protocol");
+            display.tvTemplate.ResourceAnnotations.AddAnnotation(protocol.TemplatePath, "design.comment", "check the cuff");
+            display.tvTemplate.SelectedNode = protocol;
+            typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(display.tvTemplate, new object[] { new KeyEventArgs(Keys.Delete) });
+
+            Assert.Same(protocol, Find(display.tvTemplate.Nodes, "protocol"));
+            Assert.True(display.tvTemplate.ResourceAnnotations.HasAnnotation(protocol));
         }
 
         [Fact]
