@@ -110,6 +110,10 @@ namespace TemplateTool.Tests
                 reading.Language = encounter.Language;
                 reading.Encoding = new CodePhrase("UTF-8", "IANA_character-sets");
                 reading.Subject = new PartySelf();
+                // a related party takes part in the reading
+                reading.OtherParticipations = new TalroTor.OpenEhrV1.Support.Assumed.List<TalroTor.OpenEhrV1.Common.Generic.Participation> { new TalroTor.OpenEhrV1.Common.Generic.Participation { Function = new DvText("informant"),
+                    Mode = new DvCodedText("face-to-face communication", "216", "openehr"),
+                    Performer = new PartyRelated { Name = "Ann Jones", Relationship = new DvCodedText("mother", "10", "openehr") } } };
                 History<ItemStructure> history = (History<ItemStructure>)reading.Data;
                 history.Origin = new DvDateTime("2026-12-14T09:30:00");
                 history.Events[0].Time = history.Origin;

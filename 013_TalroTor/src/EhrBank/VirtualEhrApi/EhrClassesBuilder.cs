@@ -286,6 +286,8 @@ namespace TalroTor.EhrBank.VirtualEhrApi
             }
             if (entry.OtherParticipations != null && entry.OtherParticipations.Count > 0)
             {
+                if (ehrClassesEntry.OtherParticipations == null)
+                    ehrClassesEntry.OtherParticipations = new System.Collections.Generic.List<PARTICIPATION>();
                 foreach (Participation participation in entry.OtherParticipations)
                 {
                     // Each participation is created with the entry as its owner before it is
