@@ -70,6 +70,9 @@ namespace TemplateTool.Tests
             Assert.Equal("SELECT c/name/value\nFROM EHR e CONTAINS COMPOSITION c [openEHR-EHR-COMPOSITION.encounter.v1]\nWHERE c/name/value = 'x'", Text(query));
             Assert.Equal(2, query.OrderBy.Paths.Count);
             Assert.Equal("c/context/start_time/value", query.OrderBy.Paths[0].ToString());
+            // the short direction keywords are read as the long ones
+            query = Parse("select c/name/value from EHR e contains COMPOSITION c order by c/context/start_time/value desc, c/name/value asc");
+            Assert.Equal("c/context/start_time/value, c/name/value", query.OrderBy.ToString());
         }
 
         [Fact]

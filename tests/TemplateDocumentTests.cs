@@ -392,6 +392,12 @@ namespace TemplateTool.Tests
                 map.Show();
                 Assert.True(map.OpenFile(saved));
                 Application.DoEvents();
+                // a template node over the column header finds no row to take it
+                System.Drawing.Rectangle header = map.DataGrid.GetCellDisplayRectangle(0, -1, false);
+                var overHeader = map.DataGrid.PointToScreen(new System.Drawing.Point(header.X + 2, header.Y + 2));
+                var over = new DragEventArgs(new DataObject(protocol), 0, overHeader.X, overHeader.Y, DragDropEffects.Copy, DragDropEffects.Copy);
+                typeof(Control).GetMethod("OnDragOver", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(map.DataGrid, new object[] { over });
+                Assert.Equal(DragDropEffects.None, over.Effect);
                 Drop(map, protocol, 0, map.DataGrid.NewRowIndex);
                 Assert.Equal(protocol.EhrPath(), map.DataGrid.Rows[0].Cells[0].Value);
                 Drop(map, systolic, 3, 0);
@@ -417,6 +423,17 @@ namespace TemplateTool.Tests
                 Assert.Equal(new object[] { "/visit/systolic", "Xpath" }, new[] { row.Cells[3].Value, row.Cells[4].Value });
                 Assert.Equal(display.FileName, map.Controls.Find("txtTemplate", true)[0].Text);
                 Assert.Equal(input, map.Controls.Find("txtInput", true)[0].Text);
+
+                // a file that cannot be read, opened in its place, leaves the rows that a save writes back
+                File.WriteAllText(saved, "not a map");
+                using (Timer accept = new Timer { Interval = 200 })
+                {
+                    accept.Tick += delegate { foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList()) box.Close(); };
+                    accept.Start();
+                    Assert.False(map.OpenFile(saved));
+                }
+                Assert.True(map.SaveFile());
+                Assert.Contains("/visit/systolic", File.ReadAllText(saved));
             }
         }
 

@@ -1431,13 +1431,13 @@ namespace EqlParser
         protected override Reduction CreateRule_Orderbyexpr_Desc(List<Token> Tokens)
         {
             // <orderByExpr> ::= <identifiedPath> desc
-            throw new Exception( "The method or operation is not implemented." );
+            return CreateOrderIdentifiedContext( Tokens );
         }
 
         protected override Reduction CreateRule_Orderbyexpr_Asc(List<Token> Tokens)
         {
             // <orderByExpr> ::= <identifiedPath> asc
-            throw new Exception( "The method or operation is not implemented." );
+            return CreateOrderIdentifiedContext( Tokens );
         }
 
         protected override Reduction CreateRule_Identifiedequality_Comparableoperator(List<Token> Tokens)

@@ -1169,12 +1169,12 @@ namespace EqlParser
 
 		protected override Reduction CreateRule_Orderbyexpr_Desc(List<Token> Tokens)
 		{
-			throw new Exception("The method or operation is not implemented.");
+			return CreateOrderIdentifiedContext(Tokens);
 		}
 
 		protected override Reduction CreateRule_Orderbyexpr_Asc(List<Token> Tokens)
 		{
-			throw new Exception("The method or operation is not implemented.");
+			return CreateOrderIdentifiedContext(Tokens);
 		}
 
         /// <summary>

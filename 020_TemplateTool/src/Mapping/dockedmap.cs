@@ -123,7 +123,7 @@ namespace TemplateTool.Mapping
             try
             {
                 // ReadXml merges into existing data, so the old rows are cleared first. On failure
-                // the old rows are already gone while the file name and flags keep their previous
+                // ReadMap puts the old rows back, and the file name and flags keep their previous
                 // values.
                 ReadMap(fileName);
                 _file_name = fileName;
@@ -301,6 +301,8 @@ namespace TemplateTool.Mapping
         private void ReadMap(string fileName)
         {
             mappingsDataGridView.AllowUserToAddRows = false;
+            bool dirty = _is_dirty;
+            DataSet kept = this.mapping.Copy();
             try
             {
                 this.mapping.Clear();
@@ -309,6 +311,14 @@ namespace TemplateTool.Mapping
                 {
                     this.mapping.dtMap.Rows.Add(this.mapping.dtMap.NewRow());
                 }
+            }
+            catch
+            {
+                // A file that cannot be read leaves the window with the rows it held.
+                this.mapping.Clear();
+                this.mapping.Merge(kept);
+                _is_dirty = dirty;
+                throw;
             }
             finally
             {
@@ -320,7 +330,9 @@ namespace TemplateTool.Mapping
         {
 
             Point p = this.mappingsDataGridView.PointToClient(new Point(e.X, e.Y));
-            int c = mappingsDataGridView.HitTest(p.X, p.Y).ColumnIndex;
+            DataGridView.HitTestInfo hit = mappingsDataGridView.HitTest(p.X, p.Y);
+            // A column header (row -1) has no row to take the drop.
+            int c = hit.RowIndex < 0 ? -1 : hit.ColumnIndex;
 
             String format = DraggedNodeFormat(e.Data);
             // Only a dragged template node or input file node is taken, by its type, however many

@@ -1403,11 +1403,11 @@ namespace Sysalin.FastInfoset {
                     }
                     Read();
                     break;
-                // Hexadecimal data is also written to the writer as base64.
+                // Hexadecimal data is written to the writer as hexadecimal text.
                 case (int)EncodingAlgorithmIndexes.HexadecimalHandler:
                     data2 = (byte[])_internalParser.convertEncodingAlgorithmDataToObject();
                     if (data2 != null && data2.Length > 0) {
-                        writer.WriteBase64(data2, 0, data2.Length);
+                        writer.WriteBinHex(data2, 0, data2.Length);
                     }
                     Read();
                     break;
